@@ -1,0 +1,10 @@
+namespace Welvidor.RevitAPI.Element
+{
+    public enum ParameterRole
+    {
+        /// <summary>
+        /// Area is the only role defined.
+        /// </summary>
+        Area
+    }
+}

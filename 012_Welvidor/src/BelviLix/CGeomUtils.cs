@@ -1,0 +1,12 @@
+namespace Welvidor.BelviLix
+{
+    /// <summary>
+    /// Holds no members; constructing it has no effect.
+    /// </summary>
+    internal class CGeomUtils
+    {
+        public CGeomUtils()
+        {
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+
+
+
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System.Windows;
+using System.Windows.Forms;
+
+//Revit Test2011
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace Welvidor.RevitCommonUtils
+{
+	public partial class CFamilyBuilderDXF : CFamilyBuilderStatic
+	{
+		//IDisposable
+        [HandleProcessCorruptedStateExceptions] //required for .NET 4
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] Boolean disposing)
+		{
+			if( disposing )
+			{
+                try
+                {
+				    DisposeMgdResources ();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+			}
+			else
+			{
+                base.Dispose(false); //call base class
+			}
+		}
+    }//End of a class CFamilyBuilderDXF
+}//End of a namespace Welvidor::RevitCommonUtils

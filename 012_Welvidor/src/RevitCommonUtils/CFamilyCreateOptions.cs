@@ -1,0 +1,14 @@
+using Autodesk.Revit.DB;
+
+namespace Welvidor.RevitCommonUtils
+{
+    /// <summary>
+    /// Flags for how connectors are treated when a family is created.
+    /// </summary>
+    public class CFamilyCreateOptions
+    {
+        public bool connectorsOnDemandAdd;
+        public bool connectorsHasPositionParams;
+        public bool connectorsRotationCheck;
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace Welvidor.RevitCommonUtils
+{
+    public partial class CGeomFailPreprocessor : IFailuresPreprocessor 
+    {
+        readonly private List<ElementId> m_failedElems = new List<ElementId>();
+
+        public void clearFailedElements()
+        {
+            m_failedElems.Clear();
+        }
+
+        /// <summary>
+        /// Returns the live list rather than a copy, so a later clearFailedElements call also
+        /// empties what the caller holds.
+        /// </summary>
+        public List<ElementId> failedElements()
+        {
+            return m_failedElems;
+        }
+    }//End of a class CGeomFailPreprocessor
+}//End of a namespace Welvidor.RevitCommonUtils

@@ -1,0 +1,9 @@
+namespace Welvidor.RevitCommonUtils
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class CMcProductLODDefinitions
+    {
+    }
+}

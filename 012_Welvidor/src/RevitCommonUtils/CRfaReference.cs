@@ -1,0 +1,35 @@
+using Autodesk.Revit;
+using Autodesk.Revit.DB;
+
+namespace Welvidor.RevitCommonUtils
+{
+	/// <summary>
+	/// Pairs a reference id with the name of the parameter that drives it.
+	/// </summary>
+	internal class CRfaReference
+	{
+		private int m_referenceId;
+		private string m_refrenceParamterName;
+		public CRfaReference(int referenceId, string paramName)
+		{
+			this.m_referenceId = referenceId;
+			this.m_refrenceParamterName = paramName;
+		}
+		public int referenceId
+		{
+			get
+			{
+				int referenceId = this.m_referenceId;
+				return referenceId;
+			}
+		}
+		public string referenceParameter
+		{
+			get
+			{
+				string refrenceParamterName = this.m_refrenceParamterName;
+				return refrenceParamterName;
+			}
+		}
+	}
+}
