@@ -25,7 +25,7 @@ namespace BelviLix.Plugins
 		/// Compares each component on its own with a default tolerance of 0.001, so a vector whose
 		/// X, Y and Z each differ by 0.0009 still matches.
 		/// </summary>
-		public static bool IsApproximatelyEqualVectors(Vector3D vector1, Vector3D vector2, double maximumDifferenceAllowed = 0.001)
+		public static bool IsApproximatelyEqualVectors(this Vector3D vector1, Vector3D vector2, double maximumDifferenceAllowed = 0.001)
 		{
 			if (!vector1.X.IsApproximatelyEqualTo(vector2.X, maximumDifferenceAllowed))
 				return false;
@@ -39,7 +39,7 @@ namespace BelviLix.Plugins
 		/// <summary>
 		/// Same per-component test as for vectors, applied to point coordinates.
 		/// </summary>
-		public static bool IsApproximatelyEqualPoints(Point3D point1, Point3D point2, double maximumDifferenceAllowed = 0.001)
+		public static bool IsApproximatelyEqualPoints(this Point3D point1, Point3D point2, double maximumDifferenceAllowed = 0.001)
 		{
 			if (!point1.X.IsApproximatelyEqualTo(point2.X, maximumDifferenceAllowed))
 				return false;

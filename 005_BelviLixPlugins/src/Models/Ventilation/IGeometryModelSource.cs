@@ -1,0 +1,10 @@
+namespace BelviLix.Plugins.Models.Ventilation
+{
+    /// <summary>
+    /// A product that says where its geometry model comes from.
+    /// </summary>
+    public interface IGeometryModelSource
+    {
+        ModelSource GetModelSource();
+    }
+}
