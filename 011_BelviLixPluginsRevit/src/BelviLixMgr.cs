@@ -38,7 +38,7 @@ namespace BelviLix.Plugins.Revit
     /// <summary>
     /// The Belvilix manager.
     /// </summary>
-    public class BelviLixMgr
+    public partial class BelviLixMgr
     {
         /// <summary>
         /// This method is used for both filters other one is for view.

@@ -141,7 +141,7 @@ namespace BelviLix.Plugins.Revit
         /// <summary>
         /// Internal units are decimal feet, so 1 ft in becomes 304.8 mm out.
         /// </summary>
-        public static XYZ ConvertFeetToMillimeters(XYZ point)
+        public static XYZ ConvertFeetToMillimeters(this XYZ point)
         {
             var newX = UnitUtils.ConvertFromInternalUnits(point.X, UnitTypeId.Millimeters);
             var newY = UnitUtils.ConvertFromInternalUnits(point.Y, UnitTypeId.Millimeters);
@@ -152,7 +152,7 @@ namespace BelviLix.Plugins.Revit
         /// <summary>
         /// Inverse of ConvertFeetToMillimeters: 304.8 mm becomes 1 ft.
         /// </summary>
-        public static XYZ ConvertMillimetersToFeet(XYZ point)
+        public static XYZ ConvertMillimetersToFeet(this XYZ point)
         {
             var newX = UnitUtils.ConvertToInternalUnits(point.X, UnitTypeId.Millimeters);
             var newY = UnitUtils.ConvertToInternalUnits(point.Y, UnitTypeId.Millimeters);

@@ -185,7 +185,7 @@ namespace BelviLix.Plugins.Revit.Hood
       // Templates and the ddq file are looked up beside the executing assembly.
       string folderPath = directoryName + "\\FamilyTemplates";
       string path = directoryName + "\\Magiqpd.ddq";
-      string s = XmlSerializeUtils.SerializeObject<CreateFamily>(new CreateFamily()
+      string s = XmlSerializeUtils.SerializeObject<CreateFamily.CreateFamily>(new CreateFamily.CreateFamily()
       {
         QpdClass = new QpdClass()
         {
