@@ -89,7 +89,7 @@ namespace Welvidor.RevitAPI.Annotation
         }
 
         [SuppressMessage("ReSharper", "FlagArgument")]
-        public bool CreateAngular(View v, ReferenceArray references, double angleDeg, string dimType, string arrowType)
+        public bool CreateAngular(Autodesk.Revit.DB.View v, ReferenceArray references, double angleDeg, string dimType, string arrowType)
         {
             // Angles under 0.01 degrees in either sign are rejected, because such an arc would
             // collapse to nothing.
@@ -105,8 +105,8 @@ namespace Welvidor.RevitAPI.Annotation
             // dpt sits at half the angle and dpt2 at the full angle, both rotated about
             // ViewDirection around Point1. For a 90 degree angle that gives points at 45 and 90
             // degrees.
-            var dpt = GeometryUtils.PointInCircle3D(Point1, npt, v.ViewDirection, angleDeg / 2.0);
-            var dpt2 = GeometryUtils.PointInCircle3D(Point1, npt, v.ViewDirection, angleDeg);
+            var dpt = Geometry.GeometryUtils.PointInCircle3D(Point1, npt, v.ViewDirection, angleDeg / 2.0);
+            var dpt2 = Geometry.GeometryUtils.PointInCircle3D(Point1, npt, v.ViewDirection, angleDeg);
 
             try
             {
@@ -141,7 +141,7 @@ namespace Welvidor.RevitAPI.Annotation
             return true;
         }
 
-        public bool CreateLinear(View v, ReferenceArray references, DimensionStyleType type, string dimType, string arrowType)
+        public bool CreateLinear(Autodesk.Revit.DB.View v, ReferenceArray references, DimensionStyleType type, string dimType, string arrowType)
         {
             switch (type)
             {
@@ -174,7 +174,7 @@ namespace Welvidor.RevitAPI.Annotation
                 default:
                     // Only the two linear style types are accepted; every other DimensionStyleType
                     // throws.
-                    throw new ArgumentException($"Dimension style type not linear or linear fixed.");
+                    throw new System.ArgumentException($"Dimension style type not linear or linear fixed.");
             }
         }
     }

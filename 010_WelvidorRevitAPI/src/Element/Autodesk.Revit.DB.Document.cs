@@ -55,7 +55,7 @@ namespace Welvidor.RevitAPI.Element
         /// <param name="line">The line where a man-made instance will be oriented along.</param>
         /// <param name="symbol">The symbol which stands for the new family instance.</param>
         /// <param name="specView">The view where the line parameters are evaluated.</param>
-        public static FamilyInstance NewFamilyInstance(this Document doc, Line line, FamilySymbol symbol, View specView)
+        public static FamilyInstance NewFamilyInstance(this Document doc, Line line, FamilySymbol symbol, Autodesk.Revit.DB.View specView)
         {
             if (doc == null) { throw new ArgumentNullException(nameof(doc)); }
             if (line == null) { throw new ArgumentNullException(nameof(line)); }
@@ -133,7 +133,7 @@ namespace Welvidor.RevitAPI.Element
         /// <param name="symbol">Family symbol to be placed.</param>
         /// <param name="specView">The view in which the symbol is to be placed.</param>
         /// <returns></returns>
-        public static FamilyInstance NewFamilyInstance(this Document doc, XYZ origin, FamilySymbol symbol, View specView)
+        public static FamilyInstance NewFamilyInstance(this Document doc, XYZ origin, FamilySymbol symbol, Autodesk.Revit.DB.View specView)
         {
             if (doc == null) { throw new ArgumentNullException(nameof(doc)); }
             if (origin == null) { throw new ArgumentNullException(nameof(origin)); }

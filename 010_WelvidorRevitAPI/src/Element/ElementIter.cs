@@ -618,7 +618,7 @@ namespace Welvidor.RevitAPI.Element
         /// <returns>A collection of element instances found within the specified cylinder.</returns>
         public static List<Autodesk.Revit.DB.Element> ElementInstancesInSearchCircle(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             Cylinder cylinder,
             List<BuiltInCategory> categories)
         {
@@ -650,7 +650,7 @@ namespace Welvidor.RevitAPI.Element
         /// <returns>A collection of element instances found within the specified cylinder.</returns>
         public static List<Autodesk.Revit.DB.Element> ElementInstancesInSearchCircle(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             Cylinder cylinder,
             List<BuiltInCategory> categories,
             bool allowDirectShapes)
@@ -740,7 +740,7 @@ namespace Welvidor.RevitAPI.Element
 
         public static List<Autodesk.Revit.DB.Element> ElementInstancesIntersecting(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             BoundingBoxXYZ bb,
             BuiltInCategory category)
         {
@@ -749,7 +749,7 @@ namespace Welvidor.RevitAPI.Element
 
         public static List<Autodesk.Revit.DB.Element> ElementInstancesIntersecting(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             BoundingBoxXYZ bb,
             BuiltInCategory category,
             bool allowDirectShapes)
@@ -820,7 +820,7 @@ namespace Welvidor.RevitAPI.Element
 
         public static List<Autodesk.Revit.DB.Element> ElementInstancesIntersecting(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             Outline outline,
             List<BuiltInCategory> categories)
         {
@@ -829,7 +829,7 @@ namespace Welvidor.RevitAPI.Element
 
         public static List<Autodesk.Revit.DB.Element> ElementInstancesIntersecting(
             this Document document,
-            View view,
+            Autodesk.Revit.DB.View view,
             Outline outline,
             List<BuiltInCategory> categories,
             bool allowDirectShapes)
@@ -901,7 +901,7 @@ namespace Welvidor.RevitAPI.Element
             this Document document,
             CurveArray curveArray,
             BuiltInCategory category,
-            View view,
+            Autodesk.Revit.DB.View view,
             BoundingBoxXYZ bb)
         {
             List<Autodesk.Revit.DB.Element> elements = document.ElementInstancesIntersecting(view, bb, category);
@@ -1866,13 +1866,13 @@ namespace Welvidor.RevitAPI.Element
                 .FirstOrDefault();
         }
 
-        public static List<View> ViewInstances(this Document document)
+        public static List<Autodesk.Revit.DB.View> ViewInstances(this Document document)
         {
-            ElementClassFilter classFilter = new ElementClassFilter(typeof(View));
+            ElementClassFilter classFilter = new ElementClassFilter(typeof(Autodesk.Revit.DB.View));
             FilteredElementCollector collector = new FilteredElementCollector(document);
             collector.WherePasses(classFilter);
             IList<Autodesk.Revit.DB.Element> elements = collector.ToElements();
-            List<View> results = [];
+            List<Autodesk.Revit.DB.View> results = [];
             if (elements == null)
             {
                 return results;
@@ -1883,7 +1883,7 @@ namespace Welvidor.RevitAPI.Element
                 // Views without a type id are skipped, and templates are excluded below.
                 if (element.GetTypeId() != ElementId.InvalidElementId)
                 {
-                    View view = element as View;
+                    Autodesk.Revit.DB.View view = element as Autodesk.Revit.DB.View;
                     if (!view.IsTemplate)
                     {
                         if (view != null)
@@ -1897,24 +1897,24 @@ namespace Welvidor.RevitAPI.Element
             return results;
         }
 
-        public static List<View> ViewInstances(
+        public static List<Autodesk.Revit.DB.View> ViewInstances(
             this Document document,
             BuiltInCategory category,
             ViewType viewType)
         {
             ElementCategoryFilter characterFilter = new ElementCategoryFilter(category);
-            ElementClassFilter classFilter = new ElementClassFilter(typeof(View));
+            ElementClassFilter classFilter = new ElementClassFilter(typeof(Autodesk.Revit.DB.View));
             LogicalAndFilter filterRule = new LogicalAndFilter(characterFilter, classFilter);
             FilteredElementCollector collector = new FilteredElementCollector(document);
             collector.WherePasses(filterRule);
             IList<Autodesk.Revit.DB.Element> elements = collector.ToElements();
-            List<View> results = [];
+            List<Autodesk.Revit.DB.View> results = [];
             foreach (Autodesk.Revit.DB.Element element in elements)
             {
                 // Views without a type id are skipped. Only non-templates of viewType are kept.
                 if (element.GetTypeId() != ElementId.InvalidElementId)
                 {
-                    View view = (View)element;
+                    Autodesk.Revit.DB.View view = (Autodesk.Revit.DB.View)element;
                     if (!view.IsTemplate && view.ViewType == viewType)
                     {
                         results.Add(view);
@@ -1925,19 +1925,19 @@ namespace Welvidor.RevitAPI.Element
             return results;
         }
 
-        public static List<View> ViewTemplateInstances(
+        public static List<Autodesk.Revit.DB.View> ViewTemplateInstances(
             this Document document,
             BuiltInCategory category,
             ViewType viewType)
         {
             ElementCategoryFilter characterFilter = new ElementCategoryFilter(category);
-            ElementClassFilter classFilter = new ElementClassFilter(typeof(View));
+            ElementClassFilter classFilter = new ElementClassFilter(typeof(Autodesk.Revit.DB.View));
             LogicalAndFilter filterRule = new LogicalAndFilter(characterFilter, classFilter);
             FilteredElementCollector collector = new FilteredElementCollector(document);
             collector.WherePasses(filterRule);
             IList<Autodesk.Revit.DB.Element> elements = collector.ToElements();
-            List<View> results = [];
-            foreach (View view in elements)
+            List<Autodesk.Revit.DB.View> results = [];
+            foreach (Autodesk.Revit.DB.View view in elements)
             {
                 if (view.IsTemplate)
                 {

@@ -21,7 +21,7 @@ namespace Welvidor.RevitAPI.Element
         /// <param name="c">Color to which show the elements.</param>
         /// <param name="v">Current view.</param>
         /// <param name="elements">List of elements to colorize.</param>
-        public ElementsTemporaryGraphicOverride(OverrideType ot, Color c, View v, List<Autodesk.Revit.DB.Element> elements)
+        public ElementsTemporaryGraphicOverride(OverrideType ot, Color c, Autodesk.Revit.DB.View v, List<Autodesk.Revit.DB.Element> elements)
             : this(ot, v)
         {
             // The private constructor runs first, so view and doc are set before SetOverride uses
@@ -38,7 +38,7 @@ namespace Welvidor.RevitAPI.Element
         /// <param name="c">Color to which show the elements.</param>
         /// <param name="v">Current view.</param>
         /// <param name="element">The element to colorize.</param>
-        public ElementsTemporaryGraphicOverride(OverrideType ot, Color c, View v, Autodesk.Revit.DB.Element element)
+        public ElementsTemporaryGraphicOverride(OverrideType ot, Color c, Autodesk.Revit.DB.View v, Autodesk.Revit.DB.Element element)
             : this(ot, v)
         {
             // A single element is wrapped in a one-item list so both constructors share the same
@@ -46,7 +46,7 @@ namespace Welvidor.RevitAPI.Element
             SetOverride(ot, c, new List<Autodesk.Revit.DB.Element>(1) { element });
         }
 
-        private ElementsTemporaryGraphicOverride(OverrideType ot, View v)
+        private ElementsTemporaryGraphicOverride(OverrideType ot, Autodesk.Revit.DB.View v)
         {
             // A null view fails the same check as an invalid one and throws ArgumentException, not
             // ArgumentNullException.
@@ -58,7 +58,7 @@ namespace Welvidor.RevitAPI.Element
 
         private Dictionary<ElementId, Color> oldProjectionLineColors;
         private OverrideType type;
-        private View view;
+        private Autodesk.Revit.DB.View view;
         private Document doc;
 
         /// <summary>

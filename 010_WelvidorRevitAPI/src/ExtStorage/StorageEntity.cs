@@ -28,12 +28,12 @@ namespace Welvidor.RevitAPI.ExtStorage
             return new StorageEntity() { ApiEntity = entity };
         }
 
-        public void SaveTo(Element targetElement)
+        public void SaveTo(Autodesk.Revit.DB.Element targetElement)
         {
             SaveTo(targetElement, false);
         }
 
-        public void SaveTo(Element targetElement, bool forceSave)
+        public void SaveTo(Autodesk.Revit.DB.Element targetElement, bool forceSave)
         {
             // Without forceSave nothing is written unless a field value actually changed, which
             // avoids a needless write to the element.

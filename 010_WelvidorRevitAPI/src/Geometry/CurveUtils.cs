@@ -15,7 +15,7 @@ namespace Welvidor.RevitAPI.Geometry
         /// <param name="ls">style to apply to resulting curve</param>
         /// <param name="overrideStyle">flag whether style is overridden (or hard-bound to the detail curve)</param>
         /// <returns>new Revit detail curve</returns>
-        public static DetailCurve CreateNewDetailCurve(View view, Curve curve, LineStyle ls, bool overrideStyle = false)
+        public static DetailCurve CreateNewDetailCurve(Autodesk.Revit.DB.View view, Curve curve, LineStyle ls, bool overrideStyle = false)
         {
             // The curve is created first so that the graphics style built next can be assigned to
             // an existing element.

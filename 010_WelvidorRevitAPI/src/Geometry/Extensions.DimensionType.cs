@@ -61,7 +61,7 @@ namespace Welvidor.RevitAPI.Geometry
          var param = dimensionType.get_Parameter( BuiltInParameter.LINE_COLOR );
 
          if( param != null && !param.IsReadOnly ) {
-            param.Set( colorCode );
+            param.Set( (int)colorCode );
          }
       }
 

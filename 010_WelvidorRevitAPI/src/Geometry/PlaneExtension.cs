@@ -16,7 +16,7 @@ namespace Welvidor.RevitAPI.Geometry
         /// <param name="point"></param>
         /// <param name="doc"></param>
         /// <returns></returns>
-        public static Plane Create(XYZ normal, XYZ point, Document doc)
+        public static Plane Create(this XYZ normal, XYZ point, Document doc)
         {
             // The document argument plays no part; this overload builds the same plane as the
             // two-argument one.
@@ -30,7 +30,7 @@ namespace Welvidor.RevitAPI.Geometry
         /// <param name="normal"></param>
         /// <param name="point"></param>
         /// <returns></returns>
-        public static Plane Create(XYZ normal, XYZ point)
+        public static Plane Create(this XYZ normal, XYZ point)
         {
             var plane = Plane.CreateByNormalAndOrigin(normal, point);
             return plane;

@@ -8,7 +8,7 @@ namespace Welvidor.RevitAPI.Unit.ForgeEmulate
 		/// <summary>
 		/// Each extension maps through the older enum value held by the object or id.
 		/// </summary>
-		public static ForgeTypeId GetUnitTypeId(this Parameter p)
+		public static ForgeTypeId GetUnitTypeId(this Autodesk.Revit.DB.Parameter p)
 		{
 			return UnitUtils.GetUnitTypeId(p.DisplayUnitType);
 		}

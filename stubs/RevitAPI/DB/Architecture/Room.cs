@@ -1,0 +1,24 @@
+// Stand-in for the host's (Autodesk Revit) rooms and the spatial element base class.
+namespace Autodesk.Revit.DB
+{
+    public partial class SpatialElement : Element
+    {
+        public SpatialElement(Document document) : base(document)
+        {
+        }
+
+        public double Area { get; set; }
+
+        public string Number { get; set; }
+    }
+}
+
+namespace Autodesk.Revit.DB.Architecture
+{
+    public partial class Room : SpatialElement
+    {
+        public Room(Document document) : base(document)
+        {
+        }
+    }
+}

@@ -1,0 +1,144 @@
+// Stand-in for the host's (Autodesk Revit) categories: the document settings hold one category per
+// built-in category, each with its subcategories and graphics styles.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Settings
+    {
+        internal Settings(Document document)
+        {
+            Categories = new Categories(document);
+        }
+
+        public Categories Categories { get; }
+    }
+
+    public partial class Categories : IEnumerable
+    {
+        private readonly Document document;
+        private readonly Dictionary<int, Category> items = new Dictionary<int, Category>();
+
+        internal Categories(Document document)
+        {
+            this.document = document;
+        }
+
+        public Category this[BuiltInCategory categoryId]
+        {
+            get => Get(categoryId);
+        }
+
+        private Category Get(BuiltInCategory categoryId)
+        {
+            if (!items.TryGetValue((int)categoryId, out var c))
+            {
+                items[(int)categoryId] = c = new Category(document, new ElementId(categoryId), categoryId.ToString().Replace("OST_", ""), null);
+            }
+            return c;
+        }
+
+        public Category this[string name] => items.Values.FirstOrDefault(c => c.Name == name);
+
+        public int Size => items.Count;
+
+        public Category NewSubcategory(Category parentCategory, string name)
+        {
+            if (parentCategory.SubCategories.Contains(name))
+            {
+                throw new Exceptions.ArgumentException("The subcategory already exists.");
+            }
+            var sub = new Category(document, null, name, parentCategory);
+            parentCategory.SubCategories.Insert(name, sub);
+            return sub;
+        }
+
+        public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+    }
+
+    public partial class Category
+    {
+        private readonly Dictionary<GraphicsStyleType, GraphicsStyle> styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
+        private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
+        private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
+
+        internal Category(Document document, ElementId id, string name, Category parent)
+        {
+            Document = document;
+            Name = name;
+            Parent = parent;
+            // A subcategory is backed by its projection graphics style, whose id it shares.
+            Id = id ?? GetGraphicsStyle(GraphicsStyleType.Projection).Id;
+        }
+
+        public Document Document { get; }
+
+        public ElementId Id { get; }
+
+        public string Name { get; }
+
+        public Category Parent { get; }
+
+        public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
+
+        public Color LineColor { get; set; } = new Color(0, 0, 0);
+
+        public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out var w) ? w : (int?)null;
+
+        public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
+
+        public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => linePatterns.TryGetValue(graphicsStyleType, out var p) ? p : ElementId.InvalidElementId;
+
+        public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
+
+        public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
+        {
+            if (!styles.TryGetValue(graphicsStyleType, out var s))
+            {
+                styles[graphicsStyleType] = s = new GraphicsStyle(Document) { GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType, Name = Name };
+            }
+            return s;
+        }
+    }
+
+    public partial class CategoryNameMap : IEnumerable
+    {
+        private readonly Dictionary<string, Category> items = new Dictionary<string, Category>();
+
+        public bool Contains(string key) => items.ContainsKey(key);
+
+        public bool Insert(string key, Category item)
+        {
+            if (items.ContainsKey(key)) return false;
+            items[key] = item;
+            return true;
+        }
+
+        public Category this[string key] => items.TryGetValue(key, out var c) ? c : null;
+
+        public int Size => items.Count;
+
+        public bool IsEmpty => items.Count == 0;
+
+        public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+    }
+
+    public enum GraphicsStyleType
+    {
+        Projection,
+        Cut
+    }
+
+    public partial class GraphicsStyle : Element
+    {
+        public GraphicsStyle(Document document) : base(document)
+        {
+        }
+
+        public Category GraphicsStyleCategory { get; set; }
+
+        public GraphicsStyleType GraphicsStyleType { get; set; }
+    }
+}

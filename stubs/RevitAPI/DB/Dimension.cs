@@ -1,0 +1,80 @@
+// Stand-in for the host's (Autodesk Revit) dimensions and dimension types. The stand-in keeps a
+// dimension's references and line; it draws nothing.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum DimensionStyleType
+    {
+        Linear,
+        Angular,
+        Radial,
+        ArcLength,
+        SpotElevation,
+        SpotCoordinate,
+        SpotSlope,
+        Diameter,
+        LinearFixed,
+        Alignment
+    }
+
+    public partial class DimensionType : ElementType
+    {
+        public DimensionType(Document document) : base(document)
+        {
+        }
+
+        public DimensionStyleType StyleType { get; set; }
+
+        public override ElementType Duplicate(string name)
+        {
+            var copy = new DimensionType(Document) { StyleType = StyleType };
+            CopyTo(copy, name);
+            return copy;
+        }
+    }
+
+    public partial class Dimension : Element
+    {
+        /// <summary>Stand-in: a dimension in the view along the curve, between the references.</summary>
+        public Dimension(Document document, View view, Curve curve, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
+        {
+            OwnerViewId = view?.Id ?? ElementId.InvalidElementId;
+            Curve = curve;
+            DimensionType = dimensionType;
+            TypeId = dimensionType?.Id ?? ElementId.InvalidElementId;
+            foreach (var r in references)
+            {
+                References.Append(r);
+            }
+        }
+
+        public Curve Curve { get; }
+
+        public DimensionType DimensionType { get; }
+
+        public ReferenceArray References { get; } = new ReferenceArray();
+
+        public bool AreReferencesAvailable => References.Cast<Reference>().All(r => Document.GetElement(r.ElementId) != null);
+
+        internal override bool DependsOn(ElementId id) => base.DependsOn(id) || References.Cast<Reference>().Any(r => r.ElementId == id);
+    }
+
+    public partial class AngularDimension : Dimension
+    {
+        private AngularDimension(Document document, View view, Arc arc, IList<Reference> references, DimensionType type)
+            : base(document, view, arc, references, type)
+        {
+        }
+
+        public static AngularDimension Create(Document document, View dbView, Arc arc, IList<Reference> references, DimensionType dimensionStyle)
+        {
+            if (references.Count < 2)
+            {
+                throw new Exceptions.ArgumentException("An angular dimension needs two references.");
+            }
+            return new AngularDimension(document, dbView, arc, references, dimensionStyle);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the host's (Autodesk Revit) element locations: a point or a curve.
+namespace Autodesk.Revit.DB
+{
+    public abstract partial class Location
+    {
+    }
+
+    public partial class LocationPoint : Location
+    {
+        public LocationPoint(XYZ point)
+        {
+            Point = point;
+        }
+
+        public XYZ Point { get; set; }
+
+        public double Rotation { get; set; }
+    }
+
+    public partial class LocationCurve : Location
+    {
+        public LocationCurve(Curve curve)
+        {
+            Curve = curve;
+        }
+
+        public Curve Curve { get; set; }
+    }
+}

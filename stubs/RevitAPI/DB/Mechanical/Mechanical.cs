@@ -1,0 +1,35 @@
+// Stand-in for the host's (Autodesk Revit) mechanical (duct) systems, their types and spaces.
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public enum DuctSystemType
+    {
+        UndefinedSystemType = (int)MEPSystemClassification.UndefinedSystemClassification,
+        SupplyAir = (int)MEPSystemClassification.SupplyAir,
+        ReturnAir = (int)MEPSystemClassification.ReturnAir,
+        ExhaustAir = (int)MEPSystemClassification.ExhaustAir,
+        OtherAir = (int)MEPSystemClassification.OtherAir
+    }
+
+    public partial class MechanicalSystem : MEPSystem
+    {
+        public MechanicalSystem(Document document) : base(document)
+        {
+        }
+
+        public DuctSystemType SystemType { get; set; }
+    }
+
+    public partial class MechanicalSystemType : MEPSystemType
+    {
+        public MechanicalSystemType(Document document) : base(document)
+        {
+        }
+    }
+
+    public partial class Space : SpatialElement
+    {
+        public Space(Document document) : base(document)
+        {
+        }
+    }
+}

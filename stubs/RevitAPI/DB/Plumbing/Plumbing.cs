@@ -1,0 +1,34 @@
+// Stand-in for the host's (Autodesk Revit) piping systems and their types.
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public enum PipeSystemType
+    {
+        UndefinedSystemType = (int)MEPSystemClassification.UndefinedSystemClassification,
+        SupplyHydronic = (int)MEPSystemClassification.SupplyHydronic,
+        ReturnHydronic = (int)MEPSystemClassification.ReturnHydronic,
+        DomesticHotWater = (int)MEPSystemClassification.DomesticHotWater,
+        DomesticColdWater = (int)MEPSystemClassification.DomesticColdWater,
+        Sanitary = (int)MEPSystemClassification.Sanitary,
+        Vent = (int)MEPSystemClassification.Vent,
+        FireProtectWet = (int)MEPSystemClassification.FireProtectWet,
+        FireProtectDry = (int)MEPSystemClassification.FireProtectDry,
+        OtherPipe = (int)MEPSystemClassification.OtherPipe,
+        Global = 100
+    }
+
+    public partial class PipingSystem : MEPSystem
+    {
+        public PipingSystem(Document document) : base(document)
+        {
+        }
+
+        public PipeSystemType SystemType { get; set; }
+    }
+
+    public partial class PipingSystemType : MEPSystemType
+    {
+        public PipingSystemType(Document document) : base(document)
+        {
+        }
+    }
+}

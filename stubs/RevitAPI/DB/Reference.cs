@@ -1,0 +1,36 @@
+// Stand-in for the host's (Autodesk Revit) geometry references: a reference names the element it
+// points to.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Reference
+    {
+        public Reference(Element element)
+        {
+            ElementId = element.Id;
+        }
+
+        public ElementId ElementId { get; }
+
+        public ElementId LinkedElementId { get; } = ElementId.InvalidElementId;
+
+        public bool IsReadOnly => false;
+    }
+
+    public partial class ReferenceArray : IEnumerable
+    {
+        private readonly List<Reference> items = new List<Reference>();
+
+        public int Size => items.Count;
+
+        public bool IsEmpty => items.Count == 0;
+
+        public Reference get_Item(int index) => items[index];
+
+        public void Append(Reference item) => items.Add(item);
+
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's (Autodesk Revit) structural usage of a placed family instance.
+namespace Autodesk.Revit.DB.Structure
+{
+    public enum StructuralType
+    {
+        NonStructural,
+        Beam,
+        Brace,
+        Column,
+        Footing,
+        UnknownFraming
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host's (Autodesk Revit) Idling event arguments.
+using System;
+
+namespace Autodesk.Revit.UI.Events
+{
+    public partial class IdlingEventArgs : EventArgs
+    {
+        public void SetRaiseWithoutDelay() => RaiseWithoutDelay = true;
+
+        internal bool RaiseWithoutDelay { get; private set; }
+    }
+}
