@@ -45,10 +45,9 @@ namespace Welvidor.RevitAPI.Common
                 }
 
                 double rad = Unit.ForgeEmulate.UnitUtils.ConvertToInternalUnits(radius_mm, Unit.ForgeEmulate.UnitTypeId.Millimeters);
-                // The circle goes into doc.ActiveView, not into the view given to the constructor.
-                // It lies in the plane of the active view.
-                Arc arc = Arc.Create(point, rad, 0, 2 * System.Math.PI, doc.ActiveView.RightDirection, doc.ActiveView.UpDirection);
-                DetailCurve detailCurve = doc.Create.NewDetailCurve(doc.ActiveView, arc);
+                // The circle goes into the view given to the constructor, in the plane of that view.
+                Arc arc = Arc.Create(point, rad, 0, 2 * System.Math.PI, view.RightDirection, view.UpDirection);
+                DetailCurve detailCurve = doc.Create.NewDetailCurve(view, arc);
 
                 if (createTransaction)
                 {

@@ -69,7 +69,7 @@ namespace Welvidor.RevitAPI.Element {
             using (var tr = new Transaction(elem.Document)) {
                 try {
                     OverrideGraphicSettings ogs =
-                        elem.Document.ActiveView.GetElementOverrides(elem.Id);
+                        v.GetElementOverrides(elem.Id);
 
                     // With internalTr false, the caller must already have a transaction open.
                     // Otherwise SetElementOverrides throws and the method returns null.

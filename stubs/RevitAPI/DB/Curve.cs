@@ -185,13 +185,14 @@ namespace Autodesk.Revit.DB
             {
                 return base.Intersect(curve, out resultArray);
             }
-            resultArray = null;
+            resultArray = new IntersectionResultArray();
             var n = direction.CrossProduct(other.direction);
             var w = other.origin.Subtract(origin);
             if (n.IsZeroLength())
             {
                 if (!w.CrossProduct(direction).IsZeroLength())
                 {
+                    resultArray = null;
                     return SetComparisonResult.Disjoint;
                 }
                 if (!IsBound || !other.IsBound)
@@ -203,6 +204,7 @@ namespace Autodesk.Revit.DB
                 double lo = Math.Min(a0, a1), hi = Math.Max(a0, a1);
                 if (hi < start - 1e-9 || lo > end + 1e-9)
                 {
+                    resultArray = null;
                     return SetComparisonResult.Disjoint;
                 }
                 if (Math.Abs(lo - start) < 1e-9 && Math.Abs(hi - end) < 1e-9) return SetComparisonResult.Equal;
@@ -212,6 +214,7 @@ namespace Autodesk.Revit.DB
             }
             if (Math.Abs(w.DotProduct(n)) > 1e-9 * Math.Max(1, w.GetLength()))
             {
+                resultArray = null;
                 return SetComparisonResult.Disjoint;
             }
             double nn = n.DotProduct(n);
@@ -219,9 +222,9 @@ namespace Autodesk.Revit.DB
             double s = w.CrossProduct(direction).DotProduct(n) / nn;
             if ((IsBound && (t < start - 1e-9 || t > end + 1e-9)) || (other.IsBound && (s < other.start - 1e-9 || s > other.end + 1e-9)))
             {
+                resultArray = null;
                 return SetComparisonResult.Disjoint;
             }
-            resultArray = new IntersectionResultArray();
             resultArray.Append(new IntersectionResult { XYZPoint = At(t), Parameter = t, UVPoint = new UV(t, s) });
             return SetComparisonResult.Overlap;
         }

@@ -92,13 +92,11 @@ namespace Autodesk.Revit.DB
         UT_Moment_of_Inertia,
         UT_Number,
         UT_Period,
-        UT_PipeDimension,
         UT_PipeInsulationThickness,
         UT_PipeMass,
         UT_PipeMassPerUnitLength,
         UT_PipeSize,
         UT_Pipe_Dimension,
-        UT_PipingMass,
         UT_Piping_Density,
         UT_Piping_Flow,
         UT_Piping_Friction,
@@ -137,6 +135,10 @@ namespace Autodesk.Revit.DB
         UT_Warping_Constant,
         UT_Weight,
         UT_Weight_per_Unit_Length,
-        UT_WireSize
+        UT_WireSize,
+
+        // Second names that the code uses for units listed above: same values.
+        UT_PipeDimension = UT_Pipe_Dimension,
+        UT_PipingMass = UT_PipeMass
     }
 }
