@@ -7,8 +7,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Revit.AHU;
-using BelviLix.Plugins.Revit.Dalvivia.AHU;
-using BelviLix.Plugins.Revit.Duct;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Models.AHU;
 using System.Windows;

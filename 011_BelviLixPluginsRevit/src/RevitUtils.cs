@@ -6,8 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
-using BelviLix.DalviviaUtils;
-using BelviLix.DalviviaUtils.Resources;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using Welvidor.RevitCommonUtils;

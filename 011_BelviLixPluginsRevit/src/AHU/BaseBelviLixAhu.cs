@@ -5,7 +5,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Models.AHU;
-using Welvidor.RevitAPI.Model;
 using Welvidor.RevitAPI.Unit;
 using Welvidor.RevitCommonUtils;
 using System;

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using BelviLix.Plugins.Revit.CreateFamily;
-using BelviLix.Plugins.Revit.Utils.Helpers.Types;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Collections.Generic;

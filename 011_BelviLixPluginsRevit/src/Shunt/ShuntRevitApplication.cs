@@ -7,11 +7,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using BelviLix.PluginSupport;
 using BelviLix.Plugins.Application.Shunt;
 using BelviLix.Plugins.Application.Shunt.ModelData;
-using BelviLix.Plugins.Commands.Shunt;
-using BelviLix.Plugins.Interfaces.IoC;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.CustomerData;
 

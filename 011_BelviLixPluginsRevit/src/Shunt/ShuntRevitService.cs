@@ -17,8 +17,6 @@ using BelviLix.Plugins.Models.Shunt;
 using BelviLix.Plugins.QPD;
 using BelviLix.Plugins.Revit.Filters;
 using BelviLix.Plugins.Revit.Selections;
-using Welvidor.RevitApi.Extension;
-using Welvidor.RevitApi.QPD;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.ExtStorage;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;

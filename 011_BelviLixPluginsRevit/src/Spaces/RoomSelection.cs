@@ -5,7 +5,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.UI.Selection;
 using BelviLix.Plugins.Common;
-using BelviLix.Plugins.Common.CustomerData;
 using BelviLix.Plugins.Models.CustomerData;
 using BelviLix.Plugins.Models.Spaces;
 using BelviLix.Plugins.Revit.Filters;
