@@ -1,0 +1,15 @@
+// Stand-in for the host's (Autodesk Revit) UI application handed to add-ins at start-up.
+using Autodesk.Revit.ApplicationServices;
+
+namespace Autodesk.Revit.UI
+{
+    public partial class UIControlledApplication
+    {
+        public UIControlledApplication(ControlledApplication controlledApplication)
+        {
+            ControlledApplication = controlledApplication;
+        }
+
+        public ControlledApplication ControlledApplication { get; }
+    }
+}
