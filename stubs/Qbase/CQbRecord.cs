@@ -7,10 +7,10 @@ namespace Qbase
 {
     public class CQbRecord
     {
-        public uint ClassId;
-        public string Id;
-        public Dictionary<short, string[]> Values = new Dictionary<short, string[]>();
-        public byte[] Attachment;
+        internal uint ClassId;
+        internal string Id;
+        internal Dictionary<short, string[]> Values = new Dictionary<short, string[]>();
+        internal byte[] Attachment;
 
         public void reset()
         {
