@@ -20,6 +20,10 @@ namespace BelviLix.Plugins
 
 		private readonly Utils.PipeSystemType pipeSystemType;
 
+		public BelviLixProjectSystem(string id, string name, MagiDefines.EWA_SystemType systemTypeId) : this(id, name, systemTypeId, string.Empty)
+		{
+		}
+
 		public BelviLixProjectSystem(string id, string name, MagiDefines.EWA_SystemType systemTypeId, string userCode)
 		{
 			this.id = id;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using BelviLix.Plugins.Common;
 using BelviLix.Plugins.Models;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 using Welvidor.RevitCommonUtils.Geometries;
 using BelviLix.Plugins.QPD;
 using BelviLix.Plugins.Application.ProgressBar;

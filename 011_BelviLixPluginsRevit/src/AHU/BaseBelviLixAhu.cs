@@ -16,11 +16,11 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
 using System.Xml.Serialization;
-using Utils;
+using static BelviLix.Plugins.Utils;
 using Document = Autodesk.Revit.DB.Document;
 using Line = Autodesk.Revit.DB.Line;
 using ModelProperty = BelviLix.Plugins.Models.AHU.ModelProperty;
-using PipeSystemType = Utils.PipeSystemType;
+using PipeSystemType = BelviLix.Plugins.Utils.PipeSystemType;
 using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 using Welvidor;
 using BelviLix.Plugins.QPD;
 using Welvidor.RevitCommonUtils;

@@ -10,7 +10,7 @@ using Autodesk.Revit.DB.Electrical;
 using BelviLix.Plugins.Application;
 using BelviLix.Plugins.Application.Hood;
 using BelviLix.Plugins.Application.ProgressBar;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 using BelviLix.Plugins.Models.Hood;
 using BelviLix.Plugins.Models.Log;
 using BelviLix.Plugins.QPD;

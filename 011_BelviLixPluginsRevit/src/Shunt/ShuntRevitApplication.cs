@@ -13,7 +13,7 @@ using BelviLix.Plugins.Application.Shunt.ModelData;
 using BelviLix.Plugins.Commands.Shunt;
 using BelviLix.Plugins.Interfaces.IoC;
 using BelviLix.Plugins.Models;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 
 namespace BelviLix.Plugins.Revit.Shunt
 {

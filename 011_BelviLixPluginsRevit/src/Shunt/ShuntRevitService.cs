@@ -24,7 +24,7 @@ using Welvidor.RevitAPI.ExtStorage;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using Welvidor.RevitCommonUtils;
 using BelviLixProject = BelviLix.Plugins.Models.Shunt.BelviLixProject;
-using BelviLixProjectSystem = BelviLix.Plugins.Models.Shunt.BelviLixProjectSystem;
+using BelviLixProjectSystem = BelviLix.Plugins.BelviLixProjectSystem;
 using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
 using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
 

@@ -8,7 +8,7 @@ using Autodesk.Revit.UI.Selection;
 using BelviLix.Plugins.Revit.Filters;
 using BelviLix.Plugins.Revit.Selections;
 using Application = Autodesk.Revit.ApplicationServices.Application;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 
 namespace BelviLix.Plugins.Revit.Spaces
 {

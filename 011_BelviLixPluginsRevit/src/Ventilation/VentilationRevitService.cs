@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Models.Ventilation;
 using BelviLix.Plugins.Models;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 using BelviLix.Plugins.QPD;
 using BelviLix.Plugins.Application.Ventilation;
 using BelviLix.Plugins.Common;

@@ -17,7 +17,8 @@ namespace BelviLix.Plugins.Models.Spaces
 			None = 0,
 			Insert = 1,
 			Update = 2,
-			Delete = 3
+			Delete = 3,
+			Edit = Update
 		}
 		/// <summary>
 		/// Instance ID.
