@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Windows.Media.Media3D;
 using System.Xml.Serialization;
 using PipeSystemType = BelviLix.Plugins.Utils.PipeSystemType;
 
@@ -22,6 +21,9 @@ namespace BelviLix.Plugins.Models.AHU
 			Properties = new ModelProperties();
 			ConnectionType = string.Empty;
 			ConnectionStatus = true;
+			PositionInMainPartCS = new ConnectionVector();
+			DirectionInMainPartCS = new ConnectionVector();
+			NormalInMainPartCS = new ConnectionVector();
 		}
 
 		public AhuConnection(string id) : this()
@@ -31,7 +33,7 @@ namespace BelviLix.Plugins.Models.AHU
 
 		/// <param name="dim1">Diameter, or width of a rectangular connection.</param>
 		/// <param name="dim2">0 for a circular connection, else the height.</param>
-		public AhuConnection(string id, string systemType, string systemId, double dim1, double dim2, Point3D position, Vector3D direction, Vector3D normal, string connectionType) : this(id)
+		public AhuConnection(string id, string systemType, string systemId, double dim1, double dim2, ConnectionVector position, ConnectionVector direction, ConnectionVector normal, string connectionType) : this(id)
 		{
 			SystemType = systemType;
 			SystemID = systemId;
@@ -65,9 +67,9 @@ namespace BelviLix.Plugins.Models.AHU
 		/// "duct" or "pipe".
 		/// </summary>
 		[DataMember] public string ConnectionType { get; set; }
-		[DataMember] public Point3D PositionInMainPartCS { get; set; }
-		[DataMember] public Vector3D DirectionInMainPartCS { get; set; }
-		[DataMember] public Vector3D NormalInMainPartCS { get; set; }
+		[DataMember] public ConnectionVector PositionInMainPartCS { get; set; }
+		[DataMember] public ConnectionVector DirectionInMainPartCS { get; set; }
+		[DataMember] public ConnectionVector NormalInMainPartCS { get; set; }
 		[DataMember] public double Dimension1 { get; set; }
 		[DataMember] public double Dimension2 { get; set; }
 

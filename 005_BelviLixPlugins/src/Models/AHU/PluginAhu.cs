@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Windows.Media.Media3D;
 using System.Xml.Serialization;
 
 namespace BelviLix.Plugins.Models.AHU
@@ -214,13 +213,38 @@ namespace BelviLix.Plugins.Models.AHU
 		public IEnumerable<AhuConnection> GetSupplyAndOutdoorConnections()
 		{
 			var airSides = new AirSides();
-			return Connections.Where(c => airSides.GetSide(c.GetSystemTypeEWA()) == airSides.SupplyAirSide);
+			return Connections.Where(c => GetSide(airSides, c.GetSystemTypeEWA()) == airSides.SupplyAirSide);
 		}
 
 		public IEnumerable<AhuConnection> GetExhaustAndExtractConnections()
 		{
 			var airSides = new AirSides();
-			return Connections.Where(c => airSides.GetSide(c.GetSystemTypeEWA()) == airSides.ExtractAirSide);
+			return Connections.Where(c => GetSide(airSides, c.GetSystemTypeEWA()) == airSides.ExtractAirSide);
+		}
+
+		/// <summary>
+		/// The side of a unit that a system type belongs to, null for other types.
+		/// </summary>
+		private static AirSide GetSide(AirSides airSides, MagiDefines.EWA_SystemType systemType)
+		{
+			switch (systemType)
+			{
+				case MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR:
+				case MagiDefines.EWA_SystemType.ESTYPE_OUTSIDEAIR:
+					return airSides.SupplyAirSide;
+				case MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR:
+				case MagiDefines.EWA_SystemType.ESTYPE_EXHAUSTAIR:
+					return airSides.ExtractAirSide;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The system of the type found on the side, or an empty one.
+		/// </summary>
+		private static AirSideSystem GetSystem(AirSide side, MagiDefines.EWA_SystemType systemType)
+		{
+			return side.Systems.FirstOrDefault(s => s.SystemType == systemType) ?? new AirSideSystem { SystemType = systemType, SystemID = string.Empty };
 		}
 
 		/// <summary>
@@ -247,10 +271,10 @@ namespace BelviLix.Plugins.Models.AHU
 		{
 			AirSide supplySide = airSides.SupplyAirSide;
 			AirSide extractSide = airSides.ExtractAirSide;
-			double dpSupply = supplySide.GetPressureDrop(MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR);
-			double dpOutdoor = supplySide.GetPressureDrop(MagiDefines.EWA_SystemType.ESTYPE_OUTSIDEAIR);
-			double dpExtract = extractSide.GetPressureDrop(MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR);
-			double dpExhaust = extractSide.GetPressureDrop(MagiDefines.EWA_SystemType.ESTYPE_EXHAUSTAIR);
+			double dpSupply = GetSystem(supplySide, MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR).PressureDrop_Pa;
+			double dpOutdoor = GetSystem(supplySide, MagiDefines.EWA_SystemType.ESTYPE_OUTSIDEAIR).PressureDrop_Pa;
+			double dpExtract = GetSystem(extractSide, MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR).PressureDrop_Pa;
+			double dpExhaust = GetSystem(extractSide, MagiDefines.EWA_SystemType.ESTYPE_EXHAUSTAIR).PressureDrop_Pa;
 			if (!separateInletAndOutlet)
 			{
 				dpSupply += dpOutdoor;
@@ -259,8 +283,8 @@ namespace BelviLix.Plugins.Models.AHU
 				dpExhaust = 0;
 			}
 
-			Properties.SetPropertyValue("AirFlowSupply_ls", supplySide.GetAirflow(MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR));
-			Properties.SetPropertyValue("AirFlowExtract_ls", extractSide.GetAirflow(MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR));
+			Properties.SetPropertyValue("AirFlowSupply_ls", GetSystem(supplySide, MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR).AirFlow_ls);
+			Properties.SetPropertyValue("AirFlowExtract_ls", GetSystem(extractSide, MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR).AirFlow_ls);
 			Properties.SetPropertyValue("PressureDropSupply_Pa", dpSupply);
 			Properties.SetPropertyValue("PressureDropOutdoor_Pa", dpOutdoor);
 			Properties.SetPropertyValue("PressureDropExtract_Pa", dpExtract);
@@ -269,7 +293,7 @@ namespace BelviLix.Plugins.Models.AHU
 			foreach (MagiDefines.EWA_SystemType systemType in new[] { MagiDefines.EWA_SystemType.ESTYPE_OUTSIDEAIR, MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR,
 				MagiDefines.EWA_SystemType.ESTYPE_EXHAUSTAIR, MagiDefines.EWA_SystemType.ESTYPE_EXTRACTAIR })
 			{
-				AirSide side = airSides.GetSide(systemType);
+				AirSide side = GetSide(airSides, systemType);
 				if (!side.SystemFound(systemType))
 				{
 					continue;
@@ -278,11 +302,11 @@ namespace BelviLix.Plugins.Models.AHU
 				AhuConnection connection = Connections.Find(c => c.IsDuctConnection() && c.SystemTypeID == systemTypeId);
 				if (connection == null)
 				{
-					connection = new AhuConnection(systemTypeId, string.Empty, string.Empty, 0, 0, new Point3D(), new Vector3D(), new Vector3D(), "duct") { SystemTypeID = systemTypeId };
+					connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct" };
 					Connections.Add(connection);
 				}
-				connection.SystemID = side.GetSystemId(systemType);
-				connection.Qv_ls = side.GetAirflow(systemType);
+				connection.SystemID = GetSystem(side, systemType).SystemID;
+				connection.Qv_ls = GetSystem(side, systemType).AirFlow_ls;
 			}
 		}
 
@@ -296,10 +320,11 @@ namespace BelviLix.Plugins.Models.AHU
 			foreach (AhuConnection connection in Connections.Where(c => c.IsDuctConnection()))
 			{
 				MagiDefines.EWA_SystemType systemType = connection.GetSystemTypeEWA();
-				AirSide side = airSides.GetSide(systemType);
+				AirSide side = GetSide(airSides, systemType);
 				if (side != null)
 				{
-					side.AddSystem(systemType, connection.SystemID, GetAirflowFromDuct(connection), GetPressureDropFromDuct(connection, 0));
+					side.AddSystem(new AirSideSystem { SystemType = systemType, SystemID = connection.SystemID,
+						AirFlow_ls = GetAirflowFromDuct(connection), PressureDrop_Pa = GetPressureDropFromDuct(connection, 0) });
 				}
 			}
 			SetConfiguratorInputValues(airSides, separateInletAndOutlet);
@@ -315,7 +340,7 @@ namespace BelviLix.Plugins.Models.AHU
 			var airSides = new AirSides();
 			foreach (AirSide side in new[] { airSides.SupplyAirSide, airSides.ExtractAirSide })
 			{
-				List<AhuConnection> sideConnections = Connections.Where(c => c.IsDuctConnection() && airSides.GetSide(c.GetSystemTypeEWA()) == side).ToList();
+				List<AhuConnection> sideConnections = Connections.Where(c => c.IsDuctConnection() && GetSide(airSides, c.GetSystemTypeEWA()) == side).ToList();
 				double designPressureDrop = sideConnections.Sum(c => c.Dp_Pa);
 				double pressureRise = side == airSides.SupplyAirSide ? PressureRiseSupply : PressureRiseExtract;
 				double available = Math.Max(pressureRise, designPressureDrop);
@@ -391,7 +416,9 @@ namespace BelviLix.Plugins.Models.AHU
 			return Connections.Count == ahu.Connections.Count && Connections.All(c => ahu.Connections.Any(o =>
 				o.SystemTypeID == c.SystemTypeID && o.ConnectionType == c.ConnectionType
 				&& Math.Abs(o.Dimension1 - c.Dimension1) < DimensionTolerance && Math.Abs(o.Dimension2 - c.Dimension2) < DimensionTolerance
-				&& (o.PositionInMainPartCS - c.PositionInMainPartCS).Length < DimensionTolerance));
+				&& Math.Abs(o.PositionInMainPartCS.X - c.PositionInMainPartCS.X) < DimensionTolerance
+				&& Math.Abs(o.PositionInMainPartCS.Y - c.PositionInMainPartCS.Y) < DimensionTolerance
+				&& Math.Abs(o.PositionInMainPartCS.Z - c.PositionInMainPartCS.Z) < DimensionTolerance));
 		}
 
 		#endregion
