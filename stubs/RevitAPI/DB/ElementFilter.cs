@@ -165,7 +165,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>The stand-in has no solid modeller: it tests the element's box against the solid's box.</summary>
+    /// <summary>The stand-in has no solid modeller: it tests the element's bounding box against the solid.</summary>
     public partial class ElementIntersectsSolidFilter : ElementFilter
     {
         private readonly Solid solid;
@@ -177,16 +177,39 @@ namespace Autodesk.Revit.DB
             this.solid = solid;
         }
 
+        // The box meets the solid when a vertex of the solid lies in the box or an edge of the box
+        // runs through the solid.
         internal override bool Test(Element element)
         {
             var box = element.get_BoundingBox(null);
-            var solidBox = solid.GetBoundingBox();
-            if (box == null || solidBox == null)
+            if (box == null)
             {
                 return false;
             }
-            var t = solidBox.Transform;
-            return new Outline(box.Min, box.Max).Intersects(new Outline(t.OfPoint(solidBox.Min), t.OfPoint(solidBox.Max)), 0);
+            var outline = new Outline(box.Min, box.Max);
+            if (solid.Vertices.Any(v => outline.Contains(v, 1e-9)))
+            {
+                return true;
+            }
+            var corners = new List<XYZ>();
+            for (int i = 0; i < 8; i++)
+            {
+                corners.Add(new XYZ((i & 1) == 0 ? box.Min.X : box.Max.X, (i & 2) == 0 ? box.Min.Y : box.Max.Y, (i & 4) == 0 ? box.Min.Z : box.Max.Z));
+            }
+            var options = new SolidCurveIntersectionOptions();
+            for (int i = 0; i < 8; i++)
+            {
+                for (int bit = 1; bit < 8; bit <<= 1)
+                {
+                    int j = i | bit;
+                    if (j != i && corners[i].DistanceTo(corners[j]) > 1e-6
+                        && solid.IntersectWithCurve(Line.CreateBound(corners[i], corners[j]), options).SegmentCount > 0)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
     }
 

@@ -233,19 +233,21 @@ namespace Autodesk.Revit.DB
 
         internal IEnumerable<PlanarFace> PlanarFaces => faces;
 
+        /// <summary>The solid's extent, given around its centre: Min and Max are relative to Transform.</summary>
         public BoundingBoxXYZ GetBoundingBox()
         {
-            var points = faces.SelectMany(f => f.Boundary).ToList();
+            var points = Vertices.ToList();
             if (points.Count == 0)
             {
                 return null;
             }
-            return new BoundingBoxXYZ
-            {
-                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
-                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
-            };
+            var min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z));
+            var max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z));
+            var centre = min.Add(max).Divide(2);
+            return new BoundingBoxXYZ { Min = min.Subtract(centre), Max = max.Subtract(centre), Transform = Transform.CreateTranslation(centre) };
         }
+
+        internal IEnumerable<XYZ> Vertices => faces.SelectMany(f => f.Boundary);
 
         /// <summary>The parts of the curve inside the solid: the line is cut at every face it crosses.</summary>
         public SolidCurveIntersection IntersectWithCurve(Curve curve, SolidCurveIntersectionOptions options)

@@ -28,17 +28,17 @@ namespace Autodesk.Revit.DB
 
         public ProjectPosition Position { get; set; }
 
-        /// <summary>The position of a point: the location's offset plus the point turned by the angle.</summary>
+        /// <summary>The shared coordinates of a point of the project.</summary>
         public ProjectPosition GetProjectPosition(XYZ point)
         {
-            var p = Transform.CreateRotation(XYZ.BasisZ, Position.Angle).OfPoint(point);
-            return new ProjectPosition(Position.EastWest + p.X, Position.NorthSouth + p.Y, Position.Elevation + point.Z, Position.Angle);
+            var p = GetTransform().OfPoint(point);
+            return new ProjectPosition(p.X, p.Y, p.Z, Position.Angle);
         }
 
-        /// <summary>The transform from internal to shared coordinates.</summary>
+        /// <summary>The transform from internal to shared coordinates: turned back by the angle to true north, then offset.</summary>
         public Transform GetTransform()
         {
-            var t = Transform.CreateRotation(XYZ.BasisZ, Position.Angle);
+            var t = Transform.CreateRotation(XYZ.BasisZ, -Position.Angle);
             t.Origin = new XYZ(Position.EastWest, Position.NorthSouth, Position.Elevation);
             return t;
         }

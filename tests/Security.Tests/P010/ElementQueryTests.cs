@@ -2,6 +2,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Welvidor.RevitAPI.Element;
+using Welvidor.RevitAPI.Geometry;
 using Xunit;
 
 namespace Security.Tests.P010
@@ -23,6 +24,25 @@ namespace Security.Tests.P010
                 Assert.Equal(new[] { placed.Id }, m.Doc.ElementInstances(BuiltInCategory.OST_MechanicalEquipment).Select(e => e.Id));
                 Assert.Same(placed, m.Doc.FirstInstanceOfFamily(m.Family));
             }
+        }
+
+        [Fact]
+        public void SearchCircleKeepsOnlyElementsInsideTheCylinder()
+        {
+            var m = new Model();
+            FamilyInstance Boxed(double x, double y, double z)
+            {
+                var i = new FamilyInstance(m.Doc, m.A);
+                i.BoundingBox = new BoundingBoxXYZ { Min = new XYZ(x, y, z), Max = new XYZ(x + 0.1, y + 0.1, z + 0.1) };
+                return i;
+            }
+            var inside = Boxed(0.2, 0, 0.5);
+            Boxed(0.85, 0.85, 1);   // within the cylinder's box, outside its circle
+            Boxed(10, 10, 0);
+
+            var found = m.Doc.ElementInstancesInSearchCircle(new Cylinder(XYZ.Zero, XYZ.BasisZ, 1, 2), BuiltInCategory.OST_MechanicalEquipment);
+
+            Assert.Equal(new[] { inside }, found);
         }
     }
 }

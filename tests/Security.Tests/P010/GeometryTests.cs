@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Common;
 using Welvidor.RevitAPI.Geometry;
+using Welvidor.RevitAPI.GeometryUtils;
 using Xunit;
 
 namespace Security.Tests.P010
@@ -47,6 +48,23 @@ namespace Security.Tests.P010
             var arc = (Arc)circle.GeometryCurve;
             Assert.Equal(1.0, arc.Radius, 9);
             Assert.True(arc.Normal.IsAlmostEqualTo(XYZ.BasisY.Negate()));
+        }
+
+        [Fact]
+        public void GivesTheSharedAndProjectCoordinateTransforms()
+        {
+            var m = new Model();
+            double a = System.Math.PI / 6;
+            m.Doc.ActiveProjectLocation = new ProjectLocation(m.Doc, new ProjectPosition(100, 50, 10, a));
+            new BasePoint(m.Doc, false) { BoundingBox = new BoundingBoxXYZ { Min = new XYZ(5, 5, 0), Max = new XYZ(5, 5, 0) } };
+
+            var shared = ProjectCoordinateSystem.GetTransform(m.Doc, ProjectCoordinateSystem.Type.Shared, false);
+            var trueNorth = ProjectCoordinateSystem.GetTransform(m.Doc, ProjectCoordinateSystem.Type.Shared, true);
+            var project = ProjectCoordinateSystem.GetTransform(m.Doc, ProjectCoordinateSystem.Type.Project, false);
+
+            Assert.True(shared.OfPoint(XYZ.BasisX).IsAlmostEqualTo(new XYZ(101, 50, 10)));
+            Assert.True(trueNorth.OfPoint(XYZ.BasisX).IsAlmostEqualTo(new XYZ(100 + System.Math.Cos(a), 50 - System.Math.Sin(a), 10)));
+            Assert.True(project.OfPoint(XYZ.Zero).IsAlmostEqualTo(new XYZ(5, 5, -10)));
         }
     }
 }
