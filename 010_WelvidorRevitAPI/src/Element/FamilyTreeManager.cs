@@ -190,7 +190,7 @@ namespace Welvidor.RevitAPI.Element
             var filter1 = new ElementMulticategoryFilter(categories);
             var filter2 = new ElementClassFilter(typeof(DirectShape), true);
             var filter = new LogicalAndFilter(filter1, filter2);
-            provider.WherePasses(filter1);
+            provider.WherePasses(filter);
             return provider;
         }
 

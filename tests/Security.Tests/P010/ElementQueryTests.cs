@@ -44,5 +44,18 @@ namespace Security.Tests.P010
 
             Assert.Equal(new[] { inside }, found);
         }
+
+        [Fact]
+        public void TypeTreeGroupsInstancesUnderTheirTypesWithoutDirectShapes()
+        {
+            var m = new Model();
+            var a = new FamilyInstance(m.Doc, m.A);
+            var shape = DirectShape.CreateElement(m.Doc, new ElementId(BuiltInCategory.OST_MechanicalEquipment));
+
+            var tree = new FamilyTreeManager(m.Doc, BuiltInCategory.OST_MechanicalEquipment);
+
+            Assert.Equal(new[] { a }, tree.InstancesByType<FamilyInstance>(m.A));
+            Assert.False(tree.TypeInstanceDict.ContainsKey(shape.Id));
+        }
     }
 }
