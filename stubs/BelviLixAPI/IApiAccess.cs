@@ -14,17 +14,17 @@ namespace Welvidor.BelviLix.API.V1
         Api_ProductClassNotSupported
     }
 
-    public interface IApiAccess
+    public partial interface IApiAccess
     {
         IApi Api { get; }
     }
 
-    public interface IApi
+    public partial interface IApi
     {
         IProductManagement ProductManagement { get; }
     }
 
-    public interface IProductManagement
+    public partial interface IProductManagement
     {
         ApiStatusCode AddProductToDataset(Stream productDatabase, int classId, string deviceType, ref string productId);
 

@@ -9,7 +9,7 @@ namespace Welvidor.BelviLix.API.V1.Client
         AccessRequestRecurring
     }
 
-    public interface IApiAccessServer
+    public partial interface IApiAccessServer
     {
         void OnAccessGranted(IApiAccess api);
 

@@ -4,7 +4,7 @@ using System;
 
 namespace Welvidor.BelviLix.API
 {
-    public interface IApiVersionDependent
+    public partial interface IApiVersionDependent
     {
         Guid ApiVersionRequired { get; }
     }
