@@ -1,0 +1,37 @@
+// Stand-in for the Dalvivia AHU configurator server: starts ConfiguratorServer on this machine and,
+// with --register, points the plug-in's settings (HKLM SOFTWARE\Dalvivia\BelviLix plugin, values
+// ConfiguratorUrl and ApiUrl) at it, as the plug-in's installer does for the real server.
+using System;
+using Microsoft.Win32;
+
+namespace DalviviaConfigurator
+{
+    public static class Program
+    {
+        public const string PluginRegistryKey = @"SOFTWARE\Dalvivia\BelviLix plugin";
+
+        public static void Main(string[] args)
+        {
+            var port = args.Length > 0 && args[0] != "--register" ? args[0] : "8071";
+            using (var server = new ConfiguratorServer("http://localhost:" + port + "/"))
+            {
+                server.Start();
+                if (Array.IndexOf(args, "--register") >= 0)
+                    Register(server);
+                Console.WriteLine("Configurator: " + server.WebApplicationUrl);
+                Console.WriteLine("API: " + server.ApiUrl);
+                Console.WriteLine("Press Enter to stop.");
+                Console.ReadLine();
+            }
+        }
+
+        public static void Register(ConfiguratorServer server)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(PluginRegistryKey))
+            {
+                key.SetValue("ConfiguratorUrl", server.WebApplicationUrl);
+                key.SetValue("ApiUrl", server.ApiUrl);
+            }
+        }
+    }
+}
