@@ -6,7 +6,6 @@ using BelviLix.Plugins.Application.ViewModels;
 using BelviLix.Plugins.Application.Views;
 using BelviLix.Plugins.Dalvivia.ConnectionModule;
 using BelviLix.Plugins.Dalvivia.ConnectionModule.ViewModels;
-using BelviLix.Plugins.Dalvivia.ConnectionModule.Views;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.AHU;
 using BelviLix.Plugins.Revit;
@@ -169,6 +168,28 @@ namespace DalviTor.RevitApplication
                 base.AddPluginButton(
                     asm,
                     splitButton,
+                    Revit_Command_Import_AHU,
+                    "BelviLix.Plugins.Revit.Dalvivia.ImportAhu",
+                    this.ToImageSource(new Bitmap(Properties.Resources.Import32x32)),
+                    this.ToImageSource(new Bitmap(Properties.Resources.Import16x16)),
+                    "Import Dalvivia air handling unit",
+                    "Import Dalvivia air handling unit from a file saved by Dalvivia Configurator",
+                    this.ToImageSource(new Bitmap(Properties.Resources.logo)), true);
+
+                base.AddPluginButton(
+                    asm,
+                    splitButton,
+                    Revit_Command_Validate_AHU,
+                    "BelviLix.Plugins.Revit.Dalvivia.ValidateAhu",
+                    this.ToImageSource(new Bitmap(Properties.Resources.Validate32x32)),
+                    this.ToImageSource(new Bitmap(Properties.Resources.Validate16x16)),
+                    "Validate Dalvivia air handling unit",
+                    "Check the air handling unit against the airflows and pressure drops of its ductworks",
+                    this.ToImageSource(new Bitmap(Properties.Resources.logo)), true);
+
+                base.AddPluginButton(
+                    asm,
+                    splitButton,
                     Revit_Command_Update_AHU,
                     "BelviLix.Plugins.Revit.Dalvivia.UpdateAhu",
                     this.ToImageSource(new Bitmap(Properties.Resources.Update32x32)),
@@ -237,7 +258,7 @@ namespace DalviTor.RevitApplication
                 // This initial value is always overwritten, because the call below assigns
                 // dialogResult through its out parameter.
                 bool? result = true;
-                var ahu = this.connectorModule.OpenDimensioningSoftware(newAhu, this.CustomerData, viewMode: ConnectionMode.Insert, dialogResult: out result, currentAhuConfigurationId: string.Empty, apiGuids: string.Empty, handleReceivedData: true);
+                var ahu = this.connectorModule.OpenDimensioningSoftware(newAhu, this.CustomerData, mode: ConnectionMode.Insert, retVal: out result, specialName: string.Empty, specialValue: string.Empty, callerIsRevitPlugin: true);
                 // Stops when the dialog was cancelled or closed without a result, and also when
                 // the configurator returned no units.
                 if (!result.HasValue || result == false || (ahu == null || ahu.Ahus == null || ahu.Ahus.Count == 0))
@@ -324,7 +345,7 @@ namespace DalviTor.RevitApplication
             project.Ahus.Add(ahu);
             try
             {
-                BelviLixMgr.GetAirFlowsAndPressureDrops(this.uiDoc, "Select all ductworks for air handling unit and hit Finish button or continue without data by pressing Esc button", project.Ahus[0]);
+                BelviLixMgr.GetAirFlowsAndPressureDrops(this.uiDoc, "Select all ductworks for air handling unit and hit Finish button or continue without data by pressing Esc button", project.Ahus[0], false);
             }
             catch (BelviLix.Plugins.ApplicationException ex)
             {
@@ -480,7 +501,7 @@ namespace DalviTor.RevitApplication
                 // way.
                 this.ValidateAhu(projectDalvivia, this.CustomerData);
                 bool? result;
-                var ahu = this.connectorModule.OpenDimensioningSoftware(projectDalvivia, this.CustomerData, viewMode: ConnectionMode.Update, dialogResult: out result, currentAhuConfigurationId: string.Empty, apiGuids: string.Empty, handleReceivedData: true);
+                var ahu = this.connectorModule.OpenDimensioningSoftware(projectDalvivia, this.CustomerData, mode: ConnectionMode.Update, retVal: out result, specialName: string.Empty, specialValue: string.Empty, callerIsRevitPlugin: true);
                 if (!result.HasValue || result == false || (ahu == null || ahu.Ahus == null || ahu.Ahus.Count == 0))
                 {
                     return;

@@ -9,7 +9,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
   /// Runs the import flow with the known serialization types. Exceptions are shown to the user and
   /// returned to Revit as Failed.
   /// </summary>
-  [Transaction(TransactionMode.ReadOnly)]
+  [Transaction(TransactionMode.Manual)]
   [Regeneration(RegenerationOption.Manual)]
   public class ImportAhu : IExternalCommand
   {

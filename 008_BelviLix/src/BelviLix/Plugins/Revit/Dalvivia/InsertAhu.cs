@@ -9,7 +9,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
   /// Runs the insert flow. When the user cancels inside it, the flow returns normally and the
   /// command still reports Succeeded.
   /// </summary>
-  [Transaction(TransactionMode.ReadOnly)]
+  [Transaction(TransactionMode.Manual)]
   [Regeneration(RegenerationOption.Manual)]
   public class InsertAhu : IExternalCommand
   {

@@ -9,7 +9,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
     /// Runs the update flow, whose update check happens at most once per session. Any exception is
     /// shown to the user and returns Failed.
     /// </summary>
-    [Transaction(TransactionMode.ReadOnly)]
+    [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
     public class UpdateAhu : IExternalCommand
     {

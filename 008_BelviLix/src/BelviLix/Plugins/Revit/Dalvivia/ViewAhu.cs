@@ -10,7 +10,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
   /// Opens the technical data view. Errors go to both the plugin's error dialog and Revit's
   /// message, with a Failed result.
   /// </summary>
-  [Transaction(TransactionMode.ReadOnly)]
+  [Transaction(TransactionMode.Manual)]
   [Regeneration(RegenerationOption.Manual)]
   public class ViewAhu : IExternalCommand
   {
