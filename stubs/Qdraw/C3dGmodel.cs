@@ -7,7 +7,7 @@ using System.IO;
 
 namespace Qdraw
 {
-    public class C3dGmodel
+    public partial class C3dGmodel
     {
         private const int Magic = 0x4C444D47; // "GMDL"
         private const int PolyLine = 0, PolyFace = 1, CircularFace = 2;
