@@ -47,6 +47,10 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.InvalidOperationException("The document has another transaction open.");
             }
+            if (Document.IsReadOnly)
+            {
+                throw new Exceptions.InvalidOperationException("The document is read-only: a read-only command can't start a transaction.");
+            }
             if (string.IsNullOrEmpty(Name))
             {
                 throw new Exceptions.InvalidOperationException("The transaction has no name.");
