@@ -4,10 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using BelviLix.Plugins.Models;
+using BelviLix.Plugins.MagiQpd;
 using BelviLix.Plugins.Models.Hood;
 using BelviLix.Plugins.Models.Piping;
+using BelviLix.Plugins.Models.Shunt;
 using BelviLix.Plugins.Models.Ventilation;
 using BelviLix.Plugins.QPD;
+using Qbase;
 using Xunit;
 
 namespace Security.Tests.P009
@@ -200,6 +203,45 @@ namespace Security.Tests.P009
             Assert.True(copy.FetchEqualRec(4476241u, "qm_ks"));
             copy.CloseDatabase();
             qpd.DeleteDB(hood.QpdFileName);
+        }
+
+        private static Shunt NewShunt(string modelParams) => new Shunt
+        {
+            ProductID = "SH1", ProductCode = "SH-20", Manufacturer = "Maker", DescriptionGBR = "Shunt", DescriptionSWE = "Shunt", MarketArea = "ALL",
+            ProductURL = "", SizingMode = 1, GeometryModelID = "qm_ts", QModelParams = modelParams, CValve = new ControlValve { Position = 1 }
+        };
+
+        [Fact]
+        public void ShuntRecordsHoldItsPipeConnections()
+        {
+            var shunt = NewShunt("D1=20;D2=20;D3=25;D4=32;");
+            var qpd = new QPDManager();
+            qpd.OpenTempDb(ref shunt);
+            qpd.CreateShuntRecords(shunt);
+            qpd.GetDatabaseStream(ref shunt);
+            qpd.CloseDB();
+
+            Assert.True(shunt.QpdMemoryStream.Length > 0);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Dir, "Models", "qm_ts.qmd")), shunt.QModel);
+            var db = new CQbaseFile();
+            Assert.True(db.openDatabase(Ddq, shunt.QpdFileName, false) && db.fetchEqualRec(5591880u, "SH1"));
+            var connections = (CqpdPipeConnectionInfo[])db.getStructArray(1695, typeof(CqpdPipeConnectionInfo));
+            Assert.Equal(new[] { "301 20 10 101", "302 20 11 101", "303 25 20 201", "304 32 21 201" },
+                connections.Select(c => $"{c.connId} {c.dn} {c.functionId} {c.subItemId}"));
+            Assert.True(db.fetchEqualRec(4476241u, "qm_ts"));
+            db.closeDatabase();
+            qpd.DeleteDB(shunt.QpdFileName);
+        }
+
+        [Fact]
+        public void ShuntWithoutPipeSizesIsRefused()
+        {
+            var shunt = NewShunt("D1=20;");
+            var qpd = new QPDManager();
+            qpd.OpenTempDb(ref shunt);
+            Assert.Equal("Database handling error (7).", Assert.Throws<Exception>(() => qpd.CreateShuntRecords(shunt)).Message);
+            qpd.CloseDB();
+            qpd.DeleteDB(shunt.QpdFileName);
         }
 
         [Fact]
