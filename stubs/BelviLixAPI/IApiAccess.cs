@@ -4,14 +4,17 @@ using System.IO;
 
 namespace Welvidor.BelviLix.API.V1
 {
+    /// <summary>
+    /// The parts name the codes in two spellings; the same code shares its value.
+    /// </summary>
     public enum ApiStatusCode
     {
         Success,
         Warning,
         Error,
-        Api_OK,
-        Api_Cancelled,
-        Api_ProductClassNotSupported
+        Api_OK = Success,
+        Api_Cancelled = Warning,
+        Api_ProductClassNotSupported = Error
     }
 
     public partial interface IApiAccess
