@@ -1,0 +1,8 @@
+namespace BelviLix.Plugins.Application.ViewModels
+{
+    public enum PluginPlatform
+    {
+        Revit,
+        AutoCAD
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelviLix.Plugins.Application.ViewModels
+{
+    public enum ProjectSelection
+    {
+        Cancel,
+        Create,
+        Open
+    }
+}
