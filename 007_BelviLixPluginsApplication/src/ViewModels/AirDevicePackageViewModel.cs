@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelviLix.Commands;
 using BelviLix.Plugins.Models.Ventilation;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;

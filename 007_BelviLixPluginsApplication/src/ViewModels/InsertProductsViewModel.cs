@@ -19,7 +19,7 @@ namespace BelviLix.Plugins.Application.ViewModels
         /// </summary>
         private const string DefaultAirflowUnit = "l/s";
 
-        public InsertProductsViewModel(List<AirDevice> products, List<BelviLixProjectSystem> ventilationSystems, List<BelviLixProjectSystem> pipingSystems, bool isAutoCad = true, List<BelviLixProjectSystem> selectedSystems = null, Models.PlatformSettings settings = null)
+        public InsertProductsViewModel(List<AirDevice> products, List<BelviLixProjectSystem> ventilationSystems, List<BelviLixProjectSystem> pipingSystems, bool isAutoCad = true, List<BelviLixProjectSystem> selectedSystems = null, BelviLix.Plugins.Models.PlatformSettings settings = null)
         {
             this.Products = products;
             // ProductModels is filled before SetViewColumnTitlesAndUnits, so the settings loop can
@@ -57,7 +57,7 @@ namespace BelviLix.Plugins.Application.ViewModels
         /// ViewConfig must be set before FillProductModels, because the space-based branch reads
         /// ShowProductsToDelete.
         /// </summary>
-        public InsertProductsViewModel(SpaceProject spaceProject, List<BelviLixProjectSystem> ventilationSystems, List<BelviLixProjectSystem> pipingSystems = null, InsertProductsViewConfig config = null, List<BelviLixProjectSystem> selectedSystems = null, Models.PlatformSettings settings = null)
+        public InsertProductsViewModel(SpaceProject spaceProject, List<BelviLixProjectSystem> ventilationSystems, List<BelviLixProjectSystem> pipingSystems = null, InsertProductsViewConfig config = null, List<BelviLixProjectSystem> selectedSystems = null, BelviLix.Plugins.Models.PlatformSettings settings = null)
         {
             Spaces = spaceProject.SpaceList;
             Products = spaceProject.AirDevices;
@@ -97,7 +97,7 @@ namespace BelviLix.Plugins.Application.ViewModels
             };
         }
 
-        private void SetViewColumnTitlesAndUnits(Models.PlatformSettings settings)
+        private void SetViewColumnTitlesAndUnits(BelviLix.Plugins.Models.PlatformSettings settings)
         {
             // Example: with unit "m3/h", the title "Airflow (l/s)" becomes "Airflow (m3/h)". If
             // the unit is already l/s, the title is unchanged and no settings are passed to the

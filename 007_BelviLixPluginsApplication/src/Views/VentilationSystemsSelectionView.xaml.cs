@@ -1,7 +1,7 @@
 using System.Windows;
 using BelviLix.Plugins.Application.ViewModels;
 using BelviLix.Plugins.Application.Converters;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 using BelviLix.Plugins.Application.Properties;
 
 namespace BelviLix.Plugins.Application.Views
