@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using BelviLix.Plugins.Models.Shunt;
+
+namespace BelviLix.Plugins.Application.Shunt
+{
+    /// <summary>
+    /// The platform's side of the shunt plug-in: reads circuit data from the drawing's pipes and
+    /// systems, picks placed shunts, and inserts, updates and replaces shunt units.
+    /// </summary>
+    public abstract class ShuntService
+    {
+        public abstract bool InsertShunt(BelviLix.Plugins.Models.Shunt.Shunt shunt);
+
+        public abstract bool UpdateShuntUnit(BelviLix.Plugins.Models.Shunt.Shunt belviLixShunt, BelviLix.Plugins.Models.Shunt.Shunt updatedShunt);
+
+        public abstract bool ReplaceShuntUnit(BelviLix.Plugins.Models.Shunt.Shunt belviLixShunt, BelviLix.Plugins.Models.Shunt.Shunt updatedShunt);
+
+        public abstract void UpdateShuntData(ref BelviLix.Plugins.Models.Shunt.Shunt shunt, List<BelviLixProjectSystem> supplySystems, List<BelviLixProjectSystem> returnSystems);
+
+        public abstract void UpdateShuntPressureReq(ref BelviLix.Plugins.Models.Shunt.Shunt shunt, double? primaryPressure);
+
+        public abstract PrimaryCircuit ReadPrimaryCircuitDataFromSystem(List<BelviLixProjectSystem> supplySystems, List<BelviLixProjectSystem> returnSystems, List<string> systemIds);
+
+        public abstract SecondaryCircuit ReadSecCircuitPipeData(List<BelviLixProjectSystem> supplySystems, List<BelviLixProjectSystem> returnSystems);
+
+        public abstract double? ReadPrimCircuitPipeData(List<BelviLixProjectSystem> systems);
+
+        public abstract BelviLix.Plugins.Models.Shunt.Shunt ShuntSelection(string prompt);
+
+        public abstract List<BelviLix.Plugins.Models.Shunt.Shunt> ShuntSelections(string prompt);
+    }
+}
