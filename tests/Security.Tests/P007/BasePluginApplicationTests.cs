@@ -4,6 +4,7 @@ using BelviLix.Plugins;
 using BelviLix.Plugins.Application.Device;
 using BelviLix.Plugins.Models;
 using log4net;
+using Security.Tests.P005Models;
 using Xunit;
 using Stats = BelviLixPluginStatistics;
 

@@ -12,6 +12,7 @@ using BelviLix.Plugins.Application.Models;
 using BelviLix.Plugins.Application.ViewModels;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.AHU;
+using Security.Tests.P005Models;
 using Xunit;
 
 namespace Security.Tests.P007

@@ -5,6 +5,7 @@ using BelviLix.Plugins.Application.ViewModels;
 using BelviLix.Plugins.Converters;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.Ventilation;
+using Security.Tests.P005Models;
 using Xunit;
 using SysType = BelviLix.Plugins.MagiDefines.EWA_SystemType;
 
