@@ -10,7 +10,7 @@ using Autodesk.Revit.UI.Events;
 using BelviLix.Plugins.Application.Shunt;
 using BelviLix.Plugins.Application.Shunt.ModelData;
 using BelviLix.Plugins.Models;
-using BelviLix.Plugins.Models.CustomerData;
+using static BelviLix.Plugins.Models.CustomerData;
 
 namespace BelviLix.Plugins.Revit.Shunt
 {
