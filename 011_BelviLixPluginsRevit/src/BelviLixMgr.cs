@@ -10,7 +10,7 @@ using Welvidor.RevitCommonUtils;
 using BelviLix.Plugins.Revit.Filters;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Revit.Selections;
-using Utils;
+using static BelviLix.Plugins.Utils;
 using System.Windows;
 using BelviLix.Plugins.Models.AHU;
 using MagiDefines = BelviLix.Plugins.MagiDefines;

@@ -4,7 +4,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using BelviLix.Plugins.Common;
 using BelviLix.Plugins.Models.Spaces;
 
 namespace BelviLix.Plugins.Revit

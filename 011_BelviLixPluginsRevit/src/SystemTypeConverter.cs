@@ -38,17 +38,17 @@ namespace BelviLix.Plugins.Revit
         }
 
         /// <summary>
-        /// Hydronic supply is the heater's system and hydronic return the cooler's, as in
-        /// RevitSystemsService; other piping systems are unknown.
+        /// Hydronic supply and return keep their kind (the cooler and heater system types name the
+        /// supply and return pipes); other piping systems are unknown.
         /// </summary>
         public static MagiDefines.EWA_SystemType ConvertPipingSystemTypeToEWASystemType(PipingSystem system)
         {
             switch (system.SystemType)
             {
                 case PipeSystemType.SupplyHydronic:
-                    return MagiDefines.EWA_SystemType.ESTYPE_HEATER;
-                case PipeSystemType.ReturnHydronic:
                     return MagiDefines.EWA_SystemType.ESTYPE_COOLER;
+                case PipeSystemType.ReturnHydronic:
+                    return MagiDefines.EWA_SystemType.ESTYPE_HEATER;
             }
             return MagiDefines.EWA_SystemType.UnknownSystem;
         }

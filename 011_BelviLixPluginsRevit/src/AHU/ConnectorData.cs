@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using PipeSystemType = Utils.PipeSystemType;
+using PipeSystemType = BelviLix.Plugins.Utils.PipeSystemType;
 
 namespace BelviLix.Plugins.Revit.AHU
 {
