@@ -33,7 +33,9 @@ namespace Security.Tests.P005Models
         [Fact]
         public void AhuXmlIsReadAndWrittenBack()
         {
-            var project = AhuProject.DeserializeAhusAndComponents(ProjectXml, AhuProject.GetKnownTypes());
+            var knownTypes = AhuProject.GetKnownTypes();
+            knownTypes.AddRange(PluginAhu.GetKnownTypes());
+            var project = AhuProject.DeserializeAhusAndComponents(ProjectXml, knownTypes);
             var unit = project.Ahus.Single();
             Assert.Equal("K1", unit.Childs.Single().ID);
             Assert.Equal(12, unit.Properties.GetPropertyValue("Size", 0));

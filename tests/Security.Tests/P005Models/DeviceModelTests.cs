@@ -1,4 +1,6 @@
+using BelviLix.Plugins;
 using BelviLix.Plugins.Models.Device;
+using BelviLix.Plugins.Models.Ventilation;
 using Xunit;
 
 namespace Security.Tests.P005Models
@@ -20,6 +22,17 @@ namespace Security.Tests.P005Models
             device.Properties.SetPropertyValue("Diameter_mm", 250.0);
             Assert.Equal("250", device.Properties.GetProperty("Diameter_mm").Value);
             Assert.Null(DeviceProject.DeserializeDevices(null, null));
+        }
+
+        [Fact]
+        public void StoredAirDeviceIsReadBackAsItsKind()
+        {
+            var damper = new FlowDamper { ID = "F1" };
+            var read = Utils.DeserializeToProduct(damper.SerializeObject());
+            Assert.IsType<FlowDamper>(read);
+            Assert.Equal("F1", read.ID);
+            Assert.IsType<AirDevice>(Utils.DeserializeToProduct(new AirDevice().SerializeObject()));
+            Assert.Null(Utils.DeserializeToProduct(string.Empty));
         }
     }
 }

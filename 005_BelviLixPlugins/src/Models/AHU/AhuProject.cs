@@ -31,8 +31,9 @@ namespace BelviLix.Plugins.Models.AHU
 		}
 
 		/// <summary>
-		/// Reads a project document. Components may be listed beside the units: each goes to the
-		/// unit its ParentID names. Returns null for an empty document.
+		/// Reads a project document. A unit or component of a platform class names it in xsi:type
+		/// (the class must be among the known types). Components may be listed beside the units:
+		/// each goes to the unit its ParentID names. Returns null for an empty document.
 		/// </summary>
 		public static AhuProject DeserializeAhusAndComponents(string xml, List<Type> knownTypes)
 		{
