@@ -121,9 +121,13 @@ namespace Security.Tests.P005Models
 
             // The configurator's unit takes the picked systems by connection code.
             var received = ReadUnit();
-            Assert.False(received.CopyConnectionSystems(new PluginAhu()) && received.Connections[0].SystemID == "S1");
+            received.Childs[0].Connections.Add(new AhuConnection("k1") { SystemTypeID = "221" });
             Assert.True(received.CopyConnectionSystems(ahu));
             Assert.Equal(new[] { "S1", "E1" }, received.Connections.Select(c => c.SystemID));
+            Assert.Equal("S1", received.Childs[0].Connections[0].SystemID);
+            received.Connections.Add(new AhuConnection("c3") { SystemTypeID = "231", SystemID = "X" });
+            Assert.False(received.CopyConnectionSystems(ahu));
+            Assert.Equal(string.Empty, received.Connections[2].SystemID);
         }
 
         [Fact]
