@@ -16,14 +16,14 @@ namespace Security.Tests.P005Models
         // A project with a unit, its supply and extract connections, a document, and a component
         // listed beside the unit.
         private const string ProjectXml =
-            "<AhuProject><ID>p.xml</ID>" +
-            "<Ahu><ID>U1</ID><Name>Unit 1</Name><prop id='Size' d='Size' v='12' u='' visibility='true'/>" +
+            "<AhuProject><ID>p.xml</ID><Ahus>" +
+            "<PluginAhu><ID>U1</ID><Name>Unit 1</Name><prop id='Size' d='Size' v='12' u='' visibility='true'/>" +
             "<Document d='Manual' documenttype='pdf'>m.pdf</Document>" +
             "<Connection><ID>c1</ID><prop id='Qv_ls' v='500'/><prop id='Dp_Pa' v='120'/><SystemTypeID>221</SystemTypeID><ConnectionType>duct</ConnectionType>" +
             "<PositionInMainPartCS><X>10</X><Y>0</Y><Z>5</Z></PositionInMainPartCS><Dimension1>400</Dimension1></Connection>" +
             "<Connection><ID>c2</ID><prop id='Qv_ls' v='480'/><prop id='Dp_Pa' v='80'/><SystemTypeID>241</SystemTypeID><ConnectionType>duct</ConnectionType></Connection>" +
-            "<Width>1200</Width><Height>900</Height><Length>3000</Length><PressureRiseSupply>300</PressureRiseSupply></Ahu>" +
-            "<Ahu><ID>K1</ID><ParentID>U1</ParentID><Name>Silencer</Name><IsComponent>true</IsComponent></Ahu></AhuProject>";
+            "<Width>1200</Width><Height>900</Height><Length>3000</Length><PressureRiseSupply>300</PressureRiseSupply></PluginAhu>" +
+            "<PluginAhu><ID>K1</ID><ParentID>U1</ParentID><Name>Silencer</Name><IsComponent>true</IsComponent></PluginAhu></Ahus></AhuProject>";
 
         private static PluginAhu ReadUnit()
         {

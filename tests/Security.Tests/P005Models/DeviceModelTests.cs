@@ -11,8 +11,8 @@ namespace Security.Tests.P005Models
         public void DeviceProjectIsRead()
         {
             var project = DeviceProject.DeserializeDevices(
-                "<DeviceProject><ID>d.xml</ID><Device><ID>7</ID><ClassName>dSilencerType</ClassName>" +
-                "<prop id='Shape_ID' v='1'/><prop id='AirFlow_ls' v='212.5'/></Device></DeviceProject>",
+                "<DeviceProject><ID>d.xml</ID><Devices><PluginDevice><ID>7</ID><ClassName>dSilencerType</ClassName>" +
+                "<prop id='Shape_ID' v='1'/><prop id='AirFlow_ls' v='212.5'/></PluginDevice></Devices></DeviceProject>",
                 PluginDevice.GetKnownTypes());
             var device = project.Devices[0];
             Assert.Equal("d.xml", project.ID);

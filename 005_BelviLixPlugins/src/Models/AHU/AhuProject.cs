@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 
 namespace BelviLix.Plugins.Models.AHU
 {
@@ -20,7 +19,6 @@ namespace BelviLix.Plugins.Models.AHU
 
 		public string SelectedAhuID { get; set; }
 
-		[XmlElement("Ahu")]
 		public List<PluginAhu> Ahus { get; set; }
 
 		public static List<Type> GetKnownTypes()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Xml.Serialization;
 
 namespace BelviLix.Plugins.Models.Device
 {
@@ -16,7 +15,6 @@ namespace BelviLix.Plugins.Models.Device
 
 		public string ID { get; set; }
 
-		[XmlElement("Device")]
 		public List<PluginDevice> Devices { get; set; }
 
 		/// <summary>
