@@ -33,8 +33,6 @@ namespace BelviLix.Plugins.Application.Hood
         /// </summary>
         public void CommandInsert(Version pluginVersion, Dictionary<int, string> supplySystems, Dictionary<int, string> extractSystems)
         {
-            CustomerData.PluginVersion = pluginVersion?.ToString();
-
             string fileName;
             using (var dialog = new System.Windows.Forms.OpenFileDialog() { Title = "Insert hood", Filter = "Hood files (*.xml)|*.xml" })
             {
@@ -59,7 +57,7 @@ namespace BelviLix.Plugins.Application.Hood
         /// <summary>
         /// Reads a hood file; its systems must be among the offered ones, else they become 0.
         /// </summary>
-        public static BelviLix.Plugins.Models.Hood.Hood ReadHood(string fileName, Dictionary<int, string> supplySystems, Dictionary<int, string> extractSystems)
+        private static BelviLix.Plugins.Models.Hood.Hood ReadHood(string fileName, Dictionary<int, string> supplySystems, Dictionary<int, string> extractSystems)
         {
             var hood = XmlSerializeUtils.DeserializeObject<BelviLix.Plugins.Models.Hood.Hood>(File.ReadAllText(fileName));
             if (!supplySystems.ContainsKey(hood.SupplySystemId))

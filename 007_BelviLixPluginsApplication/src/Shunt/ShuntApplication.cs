@@ -41,7 +41,6 @@ namespace BelviLix.Plugins.Application.Shunt
         /// </summary>
         public virtual void CommandInsert(Version pluginVersion)
         {
-            CustomerData.PluginVersion = pluginVersion?.ToString();
             try
             {
                 ShuntCircuits circuits = ReadCircuits();
@@ -83,7 +82,6 @@ namespace BelviLix.Plugins.Application.Shunt
         /// </summary>
         public virtual void CommandRecalculate(Version pluginVersion, string prompt)
         {
-            CustomerData.PluginVersion = pluginVersion?.ToString();
             List<BelviLix.Plugins.Models.Shunt.Shunt> shunts = ShuntService.ShuntSelections(prompt);
             if (shunts == null || shunts.Count == 0)
                 return;
