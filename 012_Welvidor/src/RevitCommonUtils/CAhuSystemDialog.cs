@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
-using Welvidor.Revit;
-using Welvidor.engine.utils;
 
 namespace Welvidor.RevitCommonUtils
 {

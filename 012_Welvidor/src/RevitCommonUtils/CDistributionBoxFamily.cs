@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 
-using Welvidor.DomainModel;
 
 namespace Welvidor.RevitCommonUtils
 {

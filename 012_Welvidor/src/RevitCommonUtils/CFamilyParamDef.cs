@@ -33,6 +33,11 @@ namespace Welvidor.RevitCommonUtils
 		//-----------------------------------------------------------
 		// Default constructor
 		//-----------------------------------------------------------
+		public CFamilyParamDef (string name, ParameterType paramType)
+			: this(name, paramType, BuiltInParameterGroup.INVALID)
+		{
+		}
+
 		public CFamilyParamDef()
 		{
 			m_associatedFamilyParam = null;

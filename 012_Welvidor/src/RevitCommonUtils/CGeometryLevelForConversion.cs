@@ -7,10 +7,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.ApplicationServices;
-using KSMercer.DoubleConverter;
-using shectorUtilsLib.utils;
-using WelvidorChanger.Models;
-using WelvidorChanger.Structs;
 
 namespace Welvidor.RevitCommonUtils
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-using Welvidor.DomainModel;
 
 namespace Welvidor.RevitCommonUtils
 {

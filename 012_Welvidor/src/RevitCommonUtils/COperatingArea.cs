@@ -1,5 +1,4 @@
 using System;
-using MagiQ;
 
 namespace Welvidor.RevitCommonUtils
 {

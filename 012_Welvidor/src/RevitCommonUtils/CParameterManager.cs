@@ -290,6 +290,26 @@ namespace Welvidor.RevitCommonUtils
             }
         }
 
+        /// <summary>
+        /// The formula with shared parameter names as the document's shared parameter file names them.
+        /// </summary>
+        public string getFormula(Document document)
+        {
+            string formula = m_formula;
+            if (String.IsNullOrEmpty(formula))
+            {
+                return formula;
+            }
+            foreach (CSharedParamDef def in CParamDefs.instance(document.Application).sharedParamDefinitions.Values)
+            {
+                if (def.externalDefinition != null && def.originalName != def.name)
+                {
+                    formula = formula.Replace(def.originalName, def.name);
+                }
+            }
+            return formula;
+        }
+
         #region dispose pattern
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 
-using Welvidor.DomainModel;
 
 namespace Welvidor.RevitCommonUtils
 {

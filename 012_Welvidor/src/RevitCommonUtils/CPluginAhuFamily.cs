@@ -4,7 +4,6 @@ using System.Xml.XPath;
 
 using Autodesk.Revit.DB;
 
-using Welvidor.DomainModel;
 using Welvidor.RevitCommonUtils.Plugins;
 
 namespace Welvidor.RevitCommonUtils

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using MagiQ;
 using System;
 using System.Collections.Generic;
 

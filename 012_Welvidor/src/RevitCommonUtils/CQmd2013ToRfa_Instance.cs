@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 
 using Autodesk.Revit.ApplicationServices;
-using QuantmModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
@@ -645,7 +644,7 @@ namespace Welvidor.RevitCommonUtils
                 paramsList.Add(CSharedParamId.EnableLOD200);
 
                 using (CParameterManager parMgr = new CParameterManager(familyDocument))
-                    parMgr.addSharedFamilyParameters(paramsList, BuiltInCategory.INVALID, (BuiltInParameterGroup)0);
+                    parMgr.addSharedFamilyParameters(paramsList, BuiltInCategory.INVALID, 0);
             }
             // The lookup is by the literal name BBVIS. When that parameter is absent, the formulas
             // below fall back to versions that do not mention BBVIS.

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Welvidor.Lang;
-using RevitSimpleLib;
 
 namespace Welvidor.RevitCommonUtils
 {

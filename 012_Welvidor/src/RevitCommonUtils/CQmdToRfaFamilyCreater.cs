@@ -7,7 +7,6 @@ using DB = Autodesk.Revit.DB;
 using System.Windows;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.UI;
-using RevitSimpleLib;
 
 namespace Welvidor.RevitCommonUtils
 {

@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
-using Welvidor.DomainModel;
 namespace Welvidor.RevitCommonUtils
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Welvidor;
-using Welvidor.Magi.Multilingual;
 
 namespace Welvidor.RevitCommonUtils
 {

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using ErrorUtil;
 using System.Windows.Forms;
 namespace Welvidor.RevitCommonUtils
 {

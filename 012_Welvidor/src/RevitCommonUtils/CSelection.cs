@@ -8,8 +8,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using ErrorUtil;
-using ExUtility = Welvidor.RevitCommonUtils.CMagiComExUtility;
 using Welvidor.RevitAPI.Common;
 
 namespace Welvidor.RevitCommonUtils

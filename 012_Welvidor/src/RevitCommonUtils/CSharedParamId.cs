@@ -13,6 +13,7 @@ namespace Welvidor.RevitCommonUtils
     /// </summary>
     public enum CSharedParamId
     {
+        Undefined = 0,
         /// <summary>
         /// The numbers are fixed, so a value stored or exchanged as an int keeps its meaning;
         /// existing members must never be renumbered.
@@ -559,10 +560,44 @@ namespace Welvidor.RevitCommonUtils
         IFCMapConversionCoordinateReferenceGeodeticDatum = 2536,
         IFCMapConversionEastings = 2537,
         IFCMapConversionNorthings = 2538,
-        /// <summary>
-        /// IFCMapConversionOrthogonalHeight (2539) is currently the highest id.
-        /// </summary>
         IFCMapConversionOrthogonalHeight = 2539,
+        AirFlowId = 2540,
+        DuctElemHeight = 2541,
+        DuctElemWidth = 2542,
+        DuctLength = 2543,
+        DuctingTotalPressureDrop = 2544,
+        HvacAdjustableValveConfiguration = 2545,
+        HvacAdjustableValveKvMaxPressureDrop = 2546,
+        HvacAdjustableValveKvMinPressureDrop = 2547,
+        HvacAdjustableValveMaxPressureDrop = 2548,
+        HvacAdjustableValveMinPressureDrop = 2549,
+        HvacAirflow = 2550,
+        HvacControlValveKv = 2551,
+        HvacControlValveLocation = 2552,
+        HvacControlValvePressureDrop = 2553,
+        HvacMeasuredFlowA = 2554,
+        HvacMeasuredFlowB = 2555,
+        HvacMeasuredPressureA = 2556,
+        HvacMeasuredPressureDropA = 2557,
+        HvacMeasuredPressureDropB = 2558,
+        HvacTemperatureDifferenceSetpoint = 2559,
+        MDTAvailableFanStaticPressureId = 2560,
+        MDTDamperPrimarySideBottomUpdateId = 2561,
+        MDTDamperPrimarySideTopBottomId = 2562,
+        MDTDamperSecondarySideBottomUpdateId = 2563,
+        MDTPowerContributedCoolingId = 2564,
+        MDTPowerContributedHeatingId = 2565,
+        MDTVentilationFreeAreaId = 2566,
+        MDTVentilationOverAirflowId = 2567,
+        NoiseLevelTotal = 2568,
+        PipingCoolingFlow = 2569,
+        PipingCoolingLoad = 2570,
+        PipingHeatingFlow = 2571,
+        PipingHeatingLoad = 2572,
+        PipingTotalPressureDrop = 2573,
+        eAHU_InOut_Base_size_height = 2574,
+        eAHU_InOut_Base_size_length = 2575,
+        eAHU_InOut_Base_size_width = 2576,
     }
 
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Welvidor.RevitAPI.Core;
 using System.Windows.Forms;
 using Autodesk.Revit.DB; 
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Text;
 using Autodesk.Revit.DB;
-using MagiQ;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
 

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 
-using Welvidor.DomainModel;
 
 namespace Welvidor.RevitCommonUtils
 {

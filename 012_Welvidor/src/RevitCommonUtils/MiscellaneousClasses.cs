@@ -1,5 +1,4 @@
 using System;
-using Welvidor.Magi.ResultCodes;
 
 namespace Welvidor.RevitCommonUtils
 {

@@ -95,7 +95,10 @@ namespace Welvidor.RevitCommonUtils
         Firehydrant = 1045,
         NumberOfDevices = 1046,
         FlowFactor = 1047,
-        H2D = 1048
+        H2D = 1048,
+        ClassificationClassIdentifier = 1049,
+        RmParamPartClass = 1050,
+        magiQpdClassId = 1051
     }
 
     /// <summary>

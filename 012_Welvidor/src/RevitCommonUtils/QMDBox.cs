@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.ParameterUtils;
 using Autodesk.Revit.Creation;
 using Welvidor.RevitAPI.Element;
 using Application = Autodesk.Revit.ApplicationServices.Application;

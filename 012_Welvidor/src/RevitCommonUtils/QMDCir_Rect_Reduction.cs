@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using Welvidor.RevitAPI.Geometry;
-using Welvidor.RevitAPI.ParameterUtils;
 using Autodesk.Revit.Creation;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Document = Autodesk.Revit.DB.Document;

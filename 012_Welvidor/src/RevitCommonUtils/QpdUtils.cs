@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using qdComLib;
 using System.Runtime.InteropServices;
 
 namespace Welvidor.RevitCommonUtils
@@ -13,15 +12,15 @@ namespace Welvidor.RevitCommonUtils
         /// and calls the list version with it.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public static unsafe bool getProductQbData(qdComLib.CQbase* qb,
+        public static unsafe bool getProductQbData(CQbase* qb,
             string ddqFileName,
-            qdComLib.CQbProductKey pk,
+            CQbProductKey pk,
             short qmodelMaxVersionId,
-            ref qdComLib.CQbDataConverter qbData)
+            ref CQbDataConverter qbData)
         {
             // The single key is wrapped in a one-element list so the list overload does all the
             // work; qbData is passed by ref and receives whatever that overload writes.
-            var productKeys = new System.Collections.Generic.List<qdComLib.CQbProductKey>();
+            var productKeys = new System.Collections.Generic.List<CQbProductKey>();
             productKeys.Add(pk);
             // The list overload returns an integer status; only a status of exactly 1 counts as
             // success here, so any other value, including other non-zero values, yields false.

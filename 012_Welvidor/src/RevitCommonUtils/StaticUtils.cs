@@ -10,14 +10,13 @@ using System.Windows.Media.Imaging;
 using System.Reflection;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using QpdServerMagiQpdSrv;
 
 namespace Welvidor.RevitCommonUtils
 {
     /// <summary>
     /// A warehouse class for snippets with general utility functions that are frequently needed in Revit.
     /// </summary>
-    public class StaticUtils
+    public partial class StaticUtils
     {
 
         #region // Math operations

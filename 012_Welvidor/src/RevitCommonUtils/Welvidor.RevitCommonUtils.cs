@@ -3,10 +3,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.UI;
 using Microsoft.Win32;
-using Welvidor.ProductImportExportSystem;
 using Welvidor.SymbolUtils;
-using Welvidor.WindowsApplication;
-using QPD;
 using System;
 using System.Collections.Generic;
 using System.IO.MemoryMappedFiles;
@@ -16,7 +13,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Security;
 using System.Windows.Forms;
-using Welvidor.QpdMath;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.DB.Analysis;
 

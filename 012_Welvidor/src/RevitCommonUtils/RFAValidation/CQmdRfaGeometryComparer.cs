@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Welvidor.MagiQpd.DataModel.RevitFamily;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI;
 using Welvidor.RevitAPI.ExtStorage;

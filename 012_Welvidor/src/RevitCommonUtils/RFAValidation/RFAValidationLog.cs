@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using MagiQ;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using System;
 using System.Collections.Generic;

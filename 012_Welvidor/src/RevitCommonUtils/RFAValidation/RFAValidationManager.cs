@@ -1,6 +1,5 @@
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
-using MagiQ;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using System;
 using Semaphore = System.Threading.Semaphore;

@@ -542,6 +542,15 @@ namespace Welvidor.SymbolUtils.Creation
       }
     }
 
+    /// <summary>
+    /// Circuit symbols carry their attribute labels in the template's Att parameters, as symbols
+    /// with labels do.
+    /// </summary>
+    public bool createCircuitSymbolLabels ( List<CTextAttribute> textAttributeList )
+    {
+      return createLabels(textAttributeList);
+    }
+
     public bool createDetialCommponentLabels ( List<CTextAttribute> textAttributeList )
     {
       CTransaction t6;

@@ -2,7 +2,6 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Welvidor.RevitAPI.Element;
-using Welvidor.RevitAPI.Family;
 using Welvidor.RevitCommonUtils;
 using Welvidor.SymbolUtils.Utility;
 using System;

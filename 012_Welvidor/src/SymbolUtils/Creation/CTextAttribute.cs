@@ -77,6 +77,20 @@ namespace Welvidor.SymbolUtils.Creation
         #endregion
 
         #region properties
+        public TextAlignFlags hAlign
+        {
+            get
+            {
+                return m_hAlign;
+            }
+        }
+        public TextAlignFlags vAlign
+        {
+            get
+            {
+                return m_vAlign;
+            }
+        }
         public XYZ origin
         {
             get

@@ -52,6 +52,13 @@ namespace Welvidor.SymbolUtils.Creation
         #endregion
 
         #region properties
+        public HorizontalAlign horizontalAlign
+        {
+            get
+            {
+                return m_horizontalAlign;
+            }
+        }
         public XYZ origin
         {
             get

@@ -29,8 +29,7 @@ namespace Welvidor.SymbolUtils.Creation
             m_text = text;
         }
         /// <summary>
-        /// m_txtAlignFlag is left at the enum's default here, and m_textAlign has no property that
-        /// exposes it.
+        /// m_txtAlignFlag is left at the enum's default here.
         /// </summary>
         public TextNoteCreationData(XYZ origin, XYZ baseVec, XYZ upVec, double textSize, HorizontalTextAlignment textAlign, string text)
         {
@@ -44,6 +43,13 @@ namespace Welvidor.SymbolUtils.Creation
         #endregion
 
         #region properties
+        public HorizontalTextAlignment textAlign
+        {
+            get
+            {
+                return m_textAlign;
+            }
+        }
         public XYZ origin
         {
             get

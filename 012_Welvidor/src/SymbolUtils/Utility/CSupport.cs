@@ -6,9 +6,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.SymbolUtils.Creation;
-using Welvidor.SymbolUtils.DB.Family;
 using rUtils = Welvidor.RevitCommonUtils.StaticUtils;
-using rFileUtils = Welvidor.RevitCommonUtils.FileUtils;
 
 namespace Welvidor.SymbolUtils.Utility
 {
@@ -342,6 +340,23 @@ namespace Welvidor.SymbolUtils.Utility
             // Size was checked to be 1, so the loop leaves iResult set to that one result.
             iPoint = iResult.XYZPoint;
             return iPoint;
+        }
+
+        /// <summary>
+        /// The curves that start or end at the start point of the line.
+        /// </summary>
+        public static List<Autodesk.Revit.DB.Curve> curvesOnPoints(List<Autodesk.Revit.DB.Curve> curves, Line line)
+        {
+            List<Autodesk.Revit.DB.Curve> result = new List<Autodesk.Revit.DB.Curve>();
+            XYZ point = line.GetEndPoint(0);
+            foreach (Autodesk.Revit.DB.Curve curve in curves)
+            {
+                if (curve.GetEndPoint(0).IsAlmostEqualTo(point) || curve.GetEndPoint(1).IsAlmostEqualTo(point))
+                {
+                    result.Add(curve);
+                }
+            }
+            return result;
         }
 
         /// <summary>

@@ -88,6 +88,13 @@ namespace msclr.interop
         {
         }
 
+        public unsafe char* marshal_as(string _from_object)
+        {
+            char* to;
+            _clean_up_list.AddLast(new context_node_wchar(&to, _from_object));
+            return to;
+        }
+
         // This is where the disposal logic is performed
         protected virtual void Dispose(bool disposing)
         {

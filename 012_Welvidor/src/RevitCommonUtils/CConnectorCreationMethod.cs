@@ -1,0 +1,8 @@
+namespace Welvidor.RevitCommonUtils
+{
+    public enum CConnectorCreationMethod
+    {
+        STATIC_CONNECTOR,
+        MOVING_CONNECTOR
+    };
+}

@@ -1,0 +1,8 @@
+namespace Welvidor.RevitCommonUtils
+{
+    public enum CMepDiscipline
+    {
+        MECHANICAL,
+        ELECTRICAL
+    };
+}

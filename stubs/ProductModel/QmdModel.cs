@@ -1,0 +1,174 @@
+// Stand-in for the native product geometry model engine (QMD reader: CQmodel, CQmodelRfa and the
+// CQmr* records) that the mixed-mode code reached through raw pointers. Records are plain structs
+// linked by pointers, so a model can be built in memory; the accessors only read those links.
+using System;
+using System.Runtime.InteropServices;
+
+public enum MODEL_TYPE { EC_MDL_TYPE_GBL = 0, EC_MDL_TYPE_LCL = 1 }
+
+/// <summary>A whole product model; detail modes are a bit set of offered modes.</summary>
+public unsafe struct CQmodel
+{
+    public short availableDetailModes, detailMode, levelOfDetail, subLevelOfDetail, detailType;
+    public CQmodelRfa* rfa;
+}
+
+/// <summary>A model (or sub-model) prepared for family conversion.</summary>
+public unsafe struct CQmodelRfa
+{
+    public int id, familyKind, leaderParentId, parentCount;
+    public MODEL_TYPE modelType;
+    public CQmrSolid* firstSolid;
+    public CQmrSubmodelRef* firstSubmodelRef;
+    public CQmrCopyArray* firstCopyArray;
+    public CQmrConnectionPoint* firstConnectionPoint;
+    public CQmrDsgPlane* firstDsgPlane;
+    public CQmrProfileCurve* firstProfileCurve;
+    public int submodelCnt;
+    public CQmodelRfa** submodels;
+
+    public int getId() { return id; }
+    public int GetFamilyKind() { return familyKind; }
+    public int GetLeaderParentId() { return leaderParentId; }
+    public int getSubmodelCnt() { return submodelCnt; }
+    public CQmrSubmodelRef* getSubmodelRef() { return firstSubmodelRef; }
+    public void set(CQmodelRfa* other) { this = *other; }
+    public void getSubmodel(int i, CQmodelRfa* outModel) { *outModel = *submodels[i]; }
+    public CQmrDsgPlane* getDsgPlane(int planeId)
+    {
+        for (CQmrDsgPlane* p = firstDsgPlane; p != null; p = p->next)
+            if (p->id == planeId) return p;
+        return null;
+    }
+}
+
+public unsafe struct CQmrDsgPlane
+{
+    public int id;
+    public char* offsetVariable;
+    public CQmrDsgPlane* next;
+    public char* offsetVariableName() { return offsetVariable; }
+}
+
+public unsafe struct CQmrSolid
+{
+    public enum solidTypeId { extrusion = 1, blend = 2, revolve = 3, sweep = 4, sweptBlend = 5 }
+    public int id, materialId, sweepPathId, linkCount;
+    public solidTypeId type;
+    public double length;
+    public char* existenceParam;
+    public int* links;
+    public CQmrIdList* profiles;
+    public CQmrSolid* next;
+}
+
+/// <summary>A counted list of ids (profile ids of a solid, link ids).</summary>
+public unsafe struct CQmrIdList { public int count; public int* ids; }
+
+public unsafe struct CQmrProfileCurve
+{
+    public int id, parentId;
+    public bool closed, circle;
+    public CQmrProfileCurve* next;
+}
+
+public struct CQmrProfilePoint { public double x, y, z; public int id; }
+
+public unsafe struct CQmrSubmodelRef
+{
+    public int id, hostPlane;
+    public CQmrSubmodelRef* neighbour;
+    public int getId() { return id; }
+    public CQmrSubmodelRef* getNeighbour() { return neighbour; }
+}
+
+public unsafe struct CQmrCopyArray
+{
+    public enum arrayTypeId { linear = 1, sector = 2 }
+    public int sourceId;
+    public arrayTypeId type;
+    public CQmrCopyArray* next;
+}
+
+public unsafe struct CQmrConnectionPoint
+{
+    public int id;
+    public bool round;
+    public double diameter, width, height;
+    public CQmrConnectionPoint* next;
+}
+
+public unsafe struct CQmrVariable
+{
+    public enum valueTypeId { MM_TYPE_DBL = 1, MM_TYPE_INTEGER = 2, MM_TYPE_ANGULAR = 3, MM_TYPE_BOOLEAN = 4, MM_TYPE_STRING = 5 }
+    public char* name;
+    public valueTypeId valueType;
+    public char* GetName() { return name; }
+    public valueTypeId GetValueType() { return valueType; }
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 30)]
+public struct CQmrMaterial { public int id; }
+
+/// <summary>Managed accessors over the model records.</summary>
+public static unsafe class MSC
+{
+    public static CQmrSolid* getFirstSolid(CQmodelRfa* m) { return m->firstSolid; }
+    public static CQmrSolid* getNextSolid(CQmrSolid* s) { return s->next; }
+    public static CQmrSolid.solidTypeId getSolidType(CQmrSolid* s) { return s->type; }
+    public static int getSolidId(CQmrSolid* s) { return s->id; }
+    public static double getSolidLength(CQmrSolid* s) { return s->length; }
+    public static int getSweepPathId(CQmrSolid* s) { return s->sweepPathId; }
+    public static CQmrIdList* getSolidProfiles(CQmrSolid* s) { return s->profiles; }
+    public static int getCount(CQmrIdList* l) { return l == null ? 0 : l->count; }
+    public static int getProfileIdAt(CQmrIdList* l, int i) { return l->ids[i]; }
+    public static CQmrProfileCurve* getProfileCurve(CQmodelRfa* m, int id)
+    {
+        for (CQmrProfileCurve* c = m->firstProfileCurve; c != null; c = c->next)
+            if (c->id == id) return c;
+        return null;
+    }
+    public static int getProfileParentId(CQmrProfileCurve* c) { return c->parentId; }
+    public static bool isProfileClosed(CQmrProfileCurve* c) { return c->closed; }
+    public static bool isProfileCircle(CQmrProfileCurve* c) { return c->circle; }
+    public static CQmrSubmodelRef* getFirstSubmodelRef(CQmodelRfa* m) { return m->firstSubmodelRef; }
+    public static CQmrSubmodelRef* getNextSubmodelRef(CQmrSubmodelRef* r) { return r->neighbour; }
+    public static int getSubmodelRefId(CQmrSubmodelRef* r) { return r->id; }
+    public static int getHostPlane(CQmrSubmodelRef* r) { return r->hostPlane; }
+    public static CQmrCopyArray* getFirstCopyArray(CQmodelRfa* m) { return m->firstCopyArray; }
+    public static CQmrCopyArray* getNextCopyArray(CQmrCopyArray* a) { return a->next; }
+    public static CQmrCopyArray.arrayTypeId getArrayType(CQmrCopyArray* a) { return a->type; }
+    public static int getCopyArraySourceId(CQmrCopyArray* a) { return a->sourceId; }
+    public static void assignCopyArray(CQmrCopyArray* dst, CQmrCopyArray* src) { *dst = *src; }
+    public static CQmrConnectionPoint* getFirstConnectionPoint(CQmodelRfa* m) { return m->firstConnectionPoint; }
+    public static CQmrConnectionPoint* getNextConnectionPoint(CQmrConnectionPoint* c) { return c->next; }
+    public static int getConnectorId(CQmrConnectionPoint* c) { return c->id; }
+    public static bool isRoundConnector(CQmrConnectionPoint* c) { return c->round; }
+    public static bool isRectangularConnector(CQmrConnectionPoint* c) { return !c->round; }
+    public static double getConnectorDiameter(CQmrConnectionPoint* c) { return c->diameter; }
+    public static double getConnectorWidth(CQmrConnectionPoint* c) { return c->width; }
+    public static double getConnectorHeight(CQmrConnectionPoint* c) { return c->height; }
+}
+
+/// <summary>Detail-level switches of a model.</summary>
+public static unsafe class QmodelNative
+{
+    public static short getAvailableDetailModes(CQmodel* qm) { return qm->availableDetailModes; }
+    public static void setDetailLevels(CQmodel* qm, short mode, short level, short subLevel)
+    {
+        qm->detailMode = mode; qm->levelOfDetail = level; qm->subLevelOfDetail = subLevel;
+    }
+}
+
+/// <summary>Plain 3D point of the geometry reader (24 bytes).</summary>
+public struct qmd_point { public double x, y, z; }
+[StructLayout(LayoutKind.Sequential, Size = 164)] public struct qmd_connectionpoint { public int id; }
+[StructLayout(LayoutKind.Sequential, Size = 278)] public struct qmd_polyface { public int count; }
+public struct qmd_circle { public qmd_point center; public double radius; }
+public struct qmd_circular_arc { public qmd_point center; public double radius, start, end; }
+public struct qmd_elliptical_arc { public qmd_point center; public double rx, ry, start, end; }
+
+namespace Mcad200ProductAPI
+{
+    public enum LODLevel { LOD200 = 200, LOD300 = 300, LOD350 = 350 }
+}
