@@ -812,7 +812,7 @@ namespace Welvidor.RevitCommonUtils.Plugins
 
 namespace Welvidor.RevitCommonUtils
 {
-    public class CPluginAhuCreator:CAhuFamilyCreatorBase
+    public partial class CPluginAhuCreator:CAhuFamilyCreatorBase
     {
         private string m_xmlData;
 

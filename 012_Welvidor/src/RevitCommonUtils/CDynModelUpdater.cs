@@ -91,6 +91,11 @@ namespace Welvidor.RevitCommonUtils
             return returnValue;
         }
 
+        // Placed family instances are free-standing components.
+        public virtual ChangePriority GetChangePriority() {
+            return ChangePriority.FreeStandingComponents;
+        }
+
         // This is the (currently) mandatory method of IUpdater. It returns the name of the updater.
         public virtual string GetUpdaterName() {
             string name = "DynModelUpdater";

@@ -8,6 +8,27 @@ namespace Welvidor.RevitCommonUtils
     {
         readonly private List<ElementId> m_failedElems = new List<ElementId>();
 
+        /// <summary>
+        /// Deletes the warnings and collects the elements of the failing errors, which are then
+        /// resolved; geometry failures do not stop the transaction.
+        /// </summary>
+        public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
+        {
+            foreach (FailureMessageAccessor failure in failuresAccessor.GetFailureMessages())
+            {
+                if (failure.GetSeverity() == FailureSeverity.Warning)
+                {
+                    failuresAccessor.DeleteWarning(failure);
+                }
+                else
+                {
+                    m_failedElems.AddRange(failure.GetFailingElementIds());
+                    failuresAccessor.ResolveFailure(failure);
+                }
+            }
+            return FailureProcessingResult.ProceedWithCommit;
+        }
+
         public void clearFailedElements()
         {
             m_failedElems.Clear();

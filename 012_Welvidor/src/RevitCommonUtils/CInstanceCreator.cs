@@ -518,6 +518,14 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
+        /// The point at the given distance from the location along the direction.
+        /// </summary>
+        public static XYZ move(XYZ location, XYZ direction, double distance)
+        {
+            return location.Add(direction.Normalize().Multiply(distance));
+        }
+
+        /// <summary>
         /// Moves the selected element location. If the element is instance of type component family and only one is present, every instance
         /// does the same.
         /// Uses the FamilyInstance.Location.Move( XYZ distance ) - method - only calculates distance and feeds it to family instance.

@@ -44,11 +44,5 @@ namespace Welvidor.RevitCommonUtils
             }
             return createNewBinding(document, category);
         }
-
-        private void dtorCSharedParamDef()
-        {
-            m_externalDefinition = null;
-            m_validProjectCategories = null;
-        }
     }
 }

@@ -30,6 +30,45 @@ namespace Welvidor.RevitCommonUtils
     /// <summary>
     /// Always returns true, so callers cannot tell from this method whether any field was filled.
     /// </summary>
+    /// <summary>
+    /// Fills the template names, connector holder and template parameters of this reader's
+    /// category and part class from the template catalogue. False when no single template matches.
+    /// </summary>
+    public bool loadParametersToProperties()
+    {
+      Welvidor.TemplateUtils.CTemplate template = Welvidor.TemplateUtils.TemplateXMLDB.getTemplate(m_familyCategory, m_partTypeID, m_hostType, m_geomType);
+      if (template == null)
+      {
+        return false;
+      }
+      m_genaricTempName = template.Name;
+      m_connectorHolder = template.ConnectorHolder;
+      Welvidor.TemplateUtils.CNestedTemplate nested = Welvidor.TemplateUtils.TemplateXMLDB.getNestedTemplate(m_familyCategory, m_partTypeID);
+      m_genericNestedTempName = nested != null ? nested.Name : null;
+      Welvidor.TemplateUtils.CRadialArrayTemplate radial = Welvidor.TemplateUtils.TemplateXMLDB.getRadialArrayTemplate(m_familyCategory, m_partTypeID);
+      m_genericRadialArrayTempName = radial != null ? radial.Name : null;
+
+      m_familyCateParams = new Dictionary<string, CParamDef>();
+      foreach (CParamDef def in Welvidor.TemplateUtils.TemplateXMLDB.getParamter(m_familyCategory, m_partTypeID))
+      {
+        m_familyCateParams[def.paramId.ToString()] = def;
+      }
+      m_familyParams = new Dictionary<string, CFamilyParamDef>();
+      m_familyShiredParams = new Dictionary<string, CSharedParamDef>();
+      if (m_paramDef != null)
+      {
+        foreach (CFamilyParamDef def in m_paramDef.getFamilyParameters(m_partTypeID, false))
+        {
+          m_familyParams[def.name] = def;
+        }
+        foreach (CSharedParamDef def in m_paramDef.getSharedParameters(m_partTypeID, false))
+        {
+          m_familyShiredParams[def.name] = def;
+        }
+      }
+      return true;
+    }
+
     public virtual bool isValid()
     {
       bool flag = true;

@@ -149,7 +149,9 @@ public enum ResultType
 {
 Success,
 SuccessWithWarnings,
-Failed
+Failed,
+unhandledExecutionError = Failed,
+SpecificError = Failed
 }
 #endregion
 

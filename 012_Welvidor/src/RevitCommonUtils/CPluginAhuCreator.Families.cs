@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Welvidor.RevitCommonUtils.Plugins;
+
+namespace Welvidor.RevitCommonUtils
+{
+    public partial class CPluginAhuCreator
+    {
+        private const string k_xmlDataKey = "xmlData";
+        private const string k_relatedAhuKey = "relatedAhuId";
+        private const string k_componentIdsKey = "componentIds";
+        private const string k_ahuTemplate = "Metric Mechanical Equipment.rft";
+
+        public CPluginAhuCreator(Autodesk.Revit.ApplicationServices.Application app, Document project, string templateFolder, string xmlData)
+        {
+            m_app = app;
+            m_project = project;
+            m_templateFolder = templateFolder;
+            m_xmlData = xmlData;
+        }
+
+        /// <summary>
+        /// Families of the unit and of each of its components, loaded into the project; null when
+        /// they could not be made.
+        /// </summary>
+        public List<FamilySymbol> CreateFamilies()
+        {
+            List<FamilySymbol> familySymbols = new List<FamilySymbol>();
+            return createFamilies(familySymbols) ? familySymbols : null;
+        }
+
+        /// <summary>
+        /// One family for the unit (mechanical equipment) and one for each component (duct
+        /// accessory): a box of the unit's size, carrying its XML. The unit's symbol comes first.
+        /// </summary>
+        protected override bool createFamilies(List<FamilySymbol> familySymbols)
+        {
+            Type[] types = new Type[] { typeof(CPluginAhuComponent) };
+            CPluginAhu unit = CXmlSerializeUtils.DeserializeObject<CPluginAhu>(m_xmlData, types);
+
+            FamilySymbol symbol = createFamily(unit, m_xmlData, BuiltInCategory.OST_MechanicalEquipment);
+            if (symbol == null)
+            {
+                return false;
+            }
+            familySymbols.Add(symbol);
+            if (unit.components != null)
+            {
+                foreach (CPluginAhuComponent component in unit.components)
+                {
+                    symbol = createFamily(component, CXmlSerializeUtils.SerializeObject(component, types), BuiltInCategory.OST_DuctAccessory);
+                    if (symbol == null)
+                    {
+                        return false;
+                    }
+                    familySymbols.Add(symbol);
+                }
+            }
+            return true;
+        }
+
+        private FamilySymbol createFamily(CPluginAhu ahu, string xmlData, BuiltInCategory category)
+        {
+            string familyName = ahu.name != null ? ahu.name : ahu.id;
+            StaticUtils.RemoveIllegalRfaCharacters(ref familyName);
+
+            Document familyDoc = m_app.NewFamilyDocument(Path.Combine(m_templateFolder, k_ahuTemplate));
+            if (familyDoc == null)
+            {
+                StaticUtils.traceError(m_app, "AHU family template not found: " + k_ahuTemplate);
+                return null;
+            }
+            using (Transaction t = new Transaction(familyDoc, "AHU geometry"))
+            {
+                t.Start();
+                familyDoc.OwnerFamily.FamilyCategory = familyDoc.Settings.Categories.get_Item(category);
+                if (ahu.width > 0 && ahu.length > 0 && ahu.height > 0)
+                {
+                    double w = ahu.width / 304.8, l = ahu.length / 304.8;
+                    CurveArray loop = new CurveArray();
+                    XYZ[] corners = { XYZ.Zero, new XYZ(l, 0, 0), new XYZ(l, w, 0), new XYZ(0, w, 0) };
+                    for (int i = 0; i < 4; i++)
+                    {
+                        loop.Append(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+                    }
+                    CurveArrArray profile = new CurveArrArray();
+                    profile.Append(loop);
+                    SketchPlane plane = SketchPlane.Create(familyDoc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
+                    familyDoc.FamilyCreate.NewExtrusion(true, profile, plane, ahu.height / 304.8);
+                }
+                t.Commit();
+            }
+            Family family = familyDoc.LoadFamily(m_project, new AutomaticFamilyLoadOptions());
+            familyDoc.Close(false);
+            if (family == null)
+            {
+                return null;
+            }
+            using (Transaction t = new Transaction(m_project, "AHU data"))
+            {
+                t.Start();
+                family.Name = familyName;
+                setProperty(family, k_xmlDataKey, xmlData);
+                t.Commit();
+            }
+            return family.GetFamilySymbolIds().Select(id => m_project.GetElement(id) as FamilySymbol).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The XML the family was made from; for an instance, that of its family. Null when none.
+        /// </summary>
+        public static string getXmlData(Element element)
+        {
+            FamilyInstance instance = element as FamilyInstance;
+            if (instance != null)
+            {
+                return getXmlData(instance.Symbol.Family);
+            }
+            return getProperty(element, k_xmlDataKey);
+        }
+
+        public static string getXmlData(Family family)
+        {
+            return getProperty(family, k_xmlDataKey);
+        }
+
+        public static void setRelatedAhuId(FamilyInstance ahuInstance, ElementId relatedAhuId)
+        {
+            setProperty(ahuInstance, k_relatedAhuKey, relatedAhuId.IntegerValue.ToString());
+        }
+
+        public static void setComponentIds(FamilyInstance ahuInstance, List<ElementId> componentIds)
+        {
+            setProperty(ahuInstance, k_componentIdsKey, string.Join(",", componentIds.Select(id => id.IntegerValue.ToString())));
+        }
+
+        /// <summary>
+        /// The related unit (null when none) and the component instances stored on the instance.
+        /// </summary>
+        public static void getRelatedInstanceIds(FamilyInstance instance, ref ElementId relatedId, ref List<ElementId> childIds)
+        {
+            string related = getProperty(instance, k_relatedAhuKey);
+            relatedId = String.IsNullOrEmpty(related) ? null : new ElementId(int.Parse(related));
+            string children = getProperty(instance, k_componentIdsKey);
+            if (!String.IsNullOrEmpty(children))
+            {
+                foreach (string id in children.Split(','))
+                {
+                    childIds.Add(new ElementId(int.Parse(id)));
+                }
+            }
+        }
+
+        public static void clearDocuments(FamilyInstance instance)
+        {
+            CAhuExtStorage storage = new CAhuExtStorage(instance);
+            IDictionary<string, string> documents = readMap(storage, "documents");
+            documents.Clear();
+            writeMap(storage, "documents", documents);
+        }
+
+        /// <summary>
+        /// Stores a document of the unit under its description: its type and content.
+        /// </summary>
+        public static void addDocument(FamilyInstance instance, string description, string type, string content)
+        {
+            CAhuExtStorage storage = new CAhuExtStorage(instance);
+            IDictionary<string, string> documents = readMap(storage, "documents");
+            documents[description] = type + "|" + content;
+            writeMap(storage, "documents", documents);
+        }
+
+        private static string getProperty(Element element, string key)
+        {
+            string value;
+            return readMap(new CAhuExtStorage(element), "properties").TryGetValue(key, out value) ? value : null;
+        }
+
+        private static void setProperty(Element element, string key, string value)
+        {
+            CAhuExtStorage storage = new CAhuExtStorage(element);
+            IDictionary<string, string> properties = readMap(storage, "properties");
+            properties[key] = value;
+            writeMap(storage, "properties", properties);
+        }
+
+        private static IDictionary<string, string> readMap(CAhuExtStorage storage, string field)
+        {
+            if (storage.isEmpty)
+            {
+                return new Dictionary<string, string>();
+            }
+            return new Dictionary<string, string>(storage.entity.Get<IDictionary<string, string>>(field));
+        }
+
+        private static void writeMap(CAhuExtStorage storage, string field, IDictionary<string, string> values)
+        {
+            if (storage.isEmpty)
+            {
+                storage.initBlank();
+            }
+            storage.entity.Set<IDictionary<string, string>>(field, values);
+            storage.save();
+        }
+    }
+}
