@@ -53,11 +53,11 @@ public unsafe struct CQmrDsgPlane
 public unsafe struct CQmrSolid
 {
     public enum solidTypeId { extrusion = 1, blend = 2, revolve = 3, sweep = 4, sweptBlend = 5 }
-    public int id, materialId, sweepPathId, linkCount;
+    public int id, materialId, sweepPathId;
     public solidTypeId type;
     public double length;
     public char* existenceParam;
-    public int* links;
+    public CQmrIdList* links;
     public CQmrIdList* profiles;
     public CQmrSolid* next;
 }

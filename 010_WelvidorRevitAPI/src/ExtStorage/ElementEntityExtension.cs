@@ -9,7 +9,7 @@ namespace Welvidor.RevitAPI.ExtStorage
         /// <summary>
         /// Stores the entity on the element only when a field differs from what the element holds.
         /// </summary>
-        public static void SetEntityCompare(this Element element, Entity entity)
+        public static void SetEntityCompare(this Autodesk.Revit.DB.Element element, Entity entity)
         {
             Entity current = element.GetEntity(entity.Schema);
             if (current != null && current.IsValid())

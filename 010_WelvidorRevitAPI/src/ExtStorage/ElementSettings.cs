@@ -12,7 +12,7 @@ namespace Welvidor.RevitAPI.ExtStorage
     {
         private const string ValuesField = "values";
 
-        public ElementSettings(Element elem, Schema schema)
+        public ElementSettings(Autodesk.Revit.DB.Element elem, Schema schema)
         {
             Elem = elem;
             Entity = elem.GetEntity(schema);
@@ -27,7 +27,7 @@ namespace Welvidor.RevitAPI.ExtStorage
             }
         }
 
-        public Element Elem { get; private set; }
+        public Autodesk.Revit.DB.Element Elem { get; private set; }
 
         public Entity Entity { get; private set; }
 

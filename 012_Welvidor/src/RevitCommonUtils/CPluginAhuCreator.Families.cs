@@ -76,7 +76,7 @@ namespace Welvidor.RevitCommonUtils
             using (Transaction t = new Transaction(familyDoc, "AHU geometry"))
             {
                 t.Start();
-                familyDoc.OwnerFamily.FamilyCategory = familyDoc.Settings.Categories.get_Item(category);
+                familyDoc.OwnerFamily.FamilyCategory = familyDoc.Settings.Categories[category];
                 if (ahu.width > 0 && ahu.length > 0 && ahu.height > 0)
                 {
                     double w = ahu.width / 304.8, l = ahu.length / 304.8;

@@ -33,7 +33,7 @@ namespace Welvidor.RevitCommonUtils
         /// </summary>
         public bool bindToCategory(Document document, BuiltInCategory builtInCategory)
         {
-            Category category = document.Settings.Categories.get_Item(builtInCategory);
+            Category category = document.Settings.Categories[builtInCategory];
             if (category == null || externalDefinition == null)
             {
                 return false;

@@ -5,7 +5,6 @@ using System.Security.Permissions;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using System.Windows;
 
 namespace Welvidor.RevitCommonUtils
 {

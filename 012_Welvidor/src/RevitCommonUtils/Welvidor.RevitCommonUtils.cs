@@ -14,7 +14,6 @@ using System.Runtime.Versioning;
 using System.Security;
 using System.Windows.Forms;
 using Autodesk.Revit.UI.Events;
-using Autodesk.Revit.DB.Analysis;
 
 namespace Welvidor.RevitCommonUtils
 {

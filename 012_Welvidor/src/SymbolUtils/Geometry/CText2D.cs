@@ -10,9 +10,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.DB.Events;
 using System.Runtime.InteropServices;
 
 namespace Welvidor.SymbolUtils.Geometry

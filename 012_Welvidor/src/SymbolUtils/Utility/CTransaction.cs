@@ -4,7 +4,6 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.Exceptions;
-using Autodesk.Revit.DB.Events;
 
 namespace Welvidor.SymbolUtils.Utility
 {

@@ -1,0 +1,8 @@
+namespace Welvidor.RevitCommonUtils
+{
+    public enum CurveLoopType
+    {
+        Closed,
+        Open
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host's (Autodesk Revit) creation helpers of the session (Application.Create).
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.Creation
+{
+    public partial class Application
+    {
+        public CategorySet NewCategorySet() => new CategorySet();
+
+        public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);
+
+        public TypeBinding NewTypeBinding(CategorySet categorySet) => new TypeBinding(categorySet);
+
+        public Options NewGeometryOptions() => new Options();
+
+        public SweepProfile NewCurveLoopsProfile(CurveArrArray profile) => new SweepProfile(profile);
+    }
+}

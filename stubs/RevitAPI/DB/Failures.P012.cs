@@ -1,0 +1,53 @@
+// Stand-in for the host's (Autodesk Revit) failure handling in transactions: the failures posted
+// while a transaction commits, which a preprocessor may delete or resolve.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public enum FailureSeverity { None, Warning, Error, DocumentCorruption }
+
+    public enum FailureProcessingResult { Continue, ProceedWithCommit, ProceedWithRollBack, WaitForUserInput }
+
+    public partial interface IFailuresPreprocessor
+    {
+        FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
+    }
+
+    public partial class FailureMessageAccessor
+    {
+        private readonly ICollection<ElementId> failing;
+
+        public FailureMessageAccessor(FailureSeverity severity, string description, ICollection<ElementId> failingElementIds)
+        {
+            Severity = severity;
+            Description = description;
+            failing = failingElementIds;
+        }
+
+        internal FailureSeverity Severity { get; }
+
+        public string Description { get; }
+
+        public FailureSeverity GetSeverity() => Severity;
+
+        public string GetDescriptionText() => Description;
+
+        public ICollection<ElementId> GetFailingElementIds() => new List<ElementId>(failing);
+    }
+
+    public partial class FailuresAccessor
+    {
+        private readonly List<FailureMessageAccessor> messages;
+
+        public FailuresAccessor(IEnumerable<FailureMessageAccessor> messages)
+        {
+            this.messages = new List<FailureMessageAccessor>(messages);
+        }
+
+        public IList<FailureMessageAccessor> GetFailureMessages() => new List<FailureMessageAccessor>(messages);
+
+        public void DeleteWarning(FailureMessageAccessor failure) => messages.Remove(failure);
+
+        public void ResolveFailure(FailureMessageAccessor failure) => messages.Remove(failure);
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for the host's (Autodesk Revit) rendering appearance assets of materials: named asset
+// properties edited inside an edit scope.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class AppearanceAssetElement : Element
+    {
+        public AppearanceAssetElement(Document document, Visual.Asset asset) : base(document)
+        {
+            Asset = asset;
+        }
+
+        internal Visual.Asset Asset { get; }
+
+        public Visual.Asset GetRenderingAsset() => Asset;
+    }
+}
+
+namespace Autodesk.Revit.DB.Visual
+{
+    public abstract partial class AssetProperty
+    {
+        protected AssetProperty(string name) { Name = name; }
+
+        public string Name { get; }
+
+        public bool IsEditable() => true;
+    }
+
+    public partial class AssetPropertyDouble : AssetProperty
+    {
+        public AssetPropertyDouble(string name, double value) : base(name) { Value = value; }
+
+        public double Value { get; set; }
+    }
+
+    public partial class AssetPropertyDoubleArray4d : AssetProperty
+    {
+        public AssetPropertyDoubleArray4d(string name) : base(name) { }
+
+        public Color Color { get; private set; }
+
+        public void SetValueAsColor(Color color) => Color = color;
+    }
+
+    public partial class Asset
+    {
+        private readonly List<AssetProperty> properties;
+
+        public Asset(IEnumerable<AssetProperty> properties) { this.properties = properties.ToList(); }
+
+        public AssetProperty FindByName(string name) => properties.FirstOrDefault(p => p.Name == name);
+    }
+
+    public partial class AppearanceAssetEditScope
+    {
+        private readonly Document document;
+
+        public AppearanceAssetEditScope(Document document) { this.document = document; }
+
+        public Asset Start(ElementId assetElementId)
+        {
+            return (document.GetElement(assetElementId) as AppearanceAssetElement)?.Asset;
+        }
+
+        public void Commit(bool updateAssetPreview)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's (Autodesk Revit) exceptions that 012's code catches.
+namespace Autodesk.Revit.Exceptions
+{
+    public partial class ArgumentNullException : ArgumentException
+    {
+        public ArgumentNullException(string message) : base(message) { }
+    }
+
+    public partial class InternalException : ApplicationException
+    {
+        public InternalException(string message) : base(message) { }
+    }
+}
