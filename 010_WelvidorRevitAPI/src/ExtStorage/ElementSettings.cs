@@ -1,37 +1,36 @@
 using System.Collections.Generic;
-using Autodesk.Revit.DB;
+using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace Welvidor.RevitAPI.ExtStorage
 {
     /// <summary>
-    /// String settings (key to value) kept on an element in the "values" map field of an
-    /// extensible storage schema. Changes stay in memory until SaveSettings.
+    /// Named string settings of an element, kept in the string-to-string map field of the given
+    /// schema on the element's extensible-storage entity.
     /// </summary>
     public class ElementSettings
     {
-        private const string ValuesField = "values";
+        private readonly Field valuesField;
 
         public ElementSettings(Autodesk.Revit.DB.Element elem, Schema schema)
         {
             Elem = elem;
+            Schema = schema;
+            valuesField = schema.ListFields().First(f => f.ContainerType == ContainerType.Map
+                && f.KeyType == typeof(string) && f.ValueType == typeof(string));
             Entity = elem.GetEntity(schema);
-            if (Entity == null || !Entity.IsValid())
-            {
-                Entity = new Entity(schema);
-                Values = new Dictionary<string, string>();
-            }
-            else
-            {
-                Values = new Dictionary<string, string>(Entity.Get<IDictionary<string, string>>(ValuesField));
-            }
+            Values = Entity.IsValid()
+                ? new Dictionary<string, string>(Entity.Get<IDictionary<string, string>>(valuesField))
+                : new Dictionary<string, string>();
         }
 
         public Autodesk.Revit.DB.Element Elem { get; private set; }
 
+        public Schema Schema { get; private set; }
+
         public Entity Entity { get; private set; }
 
-        public IDictionary<string, string> Values { get; private set; }
+        public Dictionary<string, string> Values { get; private set; }
 
         public bool IsEmpty
         {
@@ -39,17 +38,17 @@ namespace Welvidor.RevitAPI.ExtStorage
         }
 
         /// <summary>
-        /// The value of the key, or null when it has none.
+        /// The stored value, or null when the setting is not there.
         /// </summary>
-        public string GetValue(string key)
+        public string GetValue(string name)
         {
             string value;
-            return key != null && Values.TryGetValue(key, out value) ? value : null;
+            return Values.TryGetValue(name, out value) ? value : null;
         }
 
-        public void SetValue(string key, string value)
+        public void SetValue(string name, string value)
         {
-            Values[key] = value;
+            Values[name] = value;
         }
 
         public void Reset()
@@ -58,23 +57,13 @@ namespace Welvidor.RevitAPI.ExtStorage
         }
 
         /// <summary>
-        /// Writes the values to the element, in a transaction of its own when none is open.
+        /// Writes the settings to the element; it must run inside an open transaction.
         /// </summary>
         public void SaveSettings()
         {
-            Entity.Set<IDictionary<string, string>>(ValuesField, Values);
-            Document doc = Elem.Document;
-            if (doc.IsModifiable)
-            {
-                Elem.SetEntityCompare(Entity);
-                return;
-            }
-            using (Transaction t = new Transaction(doc, "Save element settings"))
-            {
-                t.Start();
-                Elem.SetEntityCompare(Entity);
-                t.Commit();
-            }
+            Entity = new Entity(Schema);
+            Entity.Set<IDictionary<string, string>>(valuesField, Values);
+            Elem.SetEntity(Entity);
         }
     }
 }
