@@ -26,6 +26,10 @@ public unsafe struct CQmodelRfa
     public CQmrProfileCurve* firstProfileCurve;
     public int submodelCnt;
     public CQmodelRfa** submodels;
+    public int variableCount;
+    public CQmrVariable* variables;
+    public int materialCount;
+    public CQmrMaterial* materials;
 
     public int getId() { return id; }
     public int GetFamilyKind() { return familyKind; }
@@ -45,6 +49,7 @@ public unsafe struct CQmodelRfa
 public unsafe struct CQmrDsgPlane
 {
     public int id;
+    public double ox, oy, oz, nx, ny, nz;
     public char* offsetVariable;
     public CQmrDsgPlane* next;
     public char* offsetVariableName() { return offsetVariable; }
@@ -67,7 +72,8 @@ public unsafe struct CQmrIdList { public int count; public int* ids; }
 
 public unsafe struct CQmrProfileCurve
 {
-    public int id, parentId;
+    public int id, parentId, planeId, pointCount;
+    public double* points;
     public bool closed, circle;
     public CQmrProfileCurve* next;
 }
@@ -92,8 +98,12 @@ public unsafe struct CQmrCopyArray
 
 public unsafe struct CQmrConnectionPoint
 {
-    public int id;
-    public bool round;
+    public enum domainId { duct = 1, pipe = 2, electrical = 3 }
+    public int id, hostPlaneId;
+    public domainId domain;
+    public bool round, sideB;
+    public double ox, oy, oz, dx, dy, dz;
+    public char* sizeParameter;
     public double diameter, width, height;
     public CQmrConnectionPoint* next;
 }
@@ -102,13 +112,15 @@ public unsafe struct CQmrVariable
 {
     public enum valueTypeId { MM_TYPE_DBL = 1, MM_TYPE_INTEGER = 2, MM_TYPE_ANGULAR = 3, MM_TYPE_BOOLEAN = 4, MM_TYPE_STRING = 5 }
     public char* name;
+    public char* formula;
     public valueTypeId valueType;
+    public double value;
     public char* GetName() { return name; }
     public valueTypeId GetValueType() { return valueType; }
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 30)]
-public struct CQmrMaterial { public int id; }
+public struct CQmrMaterial { public int id; public byte red, green, blue, transparency, shininess; }
 
 /// <summary>Managed accessors over the model records.</summary>
 public static unsafe class MSC
@@ -150,9 +162,23 @@ public static unsafe class MSC
     public static double getConnectorHeight(CQmrConnectionPoint* c) { return c->height; }
 }
 
-/// <summary>Detail-level switches of a model.</summary>
+/// <summary>Detail-level switches of a model, and the models known for product data.</summary>
 public static unsafe class QmodelNative
 {
+    private static readonly System.Collections.Generic.Dictionary<string, IntPtr> s_models = new System.Collections.Generic.Dictionary<string, IntPtr>();
+
+    private static string key(System.Collections.Generic.IList<byte> data) { return Convert.ToBase64String(System.Linq.Enumerable.ToArray(data)); }
+
+    /// <summary>Makes the model the one the engine gives for the product data.</summary>
+    public static void registerModel(System.Collections.Generic.IList<byte> productData, CQmodel* qm) { s_models[key(productData)] = (IntPtr)qm; }
+
+    /// <summary>The model of the product data; null when the engine has none for it.</summary>
+    public static CQmodel* buildFromProductData(System.Collections.Generic.IList<byte> productData)
+    {
+        IntPtr qm;
+        return s_models.TryGetValue(key(productData), out qm) ? (CQmodel*)qm : null;
+    }
+
     public static short getAvailableDetailModes(CQmodel* qm) { return qm->availableDetailModes; }
     public static void setDetailLevels(CQmodel* qm, short mode, short level, short subLevel)
     {

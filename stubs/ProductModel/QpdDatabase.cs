@@ -23,12 +23,51 @@ public unsafe struct CQbase
         return true;
     }
 
+    /// <summary>
+    /// Builds the product's geometry model into gm from the database's product records; false
+    /// when the database is not open or holds no such product.
+    /// </summary>
+    public bool buildGmModel(CQpd.partClassId pcId, string productId, string paramValues, CGmModel* gm, bool catMode, bool forceCATConversion)
+    {
+        if (isOpen == 0 || gm == null) return false;
+        int partClass;
+        CGmModel model;
+        if (!CQbaseProducts.tryGet(productId, out partClass, out model)) return false;
+        *gm = model;
+        return true;
+    }
+
+    /// <summary>The part class of the product; 0 when the database is not open or has no such product.</summary>
+    public int productPartClass(string productId)
+    {
+        int partClass;
+        CGmModel model;
+        return isOpen != 0 && CQbaseProducts.tryGet(productId, out partClass, out model) ? partClass : 0;
+    }
+
     public void close()
     {
         if (qpdPath != null) Marshal.FreeHGlobal((IntPtr)qpdPath);
         if (ddqPath != null) Marshal.FreeHGlobal((IntPtr)ddqPath);
         qpdPath = ddqPath = null;
         isOpen = 0;
+    }
+}
+
+/// <summary>The product records of the product database: part class and geometry model by product id.</summary>
+public static class CQbaseProducts
+{
+    static readonly Dictionary<string, KeyValuePair<int, CGmModel>> s_products = new Dictionary<string, KeyValuePair<int, CGmModel>>();
+
+    public static void add(string productId, int partClassId, CGmModel model) { s_products[productId] = new KeyValuePair<int, CGmModel>(partClassId, model); }
+
+    public static bool tryGet(string productId, out int partClassId, out CGmModel model)
+    {
+        KeyValuePair<int, CGmModel> record;
+        bool found = s_products.TryGetValue(productId, out record);
+        partClassId = record.Key;
+        model = record.Value;
+        return found;
     }
 }
 

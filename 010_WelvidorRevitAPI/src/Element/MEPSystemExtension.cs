@@ -22,7 +22,7 @@ namespace Welvidor.RevitAPI.Element
         /// </remarks>
         public static List<Autodesk.Revit.DB.Element> ElementList(this MEPSystem system)
         {
-            if (system == null) { throw new ArgumentNullException(nameof(system)); }
+            if (system == null) { throw new System.ArgumentNullException(nameof(system)); }
             List<Autodesk.Revit.DB.Element> systemList = new List<Autodesk.Revit.DB.Element>();
             // An empty system returns an empty list without enumerating Elements.
             if (!system.IsEmpty)

@@ -7,6 +7,14 @@ namespace Welvidor.RevitAPI.ExtStorage
     public static class ElementEntityExtension
     {
         /// <summary>
+        /// Stores the storage entity's entity on the element.
+        /// </summary>
+        public static void SetEntity(this Autodesk.Revit.DB.Element element, StorageEntity entity)
+        {
+            entity.SaveTo(element, true);
+        }
+
+        /// <summary>
         /// Stores the entity on the element only when a field differs from what the element holds.
         /// </summary>
         public static void SetEntityCompare(this Autodesk.Revit.DB.Element element, Entity entity)

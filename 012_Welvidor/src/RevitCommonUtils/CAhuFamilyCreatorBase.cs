@@ -26,5 +26,25 @@ namespace Welvidor.RevitCommonUtils
         /// detail back to the caller.
         /// </summary>
         protected abstract bool createFamilies(List<FamilySymbol> familySymbols);
+
+        /// <summary>
+        /// Reads the AHU data a connector's description carries: "name;dimension;elevation;role".
+        /// False when the description holds no such data.
+        /// </summary>
+        public static bool getConnectorData(Connector connector, ref string connectorName, ref double dimension, ref double elevation, ref int role)
+        {
+            string[] parts = connector.Description != null ? connector.Description.Split(';') : new string[0];
+            double d = 0, e = 0;
+            int r = 0;
+            if (parts.Length != 4 || !StaticUtils.StringToDouble(parts[1], ref d) || !StaticUtils.StringToDouble(parts[2], ref e) || !int.TryParse(parts[3], out r))
+            {
+                return false;
+            }
+            connectorName = parts[0];
+            dimension = d;
+            elevation = e;
+            role = r;
+            return true;
+        }
     }
 }

@@ -695,6 +695,18 @@ namespace Welvidor.RevitCommonUtils.Plugins
         [XmlAttribute("visibility")]
         public bool visibility { get; set; }
 
+        public CAhuProperty()
+        {
+        }
+
+        public CAhuProperty(string id, string description, string value, string unit)
+        {
+            this.id=id;
+            this.description=description;
+            this.value=value;
+            this.unit=unit;
+        }
+
         public void setValue<T>(T val)
         {
             TypeConverter converter=null;

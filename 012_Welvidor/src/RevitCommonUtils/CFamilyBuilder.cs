@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Security;
 using System.Windows.Forms;
-using System.Windows;
 
 //Revit API
 using Autodesk.Revit.DB;

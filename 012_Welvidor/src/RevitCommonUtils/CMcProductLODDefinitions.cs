@@ -3,7 +3,7 @@ namespace Welvidor.RevitCommonUtils
     /// <summary>
     /// Has no members.
     /// </summary>
-    public class CMcProductLODDefinitions
+    public partial class CMcProductLODDefinitions
     {
     }
 }

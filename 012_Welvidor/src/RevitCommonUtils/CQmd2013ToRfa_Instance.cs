@@ -108,7 +108,7 @@ namespace Welvidor.RevitCommonUtils
     /// Wraps a created Sketch. Origin, normal and profile are read live from the sketch on each
     /// access, not cached.
     /// </summary>
-    class CRfaSketch
+    partial class CRfaSketch
     {
 
         public int m_qmdSktPlnId;

@@ -6,7 +6,7 @@ namespace Welvidor.RevitCommonUtils
     /// <summary>
     /// Has no members, so it holds no connection points yet.
     /// </summary>
-    class CQmdToRfaConnectorManager
+    partial class CQmdToRfaConnectorManager
     {
         public CQmdToRfaConnectorManager()
         {

@@ -10,7 +10,7 @@ using Autodesk.Revit.UI;
 
 namespace Welvidor.RevitCommonUtils
 {
-    class CQmdToRfaFamilyCreater
+    partial class CQmdToRfaFamilyCreater
     {
         DB.Document m_familyDoc;
         FamilyItemFactory m_familyCreator;

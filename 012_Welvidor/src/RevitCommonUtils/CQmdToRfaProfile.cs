@@ -8,7 +8,7 @@ namespace Welvidor.RevitCommonUtils
 	/// <summary>
 	/// Holds the family document and source model that profile sketches are built from.
 	/// </summary>
-	class CQmdToRfaProfile
+	partial class CQmdToRfaProfile
 	{
 		private Autodesk.Revit.DB.Document m_familyDoc;
 

@@ -9,7 +9,7 @@ using Point = Autodesk.Revit.DB.Point;
 
 namespace Welvidor.RevitCommonUtils
 {
-    class CQmdToRfaUtils
+    partial class CQmdToRfaUtils
     {
         /// <summary>
         /// Both the class and the category must match.
@@ -999,7 +999,7 @@ namespace Welvidor.RevitCommonUtils
                 {
                     IntersectionResultArray result = new IntersectionResultArray();
 
-                    Line lineOut = (Line)curveLstIn[i];
+                    lineOut = (Line)curveLstIn[i];
                     Line LineUnbound = Line.CreateUnbound(lineOut.GetEndPoint(0), lineOut.Direction);
                     Arc arc = (Arc)curveLstIn[i + 1];
                     // A full circle on the arc's centre and radius is used, so the line can meet
@@ -1040,7 +1040,7 @@ namespace Welvidor.RevitCommonUtils
 
                     Arc arc = (Arc)curveLstIn[i];
                     Arc arc_1_ = Arc.Create(arc.Center, arc.Radius, 0, 2 * Math.PI, arc.XDirection, arc.YDirection);
-                    Line lineOut = (Line)curveLstIn[i + 1];
+                    lineOut = (Line)curveLstIn[i + 1];
                     Line LineUnbound_ = Line.CreateUnbound(lineOut.GetEndPoint(0), lineOut.Direction);
 
                     intRes1 = arc_1_.Intersect(LineUnbound_, out result);

@@ -8,7 +8,7 @@ namespace Welvidor.RevitCommonUtils
     /// Connector-set family that links each connector to its paired partner and adds swap formulas
     /// once the family file exists.
     /// </summary>
-    public class CRadiatorConnectionSetFamily : CPipeComponentFamily
+    public partial class CRadiatorConnectionSetFamily : CPipeComponentFamily
     {
         [
             return: MarshalAs(UnmanagedType.U1)

@@ -9,7 +9,7 @@ namespace Welvidor.RevitCommonUtils
 	/// Common state for QMD shapes: placement, thickness, layer colour, and a running error count
 	/// and text. Most setters are write-only.
 	/// </summary>
-	public class QMDBase
+	public partial class QMDBase
 	{
 		protected Int32 m_errCount;
 		protected String m_errorInfo;

@@ -13,6 +13,7 @@ namespace Welvidor.RevitCommonUtils
     /// </summary>
     public enum QmodelGeometryBuildFalg
 {
+    DropCatItemsMarkedInvisible = 0x0001,
     DropAllCatUserItems = 0x0002,
     DropAllNotExistingItems = 0x0004,
     BuildVariableEquations = 0x0008,

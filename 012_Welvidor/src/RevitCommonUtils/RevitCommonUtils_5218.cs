@@ -289,7 +289,7 @@ namespace Welvidor.RevitCommonUtils
     /// This class holds the materials of one sub-model, keyed by integer, together with the
     /// sub-model's ID and name.
     /// </summary>
-    public class CQmdRfaMaterialSet
+    public partial class CQmdRfaMaterialSet
     {
         private Dictionary<int, CQmdRfaMaterial> m_materialSet;
         private int m_subModelId;

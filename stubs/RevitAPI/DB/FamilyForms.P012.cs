@@ -143,15 +143,17 @@ namespace Autodesk.Revit.DB
     {
         public Blend(Document document, CurveArray bottom, CurveArray top, SketchPlane plane, double topOffset) : base(document)
         {
-            BottomProfile = bottom;
-            TopProfile = top;
+            BottomProfile = new CurveArrArray();
+            BottomProfile.Append(bottom);
+            TopProfile = new CurveArrArray();
+            TopProfile.Append(top);
             BottomSketch = plane;
             TopOffset = topOffset;
         }
 
-        public CurveArray BottomProfile { get; }
+        public CurveArrArray BottomProfile { get; }
 
-        public CurveArray TopProfile { get; }
+        public CurveArrArray TopProfile { get; }
 
         public SketchPlane BottomSketch { get; }
 
@@ -327,6 +329,16 @@ namespace Autodesk.Revit.DB
         public ConnectorElement LinkedConnector { get; private set; }
 
         public void SetLinkedConnectorElement(ConnectorElement otherConnector) => LinkedConnector = otherConnector;
+
+        public static ConnectorElement CreateDuctConnector(Document document, Mechanical.DuctSystemType ductSystemType, ConnectorProfileType profileShape, Transform coordinateSystem)
+        {
+            return new ConnectorElement(document, Domain.DomainHvac, coordinateSystem) { Shape = profileShape };
+        }
+
+        public static ConnectorElement CreatePipeConnector(Document document, Plumbing.PipeSystemType pipeSystemType, Transform coordinateSystem)
+        {
+            return new ConnectorElement(document, Domain.DomainPiping, coordinateSystem) { Shape = ConnectorProfileType.Round };
+        }
     }
 
     public partial class SubTransaction : IDisposable

@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Geometry;
 using Welvidor.SymbolUtils.Creation;
 using rUtils = Welvidor.RevitCommonUtils.StaticUtils;
+using Welvidor.RevitCommonUtils;
 
 namespace Welvidor.SymbolUtils.Utility
 {
