@@ -238,17 +238,22 @@ namespace DalviviaConfigurator
             };
         }
 
+        /// <summary>
+        /// The project as the plug-in reads it: its units as the plug-in's Dalvivia unit type
+        /// (BelviLixAhu), with the values they were sent as properties.
+        /// </summary>
         private static XDocument ProjectXml(ConfiguratorProject project)
         {
             XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
             return new XDocument(new XElement("AhuProject", new XAttribute(XNamespace.Xmlns + "xsi", xsi),
                 new XElement("ID", project.Id),
-                new XElement("Ahus", project.Units.Select(u => new XElement("PluginAhu", new XAttribute(xsi + "type", "BelviLixAhu"),
+                project.Units.Select(u => new XElement("Ahu", new XAttribute(xsi + "type", "BelviLixAhu"),
                     new XElement("ID", u.AhuId),
                     new XElement("Name", u.AhuType + " " + u.AhuId),
-                    u.Values.Select(v => new XElement("prop", new XAttribute("id", v.Key), new XAttribute("v", v.Value), new XAttribute("u", MeasurementUnit(v.Key)))),
+                    u.Values.Select(v => new XElement("prop", new XAttribute("id", v.Key), new XAttribute("d", v.Key), new XAttribute("v", v.Value), new XAttribute("u", MeasurementUnit(v.Key)), new XAttribute("visibility", "true"))),
+                    new XElement("ProductCode", u.AhuType),
                     new XElement("ParentID", project.Id),
-                    new XElement("Vendor", "Dalvivia"))))));
+                    new XElement("Vendor", "Dalvivia")))));
         }
     }
 }
