@@ -4,27 +4,30 @@ using System.IO;
 
 namespace Welvidor.BelviLix.API.V1
 {
+    /// <summary>
+    /// The parts name the codes in two spellings; the same code shares its value.
+    /// </summary>
     public enum ApiStatusCode
     {
         Success,
         Warning,
         Error,
-        Api_OK,
-        Api_Cancelled,
-        Api_ProductClassNotSupported
+        Api_OK = Success,
+        Api_Cancelled = Warning,
+        Api_ProductClassNotSupported = Error
     }
 
-    public interface IApiAccess
+    public partial interface IApiAccess
     {
         IApi Api { get; }
     }
 
-    public interface IApi
+    public partial interface IApi
     {
         IProductManagement ProductManagement { get; }
     }
 
-    public interface IProductManagement
+    public partial interface IProductManagement
     {
         ApiStatusCode AddProductToDataset(Stream productDatabase, int classId, string deviceType, ref string productId);
 
