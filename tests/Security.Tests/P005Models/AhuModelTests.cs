@@ -33,7 +33,9 @@ namespace Security.Tests.P005Models
         [Fact]
         public void AhuXmlIsReadAndWrittenBack()
         {
-            var project = AhuProject.DeserializeAhusAndComponents(ProjectXml, AhuProject.GetKnownTypes());
+            var knownTypes = AhuProject.GetKnownTypes();
+            knownTypes.AddRange(PluginAhu.GetKnownTypes());
+            var project = AhuProject.DeserializeAhusAndComponents(ProjectXml, knownTypes);
             var unit = project.Ahus.Single();
             Assert.Equal("K1", unit.Childs.Single().ID);
             Assert.Equal(12, unit.Properties.GetPropertyValue("Size", 0));
@@ -119,9 +121,13 @@ namespace Security.Tests.P005Models
 
             // The configurator's unit takes the picked systems by connection code.
             var received = ReadUnit();
-            Assert.False(received.CopyConnectionSystems(new PluginAhu()) && received.Connections[0].SystemID == "S1");
+            received.Childs[0].Connections.Add(new AhuConnection("k1") { SystemTypeID = "221" });
             Assert.True(received.CopyConnectionSystems(ahu));
             Assert.Equal(new[] { "S1", "E1" }, received.Connections.Select(c => c.SystemID));
+            Assert.Equal("S1", received.Childs[0].Connections[0].SystemID);
+            received.Connections.Add(new AhuConnection("c3") { SystemTypeID = "231", SystemID = "X" });
+            Assert.False(received.CopyConnectionSystems(ahu));
+            Assert.Equal(string.Empty, received.Connections[2].SystemID);
         }
 
         [Fact]
