@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace BelviLix.Plugins
@@ -53,9 +55,25 @@ namespace BelviLix.Plugins
 			}
 		}
 
+		/// <summary>
+		/// A serializer made with extra types is a new generated assembly each time, so one is
+		/// kept per type and set of extra types.
+		/// </summary>
 		private static XmlSerializer CreateSerializer<T>(Type[] extra_types)
 		{
-			return extra_types != null ? new XmlSerializer(typeof(T), extra_types) : new XmlSerializer(typeof(T));
+			string key = typeof(T).AssemblyQualifiedName + (extra_types != null ? string.Join("|", extra_types.Select(t => t.AssemblyQualifiedName)) : string.Empty);
+			lock (serializers)
+			{
+				XmlSerializer serializer;
+				if (!serializers.TryGetValue(key, out serializer))
+				{
+					serializer = extra_types != null ? new XmlSerializer(typeof(T), extra_types) : new XmlSerializer(typeof(T));
+					serializers[key] = serializer;
+				}
+				return serializer;
+			}
 		}
+
+		private static readonly Dictionary<string, XmlSerializer> serializers = new Dictionary<string, XmlSerializer>();
 	}
 }
