@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Resources;
+using System.Xml.Linq;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Welvidor.RevitAPI.Unit.ForgeEmulate;
+using Welvidor.RevitCommonUtils;
+using Xunit;
+
+namespace Security.Tests.P012
+{
+    public class ParameterTests
+    {
+        // The installed shared parameter file: every definition of the plug-in's resource, by its GUID.
+        internal static void InstallSharedParameterFile()
+        {
+            var xml = new ResourceManager("RevitCommonUtils.COnDemandTemplateResource", typeof(CParamDefs).Assembly).GetString("ParameterDefinitions");
+            var lines = new[] { "*GROUP\tID\tNAME", "GROUP\t1\tBelviLix", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE" }
+                .Concat(XDocument.Parse(xml).Descendants("SharedParameter").Select(p =>
+                    "PARAM\t" + p.Element("Guid").Value + "\t" + p.Element("Name").Value + "\t" + p.Element("DataType").Value + "\t\t1\t1"));
+            var path = Path.Combine(Path.GetTempPath(), "BelviLixShared.txt");
+            File.WriteAllLines(path, lines);
+            Microsoft.Win32.Registry.SetValue(MagiRevitVersionInformation.getBelvilixRegistryKeyName() + MagiRevitVersionInformation.getAppRegKey(), "SharedParameterFile", path);
+        }
+
+        [Fact]
+        public void SharedAndFamilyParametersAreAddedToAFamilyWithTheirValues()
+        {
+            InstallSharedParameterFile();
+            var family = new Document(new Application(), "Fan", true);
+            family.OwnerFamily.FamilyCategory = family.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment];
+            var def = new CFamilyParamDef("Op_area_r1_Tp", ParameterType.Length);
+            def.categoryBindings.Add(new CCategoryBinding(BuiltInCategory.OST_MechanicalEquipment, true, false, "2.5", ""));
+            var t = new Transaction(family, "params");
+            t.Start();
+            using (var manager = new CParameterManager(family))
+            {
+                var airflow = manager.addSharedFamilyParameter(CSharedParamId.HvacAirflow, BuiltInCategory.OST_MechanicalEquipment, -1);
+                Assert.Equal(CParamDefs.instance(family.Application).definition(CSharedParamId.HvacAirflow).guid, airflow.GUID);
+                Assert.Equal(ParameterType.HVACAirflow, airflow.Definition.ParameterType);
+                Assert.Same(airflow, manager.addSharedFamilyParameter(CSharedParamId.HvacAirflow, BuiltInCategory.OST_MechanicalEquipment, -1));
+
+                var radius = manager.addFamilyParameter(def, null);
+                Assert.True(radius.IsInstance);
+                Assert.Equal(2.5, family.FamilyManager.CurrentType.AsDouble(radius));
+            }
+            t.Commit();
+        }
+
+        [Fact]
+        public void ElementValuesAreSetAndReadInUnitsAndByType()
+        {
+            var doc = new Document(new Application(), "Project");
+            var duct = new Element(doc) { Category = doc.Settings.Categories[BuiltInCategory.OST_DuctCurves] };
+            duct.AddParameter(BuiltInParameter.LINE_LENGTH, StorageType.Double);
+            duct.AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, StorageType.String);
+            var t = new Transaction(doc, "values");
+            t.Start();
+            Assert.True(CElementParameters.setValue(duct, BuiltInParameter.LINE_LENGTH, 3048.0, UnitTypeId.Millimeters));
+            Assert.True(CElementParameters.setValue<string>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "supply"));
+            t.Commit();
+
+            double length = 0;
+            string comment = null;
+            Assert.True(CElementParameters.tryGetValue(duct, BuiltInParameter.LINE_LENGTH, ref length, UnitTypeId.Meters));
+            Assert.Equal(3.048, length, 6);
+            Assert.True(CElementParameters.tryGetValue<string>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref comment));
+            Assert.Equal("supply", comment);
+            int wrongType = 0;
+            Assert.False(CElementParameters.tryGetValue<int>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref wrongType));
+            Assert.False(CElementParameters.tryGetValue(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref length, UnitTypeId.Meters));
+        }
+    }
+}
