@@ -695,6 +695,18 @@ namespace Welvidor.RevitCommonUtils.Plugins
         [XmlAttribute("visibility")]
         public bool visibility { get; set; }
 
+        public CAhuProperty()
+        {
+        }
+
+        public CAhuProperty(string id, string description, string value, string unit)
+        {
+            this.id=id;
+            this.description=description;
+            this.value=value;
+            this.unit=unit;
+        }
+
         public void setValue<T>(T val)
         {
             TypeConverter converter=null;
@@ -812,7 +824,7 @@ namespace Welvidor.RevitCommonUtils.Plugins
 
 namespace Welvidor.RevitCommonUtils
 {
-    public class CPluginAhuCreator:CAhuFamilyCreatorBase
+    public partial class CPluginAhuCreator:CAhuFamilyCreatorBase
     {
         private string m_xmlData;
 

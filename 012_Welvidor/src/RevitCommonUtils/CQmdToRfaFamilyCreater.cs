@@ -7,11 +7,10 @@ using DB = Autodesk.Revit.DB;
 using System.Windows;
 using System.Windows.Media.Media3D;
 using Autodesk.Revit.UI;
-using RevitSimpleLib;
 
 namespace Welvidor.RevitCommonUtils
 {
-    class CQmdToRfaFamilyCreater
+    partial class CQmdToRfaFamilyCreater
     {
         DB.Document m_familyDoc;
         FamilyItemFactory m_familyCreator;

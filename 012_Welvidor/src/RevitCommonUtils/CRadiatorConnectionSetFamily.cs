@@ -2,14 +2,13 @@ using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
-using Welvidor.DomainModel;
 namespace Welvidor.RevitCommonUtils
 {
     /// <summary>
     /// Connector-set family that links each connector to its paired partner and adds swap formulas
     /// once the family file exists.
     /// </summary>
-    public class CRadiatorConnectionSetFamily : CPipeComponentFamily
+    public partial class CRadiatorConnectionSetFamily : CPipeComponentFamily
     {
         [
             return: MarshalAs(UnmanagedType.U1)

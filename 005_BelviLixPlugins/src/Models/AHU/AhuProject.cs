@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 
 namespace BelviLix.Plugins.Models.AHU
 {
@@ -20,7 +19,6 @@ namespace BelviLix.Plugins.Models.AHU
 
 		public string SelectedAhuID { get; set; }
 
-		[XmlElement("Ahu")]
 		public List<PluginAhu> Ahus { get; set; }
 
 		public static List<Type> GetKnownTypes()
@@ -31,8 +29,9 @@ namespace BelviLix.Plugins.Models.AHU
 		}
 
 		/// <summary>
-		/// Reads a project document. Components may be listed beside the units: each goes to the
-		/// unit its ParentID names. Returns null for an empty document.
+		/// Reads a project document. A unit or component of a platform class names it in xsi:type
+		/// (the class must be among the known types). Components may be listed beside the units:
+		/// each goes to the unit its ParentID names. Returns null for an empty document.
 		/// </summary>
 		public static AhuProject DeserializeAhusAndComponents(string xml, List<Type> knownTypes)
 		{
