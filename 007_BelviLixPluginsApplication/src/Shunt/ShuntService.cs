@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows;
 using BelviLix.Plugins.Models.Shunt;
 
 namespace BelviLix.Plugins.Application.Shunt
@@ -28,5 +29,20 @@ namespace BelviLix.Plugins.Application.Shunt
         public abstract BelviLix.Plugins.Models.Shunt.Shunt ShuntSelection(string prompt);
 
         public abstract List<BelviLix.Plugins.Models.Shunt.Shunt> ShuntSelections(string prompt);
+
+        /// <summary>
+        /// A secondary circuit can be balanced only with a pressure drop and a flow; otherwise the
+        /// user is warned and false is returned.
+        /// </summary>
+        protected bool CheckSecCircuitBalancing(double pressureDrop_Pa, double flow_ls)
+        {
+            if (pressureDrop_Pa > 0 && flow_ls > 0)
+            {
+                return true;
+            }
+            MessageBox.Show("The secondary circuit cannot be balanced: its pressure drop and flow must be above zero.",
+                "Shunt", MessageBoxButton.OK, MessageBoxImage.Warning);
+            return false;
+        }
     }
 }
