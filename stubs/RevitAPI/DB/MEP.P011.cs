@@ -6,14 +6,9 @@ namespace Autodesk.Revit.DB
 {
     public partial class Connector
     {
-        /// <summary>The flow direction the family assigns to the connector.</summary>
-        public FlowDirectionType AssignedFlowDirection { get; set; }
-
         public double AssignedFlow { get; set; }
 
         public Mechanical.DuctFlowConfigurationType AssignedDuctFlowConfiguration { get; set; }
-
-        public string Description { get; set; } = string.Empty;
     }
 
     public abstract partial class MEPSystem
@@ -59,13 +54,6 @@ namespace Autodesk.Revit.DB.Mechanical
 
 namespace Autodesk.Revit.DB.Plumbing
 {
-    public partial class Pipe : MEPCurve
-    {
-        public Pipe(Document document) : base(document)
-        {
-        }
-    }
-
     public partial class PipingSystemType
     {
         /// <summary>The fluid temperature in internal units (kelvin).</summary>

@@ -101,7 +101,11 @@ namespace Autodesk.Revit.DB
 
         public Transform CoordinateSystem { get; set; }
 
-        public XYZ Origin => CoordinateSystem.Origin;
+        public XYZ Origin
+        {
+            get => CoordinateSystem.Origin;
+            set => CoordinateSystem = new Transform(CoordinateSystem) { Origin = value };
+        }
 
         public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
 

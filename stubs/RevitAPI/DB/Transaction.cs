@@ -69,6 +69,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             EnsureStarted();
+            Document.ActiveTransactionGroup?.Keep(undo);
             undo.Clear();
             Document.ActiveTransaction = null;
             return status = TransactionStatus.Committed;
