@@ -13,6 +13,7 @@ using Curve = Autodesk.Revit.DB.Curve;
 using ElementId = Autodesk.Revit.DB.ElementId;
 using ElementType = Autodesk.Revit.DB.ElementType;
 using Family = Autodesk.Revit.DB.Family;
+using LabelUtils = Autodesk.Revit.DB.LabelUtils;
 using Level = Autodesk.Revit.DB.Level;
 using Mechanical = Autodesk.Revit.DB.Mechanical;
 using Point = System.Drawing.Point;

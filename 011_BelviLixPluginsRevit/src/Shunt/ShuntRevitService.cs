@@ -12,6 +12,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Application.ProgressBar;
+using BelviLix.Plugins.Application.Shunt;
 using BelviLix.Plugins.McRevClient;
 using BelviLix.Plugins.Models.Shunt;
 using BelviLix.Plugins.QPD;
