@@ -29,6 +29,8 @@ namespace Autodesk.Revit.ApplicationServices
             return new DefinitionFile(SharedParametersFilename);
         }
 
+        private int newFamilyDocuments;
+
         private Creation.Application create;
 
         public Creation.Application Create => create ?? (create = new Creation.Application());
@@ -57,7 +59,7 @@ namespace Autodesk.Revit.ApplicationServices
             {
                 throw new Exceptions.ArgumentException("The family template does not exist: " + templateFileName);
             }
-            return new Document(this, "Family1", true);
+            return new Document(this, "Family" + (++newFamilyDocuments), true);
         }
 
         internal static void Save(Document document, string fileName)

@@ -13,7 +13,18 @@ namespace Security.Tests.P012
     public class ParameterTests
     {
         // The installed shared parameter file: every definition of the plug-in's resource, by its GUID.
+        private static bool installed;
+
         internal static void InstallSharedParameterFile()
+        {
+            lock (typeof(ParameterTests))
+            {
+                if (!installed) Install();
+                installed = true;
+            }
+        }
+
+        private static void Install()
         {
             var xml = new ResourceManager("RevitCommonUtils.COnDemandTemplateResource", typeof(CParamDefs).Assembly).GetString("ParameterDefinitions");
             var lines = new[] { "*GROUP\tID\tNAME", "GROUP\t1\tBelviLix", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE" }
