@@ -8,7 +8,7 @@ namespace Welvidor.RevitCommonUtils
     /// Builds a product family from an XML description; owns a temporary copy of the qpd file,
     /// deleted on dispose.
     /// </summary>
-    public class CPluginFamilyCreator : IDisposable
+    public partial class CPluginFamilyCreator : IDisposable
     {
         Application m_app;
         Document m_project;

@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
             {
                 typeNames.Add(source.Title);
             }
-            string title = source.Title;
+            string title = Path.GetFileNameWithoutExtension(filename);
             var found = AllElements.OfType<Family>().FirstOrDefault(f => f.Name == title);
             family = found;
             if (found != null)
@@ -88,7 +88,7 @@ namespace Autodesk.Revit.DB
             }
             else
             {
-                family = new Family(this, source.Title) { FamilyCategory = source.OwnerFamily.FamilyCategory };
+                family = new Family(this, title) { FamilyCategory = source.OwnerFamily.FamilyCategory };
             }
             var loaded = family;
             var existing = loaded.Symbols.Select(s => s.Name).ToList();
