@@ -29,7 +29,10 @@ namespace RevitHost
 
             var session = new Application();
             var uiApplication = new UIControlledApplication(new ControlledApplication(session));
-            var application = (IExternalApplication)assembly.CreateInstance((string)addIn.Element("FullClassName"));
+            IExternalApplication application = null;
+            Run("Creating the application", () => application = (IExternalApplication)assembly.CreateInstance((string)addIn.Element("FullClassName")));
+            if (application == null)
+                return 1;
             Console.WriteLine("Created " + application.GetType().FullName);
 
             Run("OnStartup", () => Console.WriteLine("OnStartup: " + application.OnStartup(uiApplication)));
@@ -48,6 +51,7 @@ namespace RevitHost
             }
             catch (Exception e)
             {
+                e = e is TargetInvocationException ? e.InnerException : e;
                 var wpf = e is TypeLoadException || e.ToString().Contains("PresentationCore") || e.ToString().Contains("PresentationFramework");
                 Console.WriteLine(step + (wpf ? " stops at WPF, which doesn't run here: " : " failed: ") + e.GetType().Name + ": " + e.Message);
             }
