@@ -162,22 +162,11 @@ public static unsafe class MSC
     public static double getConnectorHeight(CQmrConnectionPoint* c) { return c->height; }
 }
 
-/// <summary>Detail-level switches of a model, and the models known for product data.</summary>
+/// <summary>Detail-level switches of a model.</summary>
 public static unsafe class QmodelNative
 {
-    private static readonly System.Collections.Generic.Dictionary<string, IntPtr> s_models = new System.Collections.Generic.Dictionary<string, IntPtr>();
-
-    private static string key(System.Collections.Generic.IList<byte> data) { return Convert.ToBase64String(System.Linq.Enumerable.ToArray(data)); }
-
-    /// <summary>Makes the model the one the engine gives for the product data.</summary>
-    public static void registerModel(System.Collections.Generic.IList<byte> productData, CQmodel* qm) { s_models[key(productData)] = (IntPtr)qm; }
-
-    /// <summary>The model of the product data; null when the engine has none for it.</summary>
-    public static CQmodel* buildFromProductData(System.Collections.Generic.IList<byte> productData)
-    {
-        IntPtr qm;
-        return s_models.TryGetValue(key(productData), out qm) ? (CQmodel*)qm : null;
-    }
+    /// <summary>The model of the product data; the stand-in has no engine to build one from it, so none.</summary>
+    public static CQmodel* buildFromProductData(System.Collections.Generic.IList<byte> productData) { return null; }
 
     public static short getAvailableDetailModes(CQmodel* qm) { return qm->availableDetailModes; }
     public static void setDetailLevels(CQmodel* qm, short mode, short level, short subLevel)

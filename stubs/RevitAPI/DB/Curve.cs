@@ -34,8 +34,6 @@ namespace Autodesk.Revit.DB
 
         internal abstract Curve Transformed(Transform transform);
 
-        public double GetEndParameter(int index) => index == 0 ? start : end;
-
         public XYZ GetEndPoint(int index)
         {
             if (!IsBound)
@@ -58,8 +56,6 @@ namespace Autodesk.Revit.DB
         }
 
         public Curve CreateTransformed(Transform transform) => Transformed(transform);
-
-        public Curve CreateReversed() => ReversedCopy();
 
         internal virtual Curve ReversedCopy() => throw new Exceptions.InvalidOperationException("The stand-in cannot reverse this curve.");
 

@@ -48,11 +48,7 @@ namespace Autodesk.Revit.DB
             curves.Add(curve);
         }
 
-        public int NumberOfCurves() => curves.Count;
-
         public bool IsOpen() => curves.Count == 0 || !curves[0].GetEndPoint(0).IsAlmostEqualTo(curves[curves.Count - 1].GetEndPoint(1), 1e-6);
-
-        public double GetExactLength() => curves.Sum(c => c.Length);
 
         public CurveLoopIterator GetCurveLoopIterator() => new CurveLoopIterator(curves);
 

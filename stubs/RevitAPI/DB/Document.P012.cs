@@ -11,8 +11,6 @@ namespace Autodesk.Revit.DB
     public partial class SaveAsOptions
     {
         public bool OverwriteExistingFile { get; set; }
-
-        public int MaximumBackups { get; set; }
     }
 
     public enum ElementTypeGroup { TextNoteType, ModelTextType, DimensionType, FilledRegionType }

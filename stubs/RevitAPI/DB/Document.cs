@@ -81,8 +81,6 @@ namespace Autodesk.Revit.DB
 
         public Units GetUnits() => units;
 
-        public void SetUnits(Units newUnits) => units = newUnits;
-
         public Element GetElement(ElementId id)
         {
             return id != null && elements.TryGetValue(id.IntegerValue, out var e) ? e : null;

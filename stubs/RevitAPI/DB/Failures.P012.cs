@@ -30,8 +30,6 @@ namespace Autodesk.Revit.DB
 
         public FailureSeverity GetSeverity() => Severity;
 
-        public string GetDescriptionText() => Description;
-
         public ICollection<ElementId> GetFailingElementIds() => new List<ElementId>(failing);
     }
 

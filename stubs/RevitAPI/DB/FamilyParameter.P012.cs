@@ -71,8 +71,6 @@ namespace Autodesk.Revit.DB
         public string Formula { get; internal set; }
 
         public bool IsReadOnly => false;
-
-        public ParameterSet AssociatedParameters => new ParameterSet(associated);
     }
 
     public partial class FamilyParameterSet : IEnumerable
@@ -179,8 +177,6 @@ namespace Autodesk.Revit.DB
         }
 
         public void MakeInstance(FamilyParameter familyParameter) => familyParameter.IsInstance = true;
-
-        public void MakeType(FamilyParameter familyParameter) => familyParameter.IsInstance = false;
 
         public void SetFormula(FamilyParameter familyParameter, string formula) => familyParameter.Formula = formula;
 

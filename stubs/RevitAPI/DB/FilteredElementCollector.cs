@@ -40,19 +40,11 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector OfCategory(BuiltInCategory category) => WherePasses(new ElementCategoryFilter(category));
 
-        public FilteredElementCollector OfCategoryId(ElementId categoryId) => WherePasses(new ElementCategoryFilter(categoryId));
-
         public FilteredElementCollector WhereElementIsElementType() => WherePasses(new ElementIsElementTypeFilter());
 
         public FilteredElementCollector WhereElementIsNotElementType() => WherePasses(new ElementIsElementTypeFilter(true));
 
         public FilteredElementCollector WhereElementIsViewIndependent() => WherePasses(new ElementOwnerViewFilter(ElementId.InvalidElementId));
-
-        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
-        {
-            var ids = new HashSet<ElementId>(idsToExclude);
-            return WherePasses(new ElementPredicateFilter(e => !ids.Contains(e.Id)));
-        }
 
         private IEnumerable<Element> Matches() => source().Where(e => filters.All(f => f.PassesFilter(e))).OrderBy(e => e.Id.IntegerValue);
 

@@ -42,11 +42,8 @@ namespace Autodesk.Revit.DB
 
     public partial class LinePatternElement : Element
     {
-        private LinePattern pattern;
-
         private LinePatternElement(Document document, LinePattern pattern) : base(document)
         {
-            this.pattern = pattern;
             Name = pattern.Name;
         }
 
@@ -66,9 +63,5 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The solid pattern has no element; the stand-in gives it a fixed id outside the document's range.</summary>
         public static ElementId GetSolidPatternId() => new ElementId(-3);
-
-        public LinePattern GetLinePattern() => pattern;
-
-        public void SetLinePattern(LinePattern linePattern) => pattern = linePattern;
     }
 }

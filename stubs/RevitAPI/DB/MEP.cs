@@ -73,8 +73,6 @@ namespace Autodesk.Revit.DB
     public partial class MEPConnectorInfo
     {
         public bool IsPrimary { get; set; }
-
-        public bool IsSecondary { get; set; }
     }
 
     public partial class Connector
@@ -137,18 +135,10 @@ namespace Autodesk.Revit.DB
 
         public MEPConnectorInfo GetMEPConnectorInfo() => Info;
 
-        public bool IsConnectedTo(Connector connector) => refs.Contains(connector);
-
         public void ConnectTo(Connector connector)
         {
             refs.Add(connector);
             connector.refs.Add(this);
-        }
-
-        public void DisconnectFrom(Connector connector)
-        {
-            refs.Remove(connector);
-            connector.refs.Remove(this);
         }
     }
 
@@ -188,8 +178,6 @@ namespace Autodesk.Revit.DB
         public Element Owner { get; }
 
         public ConnectorSet Connectors { get; } = new ConnectorSet();
-
-        public ConnectorSet UnusedConnectors => new ConnectorSet(Connectors.Cast<Connector>().Where(c => !c.IsConnected));
 
         public Connector Lookup(int index) => Connectors.Cast<Connector>().FirstOrDefault(c => c.Id == index);
     }

@@ -38,13 +38,6 @@ namespace Autodesk.Revit.DB
             return new Plane { Origin = origin, Normal = x.CrossProduct(y), XVec = x, YVec = y };
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            var x = point2.Subtract(point1).Normalize();
-            var n = x.CrossProduct(point3.Subtract(point1)).Normalize();
-            return new Plane { Origin = point1, Normal = n, XVec = x, YVec = n.CrossProduct(x) };
-        }
-
         /// <summary>The point's UV coordinates in the plane and its signed distance from it.</summary>
         public void Project(XYZ point, out UV uv, out double distance)
         {

@@ -14,8 +14,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId ElementId { get; }
 
-        public ElementId LinkedElementId { get; } = ElementId.InvalidElementId;
-
         public bool IsReadOnly => false;
     }
 

@@ -149,14 +149,6 @@ namespace Autodesk.Revit.DB
             Apply(document.GetElement(elementId), Transform.CreateTranslation(translation));
         }
 
-        public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
-        {
-            foreach (var id in elementsToMove)
-            {
-                MoveElement(document, id, translation);
-            }
-        }
-
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
         {
             Apply(document.GetElement(elementId), Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));

@@ -24,17 +24,9 @@ namespace Autodesk.Revit.DB
         public XYZ BasisY { get; set; }
         public XYZ BasisZ { get; set; }
 
-        public XYZ get_Basis(int index) => index == 0 ? BasisX : index == 1 ? BasisY : BasisZ;
-
-        public bool IsIdentity => IsTranslation && Origin.IsZeroLength();
-
-        public bool IsTranslation => BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
-
         public double Scale => BasisX.GetLength();
 
         public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
-
-        public bool HasReflection => Determinant < 0;
 
         public bool IsConformal
         {
@@ -120,12 +112,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public bool AlmostEqual(Transform right)
-        {
-            return Origin.IsAlmostEqualTo(right.Origin) && BasisX.IsAlmostEqualTo(right.BasisX)
-                && BasisY.IsAlmostEqualTo(right.BasisY) && BasisZ.IsAlmostEqualTo(right.BasisZ);
-        }
-
         public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
     }
 
@@ -147,11 +133,5 @@ namespace Autodesk.Revit.DB
         public XYZ BasisX { get; set; }
         public XYZ BasisY { get; set; }
         public XYZ BasisZ { get; set; }
-
-        public static bool CanDefineRevitGeometry(Frame frame)
-        {
-            return frame.BasisX.IsUnitLength() && frame.BasisY.IsUnitLength() && frame.BasisZ.IsUnitLength()
-                && Math.Abs(frame.BasisX.DotProduct(frame.BasisY)) < 1e-9 && frame.BasisX.CrossProduct(frame.BasisY).IsAlmostEqualTo(frame.BasisZ);
-        }
     }
 }

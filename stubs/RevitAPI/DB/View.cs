@@ -73,8 +73,6 @@ namespace Autodesk.Revit.DB
 
         public SketchPlane SketchPlane { get; set; }
 
-        public ElementId GenLevelId => LevelId;
-
         /// <summary>Stand-in: the parameters this template leaves to the views that use it.</summary>
         public ISet<ElementId> NonControlledTemplateParameterIds { get; } = new HashSet<ElementId>();
 

@@ -28,8 +28,6 @@ namespace Autodesk.Revit.DB
     public static partial class ModelPathUtils
     {
         public static ModelPath ConvertUserVisiblePathToModelPath(string strPath) => new ModelPath(strPath);
-
-        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.Path;
     }
 
     public static partial class WorksharingUtils

@@ -139,8 +139,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public FieldBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
 
-        public FieldBuilder SetUnitType(UnitType unitType) { Unit = unitType; return this; }
-
         internal Field Build(Schema schema) => new Field(schema, this);
     }
 

@@ -85,8 +85,6 @@ namespace Autodesk.Revit.DB.ExternalService
             }
             active = serverIds.Distinct().ToList();
         }
-
-        public bool IsActiveServer(Guid serverId) => active.Contains(serverId);
     }
 
     public static partial class ExternalServiceRegistry

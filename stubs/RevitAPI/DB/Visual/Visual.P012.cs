@@ -13,8 +13,6 @@ namespace Autodesk.Revit.DB
         }
 
         internal Visual.Asset Asset { get; }
-
-        public Visual.Asset GetRenderingAsset() => Asset;
     }
 }
 

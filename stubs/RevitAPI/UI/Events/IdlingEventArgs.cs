@@ -5,8 +5,5 @@ namespace Autodesk.Revit.UI.Events
 {
     public partial class IdlingEventArgs : EventArgs
     {
-        public void SetRaiseWithoutDelay() => RaiseWithoutDelay = true;
-
-        internal bool RaiseWithoutDelay { get; private set; }
     }
 }
