@@ -4,7 +4,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-public enum MODEL_TYPE { EC_MDL_TYPE_GBL = 0, EC_MDL_TYPE_LCL = 1 }
+public enum MODEL_TYPE { EC_MDL_TYPE_LCL = 1 }
 
 /// <summary>A whole product model; detail modes are a bit set of offered modes.</summary>
 public unsafe struct CQmodel

@@ -10,10 +10,6 @@ namespace Autodesk.Revit.DB
         Linear,
         Angular,
         Radial,
-        ArcLength,
-        SpotElevation,
-        SpotCoordinate,
-        SpotSlope,
         Diameter,
         LinearFixed,
         Alignment

@@ -289,8 +289,7 @@ namespace Autodesk.Revit.DB
 
     public enum SolidCurveIntersectionMode
     {
-        CurveSegmentsInside,
-        CurveSegmentsOutside
+        CurveSegmentsInside
     }
 
     public partial class SolidCurveIntersectionOptions

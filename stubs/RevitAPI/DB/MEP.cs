@@ -9,11 +9,9 @@ namespace Autodesk.Revit.DB
 {
     public enum Domain
     {
-        DomainUndefined,
         DomainHvac,
         DomainElectrical,
-        DomainPiping,
-        DomainCableTrayConduit
+        DomainPiping
     }
 
     public enum ConnectorProfileType

@@ -119,18 +119,15 @@ namespace Autodesk.Revit.DB
         German,
         Spanish,
         French,
-        Italian,
         Dutch,
         Chinese_Simplified,
-        Chinese_Traditional,
         Japanese,
         Korean,
         Russian,
         Czech,
         Polish,
         Hungarian,
-        Brazilian_Portuguese,
-        English_GB
+        Brazilian_Portuguese
     }
 
     public partial class ConnectorElement

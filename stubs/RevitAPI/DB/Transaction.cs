@@ -12,8 +12,7 @@ namespace Autodesk.Revit.DB
         RolledBack,
         Committed,
         Pending,
-        Error,
-        Proceed
+        Error
     }
 
     public partial class Transaction : IDisposable

@@ -215,7 +215,6 @@ namespace Autodesk.Revit.DB
 
     public enum UnitSystem
     {
-        Imperial,
         Metric
     }
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ChangePriority { FloorsRoofsStructuralWalls, GridsLevelsReferencePlanes, Structure, MEPAccessoriesFittingsSegmentsWires, MEPFixtures, MEPSystems, FreeStandingComponents, Annotations, Views, RoomsSpacesZones, InteriorWalls }
+    public enum ChangePriority { Structure, MEPSystems, FreeStandingComponents, Annotations, Views, RoomsSpacesZones, InteriorWalls }
 
     public partial interface IUpdater
     {

@@ -8,34 +8,18 @@ namespace Autodesk.Revit.DB
     {
         Undefined,
         FloorPlan,
-        EngineeringPlan,
-        AreaPlan,
         CeilingPlan,
         Elevation,
         Section,
         Detail,
         ThreeD,
-        Schedule,
-        DraftingView,
         DrawingSheet,
-        Legend,
-        Report,
         ProjectBrowser,
-        SystemBrowser,
-        CostReport,
-        LoadsReport,
-        PresureLossReport,
-        PanelSchedule,
-        ColumnSchedule,
-        Walkthrough,
-        Rendering,
-        SystemsAnalysisReport,
         Internal
     }
 
     public enum ViewDiscipline
     {
-        Architectural = 1,
         Structural = 2,
         Mechanical = 4,
         Electrical = 8,

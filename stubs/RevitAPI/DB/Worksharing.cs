@@ -7,7 +7,6 @@ namespace Autodesk.Revit.DB
     public enum CheckoutStatus
     {
         OwnedByCurrentUser,
-        OwnedByOtherUser,
         NotOwned
     }
 

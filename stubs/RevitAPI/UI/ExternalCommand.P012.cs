@@ -21,7 +21,7 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Nothing, Element, PointOnElement, Edge, Face, LinkedElement, Subelement }
+    public enum ObjectType { Nothing, Element, Edge, Face }
 
     public partial interface ISelectionFilter
     {

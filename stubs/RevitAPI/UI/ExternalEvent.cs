@@ -9,8 +9,7 @@ namespace Autodesk.Revit.UI
     {
         Accepted,
         Pending,
-        Denied,
-        TimedOut
+        Denied
     }
 
     public partial interface IExternalEventHandler

@@ -8,8 +8,7 @@ namespace Autodesk.Revit.UI
 {
     public enum Tab
     {
-        AddIns,
-        Analyze
+        AddIns
     }
 
     public partial class UIControlledApplication

@@ -7,9 +7,7 @@ namespace Autodesk.Revit.UI
     public enum TaskDialogResult
     {
         None,
-        Ok,
         Cancel,
-        Retry,
         Yes,
         No,
         Close

@@ -5,9 +5,6 @@ namespace Autodesk.Revit.DB.Structure
     {
         NonStructural,
         Beam,
-        Brace,
-        Column,
-        Footing,
-        UnknownFraming
+        Column
     }
 }

@@ -12,14 +12,7 @@ namespace Autodesk.Revit.UI.Selection
     {
         None = 0,
         Endpoints = 1,
-        Midpoints = 2,
-        Nearest = 4,
-        WorkPlaneGrid = 8,
-        Intersections = 16,
-        Centers = 32,
         Perpendicular = 64,
-        Tangents = 128,
-        Quadrants = 256,
         Points = 512
     }
 
