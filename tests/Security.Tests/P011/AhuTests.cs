@@ -1,0 +1,46 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using BelviLix.Plugins.Models.AHU;
+using BelviLix.Plugins.Revit.AHU;
+using Xunit;
+using EWA = BelviLix.Plugins.MagiDefines.EWA_SystemType;
+
+namespace Security.Tests.P011
+{
+    public class AhuTests
+    {
+        [Fact]
+        public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlug()
+        {
+            var h = new Host();
+            var supply = h.Air(DuctSystemType.SupplyAir, "SA");
+            var unit = h.Instance(h.Symbol(BuiltInCategory.OST_MechanicalEquipment), XYZ.Zero);
+            var outlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(1000), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
+            var inlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(-1000), null, DuctSystemType.ReturnAir);
+            var duct = h.Duct(supply, 500, 315);
+            duct.ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet);
+            var ahu = new BelviLixAhu { Instance = unit };
+            ahu.AddRevitCommandData(h.UiDoc, h.App);
+            AhuConnection supplyConnection = Connection(ahu, EWA.ESTYPE_SUPPLYAIR, 1000);
+            AhuConnection extractConnection = Connection(ahu, EWA.ESTYPE_EXTRACTAIR, -1000);
+
+            Assert.False(ahu.IsConnectedToDucts());
+
+            new FamilyInstance(h.Doc, h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Cap)) { Location = new LocationPoint(inlet.Origin) };
+
+            Assert.True(ahu.IsConnectedToDucts());
+            Assert.False(extractConnection.ConnectionStatus);
+            Assert.Equal(500, ahu.GetAirflowFromDuct(supplyConnection), 6);
+            Assert.Equal(supply.UniqueId, supplyConnection.SystemID);
+        }
+
+        private static AhuConnection Connection(BelviLixAhu ahu, EWA systemType, double xMm)
+        {
+            string systemTypeId = ConnectionDescription.GetSystemTypeId(systemType);
+            var connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct", PositionInMainPartCS = new ConnectionVector(xMm, 0, 0) };
+            ahu.Connections.Add(connection);
+            return connection;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using BelviLix.Plugins.Models.Spaces;
+using BelviLix.Plugins.Revit;
+using BelviLix.Plugins.Revit.Filters;
+using BelviLix.Plugins.Revit.Spaces;
+using Xunit;
+
+namespace Security.Tests.P011
+{
+    public class FilterAndUpdaterTests
+    {
+        [Fact]
+        public void SelectionFiltersAcceptOnlyTheirElements()
+        {
+            var h = new Host();
+            var duct = h.Duct(h.Air(DuctSystemType.SupplyAir, "SA"), 100, 100);
+            var elbow = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Elbow), XYZ.Zero);
+            var tee = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Tee), XYZ.Zero);
+            var tagged = h.Symbol(BuiltInCategory.OST_DuctTerminal);
+            var device = h.Instance(tagged, XYZ.Zero);
+            var plain = h.Instance(h.Symbol(BuiltInCategory.OST_DuctTerminal), XYZ.Zero);
+            using (var t = new Transaction(h.Doc, "Tag"))
+            {
+                t.Start();
+                RevitUtils.SetElementMetaData(tagged.Family, "AcmeDevice", "<AirDevice />");
+                t.Commit();
+            }
+
+            var ducts = new DuctFilter();
+            Assert.True(ducts.AllowElement(duct));
+            Assert.True(ducts.AllowElement(elbow));
+            Assert.False(ducts.AllowElement(tee));
+            Assert.False(ducts.AllowElement(device));
+            var devices = new AirDeviceFilter("AcmeDevice", AirDeviceFilter.UseFamilySymbol);
+            Assert.True(devices.AllowElement(device));
+            Assert.False(devices.AllowElement(plain));
+            Assert.False(devices.AllowElement(duct));
+        }
+
+        [Fact]
+        public void ModelUpdaterCollectsPlacedInstancesOfItsCategory()
+        {
+            var h = new Host();
+            var terminal = h.Symbol(BuiltInCategory.OST_DuctTerminal);
+            var equipment = h.Symbol(BuiltInCategory.OST_MechanicalEquipment);
+            var updater = new DynamicModelUpdater(new AddInId(Guid.NewGuid()));
+            updater.Register(h.Doc, BuiltInCategory.OST_DuctTerminal);
+
+            foreach (var symbol in new[] { terminal, equipment })
+            {
+                h.UiDoc.PlacementClicks.Enqueue(XYZ.Zero);
+                Assert.Throws<Autodesk.Revit.Exceptions.OperationCanceledException>(() => h.UiDoc.PromptForFamilyInstancePlacement(symbol));
+            }
+            updater.UnRegister();
+
+            Assert.Equal(terminal.Id, ((FamilyInstance)Assert.Single(updater.GetCollectedElements())).Symbol.Id);
+        }
+
+        [Fact]
+        public void PolygonRoomIsDrawnWithPostedLinesAndReportedOnTheSecondIdle()
+        {
+            var h = new Host();
+            int calls = 0;
+            RoomSelectionType type = RoomSelectionType.Sys;
+            double height = 0;
+
+            RoomSelection.PolygonDraw(h.Command, (t, elements, roomHeight) => { calls++; type = t; height = roomHeight; }, 2700);
+            Assert.Single(h.UiApp.PostedCommands);
+            h.UiApp.DoIdle();
+            Assert.Equal(0, calls);
+            h.UiApp.DoIdle();
+            h.UiApp.DoIdle();
+
+            Assert.Equal(1, calls);
+            Assert.Equal(RoomSelectionType.Room, type);
+            Assert.Equal(2700, height);
+        }
+    }
+}
