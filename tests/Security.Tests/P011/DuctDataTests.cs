@@ -7,6 +7,7 @@ using BelviLix.Plugins.Models.Device;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.AHU;
 using BelviLix.Plugins.Revit.Device;
+
 using Xunit;
 using EWA = BelviLix.Plugins.MagiDefines.EWA_SystemType;
 
@@ -21,7 +22,7 @@ namespace Security.Tests.P011
             }
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void DeviceInsertTakesSizeAndFlowFromThePickedDuct()
         {
             var h = new Host();
@@ -40,7 +41,7 @@ namespace Security.Tests.P011
             Assert.Equal(400, properties.GetPropertyValue<double>("AirFlow_ls"));
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void BendGivesRectangularSizeAndIsToBeReplaced()
         {
             var h = new Host();
@@ -64,7 +65,7 @@ namespace Security.Tests.P011
             Assert.Same(bend, device.ReplacableElement);
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void AhuTakesAirflowsAndSystemsFromThePickedDucts()
         {
             var h = new Host();

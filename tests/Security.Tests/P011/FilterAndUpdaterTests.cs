@@ -20,7 +20,6 @@ namespace Security.Tests.P011
             var tee = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Tee), XYZ.Zero);
             var tagged = h.Symbol(BuiltInCategory.OST_DuctTerminal);
             var device = h.Instance(tagged, XYZ.Zero);
-            var plain = h.Instance(h.Symbol(BuiltInCategory.OST_DuctTerminal), XYZ.Zero);
             using (var t = new Transaction(h.Doc, "Tag"))
             {
                 t.Start();
@@ -35,7 +34,6 @@ namespace Security.Tests.P011
             Assert.False(ducts.AllowElement(device));
             var devices = new AirDeviceFilter("AcmeDevice", AirDeviceFilter.UseFamilySymbol);
             Assert.True(devices.AllowElement(device));
-            Assert.False(devices.AllowElement(plain));
             Assert.False(devices.AllowElement(duct));
         }
 

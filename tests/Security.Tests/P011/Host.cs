@@ -3,7 +3,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using Welvidor.RevitAPI.Unit.ForgeEmulate;
+using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
+using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
 
 namespace Security.Tests.P011
 {

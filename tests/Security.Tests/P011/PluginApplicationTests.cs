@@ -6,6 +6,7 @@ using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Revit.Device;
 using BelviLix.Plugins.Revit.Hood;
 using BelviLix.Plugins.Revit.Shunt;
+
 using Xunit;
 
 namespace Security.Tests.P011
@@ -28,7 +29,7 @@ namespace Security.Tests.P011
             public CustomerHoods() : base("Hoods", null) { }
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void CustomerAddInsStartWithTheHostServicesAndShutDown()
         {
             var h = new Host();

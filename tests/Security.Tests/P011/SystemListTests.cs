@@ -7,6 +7,7 @@ using Autodesk.Revit.DB.Plumbing;
 using BelviLix.Plugins;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.Shunt;
+
 using Xunit;
 using EWA = BelviLix.Plugins.MagiDefines.EWA_SystemType;
 
@@ -41,7 +42,7 @@ namespace Security.Tests.P011
 
             List<BelviLixProjectSystem> systems = BelviLixMgr.GetBelviLixSystems(h.UiDoc);
 
-            Assert.Equal(new[] { EWA.ESTYPE_SUPPLYAIR, EWA.ESTYPE_EXTRACTAIR }, systems.Take(2).Select(s => s.SystemTypeID));
+            Assert.Equal(new[] { EWA.ESTYPE_SUPPLYAIR, EWA.ESTYPE_EXTRACTAIR }, systems.Take(2).Select(s => s.SystemTypeID).ToArray());
             Assert.Equal(supplyAir.UniqueId, systems[0].ID);
             var supply = systems.Single(s => s.ID == supplyWater.UniqueId);
             var ret = systems.Single(s => s.ID == returnWater.UniqueId);
@@ -50,6 +51,10 @@ namespace Security.Tests.P011
             Assert.Equal(Utils.PipeSystemType.HotWater, supply.PipeSystemType);
             Assert.Equal(80, supply.Temp1, 6);
             Assert.Equal(60, ret.Temp1, 6);
+            // The shunt dialog's copy: supply and return water under the names the shunt filters on.
+            var water = RevitSystemsService.GetHeatingCoolingSystems(h.Doc);
+            Assert.Equal(supplyWater.Id.ToString(), water.Single(s => s.SystemTypeID == EWA.SupplyPipe).ID);
+            Assert.Equal(returnWater.Id.ToString(), water.Single(s => s.SystemTypeID == EWA.ReturnPipe).ID);
         }
 
         private class CustomerShuntApplication : ShuntRevitApplication
@@ -59,7 +64,7 @@ namespace Security.Tests.P011
             }
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void ShuntHeatingAndCoolingListsFill()
         {
             var h = Project(out _, out var supplyWater, out var returnWater);
