@@ -10,7 +10,8 @@ namespace Security.Tests.P011
 {
     public class AhuTests
     {
-        [Fact]
+        // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
+        [P005Models.WpfFact]
         public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlug()
         {
             var h = new Host();

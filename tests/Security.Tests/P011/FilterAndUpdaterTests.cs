@@ -12,12 +12,26 @@ namespace Security.Tests.P011
     public class FilterAndUpdaterTests
     {
         [Fact]
-        public void SelectionFiltersAcceptOnlyTheirElements()
+        public void DuctFilterAcceptsDuctsAndBendsOnly()
         {
             var h = new Host();
             var duct = h.Duct(h.Air(DuctSystemType.SupplyAir, "SA"), 100, 100);
             var elbow = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Elbow), XYZ.Zero);
             var tee = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Tee), XYZ.Zero);
+            var device = h.Instance(h.Symbol(BuiltInCategory.OST_DuctTerminal), XYZ.Zero);
+
+            var ducts = new DuctFilter();
+            Assert.True(ducts.AllowElement(duct));
+            Assert.True(ducts.AllowElement(elbow));
+            Assert.False(ducts.AllowElement(tee));
+            Assert.False(ducts.AllowElement(device));
+        }
+
+        // AirDeviceFilter reads the customer's settings (CustomerData, which holds WPF colours).
+        [P005Models.WpfFact]
+        public void AirDeviceFilterAcceptsDevicesCarryingTheCustomersData()
+        {
+            var h = new Host();
             var tagged = h.Symbol(BuiltInCategory.OST_DuctTerminal);
             var device = h.Instance(tagged, XYZ.Zero);
             using (var t = new Transaction(h.Doc, "Tag"))
@@ -27,14 +41,9 @@ namespace Security.Tests.P011
                 t.Commit();
             }
 
-            var ducts = new DuctFilter();
-            Assert.True(ducts.AllowElement(duct));
-            Assert.True(ducts.AllowElement(elbow));
-            Assert.False(ducts.AllowElement(tee));
-            Assert.False(ducts.AllowElement(device));
             var devices = new AirDeviceFilter("AcmeDevice", AirDeviceFilter.UseFamilySymbol);
             Assert.True(devices.AllowElement(device));
-            Assert.False(devices.AllowElement(duct));
+            Assert.False(devices.AllowElement(h.Instance(h.Symbol(BuiltInCategory.OST_MechanicalEquipment), XYZ.Zero)));
         }
 
         [Fact]
