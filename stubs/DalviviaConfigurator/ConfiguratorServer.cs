@@ -247,13 +247,13 @@ namespace DalviviaConfigurator
             XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
             return new XDocument(new XElement("AhuProject", new XAttribute(XNamespace.Xmlns + "xsi", xsi),
                 new XElement("ID", project.Id),
-                project.Units.Select(u => new XElement("Ahu", new XAttribute(xsi + "type", "BelviLixAhu"),
+                new XElement("Ahus", project.Units.Select(u => new XElement("PluginAhu", new XAttribute(xsi + "type", "BelviLixAhu"),
                     new XElement("ID", u.AhuId),
                     new XElement("Name", u.AhuType + " " + u.AhuId),
                     u.Values.Select(v => new XElement("prop", new XAttribute("id", v.Key), new XAttribute("d", v.Key), new XAttribute("v", v.Value), new XAttribute("u", MeasurementUnit(v.Key)), new XAttribute("visibility", "true"))),
                     new XElement("ProductCode", u.AhuType),
                     new XElement("ParentID", project.Id),
-                    new XElement("Vendor", "Dalvivia")))));
+                    new XElement("Vendor", "Dalvivia"))))));
         }
     }
 }
