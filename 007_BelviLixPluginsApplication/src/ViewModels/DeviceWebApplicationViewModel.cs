@@ -161,7 +161,7 @@ namespace BelviLix.Plugins.Application.ViewModels
         /// Appends "command=item" with an "&amp;" separator only when earlier items exist. Empty or
         /// null items are skipped. Values are not escaped.
         /// </summary>
-        private string AddPostDataItem(string result, string command, string item)
+        internal static string AddPostDataItem(string result, string command, string item)
         {
             if (!string.IsNullOrEmpty(item))
             {

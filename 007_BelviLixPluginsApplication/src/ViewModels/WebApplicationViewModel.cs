@@ -4,6 +4,7 @@ using System.Net;
 using Welvidor.WPFAPI.Utils;
 using Welvidor.WPFAPI.ViewModels;
 using BelviLix.Plugins.Models;
+using static BelviLix.Plugins.Application.ViewModels.DeviceWebApplicationViewModel;
 
 namespace BelviLix.Plugins.Application.ViewModels
 {
@@ -81,17 +82,6 @@ namespace BelviLix.Plugins.Application.ViewModels
                 result = AddPostDataItem(result, SpecialName, SpecialValue);
 
             return Encoding.UTF8.GetBytes(result);
-        }
-
-        private string AddPostDataItem(string result, string command, string item)
-        {
-            if (!string.IsNullOrEmpty(item))
-            {
-                if (result.Length > 0)
-                    result += "&";
-                result += command + "=" + item;
-            }
-            return result;
         }
 
         /// <summary>
