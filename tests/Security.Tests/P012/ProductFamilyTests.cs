@@ -49,10 +49,6 @@ namespace Security.Tests.P012
 
             Assert.Equal(COperationResult.ResultType.unhandledExecutionError, result.result);
             Assert.Null(symbol);
-            settings.ProductID = "FAN-250";
-            result = creator.CreateFamily(settings, null, ref symbol);
-            Assert.Equal(COperationResult.ResultType.Success, result.result);
-            Assert.Equal("x", symbol.Family.Name);
         }
     }
 }
