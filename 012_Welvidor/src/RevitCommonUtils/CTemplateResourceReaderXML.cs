@@ -28,9 +28,6 @@ namespace Welvidor.RevitCommonUtils
     private string m_genericNestedTempName;
     private string m_genericRadialArrayTempName;
     /// <summary>
-    /// Always returns true, so callers cannot tell from this method whether any field was filled.
-    /// </summary>
-    /// <summary>
     /// Fills the template names, connector holder and template parameters of this reader's
     /// category and part class from the template catalogue. False when no single template matches.
     /// </summary>
