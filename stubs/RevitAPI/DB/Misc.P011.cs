@@ -229,9 +229,12 @@ namespace Autodesk.Revit.DB
 
         public static void RemoveAllTriggers(UpdaterId id)
         {
-            if (triggers.ContainsKey(id))
+            lock (sync)
             {
-                triggers[id].Clear();
+                if (triggers.ContainsKey(id))
+                {
+                    triggers[id].Clear();
+                }
             }
         }
     }

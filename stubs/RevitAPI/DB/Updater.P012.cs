@@ -68,38 +68,59 @@ namespace Autodesk.Revit.DB
         private static readonly Dictionary<UpdaterId, IUpdater> updaters = new Dictionary<UpdaterId, IUpdater>();
         private static readonly Dictionary<UpdaterId, List<ElementFilter>> triggers = new Dictionary<UpdaterId, List<ElementFilter>>();
 
+        // One registry for the session: add-ins and documents on several threads share it.
+        private static readonly object sync = new object();
+
         public static void RegisterUpdater(IUpdater updater)
         {
-            if (updaters.ContainsKey(updater.GetUpdaterId()))
+            lock (sync)
             {
-                throw new Exceptions.ArgumentException("The updater is registered already.");
+                if (updaters.ContainsKey(updater.GetUpdaterId()))
+                {
+                    throw new Exceptions.ArgumentException("The updater is registered already.");
+                }
+                updaters[updater.GetUpdaterId()] = updater;
+                triggers[updater.GetUpdaterId()] = new List<ElementFilter>();
             }
-            updaters[updater.GetUpdaterId()] = updater;
-            triggers[updater.GetUpdaterId()] = new List<ElementFilter>();
         }
 
         public static void UnregisterUpdater(UpdaterId id)
         {
-            updaters.Remove(id);
-            triggers.Remove(id);
+            lock (sync)
+            {
+                updaters.Remove(id);
+                triggers.Remove(id);
+            }
         }
 
-        public static bool IsUpdaterRegistered(UpdaterId id) => updaters.ContainsKey(id);
+        public static bool IsUpdaterRegistered(UpdaterId id)
+        {
+            lock (sync)
+            {
+                return updaters.ContainsKey(id);
+            }
+        }
 
         public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change)
         {
-            triggers[id].Add(filter);
+            lock (sync)
+            {
+                triggers[id].Add(filter);
+            }
         }
 
         /// <summary>Stand-in: calls each updater whose triggers pass some of the added elements.</summary>
         internal static void ElementsAdded(Document document, ICollection<Element> added)
         {
-            foreach (var pair in updaters.ToList())
+            lock (sync)
             {
-                var ids = added.Where(e => triggers[pair.Key].Any(f => f.PassesFilter(e))).Select(e => e.Id).ToList();
-                if (ids.Count > 0)
+                foreach (var pair in updaters.ToList())
                 {
-                    pair.Value.Execute(new UpdaterData(document, ids));
+                    var ids = added.Where(e => triggers[pair.Key].Any(f => f.PassesFilter(e))).Select(e => e.Id).ToList();
+                    if (ids.Count > 0)
+                    {
+                        pair.Value.Execute(new UpdaterData(document, ids));
+                    }
                 }
             }
         }
