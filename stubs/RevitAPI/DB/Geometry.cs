@@ -19,8 +19,6 @@ namespace Autodesk.Revit.DB
     public abstract partial class GeometryObject
     {
         public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
-
-        public bool IsElementGeometry => true;
     }
 
     public partial class Options
@@ -291,8 +289,7 @@ namespace Autodesk.Revit.DB
 
     public enum SolidCurveIntersectionMode
     {
-        CurveSegmentsInside,
-        CurveSegmentsOutside
+        CurveSegmentsInside
     }
 
     public partial class SolidCurveIntersectionOptions

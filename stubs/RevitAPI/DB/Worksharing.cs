@@ -7,7 +7,6 @@ namespace Autodesk.Revit.DB
     public enum CheckoutStatus
     {
         OwnedByCurrentUser,
-        OwnedByOtherUser,
         NotOwned
     }
 
@@ -28,8 +27,6 @@ namespace Autodesk.Revit.DB
     public static partial class ModelPathUtils
     {
         public static ModelPath ConvertUserVisiblePathToModelPath(string strPath) => new ModelPath(strPath);
-
-        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.Path;
     }
 
     public static partial class WorksharingUtils
