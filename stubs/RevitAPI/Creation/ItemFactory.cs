@@ -98,6 +98,7 @@ namespace Autodesk.Revit.Creation
                 : geometryCurve is Arc ? new DetailArc(Owner, geometryCurve)
                 : new DetailCurve(Owner, geometryCurve);
             curve.OwnerViewId = view.Id;
+            curve.Category = Owner.Settings.Categories[BuiltInCategory.OST_Lines];
             return curve;
         }
 

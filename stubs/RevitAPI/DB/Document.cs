@@ -73,6 +73,7 @@ namespace Autodesk.Revit.DB
             element.Id = new ElementId(nextId++);
             elements[element.Id.IntegerValue] = element;
             ActiveTransaction?.Log(() => elements.Remove(element.Id.IntegerValue));
+            ActiveTransaction?.Added(element);
         }
 
         internal void RecordUndo(Action undo) => ActiveTransaction?.Log(undo);

@@ -319,3 +319,24 @@ namespace Autodesk.Revit.Creation
         }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Transaction
+    {
+        private readonly List<Element> addedElements = new List<Element>();
+
+        internal void Added(Element element) => addedElements.Add(element);
+
+        /// <summary>As the host does while committing: the updaters see the elements added in the transaction.</summary>
+        private void RunUpdaters()
+        {
+            var added = addedElements.Where(e => e.IsValidObject).ToList();
+            addedElements.Clear();
+            if (added.Count > 0)
+            {
+                UpdaterRegistry.ElementsAdded(Document, added);
+            }
+        }
+    }
+}

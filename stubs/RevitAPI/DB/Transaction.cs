@@ -68,6 +68,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             EnsureStarted();
+            RunUpdaters();
             Document.ActiveTransactionGroup?.Keep(undo);
             undo.Clear();
             Document.ActiveTransaction = null;

@@ -26,7 +26,6 @@ namespace Autodesk.Revit.UI
                     }
                     var instance = Document.Create.NewFamilyInstance(point, familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
                     transaction.Commit();
-                    UpdaterRegistry.ElementsAdded(Document, new List<Element> { instance });
                 }
             }
             throw new Exceptions.OperationCanceledException("The user ended the placement.");

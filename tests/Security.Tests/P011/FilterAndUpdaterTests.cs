@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using BelviLix.Plugins.Models.Spaces;
@@ -72,17 +74,31 @@ namespace Security.Tests.P011
             int calls = 0;
             RoomSelectionType type = RoomSelectionType.Sys;
             double height = 0;
+            List<Element> lines = null;
 
-            RoomSelection.PolygonDraw(h.Command, (t, elements, roomHeight) => { calls++; type = t; height = roomHeight; }, 2700);
+            RoomSelection.PolygonDraw(h.Command, (t, elements, roomHeight) => { calls++; type = t; lines = elements; height = roomHeight; }, 2700);
             Assert.Single(h.UiApp.PostedCommands);
             h.UiApp.DoIdle();
             Assert.Equal(0, calls);
+            // The posted command: the user draws the room's outline with detail lines.
+            var corners = new[] { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 8, 0), new XYZ(0, 8, 0) };
+            using (var t = new Transaction(h.Doc, "Detail lines"))
+            {
+                t.Start();
+                for (int i = 0; i < 4; i++)
+                {
+                    h.Doc.Create.NewDetailCurve(h.Doc.ActiveView, Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+                }
+                t.Commit();
+            }
             h.UiApp.DoIdle();
             h.UiApp.DoIdle();
 
             Assert.Equal(1, calls);
             Assert.Equal(RoomSelectionType.Room, type);
             Assert.Equal(2700, height);
+            Assert.Equal(4, RevitUtils.GetStartAndEndPointsFromLineElements(lines, out var starts, out _).Count);
+            Assert.True(corners.Zip(starts, (a, b) => a.IsAlmostEqualTo(b)).All(same => same));
         }
     }
 }
