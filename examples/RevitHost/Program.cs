@@ -93,7 +93,8 @@ namespace RevitHost
             var document = new Document(session, "Project1");
             document.ActiveView = new View(document, ViewType.FloorPlan);
             document.IsReadOnly = command.GetType().GetCustomAttribute<TransactionAttribute>()?.Mode == TransactionMode.ReadOnly;
-            var ui = new UIApplication(session) { ActiveUIDocument = new UIDocument(document) };
+            var ui = new UIApplication(session);
+            ui.ActiveUIDocument = new UIDocument(document) { Application = ui };
             var message = string.Empty;
             var result = command.Execute(new ExternalCommandData(ui), ref message, new ElementSet());
             Console.WriteLine(command.GetType().FullName + ": " + result + (string.IsNullOrEmpty(message) ? string.Empty : " (" + message + ")"));
