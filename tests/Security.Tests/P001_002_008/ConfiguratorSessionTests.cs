@@ -22,12 +22,19 @@ namespace Security.Tests.P001_002_008
 
         public ConfiguratorSessionTests()
         {
+            server = Start();
+        }
+
+        // The configurator stand-in on a free port of this machine.
+        internal static ConfiguratorServer Start()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            server = new ConfiguratorServer("http://localhost:" + port + "/");
+            var server = new ConfiguratorServer("http://localhost:" + port + "/");
             server.Start();
+            return server;
         }
 
         public void Dispose() => server.Dispose();
