@@ -1,0 +1,49 @@
+using System;
+using System.Drawing;
+using System.IO;
+using BelviLix.Plugins.Models.AHU;
+using BelviLix.Plugins.Revit.UI.ViewModels;
+using Qdraw;
+using Xunit;
+
+namespace Security.Tests.P001_002_008
+{
+    public class PreviewTests
+    {
+        // The install dialog's preview (PreviewView hosts GraphicsPreviewControl) of the current unit.
+        [Fact]
+        public void PreviewDrawsTheUnitsGmModelOnceTheViewHasLoaded()
+        {
+            var model = new C3dGmodel();
+            model.addPolyLine(new[] { new C3dPoint(), new C3dPoint { x = 1000 }, new C3dPoint { x = 1000, z = 500 } }, 1);
+            var stream = new MemoryStream();
+            model.getGmModel(ref stream);
+            var unit = new PluginAhu();
+            unit.GmModel.Model = Convert.ToBase64String(stream.ToArray());
+            var preview = new PreviewViewModel();
+            preview.GraphicsPreviewControl.Size = new Size(200, 150);
+
+            preview.Ahu = unit;
+            Assert.Equal(0, DarkPixels(preview));
+
+            preview.PreviewViewLoaded = true;
+            preview.UpdatePreview();
+            Assert.True(DarkPixels(preview) > 100);
+        }
+
+        private static int DarkPixels(PreviewViewModel preview)
+        {
+            var control = preview.GraphicsPreviewControl;
+            using (var bitmap = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+                int dark = 0;
+                for (int x = 0; x < bitmap.Width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+                            dark++;
+                return dark;
+            }
+        }
+    }
+}
