@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Space = Autodesk.Revit.DB.Mechanical.Space;
 using BelviLix.Plugins.Models.Spaces;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.Filters;
@@ -14,7 +16,7 @@ namespace Security.Tests.P011
     public class FilterAndUpdaterTests
     {
         [Fact]
-        public void DuctFilterAcceptsDuctsAndBendsOnly()
+        public void SelectionFiltersAcceptOnlyTheirElements()
         {
             var h = new Host();
             var duct = h.Duct(h.Air(DuctSystemType.SupplyAir, "SA"), 100, 100);
@@ -27,6 +29,22 @@ namespace Security.Tests.P011
             Assert.True(ducts.AllowElement(elbow));
             Assert.False(ducts.AllowElement(tee));
             Assert.False(ducts.AllowElement(device));
+
+            Space Room(params Curve[] outline)
+            {
+                var space = new Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces) };
+                space.Boundary.Add(outline.Select(c => new BoundarySegment(c)).ToList());
+                return space;
+            }
+            XYZ a = XYZ.Zero, b = new XYZ(4, 0, 0), c = new XYZ(4, 3, 0);
+            var spaces = new SpaceFilter();
+            Assert.True(spaces.AllowElement(Room(Line.CreateBound(a, b), Line.CreateBound(b, c), Line.CreateBound(c, a))));
+            Assert.False(spaces.AllowElement(Room(Line.CreateBound(a, b), Arc.Create(b, a, new XYZ(2, 2, 0)))));
+
+            var pipes = new PipeFilter(PipeSystemType.SupplyHydronic);
+            Pipe Pipe(PipeSystemType type) => new Pipe(h.Doc) { Category = h.Cat(BuiltInCategory.OST_PipeCurves), MEPSystem = h.Pipe(type, type.ToString(), 50) };
+            Assert.True(pipes.AllowElement(Pipe(PipeSystemType.SupplyHydronic)));
+            Assert.False(pipes.AllowElement(Pipe(PipeSystemType.ReturnHydronic)));
         }
 
         // AirDeviceFilter reads the customer's settings (CustomerData, which holds WPF colours).
