@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using BelviLix.Plugins;
 using System.Drawing;
 using System.IO;
 using BelviLix.Plugins.Models.AHU;
@@ -29,6 +31,22 @@ namespace Security.Tests.P001_002_008
             preview.PreviewViewLoaded = true;
             preview.UpdatePreview();
             Assert.True(DarkPixels(preview) > 100);
+        }
+
+        // The install dialog's view model as View and Insert build it (ShowInstallDialog); making
+        // the units' Gm models reads CustomerData (WPF colours).
+        [P005Models.WpfFact]
+        public void ViewShowsTheUnitInThePreviewAndLeavesItUnselectedUnlikeInsert()
+        {
+            var unit = new PluginAhu { ID = "A1" };
+            var project = new AhuProject { Ahus = { unit } };
+
+            var view = new RevitInstallViewModel(null, new List<BelviLixProjectSystem>(), project, InstallViewMode.VIEW, true);
+            Assert.Same(unit, view.PreviewViewModel.Ahu);
+            Assert.False(unit.Selected);
+
+            new RevitInstallViewModel(null, null, project, InstallViewMode.InstallAhu, false);
+            Assert.True(unit.Selected);
         }
 
         private static int DarkPixels(PreviewViewModel preview)
