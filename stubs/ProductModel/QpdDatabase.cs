@@ -37,6 +37,12 @@ public unsafe struct CQbase
         return true;
     }
 
+    /// <summary>The product's data block; null when the database is not open or holds none for it.</summary>
+    public byte[] productData(string productId)
+    {
+        return isOpen != 0 ? CQbaseProducts.data(productId) : null;
+    }
+
     /// <summary>The part class of the product; 0 when the database is not open or has no such product.</summary>
     public int productPartClass(string productId)
     {
@@ -54,20 +60,32 @@ public unsafe struct CQbase
     }
 }
 
-/// <summary>The product records of the product database: part class and geometry model by product id.</summary>
+/// <summary>The product records of the product database by product id: part class, geometry model and data block.</summary>
 public static class CQbaseProducts
 {
-    static readonly Dictionary<string, KeyValuePair<int, CGmModel>> s_products = new Dictionary<string, KeyValuePair<int, CGmModel>>();
+    private struct Record { public int partClassId; public CGmModel model; public byte[] data; }
 
-    public static void add(string productId, int partClassId, CGmModel model) { s_products[productId] = new KeyValuePair<int, CGmModel>(partClassId, model); }
+    static readonly Dictionary<string, Record> s_products = new Dictionary<string, Record>();
+
+    public static void add(string productId, int partClassId, CGmModel model, byte[] data = null)
+    {
+        s_products[productId] = new Record { partClassId = partClassId, model = model, data = data };
+    }
 
     public static bool tryGet(string productId, out int partClassId, out CGmModel model)
     {
-        KeyValuePair<int, CGmModel> record;
+        Record record;
         bool found = s_products.TryGetValue(productId, out record);
-        partClassId = record.Key;
-        model = record.Value;
+        partClassId = record.partClassId;
+        model = record.model;
         return found;
+    }
+
+    /// <summary>The product's stored data block; null when the product or its data is missing.</summary>
+    public static byte[] data(string productId)
+    {
+        Record record;
+        return s_products.TryGetValue(productId, out record) ? record.data : null;
     }
 }
 

@@ -15,19 +15,20 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// The product data of the keys' products, as the database stores them: 1 when every
-        /// product is in the database (and qbData holds their data), 0 when one is missing.
+        /// The data blocks of the keys' products, one after the other: 1 when the database holds
+        /// data for every product (and qbData holds it), 0 when one is missing.
         /// </summary>
         public static unsafe int getProductQbData(CQbase* qb, string ddqFileName, List<CQbProductKey> productKeys, short qmodelMaxVersionId, ref CQbDataConverter qbData)
         {
             List<byte> data = new List<byte>();
             foreach (CQbProductKey key in productKeys)
             {
-                if (qb->productPartClass(key.id) == 0)
+                byte[] block = qb->productData(key.id);
+                if (block == null)
                 {
                     return 0;
                 }
-                data.AddRange(System.Text.Encoding.UTF8.GetBytes(key.partClassId + ":" + key.id + ";"));
+                data.AddRange(block);
             }
             qbData = new CQbDataConverter(data);
             return 1;

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class AhuFamilyTests
     {
         [Fact]

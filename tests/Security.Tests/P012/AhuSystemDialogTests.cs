@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class AhuSystemDialogTests
     {
         private static FamilyInstance device(Document doc, BuiltInCategory category, FlowDirectionType direction, string description, MechanicalSystem system)

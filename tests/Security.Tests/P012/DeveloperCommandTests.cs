@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class DeveloperCommandTests
     {
         [Fact]

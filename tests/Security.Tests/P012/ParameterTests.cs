@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class ParameterTests
     {
         // The installed shared parameter file: every definition of the plug-in's resource, by its GUID.

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class PlacementTests
     {
         private static UIDocument project(out FamilySymbol unit, out FamilySymbol damper)

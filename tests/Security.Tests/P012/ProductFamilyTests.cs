@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class ProductFamilyTests
     {
         private static string Folder()
@@ -34,6 +35,21 @@ namespace Security.Tests.P012
             Assert.Equal("Roof fan", symbol.Family.Name);
             Assert.Equal((int)BuiltInCategory.OST_MechanicalEquipment, symbol.Family.FamilyCategory.Id.IntegerValue);
             Assert.True(symbol.IsActive);
+        }
+
+        [Fact]
+        public unsafe void ProductDataIsReadFromTheOpenDatabaseOnly()
+        {
+            var folder = Folder();
+            CQbaseProducts.add("VALVE-15", 303, default(CGmModel), new byte[] { 0x1A, 0xFF });
+            var qb = default(CQbase);
+            var data = new CQbDataConverter("00");
+            Assert.False(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("VALVE-15", 303), 1, ref data));
+            Assert.True(QpdUtils.openQb(&qb, Path.Combine(folder, "Catalogue.ddq"), Path.Combine(folder, "Catalogue.qpd"), true));
+            Assert.True(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("VALVE-15", 303), 1, ref data));
+            Assert.Equal("1AFF", data.ToString());
+            Assert.False(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("FAN-250", 210), 1, ref data));
+            qb.close();
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class SymbolTests
     {
         [Fact]

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Security.Tests.P012
 {
+    [Collection("P012")]
     public class TemplateCatalogueTests
     {
         [Fact]
