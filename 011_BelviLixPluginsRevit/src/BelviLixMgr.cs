@@ -10,7 +10,7 @@ using Welvidor.RevitCommonUtils;
 using BelviLix.Plugins.Revit.Filters;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Revit.Selections;
-using BelviLix.Plugins.Revit.Utils;
+using static BelviLix.Plugins.Utils;
 using System.Windows;
 using BelviLix.Plugins.Models.AHU;
 using MagiDefines = BelviLix.Plugins.MagiDefines;
@@ -18,8 +18,6 @@ using XmlSerializeUtils = BelviLix.Plugins.XmlSerializeUtils;
 using JSonSerializeUtils = BelviLix.Plugins.JSonSerializeUtils;
 using BelviLix.Plugins.Models.Device;
 using Autodesk.Revit.Exceptions;
-using RevitCommonAPI = BelviLix.Plugins.Revit.Utils.RevitCommonAPI;
-using BelviLix.Plugins.Revit.Interfaces;
 using System.Windows.Media.Media3D;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
 using DisplayUnitType = Welvidor.RevitAPI.Unit.ForgeEmulate.LegacyUnits.DisplayUnitType;
@@ -38,7 +36,7 @@ namespace BelviLix.Plugins.Revit
     /// <summary>
     /// The Belvilix manager.
     /// </summary>
-    public class BelviLixMgr
+    public partial class BelviLixMgr
     {
         /// <summary>
         /// This method is used for both filters other one is for view.

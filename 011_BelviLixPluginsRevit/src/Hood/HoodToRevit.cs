@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using BelviLix.Plugins.Revit.CreateFamily;
-using BelviLix.Plugins.Revit.Utils.Helpers.Types;
 using Welvidor.RevitCommonUtils;
 using System;
 using System.Collections.Generic;
@@ -185,7 +184,7 @@ namespace BelviLix.Plugins.Revit.Hood
       // Templates and the ddq file are looked up beside the executing assembly.
       string folderPath = directoryName + "\\FamilyTemplates";
       string path = directoryName + "\\Magiqpd.ddq";
-      string s = XmlSerializeUtils.SerializeObject<CreateFamily>(new CreateFamily()
+      string s = XmlSerializeUtils.SerializeObject<CreateFamily.CreateFamily>(new CreateFamily.CreateFamily()
       {
         QpdClass = new QpdClass()
         {

@@ -73,6 +73,7 @@ namespace Autodesk.Revit.DB
             element.Id = new ElementId(nextId++);
             elements[element.Id.IntegerValue] = element;
             ActiveTransaction?.Log(() => elements.Remove(element.Id.IntegerValue));
+            ActiveTransaction?.Added(element);
         }
 
         internal void RecordUndo(Action undo) => ActiveTransaction?.Log(undo);
@@ -80,8 +81,6 @@ namespace Autodesk.Revit.DB
         private Units units = new Units(UnitSystem.Metric);
 
         public Units GetUnits() => units;
-
-        public void SetUnits(Units newUnits) => units = newUnits;
 
         public Element GetElement(ElementId id)
         {

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { None, Warning, Error, DocumentCorruption }
+    public enum FailureSeverity { None, Warning, Error }
 
-    public enum FailureProcessingResult { Continue, ProceedWithCommit, ProceedWithRollBack, WaitForUserInput }
+    public enum FailureProcessingResult { Continue, ProceedWithCommit }
 
     public partial interface IFailuresPreprocessor
     {
@@ -29,8 +29,6 @@ namespace Autodesk.Revit.DB
         public string Description { get; }
 
         public FailureSeverity GetSeverity() => Severity;
-
-        public string GetDescriptionText() => Description;
 
         public ICollection<ElementId> GetFailingElementIds() => new List<ElementId>(failing);
     }

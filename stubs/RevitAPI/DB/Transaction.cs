@@ -12,8 +12,7 @@ namespace Autodesk.Revit.DB
         RolledBack,
         Committed,
         Pending,
-        Error,
-        Proceed
+        Error
     }
 
     public partial class Transaction : IDisposable
@@ -69,6 +68,8 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             EnsureStarted();
+            RunUpdaters();
+            Document.ActiveTransactionGroup?.Keep(undo);
             undo.Clear();
             Document.ActiveTransaction = null;
             return status = TransactionStatus.Committed;

@@ -8,34 +8,18 @@ namespace Autodesk.Revit.DB
     {
         Undefined,
         FloorPlan,
-        EngineeringPlan,
-        AreaPlan,
         CeilingPlan,
         Elevation,
         Section,
         Detail,
         ThreeD,
-        Schedule,
-        DraftingView,
         DrawingSheet,
-        Legend,
-        Report,
         ProjectBrowser,
-        SystemBrowser,
-        CostReport,
-        LoadsReport,
-        PresureLossReport,
-        PanelSchedule,
-        ColumnSchedule,
-        Walkthrough,
-        Rendering,
-        SystemsAnalysisReport,
         Internal
     }
 
     public enum ViewDiscipline
     {
-        Architectural = 1,
         Structural = 2,
         Mechanical = 4,
         Electrical = 8,
@@ -72,8 +56,6 @@ namespace Autodesk.Revit.DB
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
 
         public SketchPlane SketchPlane { get; set; }
-
-        public ElementId GenLevelId => LevelId;
 
         /// <summary>Stand-in: the parameters this template leaves to the views that use it.</summary>
         public ISet<ElementId> NonControlledTemplateParameterIds { get; } = new HashSet<ElementId>();
