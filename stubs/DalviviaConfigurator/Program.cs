@@ -21,7 +21,9 @@ namespace DalviviaConfigurator
                 Console.WriteLine("Configurator: " + server.WebApplicationUrl);
                 Console.WriteLine("API: " + server.ApiUrl);
                 Console.WriteLine("Press Enter to stop.");
-                Console.ReadLine();
+                // Without a console to read (input closed), it serves until it is ended.
+                if (Console.ReadLine() == null)
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
 
