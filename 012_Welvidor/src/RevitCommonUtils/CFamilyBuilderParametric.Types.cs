@@ -13,19 +13,39 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// Sets the current type's parameters and runs the post steps on the family document.
+        /// Converts the product's model (when the product database gives one for its data), then
+        /// sets the current type's parameters and runs the post steps on the family document.
         /// </summary>
-        public override Boolean createCompleteFamily(ref Document completeFamilyDocument, ref COperationResult result)
+        public override unsafe Boolean createCompleteFamily(ref Document completeFamilyDocument, ref COperationResult result)
         {
             if (m_familyDocument == null || m_currentProductFamily == null)
             {
                 result.addMessage(COperationResultMessage.MessageType.Error, "", "No family document to complete");
                 return false;
             }
-            if (!setFamilyTypeParameters() || !runPostHandlings())
+            byte[] productData = m_qb != null ? m_qb->productData(m_currentProductFamily.productId) : null;
+            CQmodel* qm = productData != null ? QmodelNative.buildFromProductData(productData) : null;
+            if (qm != null && qm->rfa != null)
             {
-                result.addMessage(COperationResultMessage.MessageType.Error, m_currentProductFamily.productId, "Family could not be completed");
-                return false;
+                using (CQmd2013ToRfa converter = new CQmd2013ToRfa())
+                {
+                    if (!getUpdatedQmodel(qm) || !converter.createRfa(m_projectDocument, m_familyDocument, m_qb, qm, m_currentProductFamily, m_templateFolder))
+                    {
+                        result.addMessage(COperationResultMessage.MessageType.Error, m_currentProductFamily.productId, "Product model could not be converted");
+                        return false;
+                    }
+                }
+            }
+            using (Transaction transaction = new Transaction(m_familyDocument, "Family type parameters"))
+            {
+                transaction.Start();
+                if (!setFamilyTypeParameters() || !runPostHandlings())
+                {
+                    transaction.RollBack();
+                    result.addMessage(COperationResultMessage.MessageType.Error, m_currentProductFamily.productId, "Family could not be completed");
+                    return false;
+                }
+                transaction.Commit();
             }
             completeFamilyDocument = m_familyDocument;
             return true;

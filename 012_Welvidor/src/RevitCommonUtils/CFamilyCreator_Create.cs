@@ -38,12 +38,7 @@ namespace Welvidor.RevitCommonUtils
             {
                 COperationResult result = new COperationResult();
                 Document completeFamilyDocument = null;
-                using (Transaction tr = new Transaction(familyDoc, "Create family"))
-                {
-                    tr.Start();
-                    created = builder.createCompleteFamily(ref completeFamilyDocument, ref result);
-                    if (created) tr.Commit(); else tr.RollBack();
-                }
+                created = builder.createCompleteFamily(ref completeFamilyDocument, ref result);
                 foreach (COperationResultMessage message in result)
                 {
                     StaticUtils.traceError(m_app, message.objectId + ": " + message.description);

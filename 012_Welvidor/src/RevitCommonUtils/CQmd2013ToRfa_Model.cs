@@ -9,6 +9,30 @@ namespace Welvidor.RevitCommonUtils
 {
     partial class CQmd2013ToRfa
     {
+        /// <summary>
+        /// Converts the product model into the family document: its parameters, reference planes,
+        /// solids, connectors and formulas, for the product's one type.
+        /// </summary>
+        public unsafe bool createRfa(Document projectDoc, Document familyDoc, CQbase* qb, CQmodel* qm, CProductFamily productFamily, string templateFolder)
+        {
+            m_revit = familyDoc.Application;
+            m_projectDoc = projectDoc;
+            m_familyDoc = familyDoc;
+            m_familyCreator = familyDoc.FamilyCreate;
+            m_qb = qb;
+            m_qm = qm;
+            m_qmr = qm->rfa;
+            m_qmdRfaMainMdl = qm->rfa;
+            m_productFamily = productFamily;
+            m_familyTypeName = productFamily.symbolName;
+            m_templateFolder = templateFolder;
+            m_nestedTemplateName = productFamily.nestedFamilyTemplateName;
+            m_radialArrayTemplateName = productFamily.radialArrayFamilyTemplateName;
+            m_uniqueSubmodelId = productFamily.productId;
+            m_qmdRfaConnMgr = new CQmdToRfaConnectorManager();
+            return createOneRfa(qm->rfa, ref familyDoc, false, productFamily, true, true);
+        }
+
         private void releaseResources()
         {
             m_submodelIds.Clear();
