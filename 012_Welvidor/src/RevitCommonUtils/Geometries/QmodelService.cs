@@ -11,8 +11,10 @@ namespace Welvidor.RevitCommonUtils.Geometries
     {
         private readonly byte[] productData;
 
-        private readonly string modelParameters;
-
+        /// <summary>
+        /// The model comes as the engine builds it from the product data; the variant's geometry
+        /// parameters are those it was stored with.
+        /// </summary>
         public QmodelService(Stream modelStream, string modelParameters)
         {
             using (var memoryStream = new MemoryStream())
@@ -20,7 +22,6 @@ namespace Welvidor.RevitCommonUtils.Geometries
                 modelStream.CopyTo(memoryStream);
                 productData = memoryStream.ToArray();
             }
-            this.modelParameters = modelParameters;
         }
 
         /// <summary>
