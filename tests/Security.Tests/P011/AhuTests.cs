@@ -36,6 +36,36 @@ namespace Security.Tests.P011
             Assert.Equal(supply.UniqueId, supplyConnection.SystemID);
         }
 
+        // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
+        [P005Models.WpfFact]
+        public void NewUnitTakesOverTheSystemsThenTheOldUnitAndComponentsAreRemoved()
+        {
+            var h = new Host();
+            var supply = h.Air(DuctSystemType.SupplyAir, "SA");
+            var symbol = h.Symbol(BuiltInCategory.OST_MechanicalEquipment);
+            var oldUnit = h.Instance(symbol, XYZ.Zero);
+            h.Add(oldUnit.MEPModel.ConnectorManager, oldUnit, Domain.DomainHvac, Host.Mm(1000), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
+            var oldAhu = new BelviLixAhu { Instance = oldUnit };
+            oldAhu.AddRevitCommandData(h.UiDoc, h.App);
+            Connection(oldAhu, EWA.ESTYPE_SUPPLYAIR, 1000);
+            var component = h.Instance(h.Symbol(BuiltInCategory.OST_DuctAccessory), XYZ.BasisX);
+            var newAhu = new BelviLixAhu();
+            newAhu.AddRevitCommandData(h.UiDoc, h.App);
+            newAhu.Childs.Add(new BelviLixAhuComponent { ID = "C1", Instance = component });
+            AhuConnection supplyConnection = Connection(newAhu, EWA.ESTYPE_SUPPLYAIR, 1000);
+            AhuConnection extractConnection = Connection(newAhu, EWA.ESTYPE_EXTRACTAIR, -1000);
+
+            Assert.False(newAhu.CopyConnectionSystems(oldAhu));
+            Assert.Equal(supply.UniqueId, supplyConnection.SystemID);
+            Assert.Equal(string.Empty, extractConnection.SystemID);
+
+            newAhu.RemoveChildren(h.UiDoc, h.App);
+            oldAhu.Remove();
+            Assert.Empty(newAhu.Childs);
+            Assert.Null(h.Doc.GetElement(component.Id));
+            Assert.Null(h.Doc.GetElement(oldUnit.Id));
+        }
+
         private static AhuConnection Connection(BelviLixAhu ahu, EWA systemType, double xMm)
         {
             string systemTypeId = ConnectionDescription.GetSystemTypeId(systemType);
