@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB
             }
             Application.Save(this, filepath);
             PathName = Path.GetFullPath(filepath);
+            Title = Path.GetFileNameWithoutExtension(filepath);
         }
 
         /// <summary>The family document the family was loaded from, or a new one of its category.</summary>

@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
 
         public Settings Settings { get; }
 
-        public string Title { get; }
+        public string Title { get; private set; }
 
         public string PathName { get; set; } = string.Empty;
 

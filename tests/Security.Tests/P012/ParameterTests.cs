@@ -79,6 +79,13 @@ namespace Security.Tests.P012
             Assert.Equal(3.048, length, 6);
             Assert.True(CElementParameters.tryGetValue<string>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref comment));
             Assert.Equal("supply", comment);
+            duct.get_Parameter(BuiltInParameter.LINE_LENGTH).IsReadOnly = true;
+            CParameterUpdateMonitor.instance().start();
+            t.Start();
+            Assert.False(CElementParameters.setValue(duct, BuiltInParameter.LINE_LENGTH, 1.0, UnitTypeId.Meters));
+            t.Commit();
+            Assert.Equal(ParameterUpdateStatus.IsReadOnly, CParameterUpdateMonitor.instance().items.Single().status);
+            CParameterUpdateMonitor.instance().stop();
             int wrongType = 0;
             Assert.False(CElementParameters.tryGetValue<int>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref wrongType));
             Assert.False(CElementParameters.tryGetValue(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ref length, UnitTypeId.Meters));
