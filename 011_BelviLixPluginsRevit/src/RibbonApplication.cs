@@ -1,23 +1,25 @@
-using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.Application.Converters;
+using BelviLix.Plugins.Models;
+using BelviLix.Plugins.Revit.Device;
 using Media = System.Windows.Media;
 
 namespace BelviLix.Plugins.Revit
 {
     /// <summary>
     /// Ribbon helper shared by the plug-in applications: one panel on the Add-Ins tab named after
-    /// the customer, and the buttons the applications put on it.
+    /// the customer, and the buttons the applications put on it. The panel and button logic is
+    /// RevitDevicePluginApplication's, the image conversion BitmapToImageSource's.
     /// </summary>
     public class RibbonApplication
     {
-        private readonly string customer;
+        private readonly RevitDevicePluginApplication ribbon;
 
         public RibbonApplication(string customer)
         {
-            this.customer = customer;
+            ribbon = new RevitDevicePluginApplication(customer, null) { CustomerData = new CustomerData { Customer = customer } };
         }
 
         /// <summary>
@@ -25,46 +27,19 @@ namespace BelviLix.Plugins.Revit
         /// </summary>
         public RibbonPanel GetPluginRibbonPanel(UIControlledApplication application)
         {
-            RibbonPanel ribbonPanel = null;
-            try
-            {
-                ribbonPanel = application.CreateRibbonPanel(Tab.AddIns, customer);
-            }
-            catch (Autodesk.Revit.Exceptions.ArgumentException)
-            {
-                IList<RibbonPanel> existingPanels = application.GetRibbonPanels(Tab.AddIns);
-                foreach (RibbonPanel rPan in existingPanels)
-                {
-                    if (rPan.Name.Equals(customer))
-                    {
-                        ribbonPanel = rPan;
-                    }
-                }
-            }
-            return ribbonPanel;
+            return ribbon.GetPluginRibbonPanel(application);
         }
 
         public void AddPluginButton(Assembly assembly, RibbonPanel panel, string commandName, string className, Media.ImageSource largeImage = null,
             Media.ImageSource image = null, string toolTip = null, string longDescription = null, Media.ImageSource toolTipImage = null)
         {
-            PushButton newButton = panel.AddItem(new PushButtonData(commandName.Replace(" ", string.Empty), commandName, assembly.Location, className)) as PushButton;
-            newButton.Image = image;
-            newButton.LargeImage = largeImage;
-            newButton.ToolTip = toolTip;
-            newButton.LongDescription = longDescription;
-            newButton.ToolTipImage = toolTipImage;
+            ribbon.AddPluginButton(assembly, panel, commandName, className, largeImage, image, toolTip, longDescription, toolTipImage);
         }
 
         public void AddPluginButton(Assembly assembly, SplitButton splitButton, string commandName, string className, Media.ImageSource largeImage = null,
             Media.ImageSource image = null, string toolTip = null, string longDescription = null, Media.ImageSource toolTipImage = null)
         {
-            PushButtonData buttonCommand = new PushButtonData(commandName.Trim(), commandName, assembly.Location, className);
-            buttonCommand.ToolTip = toolTip;
-            buttonCommand.LongDescription = longDescription;
-            buttonCommand.Image = image;
-            buttonCommand.LargeImage = largeImage;
-            buttonCommand.ToolTipImage = toolTipImage;
-            splitButton.AddPushButton(buttonCommand);
+            ribbon.AddPluginButton(assembly, splitButton, commandName, className, largeImage, image, toolTip, longDescription, toolTipImage);
         }
 
         /// <summary>
