@@ -84,23 +84,12 @@ namespace Autodesk.Revit.DB
         internal TransactionGroup ActiveTransactionGroup { get; set; }
     }
 
+    /// <summary>Stand-in: no failures arise here, so the options are taken and not kept.</summary>
     public partial class FailureHandlingOptions
     {
-        public bool ClearAfterRollback { get; private set; }
+        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
 
-        public IFailuresPreprocessor FailuresPreprocessor { get; private set; }
-
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback)
-        {
-            ClearAfterRollback = clearAfterRollback;
-            return this;
-        }
-
-        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
-        {
-            FailuresPreprocessor = preprocessor;
-            return this;
-        }
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => this;
     }
 
     public partial class Transaction
@@ -157,12 +146,9 @@ namespace Autodesk.Revit.DB
     /// <summary>Elements joined into one assembly; deleting the assembly keeps its members.</summary>
     public partial class AssemblyInstance : Element
     {
-        private AssemblyInstance(Document document, ICollection<ElementId> memberIds) : base(document)
+        private AssemblyInstance(Document document) : base(document)
         {
-            MemberIds = memberIds.ToList();
         }
-
-        public IList<ElementId> MemberIds { get; }
 
         public string AssemblyTypeName
         {
@@ -177,8 +163,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
-
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
             if (!document.IsModifiable)
@@ -189,7 +173,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The members are not elements of the document.");
             }
-            return new AssemblyInstance(document, assemblyMemberIds)
+            return new AssemblyInstance(document)
             {
                 Name = "Assembly " + document.AllElements.OfType<AssemblyInstance>().Count(),
                 Category = document.GetElement(assemblyMemberIds.First()).Category
