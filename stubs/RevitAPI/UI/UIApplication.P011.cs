@@ -13,14 +13,7 @@ namespace Autodesk.Revit.UI
 
     public partial class RevitCommandId
     {
-        private RevitCommandId(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId("ID_" + postableCommand);
+        public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId();
     }
 
     public partial class UIApplication

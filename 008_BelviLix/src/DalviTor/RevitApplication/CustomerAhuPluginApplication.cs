@@ -256,7 +256,7 @@ namespace DalviTor.RevitApplication
                 }
 
                 // This initial value is always overwritten, because the call below assigns
-                // dialogResult through its out parameter.
+                // retVal through its out parameter.
                 bool? result = true;
                 var ahu = this.connectorModule.OpenDimensioningSoftware(newAhu, this.CustomerData, mode: ConnectionMode.Insert, retVal: out result, specialName: string.Empty, specialValue: string.Empty, callerIsRevitPlugin: true);
                 // Stops when the dialog was cancelled or closed without a result, and also when
