@@ -1,91 +1,106 @@
-// Stand-in for the native product database (QPD/DDQ files) of the product engine: a handle that
-// opens the two files, the part-class and size records, and the function-code table.
+// Stand-in for the native product database (QPD/DDQ files) of the product engine: a handle on the
+// engine's record store (stubs/Qbase CQbaseFile) opened from the dictionary and data files, the
+// product records read by object id, the part-class table and the function-code table.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
+using Qbase;
 
-/// <summary>An open product database: the paths it was opened from.</summary>
+/// <summary>An open product database: a handle on the record store and the dictionary's names.</summary>
 public unsafe struct CQbase
 {
-    public int isOpen, readOnly;
-    public char* qpdPath, ddqPath;
+    public IntPtr handle;
 
-    /// <summary>Opens the database from its two files; both must exist.</summary>
+    private sealed class Database
+    {
+        public CQbaseFile file = new CQbaseFile();
+        public Dictionary<uint, string> classNames = new Dictionary<uint, string>();
+        public Dictionary<string, short> attributeIds = new Dictionary<string, short>();
+    }
+
+    private Database db { get { return handle != IntPtr.Zero ? (Database)GCHandle.FromIntPtr(handle).Target : null; } }
+
+    /// <summary>Opens the database from its two files; read-only holds a read lock on the data.</summary>
     public bool open(string ddqFile, string qpdFile, bool readOnlyMode)
     {
         close();
-        if (!File.Exists(ddqFile) || !File.Exists(qpdFile)) return false;
-        ddqPath = (char*)Marshal.StringToHGlobalUni(ddqFile);
-        qpdPath = (char*)Marshal.StringToHGlobalUni(qpdFile);
-        readOnly = readOnlyMode ? 1 : 0;
-        isOpen = 1;
+        Database opened = new Database();
+        if (!File.Exists(ddqFile) || !opened.file.openDatabase(ddqFile, qpdFile, false)) return false;
+        foreach (string line in File.ReadAllLines(ddqFile))
+        {
+            string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length >= 2 && words[0] == "class")
+                opened.classNames[uint.Parse(words[1], CultureInfo.InvariantCulture)] = words.Length >= 3 ? words[2] : null;
+            else if (words.Length >= 4 && words[0] == "attr")
+                opened.attributeIds[words[3]] = short.Parse(words[1], CultureInfo.InvariantCulture);
+        }
+        if (readOnlyMode) opened.file.lockForRead();
+        handle = GCHandle.ToIntPtr(GCHandle.Alloc(opened));
         return true;
     }
 
     /// <summary>
-    /// Builds the product's geometry model into gm from the database's product records; false
-    /// when the database is not open or holds no such product.
+    /// Makes the product's record current: the record of that object id in a named (part) class;
+    /// the dictionary's name of its class, null when the database holds no such product.
+    /// </summary>
+    public string productClassName(string productId)
+    {
+        Database d = db;
+        if (d == null || productId == null) return null;
+        foreach (var cls in d.classNames)
+            if (cls.Value != null && d.file.fetchEqualRec(cls.Key, productId)) return cls.Value;
+        return null;
+    }
+
+    /// <summary>
+    /// The product's text attribute by its dictionary name; a variant takes what its own record
+    /// lacks from its family's record (qpdFamilyId). Null when neither holds it.
+    /// </summary>
+    public string productString(string productId, string attributeName)
+    {
+        Database d = db;
+        short id, familyAttribute;
+        string value = null, familyId = null;
+        if (d == null || !d.attributeIds.TryGetValue(attributeName, out id) || productClassName(productId) == null) return null;
+        if (d.file.getStr(id, ref value)) return value;
+        return d.attributeIds.TryGetValue("qpdFamilyId", out familyAttribute) && d.file.getStr(familyAttribute, ref familyId)
+            && productClassName(familyId) != null && d.file.getStr(id, ref value) ? value : null;
+    }
+
+    /// <summary>
+    /// The product's geometry model into gm; the stand-in has no geometry engine to build one from
+    /// the product's model data, so false.
     /// </summary>
     public bool buildGmModel(CQpd.partClassId pcId, string productId, string paramValues, CGmModel* gm, bool catMode, bool forceCATConversion)
     {
-        if (isOpen == 0 || gm == null) return false;
-        int partClass;
-        CGmModel model;
-        if (!CQbaseProducts.tryGet(productId, out partClass, out model)) return false;
-        *gm = model;
-        return true;
+        return false;
     }
 
-    /// <summary>The product's data block; null when the database is not open or holds none for it.</summary>
+    /// <summary>
+    /// The product's data block: the model file attached to the model record (a record of a class
+    /// the dictionary gives no part-class name) that the product names (QmodelId_2013, else
+    /// QmodelId); null when the database is not open or holds none.
+    /// </summary>
     public byte[] productData(string productId)
     {
-        return isOpen != 0 ? CQbaseProducts.data(productId) : null;
-    }
-
-    /// <summary>The part class of the product; 0 when the database is not open or has no such product.</summary>
-    public int productPartClass(string productId)
-    {
-        int partClass;
-        CGmModel model;
-        return isOpen != 0 && CQbaseProducts.tryGet(productId, out partClass, out model) ? partClass : 0;
+        Database d = db;
+        string modelId = productString(productId, "QmodelId_2013") ?? productString(productId, "QmodelId");
+        MemoryStream model = null;
+        if (d == null || string.IsNullOrEmpty(modelId)) return null;
+        foreach (var cls in d.classNames)
+            if (cls.Value == null && d.file.fetchEqualRec(cls.Key, modelId) && d.file.getAttachment(ref model)) return model.ToArray();
+        return null;
     }
 
     public void close()
     {
-        if (qpdPath != null) Marshal.FreeHGlobal((IntPtr)qpdPath);
-        if (ddqPath != null) Marshal.FreeHGlobal((IntPtr)ddqPath);
-        qpdPath = ddqPath = null;
-        isOpen = 0;
-    }
-}
-
-/// <summary>The product records of the product database by product id: part class, geometry model and data block.</summary>
-public static class CQbaseProducts
-{
-    private struct Record { public int partClassId; public CGmModel model; public byte[] data; }
-
-    static readonly Dictionary<string, Record> s_products = new Dictionary<string, Record>();
-
-    public static void add(string productId, int partClassId, CGmModel model, byte[] data = null)
-    {
-        s_products[productId] = new Record { partClassId = partClassId, model = model, data = data };
-    }
-
-    public static bool tryGet(string productId, out int partClassId, out CGmModel model)
-    {
-        Record record;
-        bool found = s_products.TryGetValue(productId, out record);
-        partClassId = record.partClassId;
-        model = record.model;
-        return found;
-    }
-
-    /// <summary>The product's stored data block; null when the product or its data is missing.</summary>
-    public static byte[] data(string productId)
-    {
-        Record record;
-        return s_products.TryGetValue(productId, out record) ? record.data : null;
+        Database d = db;
+        if (d == null) return;
+        d.file.closeDatabase();
+        GCHandle.FromIntPtr(handle).Free();
+        handle = IntPtr.Zero;
     }
 }
 

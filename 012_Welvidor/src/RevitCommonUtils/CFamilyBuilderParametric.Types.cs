@@ -14,7 +14,8 @@ namespace Welvidor.RevitCommonUtils
 
         /// <summary>
         /// Converts the product's model (when the product database gives one for its data), then
-        /// sets the current type's parameters and runs the post steps on the family document.
+        /// adds the product's type with its parameters and runs the post steps on the family
+        /// document.
         /// </summary>
         public override unsafe Boolean createCompleteFamily(ref Document completeFamilyDocument, ref COperationResult result)
         {
@@ -39,7 +40,7 @@ namespace Welvidor.RevitCommonUtils
             using (Transaction transaction = new Transaction(m_familyDocument, "Family type parameters"))
             {
                 transaction.Start();
-                if (!setFamilyTypeParameters() || !runPostHandlings())
+                if (!addType(null) || !runPostHandlings())
                 {
                     transaction.RollBack();
                     result.addMessage(COperationResultMessage.MessageType.Error, m_currentProductFamily.productId, "Family could not be completed");

@@ -12,8 +12,8 @@ namespace Welvidor.RevitCommonUtils
         /// <summary>
         /// Builds the product's family from its template, saves it as an rfa file in the temp
         /// folder and loads it into the project in the project's transaction. Returns the product's
-        /// type (activated), or null when the family could not be made; the symbol goes into the
-        /// collection under the product id.
+        /// type (activated, with the product's data stored on it), or null when the family could
+        /// not be made; the symbol goes into the collection under the product id.
         /// </summary>
         public unsafe FamilySymbol CreateFamily(CProductFamily productFamily, Transaction projDocTr, ref IDictionary createdSymbols)
         {
@@ -69,6 +69,7 @@ namespace Welvidor.RevitCommonUtils
             if (symbol != null)
             {
                 symbol.Activate();
+                storeProductData(symbol, productFamily);
                 productFamily.setSymbolParameters(symbol);
                 if (createdSymbols != null)
                 {
@@ -77,6 +78,21 @@ namespace Welvidor.RevitCommonUtils
             }
             if (ownTransaction) loadTr.Commit();
             return symbol;
+        }
+
+        /// <summary>
+        /// Stores the product's data on the family of its type: its family id and, unless
+        /// removeQpdData, its data block from the product database.
+        /// </summary>
+        private unsafe void storeProductData(FamilySymbol symbol, CProductFamily productFamily)
+        {
+            CMagiProductData productData = new CMagiProductData(symbol.Family);
+            productData.productFamilyId = productFamily.familyId;
+            CQbDataConverter qbData = null;
+            if (!removeQpdData && m_qb != null && QpdUtils.getProductQbData(m_qb, "", new CQbProductKey(productFamily.productId, productFamily.partClassId), 0, ref qbData))
+            {
+                productData.qpdHex = qbData.ToString();
+            }
         }
 
         /// <summary>
@@ -94,8 +110,10 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// The family of the product in the product data: opens the data as the product database,
-        /// makes the product family and creates it in the project. Failures are in the result.
+        /// The family of the product in the product data: opens the data as the product database
+        /// with the dictionary beside this assembly, makes the product family of the part class
+        /// named by the product record's class and creates it in the project. Failures are in the
+        /// result.
         /// </summary>
         public unsafe COperationResult CreateFamily(CProductDataSettings settings, Transaction projDocTr, ref FamilySymbol familySymbol)
         {
@@ -106,17 +124,18 @@ namespace Welvidor.RevitCommonUtils
             try
             {
                 File.WriteAllBytes(qpdPath, settings.SourceQb != null ? settings.SourceQb.ToArray() : new byte[0]);
-                if (!QpdUtils.openQb(qb, qpdPath, qpdPath, true))
+                if (!QpdUtils.openQb(qb, Path.Combine(Path.GetDirectoryName(typeof(CFamilyCreator).Assembly.Location), "MagiQPD.ddq"), qpdPath, true))
                 {
                     result.addMessage(COperationResultMessage.MessageType.Error, settings.ProductID, "Product data could not be opened");
                     return result;
                 }
-                int partClassId = qb->productPartClass(settings.ProductID);
-                if (partClassId == 0)
+                string partClassName = qb->productClassName(settings.ProductID);
+                if (partClassName == null)
                 {
                     result.addMessage(COperationResultMessage.MessageType.Error, settings.ProductID, "Product not found in the product data");
                     return result;
                 }
+                int partClassId = QpdUtils.partClassNameToId(partClassName);
                 settings.GetProductDimensions();
                 string rfaName = String.IsNullOrEmpty(settings.RfaName) ? settings.ProductID : settings.RfaName;
                 using (CProductFamily productFamily = CProductFamily.createProductFamily(qb, partClassId, settings.ProductID, settings.Width, settings.Height, rfaName, settings.ProductID, ""))

@@ -8,8 +8,9 @@ namespace Welvidor.RevitCommonUtils
     {
         /// <summary>
         /// The product family of the part class: a family kind per part class range, filled with
-        /// the product's names and sizes and initialised from the product database. Null for a
-        /// part class no family kind is made for.
+        /// the product's names and sizes and, from its records in the product database, its
+        /// family id (a variant's qpdFamilyId, else its own) and model parameters.
+        /// Null for a part class no family kind is made for.
         /// </summary>
         public static unsafe CProductFamily createProductFamily(CQbase* qb, int partClassId, string productId, short width, short length, string familyName, string symbolName, string twoDSymbolName)
         {
@@ -23,6 +24,8 @@ namespace Welvidor.RevitCommonUtils
             family.m_familyName = familyName;
             family.m_symbolName = symbolName;
             family.m_twoDFilename = twoDSymbolName;
+            family.m_familyId = qb->productString(productId, "qpdFamilyId") ?? productId;
+            family.m_rfaParams = qb->productString(productId, "QModelParams");
             family.m_familyParams = new List<CFamilyParamDef>();
             family.m_builtInFamilyParams = new List<CParamDef>();
             family.m_rfaConnectors = new List<CRevFamilyConnector>();

@@ -2,6 +2,7 @@ using System.IO;
 using System.Text;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Qbase;
 using Welvidor.RevitCommonUtils;
 using Xunit;
 
@@ -10,13 +11,18 @@ namespace Security.Tests.P012
     [Collection("P012")]
     public class ProductFamilyTests
     {
+        private static readonly string Ddq = Path.Combine(Path.GetDirectoryName(typeof(BelviLix.Plugins.QPD.QPDManager).Assembly.Location), "MagiQPD.ddq");
+
+        // A catalogue written through the database engine: a stop valve with its model record.
         private static string Folder()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "P012Product")).FullName;
             File.WriteAllText(Path.Combine(folder, "Metric Mechanical Equipment.rft"), "template");
-            File.WriteAllText(Path.Combine(folder, "Catalogue.qpd"), "products");
-            File.WriteAllText(Path.Combine(folder, "Catalogue.ddq"), "dictionary");
-            CQbaseProducts.add("FAN-250", 210, default(CGmModel));
+            var db = new CQbaseFile();
+            Assert.True(db.openDatabase(Ddq, Path.Combine(folder, "Catalogue.qpd"), true));
+            Assert.True(db.createRec(5461576, "VALVE-15") && db.setStr(1525, "qm15") && db.saveRec());
+            Assert.True(db.createRec(4476241, "qm15") && db.setAttachment(new MemoryStream(new byte[] { 0x1A, 0xFF })) && db.saveRec());
+            db.closeDatabase();
             CPartFamilyData.register((CQpd.partClassId)210, 220);
             return folder;
         }
@@ -27,7 +33,7 @@ namespace Security.Tests.P012
             var folder = Folder();
             var project = new Document(new Application(), "Project");
             var xml = "<Product><QPD><Filename>" + Path.Combine(folder, "Catalogue.qpd") + "</Filename></QPD><DDQ><Filename>"
-                + Path.Combine(folder, "Catalogue.ddq") + "</Filename></DDQ><TemplateFolder>" + folder
+                + Ddq + "</Filename></DDQ><TemplateFolder>" + folder
                 + "</TemplateFolder><QPDClass><Id>210</Id></QPDClass><ProductID>FAN-250</ProductID><RfaName>Roof fan</RfaName></Product>";
 
             var symbol = new CPluginFamilyCreator(project.Application, project, new MemoryStream(Encoding.UTF8.GetBytes(xml))).CreateFamily();
@@ -41,11 +47,10 @@ namespace Security.Tests.P012
         public unsafe void ProductDataIsReadFromTheOpenDatabaseOnly()
         {
             var folder = Folder();
-            CQbaseProducts.add("VALVE-15", 303, default(CGmModel), new byte[] { 0x1A, 0xFF });
             var qb = default(CQbase);
             var data = new CQbDataConverter("00");
             Assert.False(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("VALVE-15", 303), 1, ref data));
-            Assert.True(QpdUtils.openQb(&qb, Path.Combine(folder, "Catalogue.ddq"), Path.Combine(folder, "Catalogue.qpd"), true));
+            Assert.True(QpdUtils.openQb(&qb, Ddq, Path.Combine(folder, "Catalogue.qpd"), true));
             Assert.True(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("VALVE-15", 303), 1, ref data));
             Assert.Equal("1AFF", data.ToString());
             Assert.False(QpdUtils.getProductQbData(&qb, "", new CQbProductKey("FAN-250", 210), 1, ref data));
@@ -58,17 +63,17 @@ namespace Security.Tests.P012
             var folder = Folder();
             var project = new Document(new Application(), "Project");
             var creator = new CFamilyCreator(project.Application, project, folder);
-            var settings = new CProductDataSettings { SourceQb = new MemoryStream(new byte[] { 1 }), ProductID = "NO-SUCH", RfaName = "x" };
+            var settings = new CProductDataSettings { SourceQb = new MemoryStream(new byte[] { 1 }), ProductID = "VALVE-15", RfaName = "x" };
             FamilySymbol symbol = null;
 
             var result = creator.CreateFamily(settings, null, ref symbol);
 
-            Assert.Equal(COperationResult.ResultType.unhandledExecutionError, result.result);
-            Assert.Null(symbol);
-            settings.ProductID = "FAN-250";
+            Assert.Equal("Product data could not be opened", Assert.Single(result).description);
+            settings.SourceQb = new MemoryStream(File.ReadAllBytes(Path.Combine(folder, "Catalogue.qpd")));
+            settings.ProductID = "NO-SUCH";
             result = creator.CreateFamily(settings, null, ref symbol);
-            Assert.Equal(COperationResult.ResultType.Success, result.result);
-            Assert.Equal("x", symbol.Family.Name);
+            Assert.Equal("Product not found in the product data", Assert.Single(result).description);
+            Assert.Null(symbol);
         }
     }
 }

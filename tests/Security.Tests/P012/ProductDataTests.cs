@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.IO;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using BelviLix.Plugins.Models;
+using BelviLix.Plugins.Models.Ventilation;
+using BelviLix.Plugins.QPD;
+using BelviLix.Plugins.Revit;
+using Welvidor.RevitCommonUtils;
+using Xunit;
+
+namespace Security.Tests.P012
+{
+    [Collection("P012")]
+    public class ProductDataTests
+    {
+        [Fact]
+        public void AirDeviceDatabaseFrom009GivesTheFamilyOfItsVariant()
+        {
+            var variant = new AirDeviceVariant { ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } } };
+            var device = new AirDevice
+            {
+                ID = "AD7", Class = "dSupplyType", Manufacturer = "Maker", MarketAreas = "FIN", GeometryModelID = "qm_ts",
+                ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7" } },
+                AirDeviceDimData = new AirDeviceDimData { Function = 100, D1 = 125, FlowMax = 60 },
+                Variants = new List<AirDeviceVariant> { variant }
+            };
+            QPDManager.CreateTempDatabase(ref device);
+            QPDManager.DeleteTempDatabase(device.QpdTempFileName);
+            var templates = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName;
+            File.WriteAllText(Path.Combine(templates, "Metric Air Terminal.rft"), "template");
+            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            var project = new Document(new Application(), "Project");
+            string status = "";
+
+            var symbol = new ProductToRevit("app", project.Application, new UIDocument(project), device.QpdMemoryStream, device).GetFamilySymbol(ref status);
+
+            Assert.Equal("", status);
+            Assert.Equal("AD7-125", symbol.Name);
+            Assert.Equal("AD7", symbol.Family.Name);
+            Assert.Equal((int)BuiltInCategory.OST_DuctTerminal, symbol.Family.FamilyCategory.Id.IntegerValue);
+            var stored = new CMagiProductData(symbol.Family);
+            Assert.Equal("AD7", stored.productFamilyId);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(typeof(QPDManager).Assembly.Location), "Models", "qm_ts.qmd")), stored.qpdData.bytes);
+        }
+    }
+}
