@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using Welvidor.RevitAPI.ExtStorage;
-using Welvidor.RevitCommonUtils;
 
 namespace BelviLix.Plugins.Revit.Shunt
 {
@@ -12,9 +10,7 @@ namespace BelviLix.Plugins.Revit.Shunt
         /// </summary>
         private void SetXmlData(Element element, string xmlData)
         {
-            var settings = new ElementSettings(element, CSchemaFactory.GetSchema(CSchemaFactory.SchemaId_ElementSettings));
-            settings.SetValue(ShuntDimensioningXml, xmlData);
-            settings.SaveSettings();
+            RevitUtils.SetElementMetaData(element, ShuntDimensioningXml, xmlData);
         }
     }
 }
