@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
 
         public Settings Settings { get; }
 
-        public string Title { get; }
+        public string Title { get; private set; }
 
         public string PathName { get; set; } = string.Empty;
 
@@ -73,6 +73,7 @@ namespace Autodesk.Revit.DB
             element.Id = new ElementId(nextId++);
             elements[element.Id.IntegerValue] = element;
             ActiveTransaction?.Log(() => elements.Remove(element.Id.IntegerValue));
+            ActiveTransaction?.Added(element);
         }
 
         internal void RecordUndo(Action undo) => ActiveTransaction?.Log(undo);

@@ -84,23 +84,12 @@ namespace Autodesk.Revit.DB
         internal TransactionGroup ActiveTransactionGroup { get; set; }
     }
 
+    /// <summary>Stand-in: no failures arise here, so the options are taken and not kept.</summary>
     public partial class FailureHandlingOptions
     {
-        public bool ClearAfterRollback { get; private set; }
+        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
 
-        public IFailuresPreprocessor FailuresPreprocessor { get; private set; }
-
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback)
-        {
-            ClearAfterRollback = clearAfterRollback;
-            return this;
-        }
-
-        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
-        {
-            FailuresPreprocessor = preprocessor;
-            return this;
-        }
+        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => this;
     }
 
     public partial class Transaction
@@ -157,12 +146,9 @@ namespace Autodesk.Revit.DB
     /// <summary>Elements joined into one assembly; deleting the assembly keeps its members.</summary>
     public partial class AssemblyInstance : Element
     {
-        private AssemblyInstance(Document document, ICollection<ElementId> memberIds) : base(document)
+        private AssemblyInstance(Document document) : base(document)
         {
-            MemberIds = memberIds.ToList();
         }
-
-        public IList<ElementId> MemberIds { get; }
 
         public string AssemblyTypeName
         {
@@ -177,8 +163,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public ICollection<ElementId> GetMemberIds() => MemberIds.ToList();
-
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
             if (!document.IsModifiable)
@@ -189,7 +173,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The members are not elements of the document.");
             }
-            return new AssemblyInstance(document, assemblyMemberIds)
+            return new AssemblyInstance(document)
             {
                 Name = "Assembly " + document.AllElements.OfType<AssemblyInstance>().Count(),
                 Category = document.GetElement(assemblyMemberIds.First()).Category
@@ -226,9 +210,12 @@ namespace Autodesk.Revit.DB
 
         public static void RemoveAllTriggers(UpdaterId id)
         {
-            if (triggers.ContainsKey(id))
+            lock (sync)
             {
-                triggers[id].Clear();
+                if (triggers.ContainsKey(id))
+                {
+                    triggers[id].Clear();
+                }
             }
         }
     }
@@ -313,6 +300,27 @@ namespace Autodesk.Revit.Creation
         {
             connector1.ConnectTo(connector2);
             return null;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Transaction
+    {
+        private readonly List<Element> addedElements = new List<Element>();
+
+        internal void Added(Element element) => addedElements.Add(element);
+
+        /// <summary>As the host does while committing: the updaters see the elements added in the transaction.</summary>
+        private void RunUpdaters()
+        {
+            var added = addedElements.Where(e => e.IsValidObject).ToList();
+            addedElements.Clear();
+            if (added.Count > 0)
+            {
+                UpdaterRegistry.ElementsAdded(Document, added);
+            }
         }
     }
 }
