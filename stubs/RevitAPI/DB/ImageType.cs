@@ -6,12 +6,9 @@ namespace Autodesk.Revit.DB
         public ImageTypeOptions(string path, bool useRelativePath)
         {
             Path = path;
-            UseRelativePath = useRelativePath;
         }
 
         public string Path { get; }
-
-        public bool UseRelativePath { get; }
     }
 
     public partial class ImageType : ElementType

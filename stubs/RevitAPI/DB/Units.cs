@@ -133,10 +133,7 @@ namespace Autodesk.Revit.DB
             DisplayUnits = other.DisplayUnits;
             UnitSymbol = other.UnitSymbol;
             Accuracy = other.Accuracy;
-            UseDefault = other.UseDefault;
         }
-
-        public bool UseDefault { get; set; }
 
         public DisplayUnitType DisplayUnits { get; set; } = DisplayUnitType.DUT_UNDEFINED;
 
@@ -170,7 +167,7 @@ namespace Autodesk.Revit.DB
         {
             if (!options.TryGetValue(unitType, out var fo))
             {
-                fo = new FormatOptions(DefaultUnit(unitType)) { UseDefault = true };
+                fo = new FormatOptions(DefaultUnit(unitType));
             }
             return new FormatOptions(fo);
         }

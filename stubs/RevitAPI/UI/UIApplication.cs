@@ -62,12 +62,9 @@ namespace Autodesk.Revit.UI
         /// <summary>Stand-in: a view window on the screen showing the model between two corners.</summary>
         public UIView(Autodesk.Revit.DB.ElementId viewId, Autodesk.Revit.DB.Rectangle window, Autodesk.Revit.DB.XYZ lowerLeft, Autodesk.Revit.DB.XYZ upperRight)
         {
-            ViewId = viewId;
             this.window = window;
             zoomCorners = new List<Autodesk.Revit.DB.XYZ> { lowerLeft, upperRight };
         }
-
-        public Autodesk.Revit.DB.ElementId ViewId { get; }
 
         public Autodesk.Revit.DB.Rectangle GetWindowRectangle() => new Autodesk.Revit.DB.Rectangle(window);
 

@@ -28,25 +28,10 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal Schema(SchemaBuilder builder)
         {
             GUID = builder.Guid;
-            SchemaName = builder.Name;
-            VendorId = builder.Vendor;
-            Documentation = builder.Documentation;
-            ReadAccessLevel = builder.ReadAccess;
-            WriteAccessLevel = builder.WriteAccess;
             fields = builder.Fields.Select(f => f.Build(this)).ToList();
         }
 
         public Guid GUID { get; }
-
-        public string SchemaName { get; }
-
-        public string VendorId { get; }
-
-        public string Documentation { get; }
-
-        public AccessLevel ReadAccessLevel { get; }
-
-        public AccessLevel WriteAccessLevel { get; }
 
         public bool IsValidObject => true;
 
@@ -79,20 +64,16 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         internal Guid Guid { get; }
         internal string Name { get; private set; }
-        internal string Vendor { get; private set; }
-        internal string Documentation { get; private set; }
-        internal AccessLevel ReadAccess { get; private set; }
-        internal AccessLevel WriteAccess { get; private set; }
 
         public SchemaBuilder SetSchemaName(string schemaName) { Name = schemaName; return this; }
 
-        public SchemaBuilder SetVendorId(string vendorId) { Vendor = vendorId; return this; }
+        public SchemaBuilder SetVendorId(string vendorId) => this;
 
-        public SchemaBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
+        public SchemaBuilder SetDocumentation(string documentation) => this;
 
-        public SchemaBuilder SetReadAccessLevel(AccessLevel access) { ReadAccess = access; return this; }
+        public SchemaBuilder SetReadAccessLevel(AccessLevel access) => this;
 
-        public SchemaBuilder SetWriteAccessLevel(AccessLevel access) { WriteAccess = access; return this; }
+        public SchemaBuilder SetWriteAccessLevel(AccessLevel access) => this;
 
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => Add(new FieldBuilder(fieldName, ContainerType.Simple, null, fieldType));
 
@@ -134,10 +115,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal ContainerType Container { get; }
         internal Type KeyType { get; }
         internal Type ValueType { get; }
-        internal string Documentation { get; private set; }
-        internal UnitType Unit { get; private set; } = UnitType.UT_Undefined;
 
-        public FieldBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
+        public FieldBuilder SetDocumentation(string documentation) => this;
 
         internal Field Build(Schema schema) => new Field(schema, this);
     }
@@ -151,8 +130,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             ContainerType = builder.Container;
             KeyType = builder.KeyType;
             ValueType = builder.ValueType;
-            Documentation = builder.Documentation;
-            UnitType = builder.Unit;
         }
 
         public Schema Schema { get; }
@@ -164,10 +141,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Type KeyType { get; }
 
         public Type ValueType { get; }
-
-        public string Documentation { get; }
-
-        public UnitType UnitType { get; }
 
         public bool IsValidObject => true;
     }
