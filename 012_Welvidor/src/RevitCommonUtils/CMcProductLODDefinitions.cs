@@ -1,8 +1,5 @@
 namespace Welvidor.RevitCommonUtils
 {
-    /// <summary>
-    /// Has no members.
-    /// </summary>
     public partial class CMcProductLODDefinitions
     {
     }
