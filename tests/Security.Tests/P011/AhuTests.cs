@@ -66,7 +66,7 @@ namespace Security.Tests.P011
             Assert.Null(h.Doc.GetElement(oldUnit.Id));
         }
 
-        private static AhuConnection Connection(BelviLixAhu ahu, EWA systemType, double xMm)
+        internal static AhuConnection Connection(BelviLixAhu ahu, EWA systemType, double xMm)
         {
             string systemTypeId = ConnectionDescription.GetSystemTypeId(systemType);
             var connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct", PositionInMainPartCS = new ConnectionVector(xMm, 0, 0) };
