@@ -602,21 +602,21 @@ namespace Welvidor.RevitCommonUtils.Plugins
         {
         }
 
-        [XmlIgnore]
+        [XmlElement("X")]
         public double pointX
         {
             get { return m_x; }
             set { m_x=value; }
         }
 
-        [XmlIgnore]
+        [XmlElement("Y")]
         public double pointY
         {
             get { return m_y; }
             set { m_y=value; }
         }
 
-        [XmlIgnore]
+        [XmlElement("Z")]
         public double pointZ
         {
             get { return m_z; }

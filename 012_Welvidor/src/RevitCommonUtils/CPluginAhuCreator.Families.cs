@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
 using Welvidor.RevitCommonUtils.Plugins;
 
 namespace Welvidor.RevitCommonUtils
@@ -91,6 +93,10 @@ namespace Welvidor.RevitCommonUtils
                     SketchPlane plane = SketchPlane.Create(familyDoc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
                     familyDoc.FamilyCreate.NewExtrusion(true, profile, plane, ahu.height / 304.8);
                 }
+                if (ahu.connections != null)
+                {
+                    ahu.connections.ForEach(connection => createConnector(familyDoc, connection));
+                }
                 t.Commit();
             }
             Family family = familyDoc.LoadFamily(m_project, new AutomaticFamilyLoadOptions());
@@ -107,6 +113,34 @@ namespace Welvidor.RevitCommonUtils
                 t.Commit();
             }
             return family.GetFamilySymbolIds().Select(id => m_project.GetElement(id) as FamilySymbol).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A connector at the connection's position (mm, in the unit's coordinates), facing along its
+        /// direction. A duct connector's air system follows the connection code: outdoor (211) and
+        /// supply (221) air are supply air, exhaust (231) exhaust air, extract (241) return air; air
+        /// flows out at supply and exhaust. A pipe connector carries supply water at an inlet and
+        /// return water at an outlet.
+        /// </summary>
+        private static void createConnector(Document familyDoc, CAhuConnection connection)
+        {
+            Transform frame = Transform.Identity;
+            frame.Origin = connection.position.pointXYZ / 304.8;
+            if (connection.direction != null && !connection.direction.pointXYZ.IsZeroLength())
+            {
+                frame.BasisZ = connection.direction.pointXYZ.Normalize();
+                frame.BasisX = (Math.Abs(frame.BasisZ.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).CrossProduct(frame.BasisZ).Normalize();
+                frame.BasisY = frame.BasisZ.CrossProduct(frame.BasisX);
+            }
+            if (connection.connectionType == "pipe")
+            {
+                bool inlet = connection.systemType != null && connection.systemType.EndsWith("inlet");
+                ConnectorElement.CreatePipeConnector(familyDoc, inlet ? PipeSystemType.SupplyHydronic : PipeSystemType.ReturnHydronic, frame).Direction = inlet ? FlowDirectionType.In : FlowDirectionType.Out;
+                return;
+            }
+            string code = connection.connectionId;
+            DuctSystemType ductType = code == "211" || code == "221" ? DuctSystemType.SupplyAir : code == "231" ? DuctSystemType.ExhaustAir : code == "241" ? DuctSystemType.ReturnAir : DuctSystemType.OtherAir;
+            ConnectorElement.CreateDuctConnector(familyDoc, ductType, ConnectorProfileType.Round, frame).Direction = code == "221" || code == "231" ? FlowDirectionType.Out : FlowDirectionType.In;
         }
 
         /// <summary>

@@ -38,6 +38,7 @@ namespace Autodesk.Revit.Creation
                 instance.HandOrientation = hand;
                 instance.FacingOrientation = XYZ.BasisZ.CrossProduct(hand).IsZeroLength() ? XYZ.BasisY : XYZ.BasisZ.CrossProduct(hand).Normalize();
             }
+            instance.PlaceConnectors();
             return instance;
         }
 

@@ -213,6 +213,7 @@ namespace Autodesk.Revit.DB
             {
                 new FamilySymbol(targetDocument, family, name);
             }
+            family.ConnectorElements = AllElements.OfType<ConnectorElement>().ToList();
             return family;
         }
     }

@@ -332,12 +332,12 @@ namespace Autodesk.Revit.DB
 
         public static ConnectorElement CreateDuctConnector(Document document, Mechanical.DuctSystemType ductSystemType, ConnectorProfileType profileShape, Transform coordinateSystem)
         {
-            return new ConnectorElement(document, Domain.DomainHvac, coordinateSystem) { Shape = profileShape };
+            return new ConnectorElement(document, Domain.DomainHvac, coordinateSystem) { Shape = profileShape, SystemClassification = (MEPSystemClassification)ductSystemType };
         }
 
         public static ConnectorElement CreatePipeConnector(Document document, Plumbing.PipeSystemType pipeSystemType, Transform coordinateSystem)
         {
-            return new ConnectorElement(document, Domain.DomainPiping, coordinateSystem) { Shape = ConnectorProfileType.Round };
+            return new ConnectorElement(document, Domain.DomainPiping, coordinateSystem) { Shape = ConnectorProfileType.Round, SystemClassification = (MEPSystemClassification)pipeSystemType };
         }
     }
 

@@ -1,5 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) MEP members that the duct, pipe and system code of the
-// plug-ins reads: assigned connector values, systems gaining and losing connectors, ducts and pipes.
+// plug-ins reads: assigned connector values, systems gaining and losing connectors, ducts and pipes,
+// and the connectors a placed instance takes from its family's connector elements.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
@@ -9,6 +11,41 @@ namespace Autodesk.Revit.DB
         public double AssignedFlow { get; set; }
 
         public Mechanical.DuctFlowConfigurationType AssignedDuctFlowConfiguration { get; set; }
+    }
+
+    public partial class ConnectorElement
+    {
+        public FlowDirectionType Direction { get; set; }
+    }
+
+    public partial class Family
+    {
+        /// <summary>The connector elements of the family document it was loaded from.</summary>
+        internal List<ConnectorElement> ConnectorElements { get; set; } = new List<ConnectorElement>();
+    }
+
+    public partial class FamilyInstance
+    {
+        /// <summary>An instance of a family with connector elements gets their connectors, placed by the instance.</summary>
+        internal void PlaceConnectors()
+        {
+            List<ConnectorElement> elements = Symbol.Family?.ConnectorElements;
+            if (elements == null || elements.Count == 0)
+            {
+                return;
+            }
+            MEPModel = new MEPModel(this);
+            ConnectorSet connectors = MEPModel.ConnectorManager.Connectors;
+            foreach (ConnectorElement e in elements)
+            {
+                connectors.Insert(new Connector(this, connectors.Size, e.Domain, ConnectorType.End, GetTransform().Multiply(e.CoordinateSystem))
+                {
+                    Shape = e.Shape, Radius = e.Radius, Width = e.Width, Height = e.Height, Direction = e.Direction,
+                    DuctSystemType = e.Domain == Domain.DomainHvac ? (Mechanical.DuctSystemType)e.SystemClassification : Mechanical.DuctSystemType.UndefinedSystemType,
+                    PipeSystemType = e.Domain == Domain.DomainPiping ? (Plumbing.PipeSystemType)e.SystemClassification : Plumbing.PipeSystemType.UndefinedSystemType
+                });
+            }
+        }
     }
 
     public abstract partial class MEPSystem
