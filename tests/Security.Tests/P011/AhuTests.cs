@@ -3,7 +3,10 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using BelviLix.Plugins.Models.AHU;
 using BelviLix.Plugins.Revit.AHU;
+using Welvidor.RevitCommonUtils;
 using Xunit;
+using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
+using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
 using EWA = BelviLix.Plugins.MagiDefines.EWA_SystemType;
 
 namespace Security.Tests.P011
@@ -12,7 +15,7 @@ namespace Security.Tests.P011
     {
         // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
         [P005Models.WpfFact]
-        public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlug()
+        public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlugAndCalculatedWhenItsDuctsGiveAPressureDrop()
         {
             var h = new Host();
             var supply = h.Air(DuctSystemType.SupplyAir, "SA");
@@ -34,6 +37,15 @@ namespace Security.Tests.P011
             Assert.False(extractConnection.ConnectionStatus);
             Assert.Equal(500, ahu.GetAirflowFromDuct(supplyConnection), 6);
             Assert.Equal(supply.UniqueId, supplyConnection.SystemID);
+
+            // Calculated when the connected duct gives its pressure drop.
+            P012.ParameterTests.InstallSharedParameterFile();
+            var drop = duct.AddParameter(new InternalDefinition("Total pressure drop", BuiltInParameter.INVALID), StorageType.Double,
+                CParamDefs.instance(h.App).definition(CSharedParamId.DuctingTotalPressureDrop).guid);
+            drop.Set(0.0);
+            Assert.False(ahu.IsCalculated());
+            drop.Set(UnitUtils.ConvertToInternalUnits(40, UnitTypeId.Pascals));
+            Assert.True(ahu.IsCalculated());
         }
 
         // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
