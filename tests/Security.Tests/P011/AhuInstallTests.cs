@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -54,6 +55,7 @@ namespace Security.Tests.P011
             ahu.AddRevitCommandData(h.UiDoc, h.App);
             AhuTests.Connection(ahu, EWA.ESTYPE_SUPPLYAIR, 1000).SystemID = supply.UniqueId;
             AhuTests.Connection(ahu, EWA.ESTYPE_EXTRACTAIR, -1000).ConnectionStatus = false;
+            ahu.Documents.Add(new DocumentProperty { Type = "pdf", Description = "Manual", Content = name + ".pdf" });
             return ahu;
         }
 
@@ -64,6 +66,8 @@ namespace Security.Tests.P011
             Assert.Null(connectors[1].MEPSystem);
             Assert.False(new Plug().IsPlugged(connectors[0]));
             Assert.True(new Plug().IsPlugged(connectors[1]));
+            var storage = unit.GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(unit.GetEntitySchemaGuids().Single()));
+            Assert.Equal("pdf|" + unit.Symbol.Family.Name + ".pdf", storage.Get<IDictionary<string, string>>("documents")["Manual"]);
         }
     }
 }
