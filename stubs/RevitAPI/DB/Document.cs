@@ -213,7 +213,7 @@ namespace Autodesk.Revit.DB
             {
                 new FamilySymbol(targetDocument, family, name);
             }
-            family.ConnectorElements = AllElements.OfType<ConnectorElement>().ToList();
+            family.LoadedFrom(this);
             return family;
         }
     }

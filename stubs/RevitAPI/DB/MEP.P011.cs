@@ -1,6 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) MEP members that the duct, pipe and system code of the
 // plug-ins reads: assigned connector values, systems gaining and losing connectors, ducts and pipes,
-// and the connectors a placed instance takes from its family's connector elements.
+// a loaded family's connector elements and type identity data, and the connectors a placed instance
+// takes from them.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -22,6 +23,19 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>The connector elements of the family document it was loaded from.</summary>
         internal List<ConnectorElement> ConnectorElements { get; set; } = new List<ConnectorElement>();
+
+        /// <summary>Loaded from the family document: it keeps its connector elements; its types get the identity data every type has.</summary>
+        internal void LoadedFrom(Document familyDocument)
+        {
+            ConnectorElements = familyDocument.AllElements.OfType<ConnectorElement>().ToList();
+            foreach (FamilySymbol symbol in Symbols.Where(s => s.get_Parameter(BuiltInParameter.ALL_MODEL_MODEL) == null))
+            {
+                foreach (BuiltInParameter id in new[] { BuiltInParameter.ALL_MODEL_MODEL, BuiltInParameter.ALL_MODEL_DESCRIPTION, BuiltInParameter.ALL_MODEL_MANUFACTURER, BuiltInParameter.ALL_MODEL_URL })
+                {
+                    symbol.AddParameter(id, StorageType.String);
+                }
+            }
+        }
     }
 
     public partial class FamilyInstance

@@ -66,6 +66,7 @@ namespace Security.Tests.P011
             Assert.Null(connectors[1].MEPSystem);
             Assert.False(new Plug().IsPlugged(connectors[0]));
             Assert.True(new Plug().IsPlugged(connectors[1]));
+            Assert.Equal(unit.Symbol.Family.Name, unit.Symbol.get_Parameter(BuiltInParameter.ALL_MODEL_MODEL).AsString());
             var storage = unit.GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(unit.GetEntitySchemaGuids().Single()));
             Assert.Equal("pdf|" + unit.Symbol.Family.Name + ".pdf", storage.Get<IDictionary<string, string>>("documents")["Manual"]);
         }
