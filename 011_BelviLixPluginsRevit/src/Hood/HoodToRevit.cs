@@ -183,7 +183,7 @@ namespace BelviLix.Plugins.Revit.Hood
       string directoryName = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       // Templates and the ddq file are looked up beside the executing assembly.
       string folderPath = directoryName + "\\FamilyTemplates";
-      string path = directoryName + "\\Magiqpd.ddq";
+      string path = directoryName + "\\MagiQPD.ddq";
       string s = XmlSerializeUtils.SerializeObject<CreateFamily.CreateFamily>(new CreateFamily.CreateFamily()
       {
         QpdClass = new QpdClass()

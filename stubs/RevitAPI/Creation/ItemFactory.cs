@@ -39,6 +39,7 @@ namespace Autodesk.Revit.Creation
                 instance.FacingOrientation = XYZ.BasisZ.CrossProduct(hand).IsZeroLength() ? XYZ.BasisY : XYZ.BasisZ.CrossProduct(hand).Normalize();
             }
             instance.PlaceConnectors();
+            instance.TakeParameters();
             return instance;
         }
 

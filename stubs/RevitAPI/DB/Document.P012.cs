@@ -96,6 +96,7 @@ namespace Autodesk.Revit.DB
                 new FamilySymbol(this, loaded, name);
             }
             familySources[loaded] = source;
+            loaded.TakeParameters(source);
             return true;
         }
 

@@ -214,6 +214,7 @@ namespace Autodesk.Revit.DB
                 new FamilySymbol(targetDocument, family, name);
             }
             family.LoadedFrom(this);
+            family.TakeParameters(this);
             return family;
         }
     }
