@@ -4,11 +4,16 @@ using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using System.IO;
 using BelviLix.Plugins;
+using BelviLix.Plugins.Common;
+using BelviLix.Plugins.McRevClient;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.Ventilation;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.Ventilation;
+using Welvidor.BelviLix.API.V1;
+using Welvidor.BelviLix.API.V1.Client;
 using Xunit;
 using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
 using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
@@ -48,6 +53,70 @@ namespace Security.Tests.P011
             Assert.Equal("AD7", read.ID);
             Assert.Equal(45, read.Variants.Single(v => v.ID == "AD7-160").AirFlow, 3);
             Assert.Equal(0, read.Variants.Single(v => v.ID == "AD7-125").AirFlow);
+        }
+    
+        // The BelviLix host add-in: takes the product into its dataset, then lets the user place its own family.
+        private class BelviLixHost : IApiAccess, IApi, IProductManagement
+        {
+            public Host H;
+            public FamilySymbol Symbol;
+            public long DatasetBytes;
+            public IApi Api => this;
+            public IProductManagement ProductManagement => this;
+
+            public ApiStatusCode AddProductToDataset(Stream db, int classId, string deviceType, ref string productId)
+            {
+                DatasetBytes = db.Length;
+                productId = "MC-" + productId;
+                return ApiStatusCode.Api_OK;
+            }
+
+            public ApiStatusCode StartProductInstallation(int classId, string productId)
+            {
+                Symbol.Name = productId;
+                H.UiDoc.PlacementClicks.Enqueue(new XYZ(3, 4, 0));
+                try { H.UiDoc.PromptForFamilyInstancePlacement(Symbol); } catch (Autodesk.Revit.Exceptions.OperationCanceledException) { }
+                return ApiStatusCode.Api_OK;
+            }
+        }
+
+        [P005Models.WpfFact]
+        public void WithTheHostAddInTheProductGoesToItsDatasetAndItsPlacedFamilyGetsTheData()
+        {
+            var h = new Host();
+            var customer = CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
+            customer.StoreProductMetaData = true;
+            var host = new BelviLixHost { H = h, Symbol = h.Symbol(BuiltInCategory.OST_DuctTerminal) };
+            var variant = new AirDeviceVariant
+            {
+                ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", AirFlow = 40, PressureDrop = 25,
+                ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } },
+                AdditionalProperties = new List<KeyValueItem> { new KeyValueItem { Item = "Colour", Value = "White", Visible = true } }
+            };
+            var device = new AirDevice
+            {
+                ID = "AD7", Class = "dSupplyType", Manufacturer = "Maker", MarketAreas = "FIN", GeometryModelID = "qm_ts",
+                ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7" } },
+                AirDeviceDimData = new AirDeviceDimData { Function = 100, D1 = 125, FlowMax = 60 }, Variants = new List<AirDeviceVariant> { variant }
+            };
+            ((IApiAccessServer)new McAccessServer()).OnAccessGranted(host);
+            try
+            {
+                Assert.Equal("AD7 125", Service(h).InsertAirDevice(device, false));
+            }
+            finally
+            {
+                McRevApiClient.ApiAccessGranted = false;
+            }
+
+            Assert.True(host.DatasetBytes > 0);
+            Family family = host.Symbol.Family;
+            Assert.Equal("MC-AD7-125", new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single().Symbol.Name);
+            Assert.Equal("AD7", Utils.DeserializeToProduct(RevitUtils.GetElementMetaData(family, customer.XRecordVariableName)).ID);
+            Document familyDocument = h.Doc.EditFamily(family);
+            Assert.NotNull(familyDocument.FamilyManager.get_Parameter("Colour"));
+            Assert.NotNull(familyDocument.FamilyManager.get_Parameter(ProductToRevit.AirflowParamName));
+            Assert.Null(familyDocument.FamilyManager.get_Parameter(ProductToRevit.FlowWarningName));
         }
     }
 }
