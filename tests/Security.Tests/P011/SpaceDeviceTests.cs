@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
@@ -31,9 +33,9 @@ namespace Security.Tests.P011
         }
 
         // A supply terminal the space dialog shows, with its host parameters and an unconnected duct connector.
-        private static FamilyInstance Terminal(Host h, out Connector connector)
+        private static FamilyInstance Terminal(Host h, out Connector connector, FamilySymbol symbol = null, XYZ at = null)
         {
-            var terminal = h.Instance(h.Symbol(BuiltInCategory.OST_DuctTerminal), XYZ.Zero);
+            var terminal = h.Instance(symbol ?? h.Symbol(BuiltInCategory.OST_DuctTerminal), at ?? XYZ.Zero);
             connector = h.Add(terminal.MEPModel.ConnectorManager, terminal, Domain.DomainHvac, XYZ.Zero, null, DuctSystemType.SupplyAir);
             terminal.AddParameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM, StorageType.Double);
             terminal.AddParameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, StorageType.Double);
@@ -67,6 +69,42 @@ namespace Security.Tests.P011
 
             Assert.True(Service(h).DeleteDevice(new Space(), new AirDeviceInstance { Id = terminal.UniqueId }));
             Assert.Null(h.Doc.GetElement(terminal.Id));
+        }
+    
+        // The office space picked alone: the terminals standing in it come with it, as instances of their products.
+        [P005Models.WpfFact]
+        public void SingleSpacePickGivesTheProductsOfTheTerminalsInIt()
+        {
+            var h = new Host();
+            string key = CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "").XRecordVariableName;
+            var supply = h.Air(DuctSystemType.SupplyAir, "SA");
+            var space = new Autodesk.Revit.DB.Mechanical.Space(h.Doc)
+            {
+                Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id, UnboundedHeight = 3000 / 304.8, LimitOffset = 3000 / 304.8
+            };
+            XYZ[] corners = { XYZ.Zero, Host.Mm(4000), Host.Mm(4000, 3000), Host.Mm(0, 3000) };
+            space.Boundary.Add(corners.Select((c, i) => new BoundarySegment(Line.CreateBound(c, corners[(i + 1) % 4]))).ToList());
+            var symbol = h.Symbol(BuiltInCategory.OST_DuctTerminal);
+            symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160");
+            var inside = Terminal(h, out var connector, symbol, Host.Mm(2000, 1500, 2700));
+            connector.MEPSystem = supply;
+            Terminal(h, out _, symbol, Host.Mm(6000, 1500, 2700));
+            var device = new AirDevice { ID = "AD7", Class = "dSupplyType", Variants = new List<AirDeviceVariant> { new AirDeviceVariant { ID = "AD7-160" } } };
+            using (var t = new Transaction(h.Doc, "Store"))
+            {
+                t.Start();
+                RevitUtils.SetElementMetaData(symbol.Family, key, device.SerializeObject());
+                t.Commit();
+            }
+            h.UiDoc.Selection.PickClicks.Enqueue(space.Id);
+
+            SpaceProject project = Service(h).SpaceSelection("Pick a space", true);
+
+            Assert.Equal("AD7", project.AirDevices.Single().ID);
+            var instance = (AirDeviceInstance)project.SpaceList.Single().ProductInstances.Single();
+            Assert.Equal(inside.UniqueId, instance.Id);
+            Assert.Equal("AD7-160", instance.VariantId);
+            Assert.Equal(supply.UniqueId, instance.SystemId);
         }
     }
 }
