@@ -24,7 +24,7 @@ namespace Autodesk.Revit.UI
                     {
                         familySymbol.Activate();
                     }
-                    var instance = Document.Create.NewFamilyInstance(point, familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                    var instance = Document.Create.NewFamilyInstance(point, familySymbol, Document.ActiveView?.GenLevel, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
                     transaction.Commit();
                 }
             }

@@ -10,6 +10,7 @@ using BelviLix.Plugins.McRevClient;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.Shunt;
 using BelviLix.Plugins.QPD;
+using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.Shunt;
 using Welvidor.RevitCommonUtils;
 using Xunit;
@@ -59,7 +60,8 @@ namespace Security.Tests.P011
             McRevApiClient.ApiAccessGranted = true;
             try
             {
-                h.UiDoc.PlacementClicks.Enqueue(XYZ.Zero);
+                h.Doc.ActiveView.GenLevel = h.Level;
+                h.UiDoc.PlacementClicks.Enqueue(XYZ.BasisX);
                 Assert.True(service.InsertShunt(shunt));
                 var placed = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Single();
                 // The class id the shunt's product family carries (the family made here has no such parameter yet).
@@ -79,6 +81,13 @@ namespace Security.Tests.P011
                 h.UiDoc.Selection.PickClicks.Enqueue(placed.Id);
                 read = service.ShuntSelection("Select shunt");
                 Assert.Equal(new[] { 0.4, 4 }, new[] { read.PrimCircuit.Flow_ls, read.CValve.KV });
+                // A unit that cannot be updated in place is replaced by a new one where it stood.
+                shunt.PrimCircuit.Flow_ls = 0.5;
+                Assert.True(service.ReplaceShuntUnit(read, shunt));
+                var replacing = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+                Assert.NotEqual(placed.Id, replacing.Id);
+                Assert.True(((LocationPoint)replacing.Location).Point.IsAlmostEqualTo(XYZ.BasisX));
+                Assert.Equal(0.5, replacing.GetPrimaryFlow(out _), 6);
             }
             finally
             {

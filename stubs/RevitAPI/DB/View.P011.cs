@@ -1,0 +1,9 @@
+// Stand-in for the host's (Autodesk Revit) plan view level: the instances the user places in the
+// view stand on it.
+namespace Autodesk.Revit.DB
+{
+    public partial class View
+    {
+        public Level GenLevel { get; set; }
+    }
+}
