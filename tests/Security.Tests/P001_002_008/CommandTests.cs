@@ -31,7 +31,7 @@ namespace Security.Tests.P001_002_008
 
         private BelviLixAhu Unit(string name, params EWA[] systemTypes)
         {
-            var ahu = new BelviLixAhu { ID = "A1", Name = name, Vendor = "Dalvivia", CustomerData = app.CustomerData, Width = 1000, Height = 800, Length = 3000 };
+            var ahu = new BelviLixAhu { ID = "A1", Name = name, Vendor = app.CustomerData.Customer, CustomerData = app.CustomerData, Width = 1000, Height = 800, Length = 3000 };
             foreach (var type in systemTypes)
             {
                 string id = ConnectionDescription.GetSystemTypeId(type);
@@ -47,6 +47,7 @@ namespace Security.Tests.P001_002_008
             return h.Instance(new CPluginAhuCreator(h.App, h.Doc, templates, xml).CreateFamilies()[0], P011.Host.Mm(xMm));
         }
 
+        // UpdateAhu's steps around the configurator's window: the pick read back, then the post.
         [P005Models.WpfFact]
         public void UpdateReadsBackBothHalvesOfASplitUnitAndReplacesEachByTheReturnedHalfOfItsSystems()
         {
@@ -65,7 +66,7 @@ namespace Security.Tests.P001_002_008
             Assert.All(returned.Ahus, a => Assert.Equal(UpdateActions.UPDATE, a.UpdateAction));
             Assert.Equal(new[] { 5000.0, 0 }, returned.Ahus.Select(a => ((LocationPoint)((BelviLixAhu)a).Instance.Location).Point.X * 304.8));
         }
-    
+
         // CommandViewAhu's steps before its dialog, a WPF window: the pick, the systems, the dialog's model.
         [P005Models.WpfFact]
         public void ViewShowsThePickedUnitWithTheSystemOfItsConnector()
@@ -80,6 +81,38 @@ namespace Security.Tests.P001_002_008
 
             Assert.Same(unit, vm.PreviewViewModel.Ahu);
             Assert.Equal("EA", vm.SystemSelections.Single().SelectedSystem?.Name);
+        }
+
+        // Below CommandImportAhu's file dialog: the saved file read with the add-in's known types
+        // (its constructor's list), then its part type checked against the add-in's own.
+        [P005Models.WpfFact]
+        public void ImportReadsTheAddInsUnitFromAFileAndFindsItOfTheAddInsPartType()
+        {
+            var types = AhuProject.GetKnownTypes();
+            types.AddRange(BelviLixAhu.GetKnownTypes());
+            var saved = Unit("U1", EWA.ESTYPE_SUPPLYAIR);
+            saved.InitializeProperties();
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, XmlSerializeUtils.SerializeObject(new AhuProject { Ahus = { saved } }, types.ToArray()));
+
+            var unit = Assert.IsType<BelviLixAhu>(app.ReadAhuProject(file, app.CustomerData, types).Ahus.Single());
+            var own = new BelviLixAhu { CustomerData = app.CustomerData };
+            own.InitializeProperties();
+            Assert.Equal(("U1", own.MagiPartType), (unit.Name, unit.MagiPartType));
+        }
+
+        // CommandValidateAhu's steps before its message: the pick, the duct check, the warnings.
+        [P005Models.WpfFact]
+        public void ValidateWarnsOfTheAirflowOfAnUnconnectedUnit()
+        {
+            var instance = Placed(Unit("U1", EWA.ESTYPE_EXTRACTAIR));
+            h.Add(instance.MEPModel.ConnectorManager, instance, Domain.DomainHvac, XYZ.Zero, null, DuctSystemType.ReturnAir);
+            h.UiDoc.Selection.PickClicks.Enqueue(instance.Id);
+
+            var unit = (BelviLixAhu)BelviLixMgr.SelectBelviLixAhuOrComponent(h.App, h.UiDoc, "Validate", true, app.CustomerData, false, true).Single();
+
+            Assert.False(unit.IsConnectedToDucts());
+            Assert.Contains("airflow in the ductwork is 0 l/s", Assert.Single(unit.Validate(app.CustomerData)));
         }
     }
 }

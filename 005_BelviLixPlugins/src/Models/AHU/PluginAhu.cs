@@ -265,7 +265,7 @@ namespace BelviLix.Plugins.Models.AHU
 		/// PressureDropOutdoor_Pa, PressureDropExtract_Pa, PressureDropExhaust_Pa). When inlet and
 		/// outlet are not given separately, the whole pressure drop of a side is given on supply
 		/// and extract. Each found system is set on the duct connection of its code, which is
-		/// added when the unit has none.
+		/// added, with the system's airflow, when the unit has none.
 		/// </summary>
 		public void SetConfiguratorInputValues(AirSides airSides, bool separateInletAndOutlet)
 		{
@@ -302,11 +302,10 @@ namespace BelviLix.Plugins.Models.AHU
 				AhuConnection connection = Connections.Find(c => c.IsDuctConnection() && c.SystemTypeID == systemTypeId);
 				if (connection == null)
 				{
-					connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct" };
+					connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct", Qv_ls = GetSystem(side, systemType).AirFlow_ls };
 					Connections.Add(connection);
 				}
 				connection.SystemID = GetSystem(side, systemType).SystemID;
-				connection.Qv_ls = GetSystem(side, systemType).AirFlow_ls;
 			}
 		}
 
