@@ -28,7 +28,7 @@ namespace Security.Tests.P011
 
         // The add-in reads its customer's data (CustomerData, which holds WPF colours).
         [P005Models.WpfFact]
-        public void ShuntIsInsertedReadBackAndUpdated()
+        public void ShuntIsInsertedReadBackUpdatedAndReplaced()
         {
             var h = new Host();
             // The shunt's family: the product class's category and its template beside the add-in.
