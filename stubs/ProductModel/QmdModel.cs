@@ -1,8 +1,13 @@
 // Stand-in for the native product geometry model engine (QMD reader: CQmodel, CQmodelRfa and the
 // CQmr* records) that the mixed-mode code reached through raw pointers. Records are plain structs
 // linked by pointers, so a model can be built in memory; the accessors only read those links.
+// The maker's model format can't be had: buildFromProductData reads the stand-in's own plain-text
+// model file (its variables and connection points; README, stubs/ProductModel).
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
+using System.Text;
 
 public enum MODEL_TYPE { EC_MDL_TYPE_LCL = 1 }
 
@@ -165,8 +170,83 @@ public static unsafe class MSC
 /// <summary>Detail-level switches of a model.</summary>
 public static unsafe class QmodelNative
 {
-    /// <summary>The model of the product data; the stand-in has no engine to build one from it, so none.</summary>
-    public static CQmodel* buildFromProductData(System.Collections.Generic.IList<byte> productData) { return null; }
+    /// <summary>
+    /// The model of the product data, a plain-text model file: a "qmodel name" line, variables as
+    /// "D=100;L=300;" and one line a connection point, "cp id duct|pipe|electrical round|rect size
+    /// [height] x y z dx dy dz [B]" (mm; a size is a number or a variable's name). Null when the
+    /// data is no such model. The model has one detail level.
+    /// </summary>
+    public static CQmodel* buildFromProductData(IList<byte> productData)
+    {
+        if (productData == null) return null;
+        byte[] bytes = new byte[productData.Count];
+        productData.CopyTo(bytes, 0);
+        var variables = new Dictionary<string, double>();
+        var points = new List<string[]>();
+        bool isModel = false;
+        foreach (string text in Encoding.UTF8.GetString(bytes).Split('\n'))
+        {
+            string line = text.Trim();
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || line[0] == '#') continue;
+            if (words[0] == "qmodel") isModel = true;
+            else if (words[0] == "cp") points.Add(words);
+            else foreach (string pair in line.Split(';'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0) variables[pair.Substring(0, eq).Trim()] = double.Parse(pair.Substring(eq + 1), CultureInfo.InvariantCulture);
+            }
+        }
+        if (!isModel) return null;
+
+        CQmodel* qm = alloc<CQmodel>(1);
+        qm->availableDetailModes = qm->detailType = 1;
+        qm->rfa = alloc<CQmodelRfa>(1);
+        CQmodelRfa* rfa = qm->rfa;
+        rfa->variableCount = variables.Count;
+        rfa->variables = alloc<CQmrVariable>(variables.Count);
+        int i = 0;
+        foreach (var variable in variables)
+        {
+            rfa->variables[i].name = (char*)Marshal.StringToHGlobalUni(variable.Key);
+            rfa->variables[i].valueType = CQmrVariable.valueTypeId.MM_TYPE_DBL;
+            rfa->variables[i++].value = variable.Value;
+        }
+        CQmrConnectionPoint** next = &rfa->firstConnectionPoint;
+        foreach (string[] w in points)
+        {
+            CQmrConnectionPoint* cp = *next = alloc<CQmrConnectionPoint>(1);
+            cp->id = int.Parse(w[1], CultureInfo.InvariantCulture);
+            cp->domain = (CQmrConnectionPoint.domainId)Enum.Parse(typeof(CQmrConnectionPoint.domainId), w[2]);
+            cp->round = w[3] == "round";
+            int at = cp->round ? 5 : 6;
+            if (cp->round) cp->diameter = size(w[4], variables, cp);
+            else { cp->width = size(w[4], variables, cp); cp->height = size(w[5], variables, cp); }
+            double[] v = new double[6];
+            for (int k = 0; k < 6; k++) v[k] = double.Parse(w[at + k], CultureInfo.InvariantCulture);
+            cp->ox = v[0]; cp->oy = v[1]; cp->oz = v[2]; cp->dx = v[3]; cp->dy = v[4]; cp->dz = v[5];
+            cp->sideB = w.Length > at + 6 && w[at + 6] == "B";
+            next = &cp->next;
+        }
+        return qm;
+    }
+
+    /// <summary>A size word: a number, or a variable's name (the first one named becomes the point's size parameter).</summary>
+    private static double size(string word, Dictionary<string, double> variables, CQmrConnectionPoint* cp)
+    {
+        double value;
+        if (double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return value;
+        if (cp->sizeParameter == null) cp->sizeParameter = (char*)Marshal.StringToHGlobalUni(word);
+        return variables[word];
+    }
+
+    /// <summary>Zeroed native records, as the engine hands them out (kept for the model's life).</summary>
+    private static T* alloc<T>(int count) where T : unmanaged
+    {
+        T* p = (T*)Marshal.AllocHGlobal(Math.Max(1, count) * sizeof(T));
+        for (int i = 0; i < count; i++) p[i] = default(T);
+        return p;
+    }
 
     public static short getAvailableDetailModes(CQmodel* qm) { return qm->availableDetailModes; }
     public static void setDetailLevels(CQmodel* qm, short mode, short level, short subLevel)

@@ -32,15 +32,17 @@ namespace Autodesk.Revit.DB
             Title = Path.GetFileNameWithoutExtension(filepath);
         }
 
-        /// <summary>The family document the family was loaded from, or a new one of its category.</summary>
+        /// <summary>The family document the family was loaded from (opened again when closed), or a new one of its category.</summary>
         public Document EditFamily(Family loadedFamily)
         {
             if (IsFamilyDocument && loadedFamily == OwnerFamily)
             {
                 throw new Exceptions.ArgumentException("The family is the document's own family.");
             }
-            if (familySources.TryGetValue(loadedFamily, out var source) && source.IsValidObject)
+            if (familySources.TryGetValue(loadedFamily, out var source))
             {
+                source.closed = false;
+                Application.Documents.Insert(source);
                 return source;
             }
             var document = new Document(Application, loadedFamily.Name, true);
@@ -96,6 +98,7 @@ namespace Autodesk.Revit.DB
                 new FamilySymbol(this, loaded, name);
             }
             familySources[loaded] = source;
+            loaded.LoadedFrom(source);
             loaded.TakeParameters(source);
             return true;
         }

@@ -253,7 +253,7 @@ namespace Security.Tests.P009
             Assert.Equal("Round supply diffuser", device.Descriptions[0].Description);
             Assert.Equal(new[] { "1", null }, new[] { device.Variants[0].Selected, device.Variants[1].Selected });
             Assert.Equal(35, device.Variants[1].DpCurve.DpRef);
-            Assert.Equal("qmodel qm_ts\nD=100;L=300;\n", Encoding.ASCII.GetString(Convert.FromBase64String(device.GeometryModel64bitEncoded)));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Dir, "Models", "qm_ts.qmd")), Convert.FromBase64String(device.GeometryModel64bitEncoded));
             Assert.Equal("TS1-125", qpd.FindRecordIDWithProductCode("TS-125", "dSupplyType"));
             Assert.Equal("", qpd.FindRecord(new Dictionary<short, string> { { 1562, "TS-125" } }, "noClass"));
             Assert.Throws<Exception>(() => qpd.ReadProduct("TS9", "dSupplyType"));

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -16,7 +17,7 @@ namespace Security.Tests.P012
     public class ProductDataTests
     {
         [Fact]
-        public void AirDeviceDatabaseFrom009GivesTheFamilyOfItsVariant()
+        public void AirDeviceDatabaseFrom009GivesTheFamilyOfItsVariantWithTheModelsConnector()
         {
             var variant = new AirDeviceVariant { ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } } };
             var device = new AirDevice
@@ -43,6 +44,11 @@ namespace Security.Tests.P012
             var stored = new CMagiProductData(symbol.Family);
             Assert.Equal("AD7", stored.productFamilyId);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(typeof(QPDManager).Assembly.Location), "Models", "qm_ts.qmd")), stored.qpdData.bytes);
+            // The model's connection point: a round duct connector of its D (100 mm) on top, facing up.
+            var connector = (ConnectorElement)new FilteredElementCollector(project.EditFamily(symbol.Family)).OfClass(typeof(ConnectorElement)).Single();
+            Assert.Equal(Domain.DomainHvac, connector.Domain);
+            Assert.Equal(50 / 304.8, connector.Radius, 9);
+            Assert.True(connector.Origin.IsAlmostEqualTo(new XYZ(0, 0, 300 / 304.8)) && connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
         }
     }
 }
