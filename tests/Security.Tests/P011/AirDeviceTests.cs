@@ -118,5 +118,31 @@ namespace Security.Tests.P011
             Assert.NotNull(familyDocument.FamilyManager.get_Parameter(ProductToRevit.AirflowParamName));
             Assert.Null(familyDocument.FamilyManager.get_Parameter(ProductToRevit.FlowWarningName));
         }
+
+        // Without the host add-in the family is made from the product data; the placed terminal takes its model's connector, flow and offset.
+        [P005Models.WpfFact]
+        public void WithoutTheHostAddInTheDeviceIsPlacedWithItsModelsConnectorFlowAndOffset()
+        {
+            var h = new Host();
+            CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName, "Metric Air Terminal.rft"), "template");
+            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            var variant = new AirDeviceVariant { ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", AirFlow = 40, Offset = 2700, ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } } };
+            var device = new AirDevice
+            {
+                ID = "AD7", Class = "dSupplyType", Manufacturer = "Maker", MarketAreas = "FIN", GeometryModelID = "qm_ts",
+                ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7" } },
+                AirDeviceDimData = new AirDeviceDimData { Function = 100, D1 = 125, FlowMax = 60 }, Variants = new List<AirDeviceVariant> { variant }
+            };
+            h.UiDoc.PlacementClicks.Enqueue(new XYZ(3, 4, 0));
+
+            Assert.Equal("AD7 125", Service(h).InsertAirDevice(device, false));
+
+            var terminal = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+            Assert.Equal("AD7-125", terminal.Symbol.Name);
+            Assert.Equal(Domain.DomainHvac, terminal.MEPModel.ConnectorManager.Connectors.Cast<Connector>().Single().Domain);
+            Assert.Equal(40, terminal.GetAirFlow(out _), 6);
+            Assert.Equal(2700 / 304.8, terminal.get_Parameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM).AsDouble(), 6);
+        }
     }
 }

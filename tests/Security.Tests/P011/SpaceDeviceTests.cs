@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Windows.Media.Media3D;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
@@ -105,6 +107,40 @@ namespace Security.Tests.P011
             Assert.Equal(inside.UniqueId, instance.Id);
             Assert.Equal("AD7-160", instance.VariantId);
             Assert.Equal(supply.UniqueId, instance.SystemId);
+        }
+
+        // The old terminal goes; the product is made from its data and placed at the instance's point in the space, with its connector and the room's settings.
+        [P005Models.WpfFact]
+        public void ReplacedDeviceIsThePlacedProductWithItsConnectorAndTheRoomSettings()
+        {
+            var h = new Host();
+            CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName, "Metric Air Terminal.rft"), "template");
+            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            var space = new Autodesk.Revit.DB.Mechanical.Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id };
+            var old = Terminal(h, out _);
+            var device = new AirDevice
+            {
+                ID = "AD7", Class = "dSupplyType", Manufacturer = "Maker", MarketAreas = "FIN", GeometryModelID = "qm_ts",
+                ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7" } }, AirDeviceDimData = new AirDeviceDimData { Function = 100, D1 = 125, FlowMax = 60 },
+                Variants = new List<AirDeviceVariant> { new AirDeviceVariant { ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } } } }
+            };
+            var placed = new AirDeviceInstance
+            {
+                VariantId = "AD7-125", Position = new Point3D(2000, 1500, 2700), Direction = new Point3D(1, 0, 0), Normal = new Point3D(0, 0, 1), AirFlow = 40,
+                AdditionalProperties = new List<KeyValueItem>()
+            };
+            var pluginSpace = new Space { Id = space.UniqueId, Name = "Office", Level = h.Level, RoomSettings = new RoomSettings { NumberOfPeople = 3 } };
+
+            Assert.Equal("AD7 125", Service(h).ReplaceDevice(pluginSpace, new AirDeviceInstance { Id = old.UniqueId }, placed, device, AirDeviceTests.Service(h)));
+
+            Assert.Null(h.Doc.GetElement(old.Id));
+            var terminal = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+            Assert.Equal("AD7-125", terminal.Symbol.Name);
+            Assert.True(((LocationPoint)terminal.Location).Point.IsAlmostEqualTo(Host.Mm(2000, 1500, 2700)));
+            Assert.Equal(40, terminal.GetAirFlow(out _), 6);
+            Assert.Single(terminal.MEPModel.ConnectorManager.Connectors.Cast<Connector>());
+            Assert.Equal(3, XmlSerializeUtils.DeserializeObject<RoomSettings>(RevitUtils.GetElementMetaData(terminal, RevitUtils.GetElementDataKeyForRoomSettings())).NumberOfPeople);
         }
     }
 }
