@@ -126,6 +126,7 @@ namespace Autodesk.Revit.DB
             elements.Remove(element.Id.IntegerValue);
             ActiveTransaction?.Log(() => elements[element.Id.IntegerValue] = element);
             deleted.Add(element.Id);
+            Connector.Release(element);
             foreach (var dependent in elements.Values.Where(e => e.DependsOn(element.Id)).ToList())
             {
                 if (elements.ContainsKey(dependent.Id.IntegerValue))

@@ -1,7 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) MEP members that the duct, pipe and system code of the
 // plug-ins reads: assigned connector values, systems gaining and losing connectors, ducts and pipes,
 // a loaded family's connector elements and type identity data, and the connectors a placed instance
-// takes from them.
+// takes from them and keeps as it is moved or turned, and lets go when deleted.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,6 +12,20 @@ namespace Autodesk.Revit.DB
         public double AssignedFlow { get; set; }
 
         public Mechanical.DuctFlowConfigurationType AssignedDuctFlowConfiguration { get; set; }
+
+        /// <summary>The element is deleted: the connectors joined to its connectors let them go (again joined on undo).</summary>
+        internal static void Release(Element element)
+        {
+            ConnectorManager manager = (element as FamilyInstance)?.MEPModel.ConnectorManager ?? (element as MEPCurve)?.ConnectorManager;
+            foreach (Connector connector in manager?.Connectors.Cast<Connector>() ?? Enumerable.Empty<Connector>())
+            {
+                foreach (Connector other in connector.refs.ToList())
+                {
+                    other.refs.Remove(connector);
+                    element.Document.RecordUndo(() => other.refs.Add(connector));
+                }
+            }
+        }
     }
 
     public partial class ConnectorElement
@@ -40,6 +54,17 @@ namespace Autodesk.Revit.DB
 
     public partial class FamilyInstance
     {
+        /// <summary>Moved or turned: its orientation and its connectors go with it.</summary>
+        internal void Transformed(Transform transform)
+        {
+            HandOrientation = transform.OfVector(HandOrientation);
+            FacingOrientation = transform.OfVector(FacingOrientation);
+            foreach (Connector connector in MEPModel.ConnectorManager.Connectors)
+            {
+                connector.CoordinateSystem = transform.Multiply(connector.CoordinateSystem);
+            }
+        }
+
         /// <summary>An instance of a family with connector elements gets their connectors, placed by the instance.</summary>
         internal void PlaceConnectors()
         {

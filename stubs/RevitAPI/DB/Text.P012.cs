@@ -224,6 +224,7 @@ namespace Autodesk.Revit.DB
                     if (element.Location is LocationPoint point)
                     {
                         point.Point = transform.OfPoint(point.Point);
+                        (element as FamilyInstance)?.Transformed(transform);
                     }
                     else if (element.Location is LocationCurve locationCurve)
                     {

@@ -135,6 +135,7 @@ namespace Security.Tests.P011
                 AirDeviceDimData = new AirDeviceDimData { Function = 100, D1 = 125, FlowMax = 60 }, Variants = new List<AirDeviceVariant> { variant }
             };
             h.UiDoc.PlacementClicks.Enqueue(new XYZ(3, 4, 0));
+            McRevApiClient.ApiAccessGranted = false;
 
             Assert.Equal("AD7 125", Service(h).InsertAirDevice(device, false));
 
