@@ -184,7 +184,7 @@ namespace DalviTor.RevitApplication
                     this.ToImageSource(new Bitmap(Properties.Resources.Validate32x32)),
                     this.ToImageSource(new Bitmap(Properties.Resources.Validate16x16)),
                     "Validate Dalvivia air handling unit",
-                    "Check the air handling unit against the airflows and pressure drops of its ductworks",
+                    "Check the air handling unit against the airflows of its ductworks",
                     this.ToImageSource(new Bitmap(Properties.Resources.logo)), true);
 
                 base.AddPluginButton(
