@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Drawing;
 using System.Linq;
+using System.Resources;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
@@ -8,9 +11,18 @@ using Xunit;
 
 namespace Security.Tests.P001_002_008
 {
-    // The add-in holds CustomerData (WPF colours): these run where WPF is and are skipped under Mono.
+    // The add-in holds CustomerData (WPF colours): those creating it run where WPF is and are skipped under Mono.
     public class AddInTests
     {
+        // The host has no binding redirects: the add-in's images are read by the runtime's own reader.
+        [Fact]
+        public void AddInsImagesAreReadByTheRuntimesOwnResourceReader()
+        {
+            var assembly = typeof(BelviLix.Plugins.Revit.Dalvivia.InsertAhu).Assembly;
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream("BelviLix.Plugins.Revit.Dalvivia.Properties.Resources.resources")))
+                Assert.Equal(32, ((Bitmap)reader.Cast<DictionaryEntry>().Single(e => (string)e.Key == "Insert32x32").Value).Width);
+        }
+
         [P005Models.WpfFact]
         public void AddInTakesItsConfiguratorFromItsSettingsAndBuildsItsRibbon()
         {
