@@ -18,9 +18,9 @@ namespace BelviLix.Plugins.Application
         {
             PluginName = pluginName;
             LoggingConfigurationFileName = loggingConfigurationFile;
-            // The statistics recorder exists from construction, but Initialize or
-            // InitializeStatsDB must run before any statistics are added or flushed.
+            // Each command makes its own instance: its statistics start with it.
             DBPluginStats = new BelviLixPluginStatistics.BelviLixPluginStatistics();
+            InitializeStatsDB();
         }
 
         public string LoggingConfigurationFileName { get; set; }

@@ -24,7 +24,6 @@ namespace Security.Tests.P001_002_008
         public CommandTests()
         {
             app.InitCommand(h.Command);
-            app.InitializeStatsDB();
             templates = Directory.CreateDirectory(Path.Combine(InstallationInfo.GetInstance().GetInstallationDirectory(), "FamilyTemplates")).FullName;
             File.WriteAllText(Path.Combine(templates, "Metric Mechanical Equipment.rft"), "template");
         }

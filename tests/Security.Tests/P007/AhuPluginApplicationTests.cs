@@ -41,7 +41,6 @@ namespace Security.Tests.P007
         private static App NewApp()
         {
             var app = new App { CustomerData = new CustomerData { Customer = "Vendor", ApplicationName = "App" } };
-            app.InitializeStatsDB();
             return app;
         }
 

@@ -43,7 +43,6 @@ namespace Security.Tests.P007
             drawing.Placed.Add(new ShuntUnit { ProductCode = "SH-1", Handle = "h1", PrimCircuit = new PrimaryCircuit { TempSupply = "55" }, SecCircuit = new SecondaryCircuit() });
             ShuntApplication.ShuntService = drawing;
             var app = new App { CustomerData = new CustomerData { ApplicationName = "App" } };
-            app.InitializeStatsDB();
 
             app.CommandRecalculate(null, "Select shunts");
             app.CommandCopy("Select shunt");

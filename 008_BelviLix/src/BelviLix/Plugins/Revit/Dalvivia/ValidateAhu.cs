@@ -20,6 +20,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
             {
                 app.InitCommand(commandData);
                 app.CommandValidateAhu();
+                app.CloseStatsDB();
             }
             catch (System.Exception ex)
             {

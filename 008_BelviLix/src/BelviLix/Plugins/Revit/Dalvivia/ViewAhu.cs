@@ -21,6 +21,7 @@ namespace BelviLix.Plugins.Revit.Dalvivia
       {
         app.InitCommand(commandData);
         app.CommandViewData();
+        app.CloseStatsDB();
       }
       catch (Exception ex)
       {
