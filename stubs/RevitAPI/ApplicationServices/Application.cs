@@ -20,10 +20,6 @@ namespace Autodesk.Revit.ApplicationServices
     {
         private readonly List<Document> items = new List<Document>();
 
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
-
         public bool Insert(Document item)
         {
             if (items.Contains(item)) return false;
@@ -32,8 +28,6 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         public void Erase(Document item) => items.Remove(item);
-
-        public bool Contains(Document item) => items.Contains(item);
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -2,7 +2,6 @@
 // start-up and document events. The Raise methods are what the host does when it has started and
 // when it opens a document.
 using System;
-using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.ApplicationServices
@@ -22,6 +21,6 @@ namespace Autodesk.Revit.ApplicationServices
 
         public void RaiseApplicationInitialized() => ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
 
-        public void RaiseDocumentOpened(Document document) => DocumentOpened?.Invoke(Application, new DocumentOpenedEventArgs(document));
+        public void RaiseDocumentOpened() => DocumentOpened?.Invoke(Application, new DocumentOpenedEventArgs());
     }
 }

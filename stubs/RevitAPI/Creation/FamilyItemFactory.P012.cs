@@ -35,13 +35,13 @@ namespace Autodesk.Revit.Creation
         public Blend NewBlend(bool isSolid, CurveArray topProfile, CurveArray baseProfile, SketchPlane sketchPlane)
         {
             CheckModifiable();
-            return new Blend(Owner, baseProfile, topProfile, sketchPlane, 1.0) { IsSolid = isSolid };
+            return new Blend(Owner, baseProfile, topProfile, 1.0) { IsSolid = isSolid };
         }
 
         public Revolution NewRevolution(bool isSolid, CurveArrArray profile, SketchPlane sketchPlane, Line axis, double startAngle, double endAngle)
         {
             CheckModifiable();
-            return new Revolution(Owner, new Sketch(Owner, profile, sketchPlane), axis, startAngle, endAngle) { IsSolid = isSolid };
+            return new Revolution(Owner, new Sketch(Owner, profile, sketchPlane), startAngle, endAngle) { IsSolid = isSolid };
         }
 
         public Sweep NewSweep(bool isSolid, CurveArray path, SketchPlane pathPlane, SweepProfile profile, int profileLocationCurveIndex, ProfilePlaneLocation profilePlaneLocation)
@@ -81,10 +81,8 @@ namespace Autodesk.Revit.Creation
         public Dimension NewAlignment(View view, Reference reference1, Reference reference2)
         {
             CheckModifiable();
-            return new Dimension(Owner, view, null, new[] { reference1, reference2 }, null) { IsLocked = true };
+            return new Dimension(Owner, view, new[] { reference1, reference2 }, null) { IsLocked = true };
         }
-
-        public Dimension NewLinearDimension(View view, Line line, ReferenceArray references) => NewLinearDimension(view, line, references, null);
 
         public Dimension NewLinearDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
         {
@@ -92,24 +90,22 @@ namespace Autodesk.Revit.Creation
             return NewDimension(view, line, references, dimensionType);
         }
 
-        public Dimension NewRadialDimension(View view, Reference arcReference, XYZ point) => NewRadialDimension(view, arcReference, point, null);
-
         public Dimension NewRadialDimension(View view, Reference arcReference, XYZ point, DimensionType dimensionType)
         {
             CheckModifiable();
-            return new Dimension(Owner, view, null, new[] { arcReference }, dimensionType);
+            return new Dimension(Owner, view, new[] { arcReference }, dimensionType);
         }
 
         public Dimension NewDiameterDimension(View view, Reference arcReference, XYZ point)
         {
             CheckModifiable();
-            return new Dimension(Owner, view, null, new[] { arcReference }, null);
+            return new Dimension(Owner, view, new[] { arcReference }, null);
         }
 
         public Dimension NewAngularDimension(View view, Arc arc, Reference firstReference, Reference secondReference)
         {
             CheckModifiable();
-            return new Dimension(Owner, view, arc, new[] { firstReference, secondReference }, null);
+            return new Dimension(Owner, view, new[] { firstReference, secondReference }, null);
         }
     }
 }

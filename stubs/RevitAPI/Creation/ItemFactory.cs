@@ -89,10 +89,8 @@ namespace Autodesk.Revit.Creation
             {
                 throw new Autodesk.Revit.Exceptions.ArgumentException("A dimension needs two references.");
             }
-            return new Dimension(Owner, view, line, references.Cast<Reference>(), dimensionType);
+            return new Dimension(Owner, view, references.Cast<Reference>(), dimensionType);
         }
-
-        public Dimension NewDimension(View view, Line line, ReferenceArray references) => NewDimension(view, line, references, null);
 
         public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
         {

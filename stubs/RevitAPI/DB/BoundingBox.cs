@@ -10,8 +10,6 @@ namespace Autodesk.Revit.DB
         public XYZ Max { get; set; } = XYZ.Zero;
 
         public Transform Transform { get; set; } = Transform.Identity;
-
-        public bool Enabled { get; set; } = true;
     }
 
     public partial class Outline
@@ -20,10 +18,6 @@ namespace Autodesk.Revit.DB
         {
             MinimumPoint = minimumPoint;
             MaximumPoint = maximumPoint;
-        }
-
-        public Outline(Outline other) : this(other.MinimumPoint, other.MaximumPoint)
-        {
         }
 
         public XYZ MinimumPoint { get; set; }

@@ -2,7 +2,6 @@
 // built-in category, each with its subcategories and graphics styles.
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -35,14 +34,10 @@ namespace Autodesk.Revit.DB
         {
             if (!items.TryGetValue((int)categoryId, out var c))
             {
-                items[(int)categoryId] = c = new Category(document, new ElementId(categoryId), categoryId.ToString().Replace("OST_", ""), null);
+                items[(int)categoryId] = c = new Category(document, new ElementId(categoryId), categoryId.ToString().Replace("OST_", ""));
             }
             return c;
         }
-
-        public Category this[string name] => items.Values.FirstOrDefault(c => c.Name == name);
-
-        public int Size => items.Count;
 
         public Category NewSubcategory(Category parentCategory, string name)
         {
@@ -50,7 +45,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The subcategory already exists.");
             }
-            var sub = new Category(document, null, name, parentCategory);
+            var sub = new Category(document, null, name);
             parentCategory.SubCategories.Insert(name, sub);
             return sub;
         }
@@ -64,11 +59,10 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
         private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
 
-        internal Category(Document document, ElementId id, string name, Category parent)
+        internal Category(Document document, ElementId id, string name)
         {
             Document = document;
             Name = name;
-            Parent = parent;
             // A subcategory is backed by its projection graphics style, whose id it shares.
             Id = id ?? GetGraphicsStyle(GraphicsStyleType.Projection).Id;
         }
@@ -78,8 +72,6 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
 
         public string Name { get; }
-
-        public Category Parent { get; }
 
         public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
 
@@ -114,17 +106,12 @@ namespace Autodesk.Revit.DB
 
         public Category this[string key] => items.TryGetValue(key, out var c) ? c : null;
 
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
-
         public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
     }
 
     public enum GraphicsStyleType
     {
-        Projection,
-        Cut
+        Projection
     }
 
     public partial class GraphicsStyle : Element

@@ -78,8 +78,6 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult { XYZPoint = At(p), Parameter = p, Distance = At(p).DistanceTo(point) };
         }
 
-        public double Distance(XYZ point) => Project(point).Distance;
-
         public SetComparisonResult Intersect(Curve curve) => Intersect(curve, out _);
 
         /// <summary>Intersects the two curves by their tessellations (exactly for two lines).</summary>
@@ -327,7 +325,6 @@ namespace Autodesk.Revit.DB
         public double RadiusY { get; private set; }
         public XYZ XDirection { get; private set; }
         public XYZ YDirection { get; private set; }
-        public XYZ Normal => XDirection.CrossProduct(YDirection);
 
         public static Curve CreateCurve(XYZ center, double xRadius, double yRadius, XYZ xAxis, XYZ yAxis, double startParameter, double endParameter)
         {

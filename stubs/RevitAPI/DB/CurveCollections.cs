@@ -14,11 +14,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => items.Count == 0;
 
-        public Curve get_Item(int index) => items[index];
-
         public void Append(Curve item) => items.Add(item);
-
-        public void Insert(Curve item, int index) => items.Insert(index, item);
 
         public void Clear() => items.Clear();
 
@@ -96,8 +92,6 @@ namespace Autodesk.Revit.DB
         private readonly List<IntersectionResult> items = new List<IntersectionResult>();
 
         public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
 
         public IntersectionResult this[int index] => items[index];
 

@@ -1,5 +1,5 @@
 // Stand-in for the host's (Autodesk Revit) dimensions and dimension types. The stand-in keeps a
-// dimension's references and line; it draws nothing.
+// dimension's references; it draws nothing.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,8 +11,7 @@ namespace Autodesk.Revit.DB
         Angular,
         Radial,
         Diameter,
-        LinearFixed,
-        Alignment
+        LinearFixed
     }
 
     public partial class DimensionType : ElementType
@@ -33,11 +32,10 @@ namespace Autodesk.Revit.DB
 
     public partial class Dimension : Element
     {
-        /// <summary>Stand-in: a dimension in the view along the curve, between the references.</summary>
-        public Dimension(Document document, View view, Curve curve, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
+        /// <summary>Stand-in: a dimension in the view between the references.</summary>
+        public Dimension(Document document, View view, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
         {
             OwnerViewId = view?.Id ?? ElementId.InvalidElementId;
-            Curve = curve;
             DimensionType = dimensionType;
             TypeId = dimensionType?.Id ?? ElementId.InvalidElementId;
             foreach (var r in references)
@@ -45,8 +43,6 @@ namespace Autodesk.Revit.DB
                 References.Append(r);
             }
         }
-
-        public Curve Curve { get; }
 
         public DimensionType DimensionType { get; }
 
@@ -59,8 +55,8 @@ namespace Autodesk.Revit.DB
 
     public partial class AngularDimension : Dimension
     {
-        private AngularDimension(Document document, View view, Arc arc, IList<Reference> references, DimensionType type)
-            : base(document, view, arc, references, type)
+        private AngularDimension(Document document, View view, IList<Reference> references, DimensionType type)
+            : base(document, view, references, type)
         {
         }
 
@@ -70,7 +66,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("An angular dimension needs two references.");
             }
-            return new AngularDimension(document, dbView, arc, references, dimensionStyle);
+            return new AngularDimension(document, dbView, references, dimensionStyle);
         }
     }
 }

@@ -13,13 +13,11 @@ namespace Autodesk.Revit.DB
         public bool OverwriteExistingFile { get; set; }
     }
 
-    public enum ElementTypeGroup { TextNoteType, ModelTextType, DimensionType, FilledRegionType }
+    public enum ElementTypeGroup { TextNoteType, ModelTextType }
 
     public partial class Document
     {
         private static readonly Dictionary<Family, Document> familySources = new Dictionary<Family, Document>();
-
-        public void SaveAs(string filepath) => SaveAs(filepath, new SaveAsOptions());
 
         public void SaveAs(string filepath, SaveAsOptions options)
         {
@@ -109,7 +107,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.InvalidOperationException("Only family documents combine forms.");
             }
-            return new GeomCombination(this, members.Cast<CombinableElement>().Select(e => e.Id));
+            return new GeomCombination(this);
         }
 
         /// <summary>The document's default type of the group, made on first use.</summary>

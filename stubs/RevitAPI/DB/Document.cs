@@ -107,20 +107,6 @@ namespace Autodesk.Revit.DB
             return deleted;
         }
 
-        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
-        {
-            var deleted = new List<ElementId>();
-            foreach (var id in elementIds.ToList())
-            {
-                var element = GetElement(id);
-                if (element != null)
-                {
-                    DeleteWithDependents(element, deleted);
-                }
-            }
-            return deleted;
-        }
-
         private void DeleteWithDependents(Element element, List<ElementId> deleted)
         {
             elements.Remove(element.Id.IntegerValue);

@@ -30,11 +30,6 @@ namespace Autodesk.Revit.DB
             return AllParameters().FirstOrDefault(p => p.GUID == guid);
         }
 
-        public Parameter get_Parameter(Definition definition)
-        {
-            return AllParameters().FirstOrDefault(p => p.Definition == definition || p.Definition.Name == definition.Name);
-        }
-
         public ParameterSet Parameters => new ParameterSet(AllParameters());
 
         public IList<Parameter> GetOrderedParameters() => AllParameters().ToList();

@@ -9,8 +9,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
 
-        public ElementId(BuiltInParameter id) { IntegerValue = (int)id; }
-
         public static ElementId InvalidElementId => new ElementId(-1);
 
         public int IntegerValue { get; }
@@ -30,9 +28,5 @@ namespace Autodesk.Revit.DB
         public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
 
         public static bool operator !=(ElementId a, ElementId b) => !(a == b);
-
-        public static bool operator <(ElementId a, ElementId b) => a.IntegerValue < b.IntegerValue;
-
-        public static bool operator >(ElementId a, ElementId b) => a.IntegerValue > b.IntegerValue;
     }
 }

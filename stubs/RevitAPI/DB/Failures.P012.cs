@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { None, Warning, Error }
+    public enum FailureSeverity { None, Warning }
 
     public enum FailureProcessingResult { Continue, ProceedWithCommit }
 
@@ -17,16 +17,13 @@ namespace Autodesk.Revit.DB
     {
         private readonly ICollection<ElementId> failing;
 
-        public FailureMessageAccessor(FailureSeverity severity, string description, ICollection<ElementId> failingElementIds)
+        public FailureMessageAccessor(FailureSeverity severity, ICollection<ElementId> failingElementIds)
         {
             Severity = severity;
-            Description = description;
             failing = failingElementIds;
         }
 
         internal FailureSeverity Severity { get; }
-
-        public string Description { get; }
 
         public FailureSeverity GetSeverity() => Severity;
 

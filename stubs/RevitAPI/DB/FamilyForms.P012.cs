@@ -17,11 +17,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => items.Count == 0;
 
-        public CurveArray get_Item(int index) => items[index];
-
         public void Append(CurveArray item) => items.Add(item);
-
-        public void Clear() => items.Clear();
 
         public CurveArrArrayIterator ForwardIterator() => new CurveArrArrayIterator(items);
 
@@ -96,8 +92,6 @@ namespace Autodesk.Revit.DB
 
         public int Size => items.Count;
 
-        public bool IsEmpty => items.Count == 0;
-
         public void Append(CombinableElement item) => items.Add(item);
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -105,12 +99,9 @@ namespace Autodesk.Revit.DB
 
     public partial class GeomCombination : CombinableElement
     {
-        internal GeomCombination(Document document, IEnumerable<ElementId> members) : base(document)
+        internal GeomCombination(Document document) : base(document)
         {
-            MemberIds = members.ToList();
         }
-
-        public IList<ElementId> MemberIds { get; }
     }
 
     public abstract partial class GenericForm : CombinableElement
@@ -120,8 +111,6 @@ namespace Autodesk.Revit.DB
         public bool IsSolid { get; set; } = true;
 
         public Category Subcategory { get; set; }
-
-        public bool Visible { get; set; } = true;
     }
 
     public partial class Extrusion : GenericForm
@@ -141,13 +130,12 @@ namespace Autodesk.Revit.DB
 
     public partial class Blend : GenericForm
     {
-        public Blend(Document document, CurveArray bottom, CurveArray top, SketchPlane plane, double topOffset) : base(document)
+        public Blend(Document document, CurveArray bottom, CurveArray top, double topOffset) : base(document)
         {
             BottomProfile = new CurveArrArray();
             BottomProfile.Append(bottom);
             TopProfile = new CurveArrArray();
             TopProfile.Append(top);
-            BottomSketch = plane;
             TopOffset = topOffset;
         }
 
@@ -155,11 +143,7 @@ namespace Autodesk.Revit.DB
 
         public CurveArrArray TopProfile { get; }
 
-        public SketchPlane BottomSketch { get; }
-
         public double TopOffset { get; set; }
-
-        public double BottomOffset { get; set; }
     }
 
     public partial class Sweep : GenericForm
@@ -177,24 +161,21 @@ namespace Autodesk.Revit.DB
 
     public partial class Revolution : GenericForm
     {
-        public Revolution(Document document, Sketch sketch, Line axis, double startAngle, double endAngle) : base(document)
+        public Revolution(Document document, Sketch sketch, double startAngle, double endAngle) : base(document)
         {
             Sketch = sketch;
-            Axis = axis;
             StartAngle = startAngle;
             EndAngle = endAngle;
         }
 
         public Sketch Sketch { get; }
 
-        public Line Axis { get; }
-
         public double StartAngle { get; set; }
 
         public double EndAngle { get; set; }
     }
 
-    public enum ArrayAnchorMember { Second, Last }
+    public enum ArrayAnchorMember { }
 
     public abstract partial class BaseArray : Element
     {
@@ -206,8 +187,6 @@ namespace Autodesk.Revit.DB
             this.originals = originals.ToList();
         }
 
-        public int NumMembers { get; set; }
-
         public ICollection<ElementId> GetOriginalMemberIds() => originals.ToList();
 
         public ICollection<ElementId> GetCopiedMemberIds() => copies.ToList();
@@ -215,9 +194,8 @@ namespace Autodesk.Revit.DB
 
     public partial class LinearArray : BaseArray
     {
-        public LinearArray(Document document, IEnumerable<ElementId> originals, int count) : base(document, originals)
+        public LinearArray(Document document, IEnumerable<ElementId> originals) : base(document, originals)
         {
-            NumMembers = count;
         }
     }
 
@@ -238,8 +216,6 @@ namespace Autodesk.Revit.DB
         private readonly List<ModelCurve> items = new List<ModelCurve>();
 
         public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
 
         public void Append(ModelCurve item) => items.Add(item);
 
@@ -271,11 +247,6 @@ namespace Autodesk.Revit.DB
 
     public partial class Point : GeometryObject
     {
-        private Point(XYZ coord) { Coord = coord; }
-
-        public XYZ Coord { get; }
-
-        public static Point Create(XYZ coord) => new Point(coord);
     }
 
     public partial class Material : Element
@@ -300,8 +271,6 @@ namespace Autodesk.Revit.DB
     {
         public MEPCurveType(Document document) : base(document) { }
     }
-
-    public enum ConnectorProfileShape { Round, Rectangular, Oval }
 
     /// <summary>A connector placed in a family document.</summary>
     public partial class ConnectorElement : Element
@@ -358,10 +327,6 @@ namespace Autodesk.Revit.DB
         }
 
         public TransactionStatus Commit() => status = TransactionStatus.Committed;
-
-        public TransactionStatus RollBack() => status = TransactionStatus.RolledBack;
-
-        public TransactionStatus GetStatus() => status;
 
         public void Dispose()
         {

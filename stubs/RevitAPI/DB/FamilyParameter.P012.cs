@@ -66,11 +66,7 @@ namespace Autodesk.Revit.DB
 
         public Guid GUID { get; }
 
-        public bool IsShared => GUID != Guid.Empty;
-
         public string Formula { get; internal set; }
-
-        public bool IsReadOnly => false;
     }
 
     public partial class FamilyParameterSet : IEnumerable
@@ -82,10 +78,6 @@ namespace Autodesk.Revit.DB
             this.items = items.ToList();
         }
 
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
-
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
@@ -93,18 +85,10 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Parameter> items;
 
-        public ParameterSet() : this(new Parameter[0])
-        {
-        }
-
         internal ParameterSet(IEnumerable<Parameter> items)
         {
             this.items = items.ToList();
         }
-
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
@@ -235,8 +219,6 @@ namespace Autodesk.Revit.DB
                 values[to] = v;
             }
         }
-
-        public bool HasValue(FamilyParameter familyParameter) => values.ContainsKey(familyParameter);
 
         public string AsString(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v as string : null;
 

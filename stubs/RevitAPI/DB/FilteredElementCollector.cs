@@ -50,8 +50,6 @@ namespace Autodesk.Revit.DB
 
         public IList<Element> ToElements() => Matches().ToList();
 
-        public ICollection<ElementId> ToElementIds() => Matches().Select(e => e.Id).ToList();
-
         public Element FirstElement() => Matches().FirstOrDefault();
 
         public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;

@@ -28,8 +28,6 @@ namespace Autodesk.Revit.DB
         public bool IncludeNonVisibleObjects { get; set; }
 
         public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Undefined;
-
-        public View View { get; set; }
     }
 
     public partial class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
@@ -79,16 +77,12 @@ namespace Autodesk.Revit.DB
 
         public GeometryElement GetSymbolGeometry() => SymbolGeometry;
 
-        public GeometryElement GetInstanceGeometry() => SymbolGeometry.GetTransformed(Transform);
-
         public GeometryElement GetInstanceGeometry(Transform transform) => SymbolGeometry.GetTransformed(transform.Multiply(Transform));
     }
 
     public abstract partial class Face : GeometryObject
     {
         public Reference Reference { get; internal set; }
-
-        public abstract double Area { get; }
 
         public abstract XYZ ComputeNormal(UV point);
 
@@ -128,19 +122,6 @@ namespace Autodesk.Revit.DB
         public XYZ YVector { get; private set; }
 
         internal IReadOnlyList<XYZ> Boundary => boundary;
-
-        public override double Area
-        {
-            get
-            {
-                var n = XYZ.Zero;
-                for (int i = 0; i < boundary.Count; i++)
-                {
-                    n = n.Add(boundary[i].CrossProduct(boundary[(i + 1) % boundary.Count]));
-                }
-                return n.GetLength() / 2;
-            }
-        }
 
         public override XYZ ComputeNormal(UV point) => FaceNormal;
 
@@ -206,8 +187,6 @@ namespace Autodesk.Revit.DB
 
         public int Size => items.Count;
 
-        public bool IsEmpty => items.Count == 0;
-
         public Face get_Item(int index) => items[index];
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -223,11 +202,6 @@ namespace Autodesk.Revit.DB
         }
 
         public FaceArray Faces => new FaceArray(faces);
-
-        public double SurfaceArea => faces.Sum(f => f.Area);
-
-        /// <summary>Volume by the divergence theorem over the closed polyhedron.</summary>
-        public double Volume => Math.Abs(faces.Sum(f => f.Origin.DotProduct(f.FaceNormal) * f.Area) / 3);
 
         internal IEnumerable<PlanarFace> PlanarFaces => faces;
 
@@ -313,15 +287,6 @@ namespace Autodesk.Revit.DB
 
     public partial class SolidOptions
     {
-        public SolidOptions(ElementId materialId, ElementId graphicsStyleId)
-        {
-            MaterialId = materialId;
-            GraphicsStyleId = graphicsStyleId;
-        }
-
-        public ElementId MaterialId { get; set; }
-
-        public ElementId GraphicsStyleId { get; set; }
     }
 
     public static partial class GeometryCreationUtilities

@@ -35,8 +35,6 @@ namespace Autodesk.Revit.DB
 
         public string Name { get; set; }
 
-        public IList<LinePatternSegment> GetSegments() => segments.ToList();
-
         public void SetSegments(IList<LinePatternSegment> segments) => this.segments = segments.ToList();
     }
 

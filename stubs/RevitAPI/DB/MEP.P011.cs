@@ -73,7 +73,7 @@ namespace Autodesk.Revit.DB
             {
                 return;
             }
-            MEPModel = new MEPModel(this);
+            MEPModel = new MEPModel();
             ConnectorSet connectors = MEPModel.ConnectorManager.Connectors;
             foreach (ConnectorElement e in elements)
             {
@@ -116,8 +116,7 @@ namespace Autodesk.Revit.DB.Mechanical
     public enum DuctFlowConfigurationType
     {
         Calculated,
-        Preset,
-        System
+        Preset
     }
 
     public partial class Duct : MEPCurve

@@ -25,7 +25,6 @@ namespace Autodesk.Revit.DB
     [Flags]
     public enum ConnectorType
     {
-        Invalid = 0,
         End = 1,
         Curve = 2,
         Physical = End | Curve,
@@ -156,11 +155,7 @@ namespace Autodesk.Revit.DB
 
         public int Size => items.Count;
 
-        public bool IsEmpty => items.Count == 0;
-
         public void Insert(Connector item) => items.Add(item);
-
-        public bool Contains(Connector item) => items.Contains(item);
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
@@ -168,24 +163,19 @@ namespace Autodesk.Revit.DB
     public partial class ConnectorManager
     {
         /// <summary>Stand-in: the connectors of the owner.</summary>
-        public ConnectorManager(Element owner)
+        public ConnectorManager()
         {
-            Owner = owner;
         }
 
-        public Element Owner { get; }
-
         public ConnectorSet Connectors { get; } = new ConnectorSet();
-
-        public Connector Lookup(int index) => Connectors.Cast<Connector>().FirstOrDefault(c => c.Id == index);
     }
 
     public partial class MEPModel
     {
         /// <summary>Stand-in: the MEP part of a family instance.</summary>
-        public MEPModel(FamilyInstance owner)
+        public MEPModel()
         {
-            ConnectorManager = new ConnectorManager(owner);
+            ConnectorManager = new ConnectorManager();
         }
 
         public ConnectorManager ConnectorManager { get; }
@@ -199,7 +189,7 @@ namespace Autodesk.Revit.DB
     {
         public MEPCurve(Document document) : base(document)
         {
-            ConnectorManager = new ConnectorManager(this);
+            ConnectorManager = new ConnectorManager();
         }
 
         public ConnectorManager ConnectorManager { get; }
@@ -248,8 +238,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> items = new List<Element>();
 
-        public int Size => items.Count;
-
         public bool IsEmpty => items.Count == 0;
 
         public bool Insert(Element element)
@@ -258,10 +246,6 @@ namespace Autodesk.Revit.DB
             items.Add(element);
             return true;
         }
-
-        public bool Contains(Element element) => items.Contains(element);
-
-        public void Clear() => items.Clear();
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -40,8 +40,6 @@ namespace Autodesk.Revit.DB
 
         public bool HasValue => value != null;
 
-        public ElementId Id => Definition is InternalDefinition d ? new ElementId(d.BuiltInParameter) : ElementId.InvalidElementId;
-
         internal object Value
         {
             get => value;

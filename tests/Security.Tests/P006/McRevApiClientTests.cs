@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
-using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.UI;
 using BelviLix.Plugins.McRevClient;
@@ -19,7 +18,7 @@ namespace Security.Tests.P006
 
         private static MultiServerService RegisterService()
         {
-            var service = new MultiServerService(new ExternalServiceId(new Guid("CB418246-BE6C-4B5A-83CF-397F4BD706E7")), "BelviLix");
+            var service = new MultiServerService(new ExternalServiceId(new Guid("CB418246-BE6C-4B5A-83CF-397F4BD706E7")));
             ExternalServiceRegistry.RegisterService(service);
             return service;
         }
@@ -42,7 +41,7 @@ namespace Security.Tests.P006
             Assert.False(Service.IsRegisteredServerId(id));
 
             controlled.RaiseApplicationInitialized();
-            controlled.RaiseDocumentOpened(new Document(app, "P"));
+            controlled.RaiseDocumentOpened();
 
             Assert.Equal(1, Service.GetRegisteredServerIds().Count(g => g == id));
             Assert.Equal(1, Service.GetActiveServerIds().Count(g => g == id));

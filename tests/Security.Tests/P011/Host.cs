@@ -54,7 +54,7 @@ namespace Security.Tests.P011
         public FamilyInstance Instance(FamilySymbol symbol, XYZ at)
         {
             var instance = new FamilyInstance(Doc, symbol) { Location = new LocationPoint(at), LevelId = Level.Id };
-            instance.MEPModel = new MEPModel(instance);
+            instance.MEPModel = new MEPModel();
             return instance;
         }
 

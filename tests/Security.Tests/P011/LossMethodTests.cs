@@ -27,7 +27,7 @@ namespace Security.Tests.P011
         public void FittingLossMethodsAreTheServersOfThePressureDropService()
         {
             Assert.Empty(RevitUtils.GetLossMethods(Services.DuctFittingAndAccessoryPressureDropService));
-            var service = new MultiServerService(Services.DuctFittingAndAccessoryPressureDropService, "Duct fitting pressure drop");
+            var service = new MultiServerService(Services.DuctFittingAndAccessoryPressureDropService);
             var coefficient = new Server("Coefficient");
             service.AddServer(coefficient);
             service.AddServer(new Server("Specific loss"));

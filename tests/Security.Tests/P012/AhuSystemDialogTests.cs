@@ -17,7 +17,7 @@ namespace Security.Tests.P012
         {
             var family = new Family(doc, category.ToString()) { FamilyCategory = doc.Settings.Categories[category] };
             var instance = new FamilyInstance(doc, new FamilySymbol(doc, family, "T"));
-            instance.MEPModel = new MEPModel(instance);
+            instance.MEPModel = new MEPModel();
             instance.MEPModel.ConnectorManager.Connectors.Insert(new Connector(instance, 1, Domain.DomainHvac, ConnectorType.End, Transform.Identity)
             {
                 DuctSystemType = DuctSystemType.SupplyAir, Direction = direction, Description = description, MEPSystem = system

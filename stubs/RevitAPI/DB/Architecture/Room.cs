@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
         public SpatialElement(Document document) : base(document)
         {
         }
-
-        public double Area { get; set; }
-
-        public string Number { get; set; }
     }
 }
 

@@ -3,7 +3,6 @@ namespace Autodesk.Revit.DB.Electrical
 {
     public enum ElectricalSystemType
     {
-        UndefinedSystemType = (int)MEPSystemClassification.UndefinedSystemClassification,
         PowerCircuit = (int)MEPSystemClassification.PowerCircuit,
         Data = (int)MEPSystemClassification.DataCircuit,
         Communication = (int)MEPSystemClassification.Communication,

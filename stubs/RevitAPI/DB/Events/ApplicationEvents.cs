@@ -9,11 +9,5 @@ namespace Autodesk.Revit.DB.Events
 
     public partial class DocumentOpenedEventArgs : EventArgs
     {
-        public DocumentOpenedEventArgs(Document document)
-        {
-            Document = document;
-        }
-
-        public Document Document { get; }
     }
 }

@@ -20,10 +20,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Schema = schema ?? throw new Exceptions.ArgumentException("The schema is null.");
         }
 
-        public Entity(Guid guid) : this(Schema.Lookup(guid))
-        {
-        }
-
         public Entity(Entity other)
         {
             Schema = other.Schema;
@@ -37,8 +33,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public bool IsValid() => Schema != null;
 
-        public bool IsValidObject => true;
-
         public void Set<FieldType>(Field field, FieldType value)
         {
             Check(field, typeof(FieldType));
@@ -46,13 +40,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         }
 
         public void Set<FieldType>(string fieldName, FieldType value) => Set(Lookup(fieldName), value);
-
-        public void Set<FieldType>(Field field, FieldType value, DisplayUnitType displayUnits)
-        {
-            Set(field, (FieldType)(object)UnitUtils.ConvertToInternalUnits((double)(object)value, displayUnits));
-        }
-
-        public void Set<FieldType>(string fieldName, FieldType value, DisplayUnitType displayUnits) => Set(Lookup(fieldName), value, displayUnits);
 
         public FieldType Get<FieldType>(Field field)
         {
@@ -65,15 +52,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         }
 
         public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(Lookup(fieldName));
-
-        public FieldType Get<FieldType>(Field field, DisplayUnitType displayUnits)
-        {
-            return (FieldType)(object)UnitUtils.ConvertFromInternalUnits((double)(object)Get<FieldType>(field), displayUnits);
-        }
-
-        public FieldType Get<FieldType>(string fieldName, DisplayUnitType displayUnits) => Get<FieldType>(Lookup(fieldName), displayUnits);
-
-        public void Clear(Field field) => values.Remove(field.FieldName);
 
         private Field Lookup(string fieldName)
         {

@@ -15,9 +15,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
     public enum AccessLevel
     {
-        Public,
-        Vendor,
-        Application
+        Public
     }
 
     public partial class Schema
@@ -33,11 +31,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Guid GUID { get; }
 
-        public bool IsValidObject => true;
-
         public static Schema Lookup(Guid guid) => registry.TryGetValue(guid, out var s) ? s : null;
-
-        public static IList<Schema> ListSchemas() => registry.Values.ToList();
 
         internal static Schema Register(SchemaBuilder builder)
         {
@@ -141,7 +135,5 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Type KeyType { get; }
 
         public Type ValueType { get; }
-
-        public bool IsValidObject => true;
     }
 }

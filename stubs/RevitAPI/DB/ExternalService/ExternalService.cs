@@ -37,15 +37,12 @@ namespace Autodesk.Revit.DB.ExternalService
     {
         private readonly List<IExternalServer> servers = new List<IExternalServer>();
 
-        protected ExternalService(ExternalServiceId serviceId, string name)
+        protected ExternalService(ExternalServiceId serviceId)
         {
             ServiceId = serviceId;
-            Name = name;
         }
 
         public ExternalServiceId ServiceId { get; }
-
-        public string Name { get; }
 
         public void AddServer(IExternalServer server)
         {
@@ -71,7 +68,7 @@ namespace Autodesk.Revit.DB.ExternalService
     {
         private List<Guid> active = new List<Guid>();
 
-        public MultiServerService(ExternalServiceId serviceId, string name) : base(serviceId, name)
+        public MultiServerService(ExternalServiceId serviceId) : base(serviceId)
         {
         }
 
