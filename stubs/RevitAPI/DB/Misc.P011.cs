@@ -18,19 +18,12 @@ namespace Autodesk.Revit.DB
         private readonly List<Action> undo = new List<Action>();
         private TransactionStatus status = TransactionStatus.Uninitialized;
 
-        public TransactionGroup(Document document) : this(document, null)
-        {
-        }
-
         public TransactionGroup(Document document, string name)
         {
             Document = document;
-            Name = name;
         }
 
         public Document Document { get; }
-
-        public string Name { get; }
 
         public TransactionStatus Start()
         {
@@ -54,8 +47,6 @@ namespace Autodesk.Revit.DB
             }
             return End(TransactionStatus.RolledBack);
         }
-
-        public TransactionStatus GetStatus() => status;
 
         internal void Keep(IEnumerable<Action> committedUndo) => undo.AddRange(committedUndo);
 
@@ -103,7 +94,6 @@ namespace Autodesk.Revit.DB
 
     public enum LanguageType
     {
-        Unknown = -1,
         English_USA = 0,
         German,
         Spanish,

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ProfilePlaneLocation { Start, Middle, End }
+    public enum ProfilePlaneLocation { Start }
 
     public abstract partial class Curve
     {

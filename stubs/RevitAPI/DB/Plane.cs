@@ -37,13 +37,5 @@ namespace Autodesk.Revit.DB
             }
             return new Plane { Origin = origin, Normal = x.CrossProduct(y), XVec = x, YVec = y };
         }
-
-        /// <summary>The point's UV coordinates in the plane and its signed distance from it.</summary>
-        public void Project(XYZ point, out UV uv, out double distance)
-        {
-            var v = point.Subtract(Origin);
-            uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));
-            distance = v.DotProduct(Normal);
-        }
     }
 }

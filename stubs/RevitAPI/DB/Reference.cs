@@ -23,10 +23,6 @@ namespace Autodesk.Revit.DB
 
         public int Size => items.Count;
 
-        public bool IsEmpty => items.Count == 0;
-
-        public Reference get_Item(int index) => items[index];
-
         public void Append(Reference item) => items.Add(item);
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();

@@ -10,15 +10,12 @@ namespace Autodesk.Revit.DB
 {
     public partial class ExternalDefinition : Definition
     {
-        internal ExternalDefinition(string name, Guid guid, DefinitionGroup group) : base(name)
+        internal ExternalDefinition(string name, Guid guid) : base(name)
         {
             GUID = guid;
-            OwnerGroup = group;
         }
 
         public Guid GUID { get; }
-
-        public DefinitionGroup OwnerGroup { get; }
 
         public bool Visible { get; internal set; } = true;
 
@@ -35,10 +32,6 @@ namespace Autodesk.Revit.DB
     {
         internal readonly List<Definition> items = new List<Definition>();
 
-        public int Size => items.Count;
-
-        public Definition this[string name] => items.FirstOrDefault(d => d.Name == name);
-
         public IEnumerator<Definition> GetEnumerator() => items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
@@ -46,9 +39,7 @@ namespace Autodesk.Revit.DB
 
     public partial class DefinitionGroup
     {
-        internal DefinitionGroup(string name) { Name = name; }
-
-        public string Name { get; }
+        internal DefinitionGroup() { }
 
         public Definitions Definitions { get; } = new Definitions();
     }
@@ -56,10 +47,6 @@ namespace Autodesk.Revit.DB
     public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
     {
         internal readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
-
-        public int Size => items.Count;
-
-        public DefinitionGroup this[string name] => items.FirstOrDefault(g => g.Name == name);
 
         public IEnumerator<DefinitionGroup> GetEnumerator() => items.GetEnumerator();
 
@@ -74,14 +61,13 @@ namespace Autodesk.Revit.DB
     {
         internal DefinitionFile(string filename)
         {
-            Filename = filename;
             var groups = new Dictionary<string, DefinitionGroup>();
             foreach (var line in File.ReadAllLines(filename))
             {
                 var f = line.Split('\t');
                 if (f[0] == "GROUP" && f.Length >= 3)
                 {
-                    groups[f[1]] = new DefinitionGroup(f[2]);
+                    groups[f[1]] = new DefinitionGroup();
                     Groups.items.Add(groups[f[1]]);
                 }
                 else if (f[0] == "PARAM" && f.Length >= 6)
@@ -90,7 +76,7 @@ namespace Autodesk.Revit.DB
                     {
                         throw new Exceptions.InternalException("Shared parameter file has a parameter of an unknown group.");
                     }
-                    group.Definitions.items.Add(new ExternalDefinition(f[2], new Guid(f[1]), group)
+                    group.Definitions.items.Add(new ExternalDefinition(f[2], new Guid(f[1]))
                     {
                         ParameterType = ParseType(f[3]),
                         Visible = f.Length <= 6 || f[6] != "0",
@@ -100,8 +86,6 @@ namespace Autodesk.Revit.DB
                 }
             }
         }
-
-        public string Filename { get; }
 
         public DefinitionGroups Groups { get; } = new DefinitionGroups();
 
@@ -123,10 +107,6 @@ namespace Autodesk.Revit.DB
     public partial class CategorySet : IEnumerable
     {
         private readonly List<Category> items = new List<Category>();
-
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
 
         public bool Insert(Category category)
         {
@@ -169,8 +149,6 @@ namespace Autodesk.Revit.DB
 
         internal BindingMap(Document document) { this.document = document; }
 
-        public int Size => bindings.Count;
-
         public bool Contains(Definition key) => bindings.ContainsKey(key);
 
         public Binding this[Definition key] => bindings.TryGetValue(key, out var b) ? b : null;
@@ -200,8 +178,6 @@ namespace Autodesk.Revit.DB
             document.RecordUndo(() => bindings[key] = old);
             return true;
         }
-
-        public bool Remove(Definition key) => bindings.Remove(key);
     }
 
     public partial class SharedParameterElement : Element

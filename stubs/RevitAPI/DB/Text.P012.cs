@@ -53,8 +53,6 @@ namespace Autodesk.Revit.DB
     {
         public TextNoteOptions() { }
 
-        public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
-
         public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
 
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
@@ -117,8 +115,6 @@ namespace Autodesk.Revit.DB
 
         public int Size => items.Count;
 
-        public bool IsEmpty => items.Count == 0;
-
         public void Append(DetailCurve item) => items.Add(item);
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -169,24 +165,9 @@ namespace Autodesk.Revit.DB
             return new List<ElementId> { copy.Id };
         }
 
-        public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform, CopyPasteOptions options)
+        private static Element CopyOf(Element element)
         {
-            var ids = new List<ElementId>();
-            foreach (var id in elementsToCopy)
-            {
-                var copy = CopyOf(sourceDocument.GetElement(id), destinationDocument);
-                if (transform != null)
-                {
-                    Apply(copy, transform);
-                }
-                ids.Add(copy.Id);
-            }
-            return ids;
-        }
-
-        private static Element CopyOf(Element element, Document into = null)
-        {
-            var document = into ?? element.Document;
+            var document = element.Document;
             Element copy;
             switch (element)
             {
@@ -199,7 +180,7 @@ namespace Autodesk.Revit.DB
                 case ModelCurve model:
                     copy = new ModelCurve(document, model.GeometryCurve);
                     break;
-                case FamilyInstance instance when into == null:
+                case FamilyInstance instance:
                     copy = new FamilyInstance(document, instance.Symbol) { Location = instance.Location };
                     break;
                 default:
@@ -233,9 +214,5 @@ namespace Autodesk.Revit.DB
                     break;
             }
         }
-    }
-
-    public partial class CopyPasteOptions
-    {
     }
 }

@@ -10,9 +10,7 @@ namespace Autodesk.Revit.DB
         Uninitialized,
         Started,
         RolledBack,
-        Committed,
-        Pending,
-        Error
+        Committed
     }
 
     public partial class Transaction : IDisposable
@@ -33,8 +31,6 @@ namespace Autodesk.Revit.DB
         public Document Document { get; }
 
         public string Name { get; private set; }
-
-        public bool IsValidObject => Document.IsValidObject;
 
         public TransactionStatus Start()
         {

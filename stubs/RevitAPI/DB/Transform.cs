@@ -24,8 +24,6 @@ namespace Autodesk.Revit.DB
         public XYZ BasisY { get; set; }
         public XYZ BasisZ { get; set; }
 
-        public double Scale => BasisX.GetLength();
-
         public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
 
         public bool IsConformal
@@ -111,8 +109,6 @@ namespace Autodesk.Revit.DB
                 return inv;
             }
         }
-
-        public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
     }
 
     public partial class Frame

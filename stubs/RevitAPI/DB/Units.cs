@@ -119,10 +119,6 @@ namespace Autodesk.Revit.DB
 
     public partial class FormatOptions
     {
-        public FormatOptions()
-        {
-        }
-
         public FormatOptions(DisplayUnitType displayUnits)
         {
             DisplayUnits = displayUnits;
@@ -147,8 +143,6 @@ namespace Autodesk.Revit.DB
         public bool AppendUnitSymbol { get; set; }
 
         public FormatOptions FormatOptions { get; private set; }
-
-        public void SetFormatOptions(FormatOptions formatOptions) => FormatOptions = formatOptions;
     }
 
     /// <summary>A document's units: the format options of each kind of quantity.</summary>

@@ -23,9 +23,7 @@ namespace Autodesk.Revit.DB
 
     public partial class UpdaterId
     {
-        public UpdaterId(AddInId addInId, Guid updaterGuid) { AddInId = addInId; UpdaterGuid = updaterGuid; }
-
-        public AddInId AddInId { get; }
+        public UpdaterId(AddInId addInId, Guid updaterGuid) { UpdaterGuid = updaterGuid; }
 
         public Guid UpdaterGuid { get; }
 
@@ -36,9 +34,7 @@ namespace Autodesk.Revit.DB
 
     public partial class AddInId
     {
-        public AddInId(Guid guid) { Guid = guid; }
-
-        public Guid Guid { get; }
+        public AddInId(Guid guid) { }
     }
 
     /// <summary>What changed: the stand-in reports element additions.</summary>

@@ -20,11 +20,8 @@ namespace Autodesk.Revit.DB
 
     public enum ViewDiscipline
     {
-        Structural = 2,
         Mechanical = 4,
-        Electrical = 8,
-        Plumbing = 16,
-        Coordination = 4095
+        Plumbing = 16
     }
 
     public partial class View : Element
@@ -41,8 +38,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsTemplate { get; set; }
 
-        public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Coordination;
-
         public XYZ Origin { get; set; } = XYZ.Zero;
 
         public XYZ RightDirection { get; set; } = XYZ.BasisX;
@@ -50,8 +45,6 @@ namespace Autodesk.Revit.DB
         public XYZ UpDirection { get; set; } = XYZ.BasisY;
 
         public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
-
-        public int Scale { get; set; } = 100;
 
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
 

@@ -25,8 +25,6 @@ namespace Autodesk.Revit.DB
         public double Y { get; }
         public double Z { get; }
 
-        public double this[int index] => index == 0 ? X : index == 1 ? Y : Z;
-
         public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
         public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
         public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
@@ -58,7 +56,6 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
         public static XYZ operator -(XYZ a) => a.Negate();
         public static XYZ operator *(XYZ a, double d) => a.Multiply(d);
-        public static XYZ operator *(double d, XYZ a) => a.Multiply(d);
         public static XYZ operator /(XYZ a, double d) => a.Divide(d);
 
         public override string ToString() => $"({X:0.000000000}, {Y:0.000000000}, {Z:0.000000000})";
@@ -66,8 +63,6 @@ namespace Autodesk.Revit.DB
 
     public partial class UV
     {
-        public UV() : this(0, 0) { }
-
         public UV(double u, double v)
         {
             U = u;
@@ -95,10 +90,7 @@ namespace Autodesk.Revit.DB
 
         public static UV operator +(UV a, UV b) => a.Add(b);
         public static UV operator -(UV a, UV b) => a.Subtract(b);
-        public static UV operator -(UV a) => a.Negate();
         public static UV operator *(UV a, double d) => a.Multiply(d);
-        public static UV operator *(double d, UV a) => a.Multiply(d);
-        public static UV operator /(UV a, double d) => a.Divide(d);
 
         public override string ToString() => $"({U:0.000000000}, {V:0.000000000})";
     }

@@ -3,15 +3,11 @@ namespace Autodesk.Revit.Exceptions
 {
     public partial class ApplicationException : System.ApplicationException
     {
-        public ApplicationException() { }
-
         public ApplicationException(string message) : base(message) { }
     }
 
     public partial class ArgumentException : System.ArgumentException
     {
-        public ArgumentException() { }
-
         public ArgumentException(string message) : base(message) { }
     }
 
@@ -22,15 +18,11 @@ namespace Autodesk.Revit.Exceptions
 
     public partial class InvalidOperationException : System.InvalidOperationException
     {
-        public InvalidOperationException() { }
-
         public InvalidOperationException(string message) : base(message) { }
     }
 
     public partial class OperationCanceledException : System.OperationCanceledException
     {
-        public OperationCanceledException() { }
-
         public OperationCanceledException(string message) : base(message) { }
     }
 }

@@ -35,11 +35,6 @@ namespace Autodesk.Revit.UI
             return new ExternalEvent(handler ?? throw new Exceptions.ArgumentException("The handler is null."));
         }
 
-        public bool IsPending
-        {
-            get { lock (pending) return pending.Contains(this); }
-        }
-
         public ExternalEventRequest Raise()
         {
             if (disposed)

@@ -47,24 +47,12 @@ namespace Autodesk.Revit.UI
             get => Document.ActiveView;
             set => Document.ActiveView = value;
         }
-
-        /// <summary>Stand-in: the open views of the document.</summary>
-        public IList<UIView> OpenUIViews { get; } = new List<UIView>();
-
-        public IList<UIView> GetOpenUIViews() => new List<UIView>(OpenUIViews);
     }
 
     public partial class UIView
     {
         private readonly Autodesk.Revit.DB.Rectangle window;
         private readonly IList<Autodesk.Revit.DB.XYZ> zoomCorners;
-
-        /// <summary>Stand-in: a view window on the screen showing the model between two corners.</summary>
-        public UIView(Autodesk.Revit.DB.ElementId viewId, Autodesk.Revit.DB.Rectangle window, Autodesk.Revit.DB.XYZ lowerLeft, Autodesk.Revit.DB.XYZ upperRight)
-        {
-            this.window = window;
-            zoomCorners = new List<Autodesk.Revit.DB.XYZ> { lowerLeft, upperRight };
-        }
 
         public Autodesk.Revit.DB.Rectangle GetWindowRectangle() => new Autodesk.Revit.DB.Rectangle(window);
 

@@ -6,13 +6,6 @@ namespace Autodesk.Revit.DB.Plumbing
         UndefinedSystemType = (int)MEPSystemClassification.UndefinedSystemClassification,
         SupplyHydronic = (int)MEPSystemClassification.SupplyHydronic,
         ReturnHydronic = (int)MEPSystemClassification.ReturnHydronic,
-        DomesticHotWater = (int)MEPSystemClassification.DomesticHotWater,
-        DomesticColdWater = (int)MEPSystemClassification.DomesticColdWater,
-        Sanitary = (int)MEPSystemClassification.Sanitary,
-        Vent = (int)MEPSystemClassification.Vent,
-        FireProtectWet = (int)MEPSystemClassification.FireProtectWet,
-        FireProtectDry = (int)MEPSystemClassification.FireProtectDry,
-        OtherPipe = (int)MEPSystemClassification.OtherPipe,
         Global = 100
     }
 

@@ -3,8 +3,6 @@ namespace Autodesk.Revit.DB.Structure
 {
     public enum StructuralType
     {
-        NonStructural,
-        Beam,
-        Column
+        NonStructural
     }
 }

@@ -20,8 +20,6 @@ namespace Autodesk.Revit.DB.Visual
 {
     public abstract partial class AssetProperty
     {
-        protected AssetProperty(string name) { Name = name; }
-
         public string Name { get; }
 
         public bool IsEditable() => true;
@@ -29,15 +27,11 @@ namespace Autodesk.Revit.DB.Visual
 
     public partial class AssetPropertyDouble : AssetProperty
     {
-        public AssetPropertyDouble(string name, double value) : base(name) { Value = value; }
-
         public double Value { get; set; }
     }
 
     public partial class AssetPropertyDoubleArray4d : AssetProperty
     {
-        public AssetPropertyDoubleArray4d(string name) : base(name) { }
-
         public Color Color { get; private set; }
 
         public void SetValueAsColor(Color color) => Color = color;
@@ -46,8 +40,6 @@ namespace Autodesk.Revit.DB.Visual
     public partial class Asset
     {
         private readonly List<AssetProperty> properties;
-
-        public Asset(IEnumerable<AssetProperty> properties) { this.properties = properties.ToList(); }
 
         public AssetProperty FindByName(string name) => properties.FirstOrDefault(p => p.Name == name);
     }

@@ -10,10 +10,7 @@ namespace Autodesk.Revit.UI.Selection
     [Flags]
     public enum ObjectSnapTypes
     {
-        None = 0,
-        Endpoints = 1,
-        Perpendicular = 64,
-        Points = 512
+        Endpoints = 1
     }
 
     public partial class Selection
