@@ -60,8 +60,7 @@ namespace BelviLixPluginStatistics
 
     public enum TelemetryServer
     {
-        Production,
-        Test
+        Production
     }
 
     public enum Action
