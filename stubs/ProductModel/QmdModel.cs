@@ -174,9 +174,10 @@ public static unsafe class QmodelNative
     /// The model of the product data, a plain-text model file: a "qmodel name" line, variables as
     /// "D=100;L=300;" and one line a connection point, "cp id duct|pipe|electrical round|rect size
     /// [height] x y z dx dy dz [B]" (mm; a size is a number or a variable's name). Null when the
-    /// data is no such model. The model has one detail level.
+    /// data is no such model. The model has one detail level. Parameter values ("D=125;") replace
+    /// those of the model's variables they name.
     /// </summary>
-    public static CQmodel* buildFromProductData(IList<byte> productData)
+    public static CQmodel* buildFromProductData(IList<byte> productData, string paramValues = null)
     {
         if (productData == null) return null;
         byte[] bytes = new byte[productData.Count];
@@ -198,6 +199,11 @@ public static unsafe class QmodelNative
             }
         }
         if (!isModel) return null;
+        foreach (string pair in (paramValues ?? "").Split(';'))
+        {
+            int eq = pair.IndexOf('=');
+            if (eq > 0 && variables.ContainsKey(pair.Substring(0, eq).Trim())) variables[pair.Substring(0, eq).Trim()] = double.Parse(pair.Substring(eq + 1), CultureInfo.InvariantCulture);
+        }
 
         CQmodel* qm = alloc<CQmodel>(1);
         qm->availableDetailModes = qm->detailType = 1;

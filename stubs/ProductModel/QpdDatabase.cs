@@ -1,7 +1,8 @@
 // Stand-in for the native product database (QPD/DDQ files) of the product engine: a handle on the
 // engine's record store (stubs/Qbase CQbaseFile) opened from the dictionary and data files, the
-// product records read by object id, the part-class table and the function-code table.
+// product records read by object id, the part-class table (from the dictionary) and the function-code table.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -32,7 +33,11 @@ public unsafe struct CQbase
         {
             string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length >= 2 && words[0] == "class")
+            {
                 opened.classNames[uint.Parse(words[1], CultureInfo.InvariantCulture)] = words.Length >= 3 ? words[2] : null;
+                if (words.Length >= 5)
+                    CPartFamilyData.register((CQpd.partClassId)int.Parse(words[3], CultureInfo.InvariantCulture), int.Parse(words[4], CultureInfo.InvariantCulture));
+            }
             else if (words.Length >= 4 && words[0] == "attr")
                 opened.attributeIds[words[3]] = short.Parse(words[1], CultureInfo.InvariantCulture);
         }
@@ -52,6 +57,13 @@ public unsafe struct CQbase
         foreach (var cls in d.classNames)
             if (cls.Value != null && d.file.fetchEqualRec(cls.Key, productId)) return cls.Value;
         return null;
+    }
+
+    /// <summary>The dictionary's id of the product's class; 0 when the database holds no such product.</summary>
+    public uint productClassId(string productId)
+    {
+        uint classId = 0;
+        return productClassName(productId) != null && db.file.getClassId(ref classId) ? classId : 0;
     }
 
     /// <summary>
@@ -109,12 +121,15 @@ public static class CQpd
     public enum partClassId { }
 }
 
-/// <summary>Part class to product family (ERP) id table; classes not registered have family 0.</summary>
+/// <summary>
+/// Part class to product family (ERP) id table, as the dictionaries opened name them (class lines
+/// with a part class and a family id); other classes have family 0.
+/// </summary>
 public static class CPartFamilyData
 {
-    static readonly Dictionary<CQpd.partClassId, int> s_families = new Dictionary<CQpd.partClassId, int>();
+    static readonly ConcurrentDictionary<CQpd.partClassId, int> s_families = new ConcurrentDictionary<CQpd.partClassId, int>();
 
-    public static void register(CQpd.partClassId pc, int familyId) { s_families[pc] = familyId; }
+    internal static void register(CQpd.partClassId pc, int familyId) { s_families[pc] = familyId; }
 
     public static int partClassIdToERPFamilyId(CQpd.partClassId pc)
     {

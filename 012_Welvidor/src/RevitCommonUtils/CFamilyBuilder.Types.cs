@@ -43,13 +43,18 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// Adds the current product's family and user shared parameters to the family document.
+        /// Adds the current product's family and user shared parameters to the family document,
+        /// and its classes where the family's category has them: its part class and the class id
+        /// of its record in the product database.
         /// </summary>
-        protected Boolean setRfaParameters()
+        protected unsafe Boolean setRfaParameters()
         {
             Boolean result = true;
             using (CParameterManager manager = new CParameterManager(m_familyDocument))
             {
+                CParamDefs defs = CParamDefs.instance(m_app);
+                result = setClassParameter(manager, defs.definition(CParamId.ClassificationClassIdentifier), m_currentProductFamily.partClassId)
+                    & setClassParameter(manager, defs.definition(CParamId.magiQpdClassId), m_qb != null ? (int)m_qb->productClassId(m_currentProductFamily.productId) : 0);
                 if (m_currentProductFamily.familyParams != null)
                 {
                     foreach (CFamilyParamDef def in m_currentProductFamily.familyParams)
@@ -63,6 +68,18 @@ namespace Welvidor.RevitCommonUtils
                 }
             }
             return result;
+        }
+
+        private Boolean setClassParameter(CParameterManager manager, CFamilyParamDef def, int value)
+        {
+            if (def.categoryBinding((BuiltInCategory)m_currentProductFamily.rfaCategory) == null)
+            {
+                return true;
+            }
+            FamilyParameter parameter = manager.addFamilyParameter(def, m_currentType);
+            return parameter.StorageType == StorageType.String
+                ? CParameterManager.setFamilyTypeParameter(m_familyDocument, parameter, value.ToString())
+                : CParameterManager.setFamilyTypeParameter(m_familyDocument, parameter, value);
         }
 
         /// <summary>

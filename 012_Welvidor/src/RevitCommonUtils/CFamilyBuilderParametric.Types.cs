@@ -13,9 +13,9 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// Converts the product's model (when the product database gives one for its data), then
-        /// adds the product's type with its parameters and runs the post steps on the family
-        /// document.
+        /// Converts the product's model (when the product database gives one for its data, with
+        /// the product's model parameters), then adds the product's type with its parameters and
+        /// runs the post steps on the family document.
         /// </summary>
         public override unsafe Boolean createCompleteFamily(ref Document completeFamilyDocument, ref COperationResult result)
         {
@@ -25,7 +25,7 @@ namespace Welvidor.RevitCommonUtils
                 return false;
             }
             byte[] productData = m_qb != null ? m_qb->productData(m_currentProductFamily.productId) : null;
-            CQmodel* qm = productData != null ? QmodelNative.buildFromProductData(productData) : null;
+            CQmodel* qm = productData != null ? QmodelNative.buildFromProductData(productData, m_currentProductFamily.rfaParams) : null;
             if (qm != null && qm->rfa != null)
             {
                 using (CQmd2013ToRfa converter = new CQmd2013ToRfa())

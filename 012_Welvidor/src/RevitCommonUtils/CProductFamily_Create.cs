@@ -43,6 +43,10 @@ namespace Welvidor.RevitCommonUtils
             }
             catch (InvalidOperationException)
             {
+                family.m_rfaCategory = (int)BuiltInCategory.INVALID;
+            }
+            if (family.m_rfaCategory == (int)BuiltInCategory.INVALID)
+            {
                 family.m_rfaCategory = (int)BuiltInCategory.OST_GenericModel;
             }
             family.setProductSize(width, length);

@@ -10,16 +10,21 @@ namespace Autodesk.Revit.DB
     {
         private List<FamilyParameter> instanceParameters = new List<FamilyParameter>();
 
-        /// <summary>The family document's parameters, loaded with it.</summary>
+        /// <summary>The family document's parameters, loaded with it; a type of the document gives its values.</summary>
         internal void TakeParameters(Document familyDocument)
         {
             var parameters = familyDocument.FamilyManager.GetParameters();
             instanceParameters = parameters.Where(p => p.IsInstance).ToList();
             foreach (FamilySymbol symbol in Symbols)
             {
-                foreach (var p in parameters.Where(p => !p.IsInstance && symbol.LookupParameter(p.Definition.Name) == null))
+                var type = familyDocument.FamilyManager.Types.Cast<FamilyType>().FirstOrDefault(t => t.Name == symbol.Name);
+                foreach (var p in parameters.Where(p => !p.IsInstance))
                 {
-                    symbol.AddParameter(p.Definition, p.StorageType, p.GUID);
+                    var parameter = symbol.LookupParameter(p.Definition.Name) ?? symbol.AddParameter(p.Definition, p.StorageType, p.GUID);
+                    if (type != null && type.HasValue(p))
+                    {
+                        parameter.Value = type.ValueOf(p);
+                    }
                 }
             }
         }

@@ -238,6 +238,8 @@ namespace Autodesk.Revit.DB
 
         public bool HasValue(FamilyParameter familyParameter) => values.ContainsKey(familyParameter);
 
+        internal object ValueOf(FamilyParameter familyParameter) => values[familyParameter];
+
         public string AsString(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v as string : null;
 
         public int? AsInteger(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) && v is int i ? i : (int?)null;

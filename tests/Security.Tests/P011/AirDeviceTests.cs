@@ -126,7 +126,7 @@ namespace Security.Tests.P011
             var h = new Host();
             CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName, "Metric Air Terminal.rft"), "template");
-            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            P012.ParameterTests.InstallSharedParameterFile();
             var variant = new AirDeviceVariant { ID = "AD7-125", Selected = "1", GeometryModelParams = "D=125;", AirFlow = 40, Offset = 2700, ProductCodes = new List<ProductCode> { new ProductCode { Area = "ALL", Value = "AD7 125" } } };
             var device = new AirDevice
             {

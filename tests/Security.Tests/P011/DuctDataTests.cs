@@ -105,7 +105,6 @@ namespace Security.Tests.P011
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "FamilyTemplates")).FullName, "Metric Duct Accessory.rft"), "template");
             if (dir != qpdDir) File.Copy(Path.Combine(qpdDir, "MagiQPD.ddq"), Path.Combine(dir, "MagiQPD.ddq"), true);
             File.Copy(Path.Combine(qpdDir, "Databases", "Catalogue.qpd"), Utils.GetApplicationTempPath("Silencers") + "/BS.qpd", true);
-            CPartFamilyData.register((CQpd.partClassId)205, 103);
             P012.ParameterTests.InstallSharedParameterFile();
             using (var t = new Transaction(h.Doc, "Device parameters"))
             {

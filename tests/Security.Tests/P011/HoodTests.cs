@@ -29,7 +29,7 @@ namespace Security.Tests.P011
             // The frame family and the air terminal template beside the add-in.
             string templates = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(HoodRevitService).Assembly.Location), "FamilyTemplates")).FullName;
             File.WriteAllText(Path.Combine(templates, "Metric Air Terminal.rft"), "template");
-            CPartFamilyData.register((CQpd.partClassId)202, 104);
+            P012.ParameterTests.InstallSharedParameterFile();
             var frame = new Document(h.App, "HoodFrame", true);
             using (var t = new Transaction(frame, "Size"))
             {

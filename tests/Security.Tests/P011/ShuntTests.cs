@@ -9,7 +9,6 @@ using BelviLix.Plugins.Application.Shunt;
 using BelviLix.Plugins.McRevClient;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.Shunt;
-using BelviLix.Plugins.QPD;
 using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.Shunt;
 using Welvidor.RevitCommonUtils;
@@ -31,8 +30,6 @@ namespace Security.Tests.P011
         public void ShuntIsInsertedReadBackUpdatedAndReplaced()
         {
             var h = new Host();
-            // The shunt's family: the product class's category and its template beside the add-in.
-            CPartFamilyData.register((CQpd.partClassId)330, 220);
             P012.ParameterTests.InstallSharedParameterFile();
             using (var t = new Transaction(h.Doc, "Shunt parameters"))
             {
@@ -64,13 +61,6 @@ namespace Security.Tests.P011
                 h.UiDoc.PlacementClicks.Enqueue(XYZ.BasisX);
                 Assert.True(service.InsertShunt(shunt));
                 var placed = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Single();
-                // The class id the shunt's product family carries (the family made here has no such parameter yet).
-                using (var t = new Transaction(h.Doc, "Class"))
-                {
-                    t.Start();
-                    ((FamilyInstance)placed).Symbol.AddParameter(new InternalDefinition("magiQpdClassId", BuiltInParameter.INVALID), StorageType.Integer, System.Guid.Empty).Set(QPDManager.MagiQpdSrvClassId("hShuntStationType"));
-                    t.Commit();
-                }
                 h.UiDoc.Selection.PickClicks.Enqueue(placed.Id);
                 ShuntUnit read = service.ShuntSelection("Select shunt");
                 Assert.Equal(placed.UniqueId, read.Handle);

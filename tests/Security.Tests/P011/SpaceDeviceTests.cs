@@ -116,7 +116,7 @@ namespace Security.Tests.P011
             var h = new Host();
             CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName, "Metric Air Terminal.rft"), "template");
-            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            P012.ParameterTests.InstallSharedParameterFile();
             var space = new Autodesk.Revit.DB.Mechanical.Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id };
             var old = Terminal(h, out _);
             var device = new AirDevice

@@ -31,7 +31,7 @@ namespace Security.Tests.P012
             QPDManager.DeleteTempDatabase(device.QpdTempFileName);
             var templates = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName;
             File.WriteAllText(Path.Combine(templates, "Metric Air Terminal.rft"), "template");
-            CPartFamilyData.register((CQpd.partClassId)201, 104);
+            ParameterTests.InstallSharedParameterFile();
             var project = new Document(new Application(), "Project");
             string status = "";
 
@@ -44,11 +44,18 @@ namespace Security.Tests.P012
             var stored = new CMagiProductData(symbol.Family);
             Assert.Equal("AD7", stored.productFamilyId);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(typeof(QPDManager).Assembly.Location), "Models", "qm_ts.qmd")), stored.qpdData.bytes);
-            // The model's connection point: a round duct connector of its D (100 mm) on top, facing up.
+            // The model's connection point: a round duct connector of the variant's D (125 mm) on top, facing up.
             var connector = (ConnectorElement)new FilteredElementCollector(project.EditFamily(symbol.Family)).OfClass(typeof(ConnectorElement)).Single();
             Assert.Equal(Domain.DomainHvac, connector.Domain);
-            Assert.Equal(50 / 304.8, connector.Radius, 9);
+            Assert.Equal(62.5 / 304.8, connector.Radius, 9);
             Assert.True(connector.Origin.IsAlmostEqualTo(new XYZ(0, 0, 300 / 304.8)) && connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
+            // The type carries the variant's D, the product's part class and its class in the product data.
+            Assert.Equal(125 / 304.8, symbol.LookupParameter("D").AsDouble(), 9);
+            Assert.Equal("201", symbol.LookupParameter("ClassificationClassIdentifier").AsString());
+            Assert.Equal(4477761, symbol.LookupParameter("magiQpdClassId").AsInteger());
+            // Inserted again, the product takes its family.
+            Assert.Same(symbol, new ProductToRevit("app", project.Application, new UIDocument(project), device.QpdMemoryStream, device).GetFamilySymbol(ref status));
+            Assert.Single(new FilteredElementCollector(project).OfClass(typeof(Family)));
         }
     }
 }

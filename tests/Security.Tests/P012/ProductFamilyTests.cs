@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
@@ -23,24 +24,27 @@ namespace Security.Tests.P012
             Assert.True(db.createRec(5461576, "VALVE-15") && db.setStr(1525, "qm15") && db.saveRec());
             Assert.True(db.createRec(4476241, "qm15") && db.setAttachment(new MemoryStream(new byte[] { 0x1A, 0xFF })) && db.saveRec());
             db.closeDatabase();
-            CPartFamilyData.register((CQpd.partClassId)210, 220);
+            ParameterTests.InstallSharedParameterFile();
             return folder;
         }
 
+        // A product of the shipped catalogue, with the model parameters the XML asks for.
         [Fact]
         public void PluginXmlGivesAFamilyOfTheProductInTheProject()
         {
             var folder = Folder();
+            File.WriteAllText(Path.Combine(folder, "Metric Air Terminal.rft"), "template");
             var project = new Document(new Application(), "Project");
-            var xml = "<Product><QPD><Filename>" + Path.Combine(folder, "Catalogue.qpd") + "</Filename></QPD><DDQ><Filename>"
+            var xml = "<Product><QPD><Filename>" + Path.Combine(Path.GetDirectoryName(Ddq), "Databases", "Catalogue.qpd") + "</Filename></QPD><DDQ><Filename>"
                 + Ddq + "</Filename></DDQ><TemplateFolder>" + folder
-                + "</TemplateFolder><QPDClass><Id>210</Id></QPDClass><ProductID>FAN-250</ProductID><RfaName>Roof fan</RfaName></Product>";
+                + "</TemplateFolder><QPDClass><Name>dSupplyType</Name></QPDClass><ProductID>TS1-125</ProductID><RfaName>Supply device</RfaName><QModelParams>D=160;</QModelParams></Product>";
 
             var symbol = new CPluginFamilyCreator(project.Application, project, new MemoryStream(Encoding.UTF8.GetBytes(xml))).CreateFamily();
 
-            Assert.Equal("Roof fan", symbol.Family.Name);
-            Assert.Equal((int)BuiltInCategory.OST_MechanicalEquipment, symbol.Family.FamilyCategory.Id.IntegerValue);
+            Assert.Equal("Supply device", symbol.Family.Name);
+            Assert.Equal((int)BuiltInCategory.OST_DuctTerminal, symbol.Family.FamilyCategory.Id.IntegerValue);
             Assert.True(symbol.IsActive);
+            Assert.Equal(80 / 304.8, ((ConnectorElement)new FilteredElementCollector(project.EditFamily(symbol.Family)).OfClass(typeof(ConnectorElement)).Single()).Radius, 9);
         }
 
         [Fact]
