@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
                 foreach (var p in parameters.Where(p => !p.IsInstance))
                 {
                     var parameter = symbol.LookupParameter(p.Definition.Name) ?? symbol.AddParameter(p.Definition, p.StorageType, p.GUID);
-                    if (type != null && type.HasValue(p))
+                    if (type?.ValueOf(p) != null)
                     {
                         parameter.Value = type.ValueOf(p);
                     }

@@ -227,6 +227,8 @@ namespace Autodesk.Revit.DB
 
         internal void SetValue(FamilyParameter parameter, object value) => values[parameter] = value;
 
+        internal object ValueOf(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v : null;
+
         internal void Rename(FamilyParameter from, FamilyParameter to)
         {
             if (values.TryGetValue(from, out var v))
@@ -237,8 +239,6 @@ namespace Autodesk.Revit.DB
         }
 
         public bool HasValue(FamilyParameter familyParameter) => values.ContainsKey(familyParameter);
-
-        internal object ValueOf(FamilyParameter familyParameter) => values[familyParameter];
 
         public string AsString(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v as string : null;
 
