@@ -211,6 +211,8 @@ namespace Autodesk.Revit.DB
 
         internal void SetValue(FamilyParameter parameter, object value) => values[parameter] = value;
 
+        internal object ValueOf(FamilyParameter familyParameter) => values.TryGetValue(familyParameter, out var v) ? v : null;
+
         internal void Rename(FamilyParameter from, FamilyParameter to)
         {
             if (values.TryGetValue(from, out var v))
