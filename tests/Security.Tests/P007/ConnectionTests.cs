@@ -78,7 +78,7 @@ namespace Security.Tests.P007
             }
         }
 
-        [WpfFact]
+        [Fact]
         public void DownloadedAhuProjectIsReadBackAndItsFileFetchedForTheServer()
         {
             var sent = new AhuProject();

@@ -13,8 +13,7 @@ namespace Security.Tests.P011
 {
     public class AhuTests
     {
-        // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
-        [P005Models.WpfFact]
+        [Fact]
         public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlugAndCalculatedWhenItsDuctsGiveAPressureDrop()
         {
             var h = new Host();
@@ -48,8 +47,7 @@ namespace Security.Tests.P011
             Assert.True(ahu.IsCalculated());
         }
 
-        // A unit reads its customer's data (CustomerData, which holds WPF colours) when made.
-        [P005Models.WpfFact]
+        [Fact]
         public void NewUnitTakesOverTheSystemsThenTheOldUnitAndComponentsAreRemoved()
         {
             var h = new Host();

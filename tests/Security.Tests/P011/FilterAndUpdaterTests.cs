@@ -47,8 +47,7 @@ namespace Security.Tests.P011
             Assert.False(pipes.AllowElement(Pipe(PipeSystemType.ReturnHydronic)));
         }
 
-        // AirDeviceFilter reads the customer's settings (CustomerData, which holds WPF colours).
-        [P005Models.WpfFact]
+        [Fact]
         public void AirDeviceFilterAcceptsDevicesCarryingTheCustomersData()
         {
             var h = new Host();

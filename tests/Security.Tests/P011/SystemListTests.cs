@@ -64,7 +64,7 @@ namespace Security.Tests.P011
             }
         }
 
-        [P005Models.WpfFact]
+        [Fact]
         public void ShuntHeatingAndCoolingListsFill()
         {
             var h = Project(out _, out var supplyWater, out var returnWater);
