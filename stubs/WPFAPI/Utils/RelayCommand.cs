@@ -1,3 +1,4 @@
+// Stand-in for the maker's WPF helper library Welvidor.WPFAPI: a command that calls its delegates.
 using System;
 using System.Windows.Input;
 

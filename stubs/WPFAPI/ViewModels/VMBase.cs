@@ -1,3 +1,4 @@
+// Stand-in for the maker's WPF helper library Welvidor.WPFAPI: the view models' base.
 using System.ComponentModel;
 
 namespace Welvidor.WPFAPI.ViewModels
