@@ -6,7 +6,6 @@ using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.UI.Selection;
 using BelviLix.Plugins.Common;
 using static BelviLix.Plugins.Models.CustomerData;
-using static BelviLix.Plugins.Models.CustomerData;
 using BelviLix.Plugins.Models.Spaces;
 using BelviLix.Plugins.Revit.Filters;
 using BelviLix.Plugins.Revit.Selections;

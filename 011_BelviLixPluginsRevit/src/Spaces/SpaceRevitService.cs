@@ -417,8 +417,8 @@ namespace BelviLix.Plugins.Revit.Spaces
 
         private bool HandleMcDatabaseProduct(FamilyInstance familyInstance, Space space, ref List<AirDevice> airDevices)
         {
-            // Working points are not read because this runs for every unrecognised family found
-            // during selection.
+            // Errors are suppressed because this runs for every unrecognised family found during
+            // selection.
             AirDevice device = ventilationService.HandleMcDatabaseProduct(familyInstance, readWorkingPoints: false);
             if (device != null)
             {

@@ -66,6 +66,9 @@ namespace Welvidor.RevitCommonUtils
       return true;
     }
 
+    /// <summary>
+    /// Always returns true, so callers cannot tell from this method whether any field was filled.
+    /// </summary>
     public virtual bool isValid()
     {
       bool flag = true;
