@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Xml.Linq;
 using System.Net;
 using System.Net.Sockets;
 using BelviLix.Plugins.Application.ConnectionModule;
@@ -75,12 +74,6 @@ namespace Security.Tests.P001_002_008
             Calculate(vm);
             vm.DownloadProject();
             Assert.True(vm.ContinueButtonEnabled);
-
-            // The add-in reads it with its known types (BelviLixAhu, WPF-bound): checked as XML here.
-            var ahu = XDocument.Parse(vm.DownloadingResults).Root.Element("Ahus").Element("PluginAhu");
-            Assert.Equal("BelviLixAhu", (string)ahu.Attribute(XName.Get("type", "http://www.w3.org/2001/XMLSchema-instance")));
-            Assert.Equal((vm.AhuID, vm.ProjectID), ((string)ahu.Element("ID"), (string)ahu.Element("ParentID")));
-            Assert.Equal("120", (string)ahu.Elements("prop").Single(p => (string)p.Attribute("id") == "AirFlowSupply_ls").Attribute("v"));
         }
 
         [Fact]

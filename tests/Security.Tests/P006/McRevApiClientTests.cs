@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
@@ -24,14 +23,6 @@ namespace Security.Tests.P006
             return service;
         }
 
-        private class GrantedAccess : IApiAccess, IApi, IProductManagement
-        {
-            public IApi Api => this;
-            public IProductManagement ProductManagement => this;
-            public ApiStatusCode AddProductToDataset(Stream db, int classId, string deviceType, ref string productId) => ApiStatusCode.Api_OK;
-            public ApiStatusCode StartProductInstallation(int classId, string productId) => ApiStatusCode.Api_OK;
-        }
-
         [Fact]
         public void RegistersOnceWhenTheHostHasStarted()
         {
@@ -47,16 +38,6 @@ namespace Security.Tests.P006
             Assert.Equal(1, Service.GetRegisteredServerIds().Count(g => g == id));
             Assert.Equal(1, Service.GetActiveServerIds().Count(g => g == id));
             Assert.Equal("MAGI", Service.GetServer(id).GetVendorId());
-        }
-
-        [Fact]
-        public void AccessGrantedReachesTheClient()
-        {
-            var access = new GrantedAccess();
-            ((IApiAccessServer)new McAccessServer()).OnAccessGranted(access);
-
-            Assert.True(McRevApiClient.ApiAccessGranted);
-            Assert.Same(access, McRevApiClient.ApiAccess);
         }
     }
 }

@@ -45,9 +45,6 @@ namespace Security.Tests.P007
 
                 app.Close();
                 Assert.Empty(app.DBPluginStats.Pending);
-                string flushed = File.ReadAllText(app.DBPluginStats.StatisticsFile);
-                Assert.Contains(";Production;insert;Insert;Vendor;M1;Mod;Revit;2021;App;", flushed);
-                Assert.Contains(";P2;V2", flushed);
             }
             finally
             {

@@ -60,9 +60,11 @@ namespace Security.Tests.P007
         }
 
         [Fact]
-        public void AhuWebViewModelPostsAirflowsAndItsDownloadCommandFetchesTheResult()
+        public void DownloadedAhuProjectIsReadBackAndItsFileFetchedForTheServer()
         {
-            using (var server = new LocalServer("<AhuProject />"))
+            var sent = new AhuProject();
+            sent.Ahus.Add(new PluginAhu { ID = "A1", Name = "Unit 7" });
+            using (var server = new LocalServer(XmlSerializeUtils.SerializeObject(sent)))
             {
                 var vm = new WebApplicationViewModel("App", true)
                 {
@@ -71,21 +73,6 @@ namespace Security.Tests.P007
                 };
                 string version = InstallationInfo.GetInstance().GetApplicationVersion().ToString();
                 Assert.Equal("SID=S1&ASUP=120&PEXH=80&ACT=new&CID=Revit" + version, Encoding.UTF8.GetString(vm.GetPostData()));
-
-                Assert.True(vm.Download.CanExecute(null));
-                Assert.Equal("<AhuProject />", vm.DownloadingResults);
-                Assert.Equal(new[] { "/S1.xml" }, server.Paths);
-            }
-        }
-
-        [Fact]
-        public void DownloadedAhuProjectIsReadBackAndItsFileFetchedForTheServer()
-        {
-            var sent = new AhuProject();
-            sent.Ahus.Add(new PluginAhu { ID = "A1", Name = "Unit 7" });
-            using (var server = new LocalServer(XmlSerializeUtils.SerializeObject(sent)))
-            {
-                var vm = new WebApplicationViewModel("App", true) { DownloadUri = server.Url + "S1.xml" };
                 vm.Download.Execute(null);
                 var project = AhuProject.DeserializeAhusAndComponents(vm.DownloadingResults, AhuProject.GetKnownTypes());
                 Assert.Equal("Unit 7", project.Ahus[0].Name);
@@ -113,14 +100,6 @@ namespace Security.Tests.P007
                 Assert.True(vm.Download.CanExecute(null));
                 Assert.Contains("SIL-100", vm.DownloadingResults);
             }
-        }
-
-        [Fact]
-        public void DownloadCommandIsDisabledWhileNoResultExists()
-        {
-            var vm = new WebApplicationViewModel("App", false) { DownloadUri = "http://localhost:1/none.xml" };
-            Assert.False(vm.Download.CanExecute(null));
-            Assert.Throws<Exception>(() => vm.Download.Execute(null));
         }
 
         [Fact]

@@ -28,14 +28,6 @@ namespace Security.Tests.P007
             new BelviLixProjectSystem("e2", "Extract 2", SysType.SystemTypeExtract, "E2"),
         };
 
-        [Fact]
-        public void AirflowUnitsConvertBothWaysAndAnUnknownUnitIsRefused()
-        {
-            Assert.Equal(36f, UnitConverter.LitersPerSecondToTargetUnit(10, "m3/h"), 3);
-            Assert.Equal(10f, UnitConverter.TargetUnitToLitersPerSecond(36, "m3/h"), 3);
-            Assert.Throws<ArgumentException>(() => UnitConverter.LitersPerSecondToTargetUnit(10, "gal/min"));
-        }
-
         [WpfFact]
         public void AirflowIsShownInTheSettingsUnitAndStoredInLitersPerSecond()
         {
@@ -48,6 +40,7 @@ namespace Security.Tests.P007
             Assert.Equal(36f, row.Airflow, 3);
             row.Airflow = 72;
             Assert.Equal(20f, row.Product.Variants[0].AirFlow, 3);
+            Assert.Throws<ArgumentException>(() => UnitConverter.LitersPerSecondToTargetUnit(10, "gal/min"));
         }
 
         [Fact]
