@@ -1,7 +1,11 @@
 // Stand-in for the Dalvivia AHU configurator server: starts ConfiguratorServer on this machine and,
 // with --register, points the plug-in's settings (HKLM SOFTWARE\Dalvivia\BelviLix plugin, values
-// ConfiguratorUrl and ApiUrl) at it, as the plug-in's installer does for the real server.
+// ConfiguratorUrl and ApiUrl) at it and registers the plug-in's shared parameter file (012's
+// BelviLixSharedParameters.txt, copied beside this program) where 012 reads its path (HKCU
+// Software\Welvidor Oy\BelviLix-RS\2022_r2019, value SharedParameterFile), as the plug-in's
+// installer does.
 using System;
+using System.IO;
 using Microsoft.Win32;
 
 namespace DalviviaConfigurator
@@ -34,6 +38,13 @@ namespace DalviviaConfigurator
                 key.SetValue("ConfiguratorUrl", server.WebApplicationUrl);
                 key.SetValue("ApiUrl", server.ApiUrl);
             }
+            RegisterSharedParameterFile();
+        }
+
+        public static void RegisterSharedParameterFile()
+        {
+            Registry.SetValue(@"HKEY_CURRENT_USER\Software\Welvidor Oy\BelviLix-RS\2022_r2019", "SharedParameterFile",
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviLixSharedParameters.txt"));
         }
     }
 }

@@ -1,7 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Resources;
-using System.Xml.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Welvidor.RevitAPI.Unit.ForgeEmulate;
@@ -13,27 +10,10 @@ namespace Security.Tests.P012
     [Collection("P012")]
     public class ParameterTests
     {
-        // The installed shared parameter file: every definition of the plug-in's resource, by its GUID.
-        private static bool installed;
-
+        // The plug-in's shared parameter file that 012 ships, registered as the start registers it.
         internal static void InstallSharedParameterFile()
         {
-            lock (typeof(ParameterTests))
-            {
-                if (!installed) Install();
-                installed = true;
-            }
-        }
-
-        private static void Install()
-        {
-            var xml = new ResourceManager("RevitCommonUtils.COnDemandTemplateResource", typeof(CParamDefs).Assembly).GetString("ParameterDefinitions");
-            var lines = new[] { "*GROUP\tID\tNAME", "GROUP\t1\tBelviLix", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE" }
-                .Concat(XDocument.Parse(xml).Descendants("SharedParameter").Select(p =>
-                    "PARAM\t" + p.Element("Guid").Value + "\t" + p.Element("Name").Value + "\t" + p.Element("DataType").Value + "\t\t1\t1"));
-            var path = Path.Combine(Path.GetTempPath(), "BelviLixShared.txt");
-            File.WriteAllLines(path, lines);
-            Microsoft.Win32.Registry.SetValue(MagiRevitVersionInformation.getBelvilixRegistryKeyName() + MagiRevitVersionInformation.getAppRegKey(), "SharedParameterFile", path);
+            DalviviaConfigurator.Program.RegisterSharedParameterFile();
         }
 
         [Fact]
