@@ -1,7 +1,14 @@
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
+using BelviLix.Plugins;
+using BelviLix.Plugins.Models.AHU;
+using BelviLix.Plugins.Revit;
+using BelviLix.Plugins.Revit.AHU;
+using BelviLix.Plugins.Revit.UI.ViewModels;
 using DalviTor.RevitApplication;
 using Microsoft.Win32;
 using Xunit;
@@ -41,21 +48,51 @@ namespace Security.Tests.P001_002_008
             }
         }
 
+        // CommandInsertAhu's steps around its windows: the ducts picked, the configurator's session
+        // with their airflows (the stand-in designs the unit), the designed unit installed in the
+        // systems chosen in the install dialog.
         [P005Models.WpfFact]
-        public void InsertStartsANewUnitWithTheAirflowsOfThePickedDucts()
+        public void InsertStartsANewUnitWithTheAirflowsOfThePickedDuctsAndPlacesTheConfiguratorsUnitInTheirSystems()
         {
             var h = new P011.Host();
-            h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(h.Air(DuctSystemType.SupplyAir, "SA"), 500, 315).Id);
-            h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(h.Air(DuctSystemType.ReturnAir, "EA"), 450, 315).Id);
+            var systems = new[] { h.Air(DuctSystemType.SupplyAir, "SA"), h.Air(DuctSystemType.ReturnAir, "EA") };
+            foreach (var system in systems)
+                system.TypeId = new MechanicalSystemType(h.Doc) { SystemClassification = system.SystemType == DuctSystemType.SupplyAir ? MEPSystemClassification.SupplyAir : MEPSystemClassification.ReturnAir }.Id;
+            h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[0], 500, 315).Id);
+            h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[1], 450, 315).Id);
             var app = new CustomerAhuPluginApplication();
             app.InitCommand(h.Command);
             var validateSystems = true;
 
-            var unit = app.CommandInsertAhu(ref validateSystems, app.CustomerData).Ahus.Single();
+            var sent = app.CommandInsertAhu(ref validateSystems, app.CustomerData).Ahus.Single();
 
             Assert.False(validateSystems);
-            Assert.Equal(500, unit.Properties.GetPropertyValue<double>("AirFlowSupply_ls"), 6);
-            Assert.Equal(450, unit.Properties.GetPropertyValue<double>("AirFlowExtract_ls"), 6);
+            Assert.Equal(500, sent.Properties.GetPropertyValue<double>("AirFlowSupply_ls"), 6);
+            Assert.Equal(450, sent.Properties.GetPropertyValue<double>("AirFlowExtract_ls"), 6);
+
+            BelviLixAhu unit;
+            using (var server = ConfiguratorSessionTests.Start())
+                unit = (BelviLixAhu)CommandTests.Configured(server, app.CustomerData, sent.Properties.GetPropertyValue<string>("AirFlowSupply_ls"), sent.Properties.GetPropertyValue<string>("AirFlowExtract_ls")).Ahus.Single();
+            // The install dialog's system choices: it offers the systems that serve terminals, after
+            // "Can be defined later"; each connection takes the last one offered for its type.
+            foreach (var system in systems)
+            {
+                var terminal = h.Instance(h.Symbol(BuiltInCategory.OST_DuctTerminal), XYZ.Zero);
+                h.Add(terminal.MEPModel.ConnectorManager, terminal, Domain.DomainHvac, XYZ.Zero, system, system.SystemType);
+            }
+            var dialog = new RevitInstallViewModel(app.CustomerData, BelviLixMgr.GetBelviLixSystems(h.UiDoc, null), new AhuProject { Ahus = { unit } }, InstallViewMode.InstallAhu, false);
+            foreach (var selection in dialog.SystemSelections)
+                selection.SelectedSystem = selection.Systems.Last();
+            unit.AddRevitCommandData(h.UiDoc, h.App);
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(InstallationInfo.GetInstance().GetInstallationDirectory(), "FamilyTemplates")).FullName, "Metric Mechanical Equipment.rft"), "template");
+            // Placing a new unit needs the user's clicks (Windows messages); a unit put in place of another does not.
+            new BelviLixAhu { Instance = h.Instance(h.Symbol(BuiltInCategory.OST_MechanicalEquipment), XYZ.Zero) }.Replace(unit);
+            Assert.True(unit.Install());
+
+            var connectors = unit.Instance.MEPModel.ConnectorManager.Connectors.Cast<Connector>().ToList();
+            Assert.Equal(4, connectors.Count);
+            Assert.Same(systems[0], connectors.Single(c => c.DuctSystemType == DuctSystemType.SupplyAir && c.Direction == FlowDirectionType.Out).MEPSystem);
+            Assert.Same(systems[1], connectors.Single(c => c.DuctSystemType == DuctSystemType.ReturnAir).MEPSystem);
         }
     }
 }

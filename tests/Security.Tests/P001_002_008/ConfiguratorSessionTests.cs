@@ -50,12 +50,12 @@ namespace Security.Tests.P001_002_008
         }
 
         // What the configurator page's Calculate button posts.
-        private void Calculate(DalviviaWebApplicationViewModel vm)
+        internal static void Calculate(ConfiguratorServer server, string projectId, string ahuId)
         {
             using (var client = new WebClient())
             {
                 client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                client.UploadString(server.WebApplicationUrl + "calculate", "projectId=" + vm.ProjectID + "&ahuId=" + vm.AhuID);
+                client.UploadString(server.WebApplicationUrl + "calculate", "projectId=" + projectId + "&ahuId=" + ahuId);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Security.Tests.P001_002_008
             Assert.False(vm.ContinueButtonEnabled);
             Assert.Throws<BelviLix.Plugins.ApplicationException>(() => vm.DownloadProject());
 
-            Calculate(vm);
+            Calculate(server, vm.ProjectID, vm.AhuID);
             vm.DownloadProject();
             Assert.True(vm.ContinueButtonEnabled);
 
