@@ -62,6 +62,7 @@ namespace Security.Tests.P001_002_008
             h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[1], 450, 315).Id);
             var app = new CustomerAhuPluginApplication();
             app.InitCommand(h.Command);
+            P012.ParameterTests.InstallSharedParameterFile();
             var validateSystems = true;
 
             var sent = app.CommandInsertAhu(ref validateSystems, app.CustomerData).Ahus.Single();

@@ -32,6 +32,7 @@ namespace Security.Tests.P001_002_008
         {
             app.InitCommand(h.Command);
             app.InitializeStatsDB();
+            P012.ParameterTests.InstallSharedParameterFile();
             templates = Directory.CreateDirectory(Path.Combine(InstallationInfo.GetInstance().GetInstallationDirectory(), "FamilyTemplates")).FullName;
             File.WriteAllText(Path.Combine(templates, "Metric Mechanical Equipment.rft"), "template");
         }
