@@ -640,10 +640,10 @@ namespace Welvidor.RevitCommonUtils.Plugins
             set { }
         }
 
-        [XmlIgnore]
+        [XmlElement("Dimension1")]
         public double dimension1 { get; set; }
 
-        [XmlIgnore]
+        [XmlElement("Dimension2")]
         public double dimension2 { get; set; }
 
         [XmlElement("SystemID")]

@@ -108,7 +108,11 @@ namespace Welvidor.RevitCommonUtils
             using (Transaction t = new Transaction(m_project, "AHU data"))
             {
                 t.Start();
-                family.Name = familyName;
+                // A family's name is unique: the same unit again, or rebuilt while its family stays, takes the next free one.
+                string name = familyName;
+                for (int i = 2; new FilteredElementCollector(m_project).OfClass(typeof(Family)).Any(f => f.Name == name); i++)
+                    name = familyName + " (" + i + ")";
+                family.Name = name;
                 setProperty(family, k_xmlDataKey, xmlData);
                 t.Commit();
             }
@@ -116,31 +120,43 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// A connector at the connection's position (mm, in the unit's coordinates), facing along its
-        /// direction. A duct connector's air system follows the connection code: outdoor (211) and
+        /// A connector at the connection's position (mm, in the unit's coordinates), on the casing's
+        /// face there that points along its direction, of its size: a diameter, or width and height.
+        /// A duct connector's air system follows the connection code: outdoor (211) and
         /// supply (221) air are supply air, exhaust (231) exhaust air, extract (241) return air; air
         /// flows out at supply and exhaust. A pipe connector carries supply water at an inlet and
         /// return water at an outlet.
         /// </summary>
         private static void createConnector(Document familyDoc, CAhuConnection connection)
         {
-            Transform frame = Transform.Identity;
-            frame.Origin = connection.position.pointXYZ / 304.8;
-            if (connection.direction != null && !connection.direction.pointXYZ.IsZeroLength())
-            {
-                frame.BasisZ = connection.direction.pointXYZ.Normalize();
-                frame.BasisX = (Math.Abs(frame.BasisZ.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).CrossProduct(frame.BasisZ).Normalize();
-                frame.BasisY = frame.BasisZ.CrossProduct(frame.BasisX);
-            }
+            XYZ origin = connection.position.pointXYZ / 304.8;
+            Reference face = CQmdToRfaUtils.connectorFace(familyDoc, origin, connection.direction.pointXYZ.Normalize());
+            ConnectorElement connector;
+            FlowDirectionType flow;
             if (connection.connectionType == "pipe")
             {
                 bool inlet = connection.systemType != null && connection.systemType.EndsWith("inlet");
-                ConnectorElement.CreatePipeConnector(familyDoc, inlet ? PipeSystemType.SupplyHydronic : PipeSystemType.ReturnHydronic, frame).Direction = inlet ? FlowDirectionType.In : FlowDirectionType.Out;
-                return;
+                connector = ConnectorElement.CreatePipeConnector(familyDoc, inlet ? PipeSystemType.SupplyHydronic : PipeSystemType.ReturnHydronic, face);
+                flow = inlet ? FlowDirectionType.In : FlowDirectionType.Out;
             }
-            string code = connection.connectionId;
-            DuctSystemType ductType = code == "211" || code == "221" ? DuctSystemType.SupplyAir : code == "231" ? DuctSystemType.ExhaustAir : code == "241" ? DuctSystemType.ReturnAir : DuctSystemType.OtherAir;
-            ConnectorElement.CreateDuctConnector(familyDoc, ductType, ConnectorProfileType.Round, frame).Direction = code == "221" || code == "231" ? FlowDirectionType.Out : FlowDirectionType.In;
+            else
+            {
+                string code = connection.connectionId;
+                DuctSystemType ductType = code == "211" || code == "221" ? DuctSystemType.SupplyAir : code == "231" ? DuctSystemType.ExhaustAir : code == "241" ? DuctSystemType.ReturnAir : DuctSystemType.OtherAir;
+                connector = ConnectorElement.CreateDuctConnector(familyDoc, ductType, connection.isCircular() ? ConnectorProfileType.Round : ConnectorProfileType.Rectangular, face);
+                flow = code == "221" || code == "231" ? FlowDirectionType.Out : FlowDirectionType.In;
+            }
+            CQmdToRfaUtils.moveConnector(connector, origin);
+            connector.get_Parameter(connector.Domain == Domain.DomainPiping ? BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM : BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).Set((int)flow);
+            if (connection.isCircular())
+            {
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(connection.dimension1 / 2 / 304.8);
+            }
+            else
+            {
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(connection.dimension1 / 304.8);
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(connection.dimension2 / 304.8);
+            }
         }
 
         /// <summary>

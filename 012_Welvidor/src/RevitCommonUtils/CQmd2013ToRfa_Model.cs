@@ -159,9 +159,11 @@ namespace Welvidor.RevitCommonUtils
             {
                 using (Transaction transaction = new Transaction(familyDoc, "Subcategory " + name))
                 {
-                    transaction.Start();
+                    // Inside the caller's open transaction (a solid's) no second one can start.
+                    bool started = !familyDoc.IsModifiable && transaction.Start() == TransactionStatus.Started;
                     subCategory = familyDoc.Settings.Categories.NewSubcategory(familyCategory, name);
-                    transaction.Commit();
+                    if (started)
+                        transaction.Commit();
                 }
             }
             return subCategory;

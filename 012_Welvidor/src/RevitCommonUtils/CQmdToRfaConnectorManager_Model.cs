@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
@@ -82,25 +83,59 @@ namespace Welvidor.RevitCommonUtils
                     {
                         continue;
                     }
-                    Transform frame = Transform.CreateTranslation(holder.pos);
-                    frame.BasisZ = new XYZ(cp->dx, cp->dy, cp->dz).Normalize();
+                    XYZ direction = new XYZ(cp->dx, cp->dy, cp->dz).Normalize();
+                    Reference face = CQmdToRfaUtils.connectorFace(familyDoc, holder.pos, direction) ?? collarFace(familyDoc, holder.pos, direction, cp);
                     ConnectorElement connector;
                     if (cp->domain == CQmrConnectionPoint.domainId.pipe)
                     {
-                        connector = ConnectorElement.CreatePipeConnector(familyDoc, PipeSystemType.UndefinedSystemType, frame);
-                        connector.Radius = cp->diameter / 2 / 304.8;
+                        connector = CQmdToRfaUtils.moveConnector(ConnectorElement.CreatePipeConnector(familyDoc, PipeSystemType.UndefinedSystemType, face), holder.pos);
+                        connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(cp->diameter / 2 / 304.8);
                     }
                     else
                     {
-                        connector = ConnectorElement.CreateDuctConnector(familyDoc, DuctSystemType.UndefinedSystemType,
-                            cp->round ? ConnectorProfileType.Round : ConnectorProfileType.Rectangular, frame);
-                        connector.Radius = cp->diameter / 2 / 304.8;
-                        connector.Width = cp->width / 304.8;
-                        connector.Height = cp->height / 304.8;
+                        connector = CQmdToRfaUtils.moveConnector(ConnectorElement.CreateDuctConnector(familyDoc, DuctSystemType.UndefinedSystemType,
+                            cp->round ? ConnectorProfileType.Round : ConnectorProfileType.Rectangular, face), holder.pos);
+                        if (cp->round)
+                            connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(cp->diameter / 2 / 304.8);
+                        else
+                        {
+                            connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(cp->width / 304.8);
+                            connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(cp->height / 304.8);
+                        }
                     }
                     holder.rfaElementId = connector.Id;
                 }
             }
+        }
+
+        /// <summary>
+        /// Where the model has no solid at the connection point, a collar of the point's profile,
+        /// ending there, gives its connector the face the host places connectors on.
+        /// </summary>
+        private static unsafe Reference collarFace(Document familyDoc, XYZ origin, XYZ direction, CQmrConnectionPoint* cp)
+        {
+            bool round = cp->round || cp->domain == CQmrConnectionPoint.domainId.pipe;
+            double width = (round ? cp->diameter : cp->width) / 304.8, height = (round ? cp->diameter : cp->height) / 304.8;
+            Plane plane = Plane.CreateByNormalAndOrigin(direction, origin - direction * (height / 2));
+            CurveArray loop = new CurveArray();
+            if (round)
+            {
+                loop.Append(Arc.Create(plane, width / 2, 0, Math.PI));
+                loop.Append(Arc.Create(plane, width / 2, Math.PI, 2 * Math.PI));
+            }
+            else
+            {
+                XYZ[] corners = { plane.XVec * -width / 2 + plane.YVec * -height / 2, plane.XVec * width / 2 + plane.YVec * -height / 2,
+                    plane.XVec * width / 2 + plane.YVec * height / 2, plane.XVec * -width / 2 + plane.YVec * height / 2 };
+                for (int i = 0; i < 4; i++)
+                {
+                    loop.Append(Line.CreateBound(plane.Origin + corners[i], plane.Origin + corners[(i + 1) % 4]));
+                }
+            }
+            CurveArrArray profile = new CurveArrArray();
+            profile.Append(loop);
+            familyDoc.FamilyCreate.NewExtrusion(true, profile, SketchPlane.Create(familyDoc, plane), height / 2);
+            return CQmdToRfaUtils.connectorFace(familyDoc, origin, direction);
         }
 
         /// <summary>

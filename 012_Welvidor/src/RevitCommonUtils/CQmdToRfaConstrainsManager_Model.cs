@@ -183,5 +183,32 @@ namespace Welvidor.RevitCommonUtils
             }
             return null;
         }
+
+        /// <summary>
+        /// The planar face of the family's forms that the connection point lies in, facing along
+        /// its direction: the host places connectors on faces only. Null when there is none.
+        /// </summary>
+        public static Reference connectorFace(Document familyDoc, XYZ origin, XYZ direction)
+        {
+            familyDoc.Regenerate();
+            foreach (Element form in new FilteredElementCollector(familyDoc).OfClass(typeof(GenericForm)))
+            {
+                PlanarFace face = planarFaceFromSolid(form, origin, direction);
+                if (face != null)
+                {
+                    return face.Reference;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The connector, made at its face's centre, moved along the face to the point.
+        /// </summary>
+        public static ConnectorElement moveConnector(ConnectorElement connector, XYZ origin)
+        {
+            ElementTransformUtils.MoveElement(connector.Document, connector.Id, origin - connector.Origin);
+            return connector;
+        }
     }
 }

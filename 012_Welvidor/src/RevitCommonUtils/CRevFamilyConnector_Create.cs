@@ -6,25 +6,24 @@ namespace Welvidor.RevitCommonUtils
     public partial class CRevFamilyConnector
     {
         /// <summary>
-        /// A connector fixed in the family at the origin, pointing in the direction; duct and pipe
-        /// connectors by discipline and system type.
+        /// A connector fixed in the family at the origin, on the face there that points in the
+        /// direction; duct and pipe connectors by discipline and system type.
         /// </summary>
         private bool createStaticConnector()
         {
-            Transform frame = Transform.CreateTranslation(m_origin);
-            frame.BasisZ = m_direction.Normalize();
             if (m_mepDiscipline != CMepDiscipline.MECHANICAL)
             {
                 return false;
             }
+            Reference face = CQmdToRfaUtils.connectorFace(m_familyDocument, m_origin, m_direction.Normalize());
             if (m_pipeSize > 0)
             {
-                m_connectorElement = ConnectorElement.CreatePipeConnector(m_familyDocument, m_pSystemType, frame);
-                m_connectorElement.Radius = m_pipeSize / 2;
+                m_connectorElement = CQmdToRfaUtils.moveConnector(ConnectorElement.CreatePipeConnector(m_familyDocument, m_pSystemType, face), m_origin);
+                m_connectorElement.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(m_pipeSize / 2);
             }
             else
             {
-                m_connectorElement = ConnectorElement.CreateDuctConnector(m_familyDocument, m_dSystemType, ConnectorProfileType.Round, frame);
+                m_connectorElement = CQmdToRfaUtils.moveConnector(ConnectorElement.CreateDuctConnector(m_familyDocument, m_dSystemType, ConnectorProfileType.Round, face), m_origin);
             }
             rectConnectorRotation();
             return m_connectorElement != null;
@@ -50,8 +49,6 @@ namespace Welvidor.RevitCommonUtils
         {
             Line axis = Line.CreateUnbound(m_connectorElement.CoordinateSystem.Origin, m_connectorElement.CoordinateSystem.BasisZ);
             ElementTransformUtils.RotateElement(m_familyDocument, m_connectorElement.Id, axis, m_rotation);
-            Transform turn = Transform.CreateRotationAtPoint(axis.Direction, m_rotation, axis.Origin);
-            m_connectorElement.CoordinateSystem = turn.Multiply(m_connectorElement.CoordinateSystem);
         }
     }
 

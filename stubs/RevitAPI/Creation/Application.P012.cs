@@ -13,6 +13,6 @@ namespace Autodesk.Revit.Creation
 
         public Options NewGeometryOptions() => new Options();
 
-        public SweepProfile NewCurveLoopsProfile(CurveArrArray profile) => new SweepProfile(profile);
+        public CurveLoopsProfile NewCurveLoopsProfile(CurveArrArray profile) => new CurveLoopsProfile(profile);
     }
 }

@@ -49,7 +49,9 @@ namespace Autodesk.Revit.Creation
             CheckModifiable();
             var pathProfile = new CurveArrArray();
             pathProfile.Append(path);
-            return new Sweep(Owner, new Sketch(Owner, pathProfile, pathPlane), profile) { IsSolid = isSolid };
+            var loops = (profile as CurveLoopsProfile)?.Profile;
+            var profileSketch = loops == null ? null : new Sketch(Owner, loops, SketchPlane.Create(Owner, CurveLoop.Create(loops.get_Item(0).Cast<Curve>().ToList()).GetPlane()));
+            return new Sweep(Owner, new Sketch(Owner, pathProfile, pathPlane), profileSketch) { IsSolid = isSolid };
         }
 
         public ModelCurveArray NewModelCurveArray(CurveArray geometryCurveArray, SketchPlane sketchPlane)

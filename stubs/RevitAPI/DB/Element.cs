@@ -32,11 +32,18 @@ namespace Autodesk.Revit.DB
             get => name;
             set
             {
+                if (value != name && NameInUse(value))
+                {
+                    throw new Exceptions.ArgumentException("The name \"" + value + "\" is already in use.");
+                }
                 var old = name;
                 name = value;
                 Document?.RecordUndo(() => name = old);
             }
         }
+
+        /// <summary>Stand-in: whether another element that the name must differ from has it (families, a family's types).</summary>
+        internal virtual bool NameInUse(string value) => false;
 
         public Category Category { get; set; }
 
@@ -86,7 +93,10 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the geometry the element shows, set by whoever creates it.</summary>
         public GeometryElement Geometry { get; set; }
 
-        public GeometryElement get_Geometry(Options options) => Geometry;
+        public GeometryElement get_Geometry(Options options) => Geometry ?? FormGeometry();
+
+        /// <summary>Stand-in: the geometry an element computes from its own data (forms), else null.</summary>
+        internal virtual GeometryElement FormGeometry() => null;
 
         /// <summary>Stand-in: the element's extent in model coordinates, when it has one.</summary>
         public BoundingBoxXYZ BoundingBox { get; set; }

@@ -1,7 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) family modelling elements used by 012: reference planes,
 // sketches and the solid forms made from them (extrusion, blend, sweep, revolution), combinations
-// and arrays, model lines and texts, connector elements, materials. The forms keep their sketches
-// and sizes; the stand-in builds no solid geometry from them.
+// and arrays, model lines and texts, connector elements on faces, materials. The forms keep their
+// sketches and sizes; an extrusion computes its solid (with face references), the others build none.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,11 +78,15 @@ namespace Autodesk.Revit.DB
         public SketchPlane SketchPlane { get; }
     }
 
-    public partial class SweepProfile
+    public abstract partial class SweepProfile
     {
-        public SweepProfile(CurveArrArray profile) { Curves = profile; }
+    }
 
-        public CurveArrArray Curves { get; }
+    public partial class CurveLoopsProfile : SweepProfile
+    {
+        internal CurveLoopsProfile(CurveArrArray profile) { Profile = profile; }
+
+        public CurveArrArray Profile { get; set; }
     }
 
     public abstract partial class CombinableElement : Element
@@ -137,6 +141,19 @@ namespace Autodesk.Revit.DB
         public double StartOffset { get; set; }
 
         public double EndOffset { get; set; }
+
+        /// <summary>The solid of the sketch's loops between the offsets; its faces have references.</summary>
+        internal override GeometryElement FormGeometry()
+        {
+            var normal = Sketch.SketchPlane.GetPlane().Normal;
+            var loops = Sketch.Profile.Cast<CurveArray>().Select(a => CurveLoop.Create(a.Cast<Curve>().ToList())).ToList();
+            var solid = SolidUtils.CreateTransformed(GeometryCreationUtilities.CreateExtrusionGeometry(loops, normal, EndOffset - StartOffset), Transform.CreateTranslation(normal * StartOffset));
+            foreach (PlanarFace face in solid.Faces)
+            {
+                face.Reference = new Reference(this) { Face = face };
+            }
+            return new GeometryElement(new[] { solid });
+        }
     }
 
     public partial class Blend : GenericForm
@@ -164,15 +181,16 @@ namespace Autodesk.Revit.DB
 
     public partial class Sweep : GenericForm
     {
-        public Sweep(Document document, Sketch pathSketch, SweepProfile profile) : base(document)
+        public Sweep(Document document, Sketch pathSketch, Sketch profileSketch) : base(document)
         {
             PathSketch = pathSketch;
-            ProfileSketch = profile;
+            ProfileSketch = profileSketch;
         }
 
         public Sketch PathSketch { get; }
 
-        public SweepProfile ProfileSketch { get; }
+        /// <summary>The sketch of a profile drawn from curves; null for a profile family's.</summary>
+        public Sketch ProfileSketch { get; }
     }
 
     public partial class Revolution : GenericForm
@@ -303,41 +321,70 @@ namespace Autodesk.Revit.DB
 
     public enum ConnectorProfileShape { Round, Rectangular, Oval }
 
-    /// <summary>A connector placed in a family document.</summary>
+    /// <summary>A connector placed in a family document, on a planar face of its geometry; its size
+    /// and flow direction are its parameters.</summary>
     public partial class ConnectorElement : Element
     {
-        public ConnectorElement(Document document, Domain domain, Transform coordinateSystem) : base(document)
+        private ConnectorElement(Document document, Domain domain, ConnectorProfileType shape, Reference planarFace) : base(document)
         {
+            var face = planarFace?.Face as PlanarFace ?? throw new Exceptions.ArgumentException("The reference is not a planar face.");
+            if (!document.IsFamilyDocument || document.GetElement(planarFace.ElementId) == null)
+            {
+                throw new Exceptions.ArgumentException("The document is not a family document, or the face is not in it.");
+            }
             Domain = domain;
-            CoordinateSystem = coordinateSystem;
+            Shape = shape;
+            // Placed at the centre of the face, facing out of it.
+            var centre = face.Boundary.Aggregate(XYZ.Zero, (sum, p) => sum + p) / face.Boundary.Count;
+            CoordinateSystem = new Transform(Transform.Identity) { Origin = centre, BasisX = face.XVector, BasisY = face.FaceNormal.CrossProduct(face.XVector), BasisZ = face.FaceNormal };
+            var size = shape == ConnectorProfileType.Round ? new[] { BuiltInParameter.CONNECTOR_RADIUS } : new[] { BuiltInParameter.CONNECTOR_WIDTH, BuiltInParameter.CONNECTOR_HEIGHT };
+            foreach (BuiltInParameter id in size)
+            {
+                AddParameter(id, StorageType.Double);
+            }
+            AddParameter(domain == Domain.DomainHvac ? BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM : BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM, StorageType.Integer);
         }
 
         public Domain Domain { get; }
 
-        public Transform CoordinateSystem { get; set; }
+        public Transform CoordinateSystem { get; internal set; }
 
         public XYZ Origin => CoordinateSystem.Origin;
 
-        public ConnectorProfileType Shape { get; set; }
+        public XYZ Direction => CoordinateSystem.BasisZ;
 
-        public double Radius { get; set; }
+        public ConnectorProfileType Shape { get; }
 
-        public double Width { get; set; }
+        public double Radius => get_Parameter(BuiltInParameter.CONNECTOR_RADIUS)?.AsDouble() ?? -1;
 
-        public double Height { get; set; }
+        public double Width => get_Parameter(BuiltInParameter.CONNECTOR_WIDTH)?.AsDouble() ?? -1;
+
+        public double Height => get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT)?.AsDouble() ?? -1;
+
+        internal FlowDirectionType FlowDirection => (FlowDirectionType)(get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM) ?? get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM)).AsInteger();
 
         public ConnectorElement LinkedConnector { get; private set; }
 
         public void SetLinkedConnectorElement(ConnectorElement otherConnector) => LinkedConnector = otherConnector;
 
-        public static ConnectorElement CreateDuctConnector(Document document, Mechanical.DuctSystemType ductSystemType, ConnectorProfileType profileShape, Transform coordinateSystem)
+        public static ConnectorElement CreateDuctConnector(Document document, Mechanical.DuctSystemType ductSystemType, ConnectorProfileType profileShape, Reference planarFace)
         {
-            return new ConnectorElement(document, Domain.DomainHvac, coordinateSystem) { Shape = profileShape, SystemClassification = (MEPSystemClassification)ductSystemType };
+            CheckModifiable(document);
+            return new ConnectorElement(document, Domain.DomainHvac, profileShape, planarFace) { SystemClassification = (MEPSystemClassification)ductSystemType };
         }
 
-        public static ConnectorElement CreatePipeConnector(Document document, Plumbing.PipeSystemType pipeSystemType, Transform coordinateSystem)
+        public static ConnectorElement CreatePipeConnector(Document document, Plumbing.PipeSystemType pipeSystemType, Reference planarFace)
         {
-            return new ConnectorElement(document, Domain.DomainPiping, coordinateSystem) { Shape = ConnectorProfileType.Round, SystemClassification = (MEPSystemClassification)pipeSystemType };
+            CheckModifiable(document);
+            return new ConnectorElement(document, Domain.DomainPiping, ConnectorProfileType.Round, planarFace) { SystemClassification = (MEPSystemClassification)pipeSystemType };
+        }
+
+        private static void CheckModifiable(Document document)
+        {
+            if (!document.IsModifiable)
+            {
+                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
+            }
         }
     }
 

@@ -28,11 +28,6 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public partial class ConnectorElement
-    {
-        public FlowDirectionType Direction { get; set; }
-    }
-
     public partial class Family
     {
         /// <summary>The connector elements of the family document it was loaded from.</summary>
@@ -79,7 +74,7 @@ namespace Autodesk.Revit.DB
             {
                 connectors.Insert(new Connector(this, connectors.Size, e.Domain, ConnectorType.End, GetTransform().Multiply(e.CoordinateSystem))
                 {
-                    Shape = e.Shape, Radius = e.Radius, Width = e.Width, Height = e.Height, Direction = e.Direction,
+                    Shape = e.Shape, Radius = e.Radius, Width = e.Width, Height = e.Height, Direction = e.FlowDirection,
                     DuctSystemType = e.Domain == Domain.DomainHvac ? (Mechanical.DuctSystemType)e.SystemClassification : Mechanical.DuctSystemType.UndefinedSystemType,
                     PipeSystemType = e.Domain == Domain.DomainPiping ? (Plumbing.PipeSystemType)e.SystemClassification : Plumbing.PipeSystemType.UndefinedSystemType
                 });

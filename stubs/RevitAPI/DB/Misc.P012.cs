@@ -123,7 +123,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The plane of a planar loop.</summary>
         public Plane GetPlane()
         {
-            var points = curves.SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }).ToList();
+            var points = curves.SelectMany(c => c.Tessellate()).ToList();
             var origin = points[0];
             for (int i = 1; i < points.Count; i++)
             {

@@ -1,5 +1,5 @@
 // Stand-in for the host's (Autodesk Revit) geometry references: a reference names the element it
-// points to.
+// points to, and the face of its geometry when it names one.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,6 +13,9 @@ namespace Autodesk.Revit.DB
         }
 
         public ElementId ElementId { get; }
+
+        /// <summary>Stand-in: the face of the element's geometry that the reference names, if any.</summary>
+        internal Face Face { get; set; }
 
         public bool IsReadOnly => false;
     }

@@ -220,6 +220,9 @@ namespace Autodesk.Revit.DB
                 case CurveElement curve:
                     curve.GeometryCurve = curve.GeometryCurve.CreateTransformed(transform);
                     break;
+                case ConnectorElement connector:
+                    connector.CoordinateSystem = transform.Multiply(connector.CoordinateSystem);
+                    break;
                 default:
                     if (element.Location is LocationPoint point)
                     {

@@ -51,10 +51,10 @@ namespace Security.Tests.P011
         // A supply connection in the system and an open extract connection.
         private static BelviLixAhu Unit(Host h, string name, MechanicalSystem supply)
         {
-            var ahu = new BelviLixAhu { Name = name, CustomerData = new CustomerData { Customer = "Acme", ApplicationName = "AHU" } };
+            var ahu = new BelviLixAhu { Name = name, CustomerData = new CustomerData { Customer = "Acme", ApplicationName = "AHU" }, Length = 1000, Width = 600, Height = 600 };
             ahu.AddRevitCommandData(h.UiDoc, h.App);
             AhuTests.Connection(ahu, EWA.ESTYPE_SUPPLYAIR, 1000).SystemID = supply.UniqueId;
-            AhuTests.Connection(ahu, EWA.ESTYPE_EXTRACTAIR, -1000).ConnectionStatus = false;
+            AhuTests.Connection(ahu, EWA.ESTYPE_EXTRACTAIR, 0).ConnectionStatus = false;
             ahu.Documents.Add(new DocumentProperty { Type = "pdf", Description = "Manual", Content = name + ".pdf" });
             return ahu;
         }

@@ -20,12 +20,12 @@ namespace Security.Tests.P011
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "P011Templates")).FullName;
             File.WriteAllText(Path.Combine(folder, "Metric Mechanical Equipment.rft"), "template");
             var customer = new CustomerData { Customer = "Acme", ApplicationName = "AHU" };
-            var ahu = new BelviLixAhu { Name = "AHU 1", Vendor = "Acme", CustomerData = customer };
+            var ahu = new BelviLixAhu { Name = "AHU 1", Vendor = "Acme", CustomerData = customer, Length = 1000, Width = 600, Height = 600 };
             AhuTests.Connection(ahu, BelviLix.Plugins.MagiDefines.EWA_SystemType.ESTYPE_SUPPLYAIR, 1000);
             string xml = XmlSerializeUtils.SerializeObject(ahu, BelviLixAhu.GetKnownTypes().ToArray());
             var unit = h.Instance(new CPluginAhuCreator(h.App, h.Doc, folder, xml).CreateFamilies()[0], XYZ.Zero);
             var supply = h.Air(DuctSystemType.SupplyAir, "SA");
-            var outlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(1000), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
+            var outlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(1000, 300, 300), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
             h.Duct(supply, 500, 315).ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet);
 
             // As SelectBelviLixAhuOrComponent reads the picked unit (it holds WPF message boxes, so it can't run here).

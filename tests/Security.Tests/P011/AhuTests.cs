@@ -81,7 +81,9 @@ namespace Security.Tests.P011
         internal static AhuConnection Connection(BelviLixAhu ahu, EWA systemType, double xMm)
         {
             string systemTypeId = ConnectionDescription.GetSystemTypeId(systemType);
-            var connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct", PositionInMainPartCS = new ConnectionVector(xMm, 0, 0) };
+            // On the end of the unit's casing (when it has one) that it faces.
+            var connection = new AhuConnection(systemTypeId) { SystemTypeID = systemTypeId, ConnectionType = "duct", Dimension1 = 315,
+                PositionInMainPartCS = new ConnectionVector(xMm, ahu.Width / 2, ahu.Height / 2), DirectionInMainPartCS = new ConnectionVector(xMm > 0 ? 1 : -1, 0, 0) };
             ahu.Connections.Add(connection);
             return connection;
         }

@@ -46,7 +46,8 @@ namespace Security.Tests.P011
 
         public FamilySymbol Symbol(BuiltInCategory category, int partType = 0)
         {
-            var family = new Family(Doc, category + "Family") { FamilyCategory = Cat(category) };
+            // A family's name is unique in the document.
+            var family = new Family(Doc, category + "Family" + new FilteredElementCollector(Doc).OfClass(typeof(Family)).GetElementCount()) { FamilyCategory = Cat(category) };
             family.AddParameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE, StorageType.Integer).Set(partType);
             return new FamilySymbol(Doc, family, "Type");
         }

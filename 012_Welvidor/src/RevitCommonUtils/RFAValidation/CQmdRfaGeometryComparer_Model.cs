@@ -103,7 +103,7 @@ namespace Welvidor.RevitCommonUtils.RFAValidation
         /// </summary>
         private unsafe bool comapareProfile(CQmrSolid* qmrSolid, Sweep sweep)
         {
-            return compareSketchProfile(qmrSolid, sweep, sweep.ProfileSketch.Curves, "RFA Sweep: ");
+            return compareSketchProfile(qmrSolid, sweep, sweep.ProfileSketch.Profile, "RFA Sweep: ");
         }
 
         private unsafe bool compareSketchProfile(CQmrSolid* qmrSolid, Element form, CurveArrArray rfaProfile, string label)
