@@ -97,6 +97,7 @@ namespace Welvidor.RevitCommonUtils
                 {
                     ahu.connections.ForEach(connection => createConnector(familyDoc, connection));
                 }
+                addParameters(familyDoc.FamilyManager, ahu);
                 t.Commit();
             }
             Family family = familyDoc.LoadFamily(m_project, new AutomaticFamilyLoadOptions());
@@ -157,6 +158,53 @@ namespace Welvidor.RevitCommonUtils
                 connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(connection.dimension1 / 304.8);
                 connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(connection.dimension2 / 304.8);
             }
+        }
+
+        /// <summary>
+        /// The instance parameters that the plug-in writes on a placed unit by name: the pressure
+        /// rises, each visible property by its description (pressures, airflows or text by its unit),
+        /// and each connection's airflows, pressure drops and sound, named after the connection.
+        /// </summary>
+        private static void addParameters(FamilyManager manager, CPluginAhu ahu)
+        {
+            var parameters = new List<KeyValuePair<string, ParameterType>>
+            {
+                new KeyValuePair<string, ParameterType>("Pressure rise, supply", ParameterType.HVACPressure),
+                new KeyValuePair<string, ParameterType>("Pressure rise, extract", ParameterType.HVACPressure)
+            };
+            foreach (CAhuProperty property in (ahu.properties ?? new CAhuProperties()).Where(p => p.visibility))
+            {
+                string name = property.description;
+                StaticUtils.RemoveIllegalRevitCharacters(ref name);
+                string unit = (property.unit ?? "").ToLower();
+                parameters.Add(new KeyValuePair<string, ParameterType>(name, unit == "pa" ? ParameterType.HVACPressure
+                    : unit == "l/s" || unit == "m3/h" || unit == "m3/s" ? ParameterType.HVACAirflow : ParameterType.Text));
+            }
+            foreach (CAhuConnection connection in ahu.connections ?? new List<CAhuConnection>())
+            {
+                foreach (CAhuProperty property in connection.properties ?? new CAhuProperties())
+                {
+                    ParameterType type = new[] { "Dp_Pa", "DpMin_pa", "DpMax_pa" }.Contains(property.id) ? ParameterType.HVACPressure
+                        : property.id == "SoundGeneration_dB" ? ParameterType.Text
+                        : new[] { "Qv_ls", "AirFlowMin_ls", "AirFlowMax_ls", "AirFlowOperationPointMin_ls", "AirFlowOperationPointMax_ls" }.Contains(property.id) ? ParameterType.HVACAirflow : ParameterType.Invalid;
+                    if (type != ParameterType.Invalid)
+                    {
+                        parameters.Add(new KeyValuePair<string, ParameterType>(connectionDescription(connection.connectionId) + " " + property.description, type));
+                    }
+                }
+            }
+            foreach (var parameter in parameters.Where(p => manager.get_Parameter(p.Key) == null))
+            {
+                manager.AddParameter(parameter.Key, BuiltInParameterGroup.PG_DATA, parameter.Value, true);
+            }
+        }
+
+        /// <summary>
+        /// A connection's name by its code, as the plug-in names it; an unknown code is its name.
+        /// </summary>
+        private static string connectionDescription(string code)
+        {
+            return code == "211" ? "Outdoor air" : code == "221" ? "Supply air" : code == "231" ? "Exhaust air" : code == "241" ? "Extract air" : code;
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB.Mechanical;
 using BelviLix.Plugins;
 using BelviLix.Plugins.Models;
 using BelviLix.Plugins.Models.AHU;
+using BelviLix.Plugins.Revit;
 using BelviLix.Plugins.Revit.AHU;
 using Xunit;
 using EWA = BelviLix.Plugins.MagiDefines.EWA_SystemType;
@@ -35,6 +36,8 @@ namespace Security.Tests.P011
             Assert.Null(h.Doc.GetElement(placeholder.Id));
             AssertJoinedAndPlugged(first, supply);
             Assert.Equal("AHU 1", first.Symbol.Family.Name);
+            Assert.Equal(250, first.GetNamedParameter("Pressure rise, supply", out bool written, Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId.Pascals), 6);
+            Assert.True(written);
 
             var newAhu = Unit(h, "AHU 2", supply);
             ahu.Replace(newAhu);
@@ -51,7 +54,7 @@ namespace Security.Tests.P011
         // A supply connection in the system and an open extract connection.
         private static BelviLixAhu Unit(Host h, string name, MechanicalSystem supply)
         {
-            var ahu = new BelviLixAhu { Name = name, CustomerData = new CustomerData { Customer = "Acme", ApplicationName = "AHU" }, Length = 1000, Width = 600, Height = 600 };
+            var ahu = new BelviLixAhu { Name = name, CustomerData = new CustomerData { Customer = "Acme", ApplicationName = "AHU" }, Length = 1000, Width = 600, Height = 600, PressureRiseSupply = 250 };
             ahu.AddRevitCommandData(h.UiDoc, h.App);
             AhuTests.Connection(ahu, EWA.ESTYPE_SUPPLYAIR, 1000).SystemID = supply.UniqueId;
             AhuTests.Connection(ahu, EWA.ESTYPE_EXTRACTAIR, 0).ConnectionStatus = false;

@@ -22,6 +22,7 @@ namespace Security.Tests.P012
             var unit = new CPluginAhu
             {
                 id = "U1", name = "AHU 1", width = 1200, height = 900, length = 3000,
+                properties = new CAhuProperties { new CAhuProperty("SFP", "Specific fan power", "1.6", "kW/(m3/s)") { visibility = true }, new CAhuProperty("Hidden", "Hidden", "1", "") },
                 components = new List<CPluginAhuComponent> { new CPluginAhuComponent { id = "C1", name = "Supply fan", width = 600, height = 600, length = 800 } },
                 // A round supply connection on the casing's far end, a rectangular extract one on its near end.
                 connections = new List<CAhuConnection> { Connection("221", 3000, 1, 315, 0), Connection("241", 0, -1, 500, 300) }
@@ -44,8 +45,15 @@ namespace Security.Tests.P012
             var t = new Transaction(project, "Place");
             t.Start();
             symbols[0].Activate();
-            var connectors = project.Create.NewFamilyInstance(XYZ.Zero, symbols[0], StructuralType.NonStructural).MEPModel.ConnectorManager.Connectors.Cast<Connector>().ToList();
+            var instance = project.Create.NewFamilyInstance(XYZ.Zero, symbols[0], StructuralType.NonStructural);
+            var connectors = instance.MEPModel.ConnectorManager.Connectors.Cast<Connector>().ToList();
             t.Commit();
+            // It carries the parameters the plug-in writes on it by name.
+            Assert.Equal(ParameterType.HVACPressure, instance.LookupParameter("Pressure rise, supply").Definition.ParameterType);
+            Assert.Equal(ParameterType.Text, instance.LookupParameter("Specific fan power").Definition.ParameterType);
+            Assert.Null(instance.LookupParameter("Hidden"));
+            Assert.Equal(ParameterType.HVACAirflow, instance.LookupParameter("Supply air Airflow").Definition.ParameterType);
+            Assert.Equal(ParameterType.HVACPressure, instance.LookupParameter("Extract air Pressure drop").Definition.ParameterType);
             Assert.True(connectors[0].Origin.IsAlmostEqualTo(new XYZ(3000, 600, 450) / 304.8) && connectors[0].CoordinateSystem.BasisZ.IsAlmostEqualTo(XYZ.BasisX));
             Assert.Equal(315 / 2.0 / 304.8, connectors[0].Radius, 9);
             Assert.Equal(FlowDirectionType.Out, connectors[0].Direction);
@@ -58,6 +66,7 @@ namespace Security.Tests.P012
             return new CAhuConnection
             {
                 connectionId = code, connectionType = "duct", dimension1 = dimension1, dimension2 = dimension2,
+                properties = new CAhuProperties { new CAhuProperty("Qv_ls", "Airflow", "400", "l/s"), new CAhuProperty("Dp_Pa", "Pressure drop", "50", "Pa") },
                 position = new CPoint3D(x, 600, 450), direction = new CPoint3D(dx, 0, 0)
             };
         }
