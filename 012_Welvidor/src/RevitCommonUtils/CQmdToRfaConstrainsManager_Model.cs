@@ -185,7 +185,7 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// The planar face of the family's forms that the connection point lies in, facing along
+        /// The planar face of the family's forms that the connection point lies on, facing along
         /// its direction: the host places connectors on faces only. Null when there is none.
         /// </summary>
         public static Reference connectorFace(Document familyDoc, XYZ origin, XYZ direction)
@@ -194,7 +194,7 @@ namespace Welvidor.RevitCommonUtils
             foreach (Element form in new FilteredElementCollector(familyDoc).OfClass(typeof(GenericForm)))
             {
                 PlanarFace face = planarFaceFromSolid(form, origin, direction);
-                if (face != null)
+                if (face != null && face.Project(origin) != null)
                 {
                     return face.Reference;
                 }
