@@ -97,6 +97,7 @@ namespace Welvidor.RevitCommonUtils
                 {
                     ahu.connections.ForEach(connection => createConnector(familyDoc, connection));
                 }
+                addParameters(familyDoc.FamilyManager, ahu);
                 t.Commit();
             }
             Family family = familyDoc.LoadFamily(m_project, new AutomaticFamilyLoadOptions());
@@ -108,7 +109,11 @@ namespace Welvidor.RevitCommonUtils
             using (Transaction t = new Transaction(m_project, "AHU data"))
             {
                 t.Start();
-                family.Name = familyName;
+                // A family's name is unique: the same unit again, or rebuilt while its family stays, takes the next free one.
+                string name = familyName;
+                for (int i = 2; new FilteredElementCollector(m_project).OfClass(typeof(Family)).Any(f => f.Name == name); i++)
+                    name = familyName + " (" + i + ")";
+                family.Name = name;
                 setProperty(family, k_xmlDataKey, xmlData);
                 t.Commit();
             }
@@ -116,31 +121,90 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// A connector at the connection's position (mm, in the unit's coordinates), facing along its
-        /// direction. A duct connector's air system follows the connection code: outdoor (211) and
+        /// A connector at the connection's position (mm, in the unit's coordinates), on the casing's
+        /// face there that points along its direction, of its size: a diameter, or width and height.
+        /// A duct connector's air system follows the connection code: outdoor (211) and
         /// supply (221) air are supply air, exhaust (231) exhaust air, extract (241) return air; air
         /// flows out at supply and exhaust. A pipe connector carries supply water at an inlet and
         /// return water at an outlet.
         /// </summary>
         private static void createConnector(Document familyDoc, CAhuConnection connection)
         {
-            Transform frame = Transform.Identity;
-            frame.Origin = connection.position.pointXYZ / 304.8;
-            if (connection.direction != null && !connection.direction.pointXYZ.IsZeroLength())
-            {
-                frame.BasisZ = connection.direction.pointXYZ.Normalize();
-                frame.BasisX = (Math.Abs(frame.BasisZ.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).CrossProduct(frame.BasisZ).Normalize();
-                frame.BasisY = frame.BasisZ.CrossProduct(frame.BasisX);
-            }
+            XYZ origin = connection.position.pointXYZ / 304.8;
+            Reference face = CQmdToRfaUtils.connectorFace(familyDoc, origin, connection.direction.pointXYZ.Normalize());
+            ConnectorElement connector;
+            FlowDirectionType flow;
             if (connection.connectionType == "pipe")
             {
                 bool inlet = connection.systemType != null && connection.systemType.EndsWith("inlet");
-                ConnectorElement.CreatePipeConnector(familyDoc, inlet ? PipeSystemType.SupplyHydronic : PipeSystemType.ReturnHydronic, frame).Direction = inlet ? FlowDirectionType.In : FlowDirectionType.Out;
-                return;
+                connector = ConnectorElement.CreatePipeConnector(familyDoc, inlet ? PipeSystemType.SupplyHydronic : PipeSystemType.ReturnHydronic, face);
+                flow = inlet ? FlowDirectionType.In : FlowDirectionType.Out;
             }
-            string code = connection.connectionId;
-            DuctSystemType ductType = code == "211" || code == "221" ? DuctSystemType.SupplyAir : code == "231" ? DuctSystemType.ExhaustAir : code == "241" ? DuctSystemType.ReturnAir : DuctSystemType.OtherAir;
-            ConnectorElement.CreateDuctConnector(familyDoc, ductType, ConnectorProfileType.Round, frame).Direction = code == "221" || code == "231" ? FlowDirectionType.Out : FlowDirectionType.In;
+            else
+            {
+                string code = connection.connectionId;
+                DuctSystemType ductType = code == "211" || code == "221" ? DuctSystemType.SupplyAir : code == "231" ? DuctSystemType.ExhaustAir : code == "241" ? DuctSystemType.ReturnAir : DuctSystemType.OtherAir;
+                connector = ConnectorElement.CreateDuctConnector(familyDoc, ductType, connection.isCircular() ? ConnectorProfileType.Round : ConnectorProfileType.Rectangular, face);
+                flow = code == "221" || code == "231" ? FlowDirectionType.Out : FlowDirectionType.In;
+            }
+            CQmdToRfaUtils.moveConnector(connector, origin);
+            connector.get_Parameter(connector.Domain == Domain.DomainPiping ? BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM : BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).Set((int)flow);
+            if (connection.isCircular())
+            {
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(connection.dimension1 / 2 / 304.8);
+            }
+            else
+            {
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(connection.dimension1 / 304.8);
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(connection.dimension2 / 304.8);
+            }
+        }
+
+        /// <summary>
+        /// The instance parameters that the plug-in writes on a placed unit by name: the pressure
+        /// rises, each visible property by its description (pressures, airflows or text by its unit),
+        /// and each connection's airflows, pressure drops and sound, named after the connection.
+        /// </summary>
+        private static void addParameters(FamilyManager manager, CPluginAhu ahu)
+        {
+            var parameters = new List<KeyValuePair<string, ParameterType>>
+            {
+                new KeyValuePair<string, ParameterType>("Pressure rise, supply", ParameterType.HVACPressure),
+                new KeyValuePair<string, ParameterType>("Pressure rise, extract", ParameterType.HVACPressure)
+            };
+            foreach (CAhuProperty property in (ahu.properties ?? new CAhuProperties()).Where(p => p.visibility))
+            {
+                string name = property.description;
+                StaticUtils.RemoveIllegalRevitCharacters(ref name);
+                string unit = (property.unit ?? "").ToLower();
+                parameters.Add(new KeyValuePair<string, ParameterType>(name, unit == "pa" ? ParameterType.HVACPressure
+                    : unit == "l/s" || unit == "m3/h" || unit == "m3/s" ? ParameterType.HVACAirflow : ParameterType.Text));
+            }
+            foreach (CAhuConnection connection in ahu.connections ?? new List<CAhuConnection>())
+            {
+                foreach (CAhuProperty property in connection.properties ?? new CAhuProperties())
+                {
+                    ParameterType type = new[] { "Dp_Pa", "DpMin_pa", "DpMax_pa" }.Contains(property.id) ? ParameterType.HVACPressure
+                        : property.id == "SoundGeneration_dB" ? ParameterType.Text
+                        : new[] { "Qv_ls", "AirFlowMin_ls", "AirFlowMax_ls", "AirFlowOperationPointMin_ls", "AirFlowOperationPointMax_ls" }.Contains(property.id) ? ParameterType.HVACAirflow : ParameterType.Invalid;
+                    if (type != ParameterType.Invalid)
+                    {
+                        parameters.Add(new KeyValuePair<string, ParameterType>(connectionDescription(connection.connectionId) + " " + property.description, type));
+                    }
+                }
+            }
+            foreach (var parameter in parameters.Where(p => manager.get_Parameter(p.Key) == null))
+            {
+                manager.AddParameter(parameter.Key, BuiltInParameterGroup.PG_DATA, parameter.Value, true);
+            }
+        }
+
+        /// <summary>
+        /// A connection's name by its code, as the plug-in names it; an unknown code is its name.
+        /// </summary>
+        private static string connectionDescription(string code)
+        {
+            return code == "211" ? "Outdoor air" : code == "221" ? "Supply air" : code == "231" ? "Exhaust air" : code == "241" ? "Extract air" : code;
         }
 
         /// <summary>
