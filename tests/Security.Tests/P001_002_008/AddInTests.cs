@@ -21,6 +21,14 @@ namespace Security.Tests.P001_002_008
     // The add-in holds CustomerData (WPF colours): those creating it run where WPF is and are skipped under Mono.
     public class AddInTests
     {
+        // The customer data is one per process, kept from the first plug-in that made it (the 011 tests make
+        // "Acme"): the add-in starts as the first plug-in of the process does.
+        internal static CustomerAhuPluginApplication NewAddIn()
+        {
+            typeof(BelviLix.Plugins.Models.CustomerData).GetProperty("CustomerSpecificData").SetValue(null, null);
+            return new CustomerAhuPluginApplication();
+        }
+
         // The host has no binding redirects: the add-in's images are read by the runtime's own reader.
         [Fact]
         public void AddInsImagesAreReadByTheRuntimesOwnResourceReader()
@@ -38,7 +46,7 @@ namespace Security.Tests.P001_002_008
                 DalviviaConfigurator.Program.Register(server);
                 try
                 {
-                    var app = new CustomerAhuPluginApplication();
+                    var app = NewAddIn();
                     Assert.Equal((server.WebApplicationUrl, server.ApiUrl), (app.CustomerData.WebApplicationUrl, app.CustomerData.ApiUrl));
 
                     var ui = new UIControlledApplication(new ControlledApplication(new Application()));
@@ -72,7 +80,7 @@ namespace Security.Tests.P001_002_008
                 system.TypeId = new MechanicalSystemType(h.Doc) { SystemClassification = system.SystemType == DuctSystemType.SupplyAir ? MEPSystemClassification.SupplyAir : MEPSystemClassification.ReturnAir }.Id;
             h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[0], 500, 315).Id);
             h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[1], 450, 315).Id);
-            var app = new CustomerAhuPluginApplication();
+            var app = NewAddIn();
             app.InitCommand(h.Command);
             P012.ParameterTests.InstallSharedParameterFile();
             var validateSystems = true;

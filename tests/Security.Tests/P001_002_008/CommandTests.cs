@@ -24,7 +24,7 @@ namespace Security.Tests.P001_002_008
     public class CommandTests : IDisposable
     {
         private readonly P011.Host h = new P011.Host();
-        private readonly CustomerAhuPluginApplication app = new CustomerAhuPluginApplication();
+        private readonly CustomerAhuPluginApplication app = AddInTests.NewAddIn();
         private readonly ConfiguratorServer server = ConfiguratorSessionTests.Start();
         private readonly string templates;
 
