@@ -53,7 +53,7 @@ namespace RevitHost
             {
                 e = e is TargetInvocationException ? e.InnerException : e;
                 var wpf = e is TypeLoadException || e.ToString().Contains("PresentationCore") || e.ToString().Contains("PresentationFramework");
-                Console.WriteLine(step + (wpf ? " stops at WPF, which doesn't run here: " : " failed: ") + e.GetType().Name + ": " + e.Message);
+                Console.WriteLine(step + (wpf ? " stops at WPF, which doesn't run under Mono: " : " failed: ") + e.GetType().Name + ": " + e.Message);
             }
         }
 
