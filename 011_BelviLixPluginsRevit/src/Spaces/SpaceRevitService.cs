@@ -255,8 +255,6 @@ namespace BelviLix.Plugins.Revit.Spaces
 
         public override string UpdateDevice(AirDeviceInstance origInst, AirDeviceInstance newInst, AirDevice newDevice, VentilationService ventilationService, Space space)
         {
-            // The update runs without its own transaction, so the caller must already hold an open
-            // one.
             Autodesk.Revit.DB.Element element = uiDoc.Document.GetElement(origInst.Id);
             if (element != null)
             {
@@ -264,9 +262,12 @@ namespace BelviLix.Plugins.Revit.Spaces
                 FamilyInstance familyInstance = (FamilyInstance)element;
                 productToRevit.AddAdditionalParameters(familyInstance.Symbol.Family, newInst.AdditionalProperties, newInst.AirFlow, newInst.PressureDrop);
                 productToRevit.UpdateAdditionalParamsToInstance(familyInstance, newInst.AdditionalProperties);
+                Transaction transaction = new Transaction(uiDoc.Document);
+                transaction.Start("Update room settings");
                 string elemdata = XmlSerializeUtils.SerializeObject(space.RoomSettings);
                 string elementDataKeyForRoomSettings = RevitUtils.GetElementDataKeyForRoomSettings();
                 RevitUtils.SetElementMetaData(familyInstance, elementDataKeyForRoomSettings, elemdata);
+                transaction.Commit();
                 List<Autodesk.Revit.DB.Element> list = new List<Autodesk.Revit.DB.Element> { element };
                 if (newInst is ClimateBeamInstance instance)
                 {

@@ -10,10 +10,7 @@ namespace Autodesk.Revit.Creation
     {
         private void CheckModifiable()
         {
-            if (!Owner.IsModifiable)
-            {
-                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            Owner.EnsureModifiable();
         }
 
         public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView)

@@ -93,7 +93,7 @@ namespace Autodesk.Revit.DB
         {
             if (!styles.TryGetValue(graphicsStyleType, out var s))
             {
-                styles[graphicsStyleType] = s = new GraphicsStyle(Document) { GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType, Name = Name };
+                styles[graphicsStyleType] = s = Document.ByHost(() => new GraphicsStyle(Document) { GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType, Name = Name });
             }
             return s;
         }

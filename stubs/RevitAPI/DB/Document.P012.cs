@@ -57,10 +57,7 @@ namespace Autodesk.Revit.DB
         public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
         {
             family = null;
-            if (!IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            EnsureModifiable();
             var source = Application.Saved(filename);
             if (source == null)
             {
@@ -114,6 +111,11 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The document's default type of the group, made on first use.</summary>
         public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
+        {
+            return ByHost(() => DefaultElementType(defaultTypeId));
+        }
+
+        private ElementId DefaultElementType(ElementTypeGroup defaultTypeId)
         {
             Element type;
             switch (defaultTypeId)

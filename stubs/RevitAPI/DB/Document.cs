@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: opens an empty project (or family) document in the given session.</summary>
         public Document(Application application, string title, bool isFamilyDocument = false)
         {
+            hostChanges++;
             Application = application ?? new Application();
             Title = title;
             IsFamilyDocument = isFamilyDocument;
@@ -27,6 +28,7 @@ namespace Autodesk.Revit.DB
             {
                 OwnerFamily = new Family(this, title);
             }
+            hostChanges--;
         }
 
         public Application Application { get; }
@@ -70,13 +72,37 @@ namespace Autodesk.Revit.DB
 
         internal void AddElement(Element element)
         {
+            EnsureModifiable();
             element.Id = new ElementId(nextId++);
             elements[element.Id.IntegerValue] = element;
             ActiveTransaction?.Log(() => elements.Remove(element.Id.IntegerValue));
             ActiveTransaction?.Added(element);
         }
 
-        internal void RecordUndo(Action undo) => ActiveTransaction?.Log(undo);
+        internal void RecordUndo(Action undo)
+        {
+            EnsureModifiable();
+            ActiveTransaction?.Log(undo);
+        }
+
+        // Changes the host makes on its own (a new document, a family loaded into a project, an element's
+        // default parts made on first read) need no transaction of the caller's.
+        private int hostChanges;
+
+        internal T ByHost<T>(Func<T> change)
+        {
+            hostChanges++;
+            try { return change(); } finally { hostChanges--; }
+        }
+
+        /// <summary>A change to the model outside an open transaction: the host refuses it.</summary>
+        internal void EnsureModifiable()
+        {
+            if (ActiveTransaction == null && hostChanges == 0)
+            {
+                throw new Exceptions.ModificationOutsideTransactionException("The document has no open transaction: " + Title);
+            }
+        }
 
         private Units units = new Units(UnitSystem.Metric);
 
@@ -97,6 +123,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Deletes the element and every element that depends on it (its instances, types, members).</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
+            EnsureModifiable();
             var deleted = new List<ElementId>();
             var element = GetElement(elementId);
             if (element == null)
@@ -109,6 +136,7 @@ namespace Autodesk.Revit.DB
 
         public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
         {
+            EnsureModifiable();
             var deleted = new List<ElementId>();
             foreach (var id in elementIds.ToList())
             {
@@ -191,6 +219,11 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.InvalidOperationException("The target document has an open transaction.");
             }
+            return targetDocument.ByHost(() => LoadInto(targetDocument, familyLoadOptions));
+        }
+
+        private Family LoadInto(Document targetDocument, IFamilyLoadOptions familyLoadOptions)
+        {
             var typeNames = FamilyManager.Types.Cast<FamilyType>().Select(t => t.Name).ToList();
             if (typeNames.Count == 0)
             {

@@ -77,7 +77,7 @@ namespace Autodesk.Revit.DB
             if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM && CanHaveTypeAssigned())
             {
                 p = new Parameter(this, new InternalDefinition(parameterId.ToString(), parameterId), StorageType.ElementId);
-                p.Value = TypeId;
+                Document.ByHost(() => p.Value = TypeId);
                 return p;
             }
             return null;

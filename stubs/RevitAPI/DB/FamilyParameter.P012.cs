@@ -190,6 +190,7 @@ namespace Autodesk.Revit.DB
 
         private void SetValue(FamilyParameter familyParameter, StorageType storageType, object value)
         {
+            document.EnsureModifiable();
             if (familyParameter.StorageType != storageType)
             {
                 throw new Exceptions.ArgumentException("The value does not match the parameter's storage type.");

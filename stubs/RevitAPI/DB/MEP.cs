@@ -135,6 +135,7 @@ namespace Autodesk.Revit.DB
 
         public void ConnectTo(Connector connector)
         {
+            Owner.Document.EnsureModifiable();
             refs.Add(connector);
             connector.refs.Add(this);
         }

@@ -165,10 +165,7 @@ namespace Autodesk.Revit.DB
 
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             if (assemblyMemberIds.Count == 0 || assemblyMemberIds.Any(id => document.GetElement(id) == null))
             {
                 throw new Exceptions.ArgumentException("The members are not elements of the document.");

@@ -230,10 +230,7 @@ namespace Autodesk.Revit.DB.Plumbing
     {
         public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             return new Pipe(document)
             {
                 TypeId = pipeTypeId,

@@ -70,10 +70,7 @@ namespace Autodesk.Revit.DB
 
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             return new TextNote(document, text, position)
             {
                 TypeId = options.TypeId,
@@ -212,6 +209,7 @@ namespace Autodesk.Revit.DB
 
         private static void Apply(Element element, Transform transform)
         {
+            element.Document.EnsureModifiable();
             switch (element)
             {
                 case TextElement text:

@@ -27,6 +27,11 @@ namespace Autodesk.Revit.Exceptions
         public InvalidOperationException(string message) : base(message) { }
     }
 
+    public partial class ModificationOutsideTransactionException : InvalidOperationException
+    {
+        public ModificationOutsideTransactionException(string message) : base(message) { }
+    }
+
     public partial class OperationCanceledException : System.OperationCanceledException
     {
         public OperationCanceledException() { }

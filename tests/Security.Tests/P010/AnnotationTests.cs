@@ -12,6 +12,8 @@ namespace Security.Tests.P010
         public void TemporaryDimensionGetsItsOwnTypeAndRemovesItsTargets()
         {
             var m = new Model();
+            var t = new Transaction(m.Doc, "dim");
+            t.Start();
             var view = new View(m.Doc, ViewType.FloorPlan);
             var arrow = new ElementType(m.Doc) { Name = "Arrow" };
             arrow.AddParameter((BuiltInParameter)(-1006413), StorageType.Integer);
@@ -20,8 +22,6 @@ namespace Security.Tests.P010
             var linear = new DimensionType(m.Doc) { Name = "Linear", StyleType = DimensionStyleType.Linear };
             linear.AddParameter(BuiltInParameter.SPOT_SLOPE_SYMBOL, StorageType.ElementId).Set(arrow.Id);
             linear.AddParameter(BuiltInParameter.LINE_COLOR, StorageType.Integer);
-            var t = new Transaction(m.Doc, "dim");
-            t.Start();
             var p1 = new DetailCurve(m.Doc, Line.CreateBound(XYZ.Zero, XYZ.BasisY));
             var p2 = new DetailCurve(m.Doc, Line.CreateBound(XYZ.BasisX, new XYZ(1, 1, 0)));
             var refs = new ReferenceArray();
@@ -46,10 +46,10 @@ namespace Security.Tests.P010
         public void GraphicOverrideIsRestoredOnDispose()
         {
             var m = new Model();
-            var view = new View(m.Doc, ViewType.FloorPlan);
-            var red = new Color(255, 0, 0);
             var t = new Transaction(m.Doc, "colour");
             t.Start();
+            var view = new View(m.Doc, ViewType.FloorPlan);
+            var red = new Color(255, 0, 0);
             using (var o = new ElementsTemporaryGraphicOverride(OverrideType.ProjectionLineColor, red, view, m.A))
             {
                 Assert.Equal(255, view.GetElementOverrides(m.A.Id).ProjectionLineColor.Red);

@@ -36,9 +36,9 @@ namespace Security.Tests.P010
                 i.BoundingBox = new BoundingBoxXYZ { Min = new XYZ(x, y, z), Max = new XYZ(x + 0.1, y + 0.1, z + 0.1) };
                 return i;
             }
-            var inside = Boxed(0.2, 0, 0.5);
-            Boxed(0.85, 0.85, 1);   // within the cylinder's box, outside its circle
-            Boxed(10, 10, 0);
+            var inside = Model.Change(m.Doc, () => Boxed(0.2, 0, 0.5));
+            Model.Change(m.Doc, () => Boxed(0.85, 0.85, 1));   // within the cylinder's box, outside its circle
+            Model.Change(m.Doc, () => Boxed(10, 10, 0));
 
             var found = m.Doc.ElementInstancesInSearchCircle(new Cylinder(XYZ.Zero, XYZ.BasisZ, 1, 2), BuiltInCategory.OST_MechanicalEquipment);
 
@@ -49,8 +49,8 @@ namespace Security.Tests.P010
         public void TypeTreeGroupsInstancesUnderTheirTypesWithoutDirectShapes()
         {
             var m = new Model();
-            var a = new FamilyInstance(m.Doc, m.A);
-            var shape = DirectShape.CreateElement(m.Doc, new ElementId(BuiltInCategory.OST_MechanicalEquipment));
+            var a = Model.Change(m.Doc, () => new FamilyInstance(m.Doc, m.A));
+            var shape = Model.Change(m.Doc, () => DirectShape.CreateElement(m.Doc, new ElementId(BuiltInCategory.OST_MechanicalEquipment)));
 
             var tree = new FamilyTreeManager(m.Doc, BuiltInCategory.OST_MechanicalEquipment);
 

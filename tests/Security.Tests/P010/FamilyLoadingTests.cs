@@ -15,7 +15,7 @@ namespace Security.Tests.P010
             var m = new Model();
             var famDoc = new Document(m.Doc.Application, "Source", true);
             famDoc.OwnerFamily.FamilyCategory = famDoc.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment];
-            famDoc.FamilyManager.NewType("T1");
+            Model.Change(famDoc, () => famDoc.FamilyManager.NewType("T1"));
             var target = new DocumentWrapper(m.Doc) { Transaction = new Transaction(m.Doc, "load") };
             target.Transaction.Start();
 
@@ -37,7 +37,7 @@ namespace Security.Tests.P010
             var m = new Model();
             var famDoc = new Document(m.Doc.Application, "Unit", true);
             famDoc.OwnerFamily.FamilyCategory = m.Family.FamilyCategory;
-            famDoc.FamilyManager.NewType("A");
+            Model.Change(famDoc, () => famDoc.FamilyManager.NewType("A"));
             var target = new DocumentWrapper(m.Doc) { Transaction = new Transaction(m.Doc, "load") };
 
             // The family exists with A and B; nothing new comes in and "C" was not there before.

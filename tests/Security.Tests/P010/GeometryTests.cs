@@ -23,9 +23,9 @@ namespace Security.Tests.P010
         public void FindsTheNearestGridCrossing()
         {
             var m = new Model();
-            var x0 = new Grid(m.Doc, Line.CreateBound(new XYZ(0, -20, 0), new XYZ(0, 20, 0)));
-            var x10 = new Grid(m.Doc, Line.CreateBound(new XYZ(10, -20, 0), new XYZ(10, 20, 0)));
-            var y0 = new Grid(m.Doc, Line.CreateBound(new XYZ(-20, 0, 0), new XYZ(20, 0, 0)));
+            var x0 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(0, -20, 0), new XYZ(0, 20, 0))));
+            var x10 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(10, -20, 0), new XYZ(10, 20, 0))));
+            var y0 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(-20, 0, 0), new XYZ(20, 0, 0))));
 
             var nearest = GridUtils.NearestGridsIntersections(m.Doc, new XYZ(9, 1, 0));
 
@@ -39,8 +39,8 @@ namespace Security.Tests.P010
         public void PointMarkerDrawsTheCircleInItsOwnView()
         {
             var m = new Model();
-            m.Doc.ActiveView = new View(m.Doc, ViewType.FloorPlan);
-            var section = new View(m.Doc, ViewType.Section) { RightDirection = XYZ.BasisX, UpDirection = XYZ.BasisZ };
+            m.Doc.ActiveView = Model.Change(m.Doc, () => new View(m.Doc, ViewType.FloorPlan));
+            var section = Model.Change(m.Doc, () => new View(m.Doc, ViewType.Section) { RightDirection = XYZ.BasisX, UpDirection = XYZ.BasisZ });
 
             var circle = new PointMarker(section).DrawCirle(XYZ.Zero, 304.8, true);
 
@@ -55,8 +55,8 @@ namespace Security.Tests.P010
         {
             var m = new Model();
             double a = System.Math.PI / 6;
-            m.Doc.ActiveProjectLocation = new ProjectLocation(m.Doc, new ProjectPosition(100, 50, 10, a));
-            new BasePoint(m.Doc, false) { BoundingBox = new BoundingBoxXYZ { Min = new XYZ(5, 5, 0), Max = new XYZ(5, 5, 0) } };
+            m.Doc.ActiveProjectLocation = Model.Change(m.Doc, () => new ProjectLocation(m.Doc, new ProjectPosition(100, 50, 10, a)));
+            Model.Change(m.Doc, () => new BasePoint(m.Doc, false) { BoundingBox = new BoundingBoxXYZ { Min = new XYZ(5, 5, 0), Max = new XYZ(5, 5, 0) } });
 
             var shared = ProjectCoordinateSystem.GetTransform(m.Doc, ProjectCoordinateSystem.Type.Shared, false);
             var trueNorth = ProjectCoordinateSystem.GetTransform(m.Doc, ProjectCoordinateSystem.Type.Shared, true);

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 
@@ -12,9 +13,27 @@ namespace Security.Tests.P010
 
         public Model(BuiltInCategory category = BuiltInCategory.OST_MechanicalEquipment)
         {
-            Family = new Family(Doc, "Unit") { FamilyCategory = Doc.Settings.Categories[category] };
-            A = new FamilySymbol(Doc, Family, "A");
-            B = new FamilySymbol(Doc, Family, "B");
+            Family = Change(Doc, () => new Family(Doc, "Unit") { FamilyCategory = Doc.Settings.Categories[category] });
+            A = Change(Doc, () => new FamilySymbol(Doc, Family, "A"));
+            B = Change(Doc, () => new FamilySymbol(Doc, Family, "B"));
         }
+
+        // A change to set the model up, in a transaction of its own as the host wants (or in the open one).
+        internal static T Change<T>(Document doc, Func<T> change)
+        {
+            if (doc.IsModifiable)
+            {
+                return change();
+            }
+            using (var t = new Transaction(doc, "Set up"))
+            {
+                t.Start();
+                T result = change();
+                t.Commit();
+                return result;
+            }
+        }
+
+        internal static void Change(Document doc, Action change) => Change(doc, () => { change(); return 0; });
     }
 }

@@ -26,7 +26,7 @@ namespace Security.Tests.P010
             var entity = StorageEntity.FromEntity(new Entity(MakeSchema()));
             entity.SetFieldValue("Name", "x");
             entity.SetFieldValue<IList<byte>>("Data", new List<byte> { 1, 2 });
-            entity.SaveTo(m.A);
+            Model.Change(m.Doc, () => entity.SaveTo(m.A));
 
             var stored = m.A.GetEntity(entity.ApiEntity.Schema);
             Assert.Equal("x", stored.Get<string>("Name"));
@@ -44,7 +44,7 @@ namespace Security.Tests.P010
             var settings = new ElementSettings(m.A, schema);
             Assert.True(settings.IsEmpty);
             settings.SetValue("QmdPrimitiveId", "42");
-            settings.SaveSettings();
+            Model.Change(m.Doc, () => settings.SaveSettings());
 
             var read = new ElementSettings(m.A, schema);
             Assert.Equal("42", read.GetValue("QmdPrimitiveId"));

@@ -23,7 +23,7 @@ namespace Security.Tests.P011
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(templates).FullName, "Metric Mechanical Equipment.rft"), "template");
             h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Cap);
             var supply = h.Air(DuctSystemType.SupplyAir, "SA");
-            supply.TypeId = new MechanicalSystemType(h.Doc) { SystemClassification = MEPSystemClassification.SupplyAir }.Id;
+            supply.TypeId = h.Change(() => new MechanicalSystemType(h.Doc) { SystemClassification = MEPSystemClassification.SupplyAir }).Id;
             var placeholder = h.Instance(h.Symbol(BuiltInCategory.OST_MechanicalEquipment), Host.Mm(5000));
             var ahu = Unit(h, "AHU 1", supply);
             // Placing a new unit needs the user's clicks (Windows messages); a unit put in place of another does not.

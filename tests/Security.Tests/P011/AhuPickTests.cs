@@ -26,7 +26,7 @@ namespace Security.Tests.P011
             var unit = h.Instance(new CPluginAhuCreator(h.App, h.Doc, folder, xml).CreateFamilies()[0], XYZ.Zero);
             var supply = h.Air(DuctSystemType.SupplyAir, "SA");
             var outlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(1000), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
-            h.Duct(supply, 500, 315).ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet);
+            h.Change(() => h.Duct(supply, 500, 315).ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet));
 
             // As SelectBelviLixAhuOrComponent reads the picked unit (it holds WPF message boxes, so it can't run here).
             Assert.True(XmlSerializeUtils.TryDeserialize(CPluginAhuCreator.getXmlData(unit), BelviLixAhu.GetKnownTypes().ToArray(), out BelviLixAhu picked));

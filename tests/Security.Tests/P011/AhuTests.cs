@@ -23,7 +23,7 @@ namespace Security.Tests.P011
             var outlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(1000), supply, DuctSystemType.SupplyAir, FlowDirectionType.Out);
             var inlet = h.Add(unit.MEPModel.ConnectorManager, unit, Domain.DomainHvac, Host.Mm(-1000), null, DuctSystemType.ReturnAir);
             var duct = h.Duct(supply, 500, 315);
-            duct.ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet);
+            h.Change(() => duct.ConnectorManager.Connectors.Cast<Connector>().Single().ConnectTo(outlet));
             var ahu = new BelviLixAhu { Instance = unit };
             ahu.AddRevitCommandData(h.UiDoc, h.App);
             AhuConnection supplyConnection = Connection(ahu, EWA.ESTYPE_SUPPLYAIR, 1000);
@@ -31,7 +31,7 @@ namespace Security.Tests.P011
 
             Assert.False(ahu.IsConnectedToDucts());
 
-            new FamilyInstance(h.Doc, h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Cap)) { Location = new LocationPoint(inlet.Origin) };
+            h.Change(() => new FamilyInstance(h.Doc, h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Cap)) { Location = new LocationPoint(inlet.Origin) });
 
             Assert.True(ahu.IsConnectedToDucts());
             Assert.False(extractConnection.ConnectionStatus);
@@ -42,9 +42,9 @@ namespace Security.Tests.P011
             P012.ParameterTests.InstallSharedParameterFile();
             var drop = duct.AddParameter(new InternalDefinition("Total pressure drop", BuiltInParameter.INVALID), StorageType.Double,
                 CParamDefs.instance(h.App).definition(CSharedParamId.DuctingTotalPressureDrop).guid);
-            drop.Set(0.0);
+            h.Change(() => drop.Set(0.0));
             Assert.False(ahu.IsCalculated());
-            drop.Set(UnitUtils.ConvertToInternalUnits(40, UnitTypeId.Pascals));
+            h.Change(() => drop.Set(UnitUtils.ConvertToInternalUnits(40, UnitTypeId.Pascals)));
             Assert.True(ahu.IsCalculated());
         }
 

@@ -36,9 +36,9 @@ namespace Security.Tests.P011
             var h = new Host();
             string key = CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "").XRecordVariableName;
             var symbol = h.Symbol(BuiltInCategory.OST_DuctTerminal);
-            symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160");
+            h.Change(() => symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160"));
             var terminal = h.Instance(symbol, XYZ.Zero);
-            terminal.AddParameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM, StorageType.Double).Set(UnitUtils.ConvertToInternalUnits(45, UnitTypeId.LitersPerSecond));
+            h.Change(() => terminal.AddParameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM, StorageType.Double).Set(UnitUtils.ConvertToInternalUnits(45, UnitTypeId.LitersPerSecond)));
             var device = new AirDevice { ID = "AD7", Class = "dSupplyType", Variants = new List<AirDeviceVariant> { new AirDeviceVariant { ID = "AD7-125" }, new AirDeviceVariant { ID = "AD7-160" } } };
             using (var t = new Transaction(h.Doc, "Store"))
             {
@@ -73,7 +73,7 @@ namespace Security.Tests.P011
 
             public ApiStatusCode StartProductInstallation(int classId, string productId)
             {
-                Symbol.Name = productId;
+                H.Change(() => Symbol.Name = productId);
                 H.UiDoc.PlacementClicks.Enqueue(new XYZ(3, 4, 0));
                 try { H.UiDoc.PromptForFamilyInstancePlacement(Symbol); } catch (Autodesk.Revit.Exceptions.OperationCanceledException) { }
                 return ApiStatusCode.Api_OK;

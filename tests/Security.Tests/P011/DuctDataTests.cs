@@ -126,7 +126,7 @@ namespace Security.Tests.P011
                 end.CoordinateSystem.BasisZ = dir2;
                 b.CoordinateSystem.BasisZ = -dir2;
                 b.Radius = end.Radius = 125 / 304.8;
-                b.ConnectTo(end);
+                h.Change(() => b.ConnectTo(end));
                 ducts.Add(duct);
             }
             var device = new CustomerDevice { ID = "BS1", Name = "BS1", ClassName = "dSilencerType", DatabaseFileName = "/BS.qpd", DictionaryFileName = "MagiQPD.ddq", CustomerData = new CustomerData { Customer = "Acme", ApplicationName = "Silencers" } };

@@ -32,7 +32,7 @@ namespace Security.Tests.P011
 
             Space Room(params Curve[] outline)
             {
-                var space = new Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces) };
+                var space = h.Change(() => new Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces) });
                 space.Boundary.Add(outline.Select(c => new BoundarySegment(c)).ToList());
                 return space;
             }
@@ -42,7 +42,7 @@ namespace Security.Tests.P011
             Assert.False(spaces.AllowElement(Room(Line.CreateBound(a, b), Arc.Create(b, a, new XYZ(2, 2, 0)))));
 
             var pipes = new PipeFilter(PipeSystemType.SupplyHydronic);
-            Pipe Pipe(PipeSystemType type) => new Pipe(h.Doc) { Category = h.Cat(BuiltInCategory.OST_PipeCurves), MEPSystem = h.Pipe(type, type.ToString(), 50) };
+            Pipe Pipe(PipeSystemType type) => h.Change(() => new Pipe(h.Doc) { Category = h.Cat(BuiltInCategory.OST_PipeCurves), MEPSystem = h.Pipe(type, type.ToString(), 50) });
             Assert.True(pipes.AllowElement(Pipe(PipeSystemType.SupplyHydronic)));
             Assert.False(pipes.AllowElement(Pipe(PipeSystemType.ReturnHydronic)));
         }

@@ -24,9 +24,14 @@ namespace Security.Tests.P011
             UiApp = new UIApplication(App);
             UiDoc = new UIDocument(Doc) { Application = UiApp };
             UiApp.ActiveUIDocument = UiDoc;
-            Doc.ActiveView = new View(Doc, ViewType.FloorPlan);
-            Level = new Level(Doc, 0);
+            Doc.ActiveView = Change(() => new View(Doc, ViewType.FloorPlan));
+            Level = Change(() => new Level(Doc, 0));
         }
+
+        // A change that sets the model up: in a transaction of its own, as the host wants (or in the open one).
+        public T Change<T>(System.Func<T> change) => P010.Model.Change(Doc, change);
+
+        public void Change(System.Action change) => P010.Model.Change(Doc, change);
 
         public ExternalCommandData Command => new ExternalCommandData(UiApp);
 
@@ -34,38 +39,38 @@ namespace Security.Tests.P011
 
         public static XYZ Mm(double x, double y = 0, double z = 0) => new XYZ(x / 304.8, y / 304.8, z / 304.8);
 
-        public MechanicalSystem Air(DuctSystemType type, string name) => new MechanicalSystem(Doc) { Name = name, SystemType = type };
+        public MechanicalSystem Air(DuctSystemType type, string name) => Change(() => new MechanicalSystem(Doc) { Name = name, SystemType = type });
 
-        public PipingSystem Pipe(PipeSystemType type, string name, double celsius)
+        public PipingSystem Pipe(PipeSystemType type, string name, double celsius) => Change(() =>
         {
             var classification = type == PipeSystemType.SupplyHydronic ? MEPSystemClassification.SupplyHydronic : MEPSystemClassification.ReturnHydronic;
             var systemType = new PipingSystemType(Doc) { SystemClassification = classification, FluidTemperature = UnitUtils.ConvertToInternalUnits(celsius, UnitTypeId.Celsius) };
             systemType.AddParameter(BuiltInParameter.RBS_PIPE_FLUID_DENSITY_PARAM, StorageType.Double).Set(UnitUtils.ConvertToInternalUnits(1000, UnitTypeId.KilogramsPerCubicMeter));
             return new PipingSystem(Doc) { Name = name, SystemType = type, TypeId = systemType.Id, Category = Cat(BuiltInCategory.OST_PipingSystem) };
-        }
+        });
 
-        public FamilySymbol Symbol(BuiltInCategory category, int partType = 0)
+        public FamilySymbol Symbol(BuiltInCategory category, int partType = 0) => Change(() =>
         {
             var family = new Family(Doc, category + "Family") { FamilyCategory = Cat(category) };
             family.AddParameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE, StorageType.Integer).Set(partType);
             return new FamilySymbol(Doc, family, "Type");
-        }
+        });
 
-        public FamilyInstance Instance(FamilySymbol symbol, XYZ at)
+        public FamilyInstance Instance(FamilySymbol symbol, XYZ at) => Change(() =>
         {
             var instance = new FamilyInstance(Doc, symbol) { Location = new LocationPoint(at), LevelId = Level.Id };
             instance.MEPModel = new MEPModel(instance);
             return instance;
-        }
+        });
 
-        public Duct Duct(MechanicalSystem system, double flowLs, double diameterMm)
+        public Duct Duct(MechanicalSystem system, double flowLs, double diameterMm) => Change(() =>
         {
             var duct = new Duct(Doc) { Category = Cat(BuiltInCategory.OST_DuctCurves), MEPSystem = system };
             duct.AddParameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM, StorageType.Double).Set(UnitUtils.ConvertToInternalUnits(flowLs, UnitTypeId.LitersPerSecond));
             duct.AddParameter(BuiltInParameter.RBS_CURVE_DIAMETER_PARAM, StorageType.Double).Set(UnitUtils.ConvertToInternalUnits(diameterMm, UnitTypeId.Millimeters));
             Add(duct.ConnectorManager, duct, Domain.DomainHvac, XYZ.Zero, system, system.SystemType);
             return duct;
-        }
+        });
 
         // An end connector of the owner at the point, in the system.
         public Connector Add(ConnectorManager manager, Element owner, Domain domain, XYZ at, MEPSystem system, DuctSystemType ductType = DuctSystemType.UndefinedSystemType, FlowDirectionType direction = FlowDirectionType.In)

@@ -80,14 +80,14 @@ namespace Security.Tests.P011
             var h = new Host();
             string key = CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "").XRecordVariableName;
             var supply = h.Air(DuctSystemType.SupplyAir, "SA");
-            var space = new Autodesk.Revit.DB.Mechanical.Space(h.Doc)
+            var space = h.Change(() => new Autodesk.Revit.DB.Mechanical.Space(h.Doc)
             {
                 Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id, UnboundedHeight = 3000 / 304.8, LimitOffset = 3000 / 304.8
-            };
+            });
             XYZ[] corners = { XYZ.Zero, Host.Mm(4000), Host.Mm(4000, 3000), Host.Mm(0, 3000) };
             space.Boundary.Add(corners.Select((c, i) => new BoundarySegment(Line.CreateBound(c, corners[(i + 1) % 4]))).ToList());
             var symbol = h.Symbol(BuiltInCategory.OST_DuctTerminal);
-            symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160");
+            h.Change(() => symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160"));
             var inside = Terminal(h, out var connector, symbol, Host.Mm(2000, 1500, 2700));
             connector.MEPSystem = supply;
             Terminal(h, out _, symbol, Host.Mm(6000, 1500, 2700));
@@ -117,7 +117,7 @@ namespace Security.Tests.P011
             CustomerData.CreateCustomerData("Acme", "Ventilation", "Acme", "AcmeDevice", "");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(ProductToRevit).Assembly.Location), "FamilyTemplates")).FullName, "Metric Air Terminal.rft"), "template");
             CPartFamilyData.register((CQpd.partClassId)201, 104);
-            var space = new Autodesk.Revit.DB.Mechanical.Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id };
+            var space = h.Change(() => new Autodesk.Revit.DB.Mechanical.Space(h.Doc) { Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id });
             var old = Terminal(h, out _);
             var device = new AirDevice
             {

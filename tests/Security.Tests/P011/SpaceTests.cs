@@ -24,10 +24,10 @@ namespace Security.Tests.P011
         public void AreaSelectionGivesThePluginSpaceOfTheSelectedSpace()
         {
             var h = new Host();
-            var space = new RevitSpace(h.Doc)
+            var space = h.Change(() => new RevitSpace(h.Doc)
             {
                 Category = h.Cat(BuiltInCategory.OST_MEPSpaces), Name = "Office", LevelId = h.Level.Id, UnboundedHeight = 3000 / 304.8
-            };
+            });
             XYZ[] corners = { XYZ.Zero, Host.Mm(4000), Host.Mm(4000, 3000), Host.Mm(0, 3000) };
             space.Boundary.Add(corners.Select((c, i) => new BoundarySegment(Line.CreateBound(c, corners[(i + 1) % 4]))).ToList());
             var service = new SpaceRevitService(new VentilationRevitService(new UIControlledApplication(new ControlledApplication(h.App)), null));

@@ -40,10 +40,10 @@ namespace Security.Tests.P012
         public void InstanceKeepsItsRelatedUnitAndComponents()
         {
             var m = new Document(new Application(), "Project");
-            var family = new Family(m, "AHU") { FamilyCategory = m.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment] };
-            var symbol = new FamilySymbol(m, family, "A");
             var t = new Transaction(m, "ids");
             t.Start();
+            var family = new Family(m, "AHU") { FamilyCategory = m.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment] };
+            var symbol = new FamilySymbol(m, family, "A");
             var a = new FamilyInstance(m, symbol);
             var b = new FamilyInstance(m, symbol);
             ElementId related = null;

@@ -30,10 +30,10 @@ namespace Security.Tests.P012
         {
             ParameterTests.InstallSharedParameterFile();
             var doc = new Document(new Application(), "Project");
-            var type = new MechanicalSystemType(doc) { SystemClassification = MEPSystemClassification.SupplyAir };
-            var system = new MechanicalSystem(doc) { Name = "SA 1", SystemType = DuctSystemType.SupplyAir, TypeId = type.Id };
-            device(doc, BuiltInCategory.OST_DuctTerminal, FlowDirectionType.In, null, system);
-            var ahu = device(doc, BuiltInCategory.OST_MechanicalEquipment, FlowDirectionType.Out, "SA;250;0;51", null);
+            var type = P010.Model.Change(doc, () => new MechanicalSystemType(doc) { SystemClassification = MEPSystemClassification.SupplyAir });
+            var system = P010.Model.Change(doc, () => new MechanicalSystem(doc) { Name = "SA 1", SystemType = DuctSystemType.SupplyAir, TypeId = type.Id });
+            P010.Model.Change(doc, () => device(doc, BuiltInCategory.OST_DuctTerminal, FlowDirectionType.In, null, system));
+            var ahu = P010.Model.Change(doc, () => device(doc, BuiltInCategory.OST_MechanicalEquipment, FlowDirectionType.Out, "SA;250;0;51", null));
             var systems = new CAhuSystems(doc, new List<Element> { ahu });
             systems.readSystems();
 

@@ -64,11 +64,11 @@ namespace Security.Tests.P012
         public void ElementValuesAreSetAndReadInUnitsAndByType()
         {
             var doc = new Document(new Application(), "Project");
+            var t = new Transaction(doc, "values");
+            t.Start();
             var duct = new Element(doc) { Category = doc.Settings.Categories[BuiltInCategory.OST_DuctCurves] };
             duct.AddParameter(BuiltInParameter.LINE_LENGTH, StorageType.Double);
             duct.AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, StorageType.String);
-            var t = new Transaction(doc, "values");
-            t.Start();
             Assert.True(CElementParameters.setValue(duct, BuiltInParameter.LINE_LENGTH, 3048.0, UnitTypeId.Millimeters));
             Assert.True(CElementParameters.setValue<string>(duct, BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "supply"));
             t.Commit();

@@ -13,11 +13,13 @@ namespace Security.Tests.P012
         private static UIDocument project(out FamilySymbol unit, out FamilySymbol damper)
         {
             var doc = new Document(new Application(), "Project");
-            doc.ActiveView = new View(doc, ViewType.FloorPlan);
-            var units = new Family(doc, "Unit") { FamilyCategory = doc.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment] };
-            var dampers = new Family(doc, "Damper") { FamilyCategory = doc.Settings.Categories[BuiltInCategory.OST_DuctAccessory] };
-            unit = new FamilySymbol(doc, units, "U1");
-            damper = new FamilySymbol(doc, dampers, "D1");
+            (unit, damper) = P010.Model.Change(doc, () =>
+            {
+                doc.ActiveView = new View(doc, ViewType.FloorPlan);
+                var units = new Family(doc, "Unit") { FamilyCategory = doc.Settings.Categories[BuiltInCategory.OST_MechanicalEquipment] };
+                var dampers = new Family(doc, "Damper") { FamilyCategory = doc.Settings.Categories[BuiltInCategory.OST_DuctAccessory] };
+                return (new FamilySymbol(doc, units, "U1"), new FamilySymbol(doc, dampers, "D1"));
+            });
             return new UIDocument(doc);
         }
 

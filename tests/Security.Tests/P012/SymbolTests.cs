@@ -17,8 +17,8 @@ namespace Security.Tests.P012
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "P012Symbols")).FullName;
             var template = new Document(app, "Detail_Item_Template", true);
             template.OwnerFamily.FamilyCategory = template.Settings.Categories[BuiltInCategory.OST_DetailComponents];
-            var viewType = new ElementType(template);
-            new View(template, ViewType.FloorPlan) { Name = "Ref. Level", Category = template.Settings.Categories[BuiltInCategory.OST_Views], TypeId = viewType.Id };
+            var viewType = P010.Model.Change(template, () => new ElementType(template));
+            P010.Model.Change(template, () => new View(template, ViewType.FloorPlan) { Name = "Ref. Level", Category = template.Settings.Categories[BuiltInCategory.OST_Views], TypeId = viewType.Id });
             template.SaveAs(Path.Combine(folder, "Detail_Item_Template.rfa"), new SaveAsOptions { OverwriteExistingFile = true });
             return folder;
         }
