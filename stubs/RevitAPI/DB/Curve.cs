@@ -22,7 +22,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsBound { get; protected set; } = true;
 
-        public bool IsCyclic => false;
+        public bool IsCyclic => this is Arc || this is Ellipse;
 
         public Reference Reference { get; internal set; }
 
