@@ -1,11 +1,10 @@
 using System;
-using System.Security.Cryptography;
 using System.Text;
 
 namespace Welvidor.RevitAPI.IFC
 {
     /// <summary>
-    /// The IFC GlobalId of an element: a GUID taken from the element's UniqueId, written in the
+    /// The IFC GlobalId of an element: the GUID the host gives it in IFC export, written in the
     /// 22-character compressed IFC form.
     /// </summary>
     public static class IfcGuid
@@ -14,12 +13,7 @@ namespace Welvidor.RevitAPI.IFC
 
         public static string IfcGUID(Autodesk.Revit.DB.Element element)
         {
-            byte[] bytes;
-            using (var md5 = MD5.Create())
-            {
-                bytes = md5.ComputeHash(Encoding.UTF8.GetBytes(element.UniqueId));
-            }
-            return Compress(new Guid(bytes));
+            return Compress(Autodesk.Revit.DB.ExportUtils.GetExportId(element.Document, element.Id));
         }
 
         /// <summary>

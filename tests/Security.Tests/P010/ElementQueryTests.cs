@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Welvidor.RevitAPI.Element;
 using Welvidor.RevitAPI.Geometry;
+using Welvidor.RevitAPI.IFC;
 using Xunit;
 
 namespace Security.Tests.P010
@@ -24,6 +25,16 @@ namespace Security.Tests.P010
                 Assert.Equal(new[] { placed.Id }, m.Doc.ElementInstances(BuiltInCategory.OST_MechanicalEquipment).Select(e => e.Id));
                 Assert.Same(placed, m.Doc.FirstInstanceOfFamily(m.Family));
             }
+        }
+
+        // An IFC export names the element by its compressed export id.
+        [Fact]
+        public void IfcGuidMapFindsTheElementByItsExportedGuid()
+        {
+            var m = new Model();
+            var a = Model.Change(m.Doc, () => new FamilyInstance(m.Doc, m.A));
+
+            Assert.Same(a, new ElementIfcGuidMap(m.Doc).GetElement(IfcGuid.Compress(ExportUtils.GetExportId(m.Doc, a.Id))));
         }
 
         [Fact]
