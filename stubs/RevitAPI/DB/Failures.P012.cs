@@ -1,5 +1,6 @@
-// Stand-in for the host's (Autodesk Revit) failure handling in transactions: the failures posted
-// while a transaction commits, which a preprocessor may delete or resolve.
+// Stand-in for the host's (Autodesk Revit) failure handling in transactions: the failure messages a
+// preprocessor reads, deletes or resolves. The stand-in posts no failures, so no commit calls a
+// preprocessor (the transaction's failure handling options don't keep it).
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
