@@ -1,7 +1,8 @@
 // Stand-in for the host's (Autodesk Revit) session services used by 012: the journal, the shared
-// parameter file, and family documents opened from (or saved to) files. A saved family document is
-// kept in the session under its path and a small file marks it on disk; a family file this session
-// has not saved opens as an empty family document named after the file.
+// parameter file, and family documents opened from (or saved to) files. A copy of a saved document is
+// kept in the session under its path and a small file marks it on disk; each open of the file gives a
+// document of its own copied from it. A family file this session has not saved opens as an empty
+// family document named after the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,9 +41,9 @@ namespace Autodesk.Revit.ApplicationServices
         public Document OpenDocumentFile(string fileName)
         {
             fileName = Path.GetFullPath(fileName);
-            if (savedDocuments.TryGetValue(fileName, out var saved) && saved.IsValidObject)
+            if (savedDocuments.TryGetValue(fileName, out var saved))
             {
-                return saved;
+                return saved.Copy(this, true);
             }
             if (!File.Exists(fileName))
             {
@@ -66,7 +67,7 @@ namespace Autodesk.Revit.ApplicationServices
         {
             fileName = Path.GetFullPath(fileName);
             File.WriteAllText(fileName, document.Title);
-            savedDocuments[fileName] = document;
+            savedDocuments[fileName] = document.Copy(document.Application, false);
         }
 
         internal static Document Saved(string fileName)

@@ -1,9 +1,13 @@
 // Stand-in for the host's (Autodesk Revit) document services used by 012: saving, family editing and
 // loading from files, combining family forms and the default element types.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
@@ -27,12 +31,97 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.InvalidOperationException("The file exists already: " + filepath);
             }
-            Application.Save(this, filepath);
             PathName = Path.GetFullPath(filepath);
             Title = Path.GetFileNameWithoutExtension(filepath);
+            Application.Save(this, filepath);
         }
 
-        /// <summary>The family document the family was loaded from (opened again when closed), or a new one of its category.</summary>
+        /// <summary>
+        /// A document of its own with this one's content (its elements, family, types and parameters), as
+        /// the host reads it from a file; open in the session when asked. Elements and categories of other
+        /// documents stay shared.
+        /// </summary>
+        internal Document Copy(Application application, bool open)
+        {
+            var copies = new Dictionary<object, object>(new SameObject()) { [Application] = application };
+            var copy = (Document)CopyOf(this, copies);
+            copy.ActiveTransaction = null;
+            copy.ActiveTransactionGroup = null;
+            copy.closed = false;
+            if (open)
+            {
+                application.Documents.Insert(copy);
+            }
+            return copy;
+        }
+
+        private static object CopyOf(object o, Dictionary<object, object> copies)
+        {
+            if (o == null)
+            {
+                return null;
+            }
+            if (copies.TryGetValue(o, out var done))
+            {
+                return done;
+            }
+            var type = o.GetType();
+            bool own = type.Assembly == typeof(Document).Assembly, collection = type.IsArray || type.Namespace == "System.Collections.Generic";
+            var owner = (o as Element)?.Document ?? (o as Category)?.Document;
+            if (!own && !collection || type.IsEnum || o is ExtensibleStorage.Schema || (owner != null && !copies.ContainsKey(owner)))
+            {
+                return o;
+            }
+            if (o is Array array)
+            {
+                var items = (Array)array.Clone();
+                copies[o] = items;
+                for (int i = 0; i < array.Length; i++)
+                {
+                    items.SetValue(CopyOf(array.GetValue(i), copies), i);
+                }
+                return items;
+            }
+            if (o is IDictionary dictionary)
+            {
+                var entries = (IDictionary)Activator.CreateInstance(type, type.GetProperty("Comparer").GetValue(o));
+                copies[o] = entries;
+                foreach (DictionaryEntry entry in dictionary)
+                {
+                    entries.Add(CopyOf(entry.Key, copies), CopyOf(entry.Value, copies));
+                }
+                return entries;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(HashSet<>))
+            {
+                var set = Activator.CreateInstance(type, type.GetProperty("Comparer").GetValue(o));
+                copies[o] = set;
+                foreach (var item in (IEnumerable)o)
+                {
+                    type.GetMethod("Add").Invoke(set, new[] { CopyOf(item, copies) });
+                }
+                return set;
+            }
+            var copy = type.IsValueType ? RuntimeHelpers.GetObjectValue(o) : FormatterServices.GetUninitializedObject(type);
+            copies[o] = copy;
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(copy, CopyOf(field.GetValue(o), copies));
+                }
+            }
+            return copy;
+        }
+
+        private class SameObject : IEqualityComparer<object>
+        {
+            public new bool Equals(object x, object y) => ReferenceEquals(x, y);
+
+            public int GetHashCode(object o) => RuntimeHelpers.GetHashCode(o);
+        }
+
+        /// <summary>A family document of its own with the family as it was loaded, or a new one of its category.</summary>
         public Document EditFamily(Family loadedFamily)
         {
             if (IsFamilyDocument && loadedFamily == OwnerFamily)
@@ -41,9 +130,9 @@ namespace Autodesk.Revit.DB
             }
             if (familySources.TryGetValue(loadedFamily, out var source))
             {
-                source.closed = false;
-                Application.Documents.Insert(source);
-                return source;
+                var opened = source.Copy(Application, true);
+                opened.Title = loadedFamily.Name;
+                return opened;
             }
             var document = new Document(Application, loadedFamily.Name, true);
             document.OwnerFamily.FamilyCategory = loadedFamily.FamilyCategory;

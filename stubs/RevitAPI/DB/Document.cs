@@ -247,8 +247,10 @@ namespace Autodesk.Revit.DB
             {
                 new FamilySymbol(targetDocument, family, name);
             }
-            family.LoadedFrom(this);
-            family.TakeParameters(this);
+            var loaded = Copy(Application, false);
+            familySources[family] = loaded;
+            family.LoadedFrom(loaded);
+            family.TakeParameters(loaded);
             return family;
         }
     }

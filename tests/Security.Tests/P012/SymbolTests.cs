@@ -46,11 +46,15 @@ namespace Security.Tests.P012
             tr.Start();
 
             var symbol = CMcsToRfaUtils.createRfaSymbol2(project, symbolTemplateType.DetailSymbol, Valve(), folder, folder, 1.0, "Valve symbol", new List<int>(), ref tr);
+            // A second symbol from the same template.
+            var damper = CMcsToRfaUtils.createRfaSymbol2(project, symbolTemplateType.DetailSymbol, Valve(), folder, folder, 1.0, "Damper symbol", new List<int>(), ref tr);
 
             Assert.Equal("Valve symbol", symbol.Family.Name);
+            Assert.Equal("Damper symbol", damper.Family.Name);
             Assert.True(File.Exists(Path.Combine(folder, "Valve symbol.rfa")));
             Assert.Equal(TransactionStatus.Started, tr.GetStatus());
             tr.Commit();
+            Assert.Single(new FilteredElementCollector(project.EditFamily(damper.Family)).OfClass(typeof(DetailCurve)));
         }
 
         [Fact]
