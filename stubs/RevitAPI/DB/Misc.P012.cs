@@ -42,11 +42,14 @@ namespace Autodesk.Revit.DB
 
     public partial class CurveElement
     {
+        public void SetGeometryCurve(Curve curve, bool overrideJoins) => GeometryCurve = curve;
+    }
+
+    public partial class ModelCurve
+    {
         public GraphicsStyle Subcategory { get; set; }
 
         public bool IsReferenceLine { get; private set; }
-
-        public void SetGeometryCurve(Curve curve, bool overrideJoins) => GeometryCurve = curve;
 
         public void ChangeToReferenceLine() => IsReferenceLine = true;
     }
