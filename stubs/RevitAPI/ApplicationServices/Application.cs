@@ -1,5 +1,5 @@
 // Stand-in for the host's (Autodesk Revit) application session: the open documents and the session
-// settings.
+// settings. The host makes the session; tests make theirs with new Application().
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;

@@ -1,6 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) application as add-ins see it at start-up, with its
 // start-up and document events. The Raise methods are what the host does when it has started and
-// when it opens a document.
+// when it opens a document; tests make it from a session and call them (the host has neither).
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;

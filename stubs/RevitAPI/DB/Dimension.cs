@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) dimensions and dimension types. The stand-in keeps a
-// dimension's references and line; it draws nothing.
+// dimension's references and line; it draws nothing. Tests make dimension types with the constructor
+// and StyleType setter, which the host lacks.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) Document: keeps its elements in memory under ids, with an
-// undo log for the open transaction.
+// undo log for the open transaction. Tests set the active view and project location with setters the
+// host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) element base classes: an element lives in one document,
-// carries an id, a unique id, a category, built-in parameters and extensible-storage entities.
+// carries an id, a unique id, a category, built-in parameters and extensible-storage entities. Tests
+// set their models up with the constructors and the Category, Location and LevelId setters, which the
+// host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

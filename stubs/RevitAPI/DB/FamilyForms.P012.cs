@@ -373,6 +373,7 @@ namespace Autodesk.Revit.DB.Plumbing
 {
     public partial class Pipe : MEPCurve
     {
+        /// <summary>Stand-in: tests make pipes with it (the host makes them with Pipe.Create).</summary>
         public Pipe(Document document) : base(document) { }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the host's (Autodesk Revit) element locations: a point or a curve.
+// Stand-in for the host's (Autodesk Revit) element locations: a point or a curve. Tests place their
+// elements with the constructors, which the host lacks.
 namespace Autodesk.Revit.DB
 {
     public abstract partial class Location

@@ -1,7 +1,8 @@
 // Stand-in for the host's (Autodesk Revit) MEP members that the duct, pipe and system code of the
 // plug-ins reads: assigned connector values, systems gaining and losing connectors, ducts and pipes,
 // a loaded family's connector elements and type identity data, and the connectors a placed instance
-// takes from them and keeps as it is moved or turned, and lets go when deleted.
+// takes from them and keeps as it is moved or turned, and lets go when deleted. Tests make ducts with
+// the Duct constructor, which the host lacks.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) MEP connectors, connector managers, MEP models, curves and
-// systems, with their classifications.
+// systems, with their classifications. Tests set their instances' connectors up with the setters the
+// host lacks (Connector.CoordinateSystem, Description, Direction, DuctSystemType, PipeSystemType,
+// Shape and MEPSystem), and systems with MEPCurve.MEPSystem and MEPSystemType.SystemClassification.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,8 @@
 // Stand-in for the host's (Autodesk Revit) members that the plug-ins' services use: transaction
 // groups, failure handling options, languages, connector elements, batch placement, assemblies,
 // spaces with their boundaries, parameters by name, updater registration per document and the
-// duct fitting pressure drop service.
+// duct fitting pressure drop service. Tests make space boundaries with the BoundarySegment
+// constructor, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) parameters: a parameter stores one value of its storage
-// type, described by its definition.
+// type, described by its definition. Tests make definitions with the InternalDefinition constructor
+// and read-only parameters with the IsReadOnly setter, which the host lacks.
 using System;
 
 namespace Autodesk.Revit.DB

@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) views: a view element with its placement, template and
-// per-element graphic overrides.
+// per-element graphic overrides. Tests make views with the constructor and turn them with the
+// RightDirection and UpDirection setters, which the host lacks.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB

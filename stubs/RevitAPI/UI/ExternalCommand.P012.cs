@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) external command contract: the host calls Execute with
-// the running session when the user starts the command.
+// the running session when the user starts the command. Tests make the command data with its
+// constructor, which the host lacks.
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI

@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) UI session: the active document, the Idling event and the
-// external events that the host runs when it is idle.
+// external events that the host runs when it is idle. Tests set the active document and a document's
+// UI session with setters the host lacks (ActiveUIDocument, UIDocument.Application).
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.ApplicationServices;

@@ -1,4 +1,5 @@
-// Stand-in for the host's (Autodesk Revit) UI application handed to add-ins at start-up.
+// Stand-in for the host's (Autodesk Revit) UI application handed to add-ins at start-up. The host
+// makes it; tests make it with its constructor, which the host lacks.
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI

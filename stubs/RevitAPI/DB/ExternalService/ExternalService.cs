@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) external services: services that add-ins register, to
-// which other add-ins add servers. With no such service loaded, the registry finds none.
+// which other add-ins add servers. With no such service loaded, the registry finds none. Tests make a
+// service with the ExternalServiceId and MultiServerService constructors, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
-// Stand-in for the host's (Autodesk Revit) mechanical (duct) systems, their types and spaces.
+// Stand-in for the host's (Autodesk Revit) mechanical (duct) systems, their types and spaces. Tests
+// make them with the constructors and the SystemType setter, which the host lacks.
 namespace Autodesk.Revit.DB.Mechanical
 {
     public enum DuctSystemType

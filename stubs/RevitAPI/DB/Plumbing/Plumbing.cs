@@ -1,4 +1,5 @@
-// Stand-in for the host's (Autodesk Revit) piping systems and their types.
+// Stand-in for the host's (Autodesk Revit) piping systems and their types. Tests make them with the
+// constructors and the SystemType setter, which the host lacks.
 namespace Autodesk.Revit.DB.Plumbing
 {
     public enum PipeSystemType
