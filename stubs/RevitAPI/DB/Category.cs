@@ -46,6 +46,7 @@ namespace Autodesk.Revit.DB
 
         public Category NewSubcategory(Category parentCategory, string name)
         {
+            document.EnsureModifiable();
             if (parentCategory.SubCategories.Contains(name))
             {
                 throw new Exceptions.ArgumentException("The subcategory already exists.");
