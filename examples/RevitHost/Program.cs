@@ -91,7 +91,12 @@ namespace RevitHost
                 throw new ArgumentException("No button or command named " + name);
 
             var document = new Document(session, "Project1");
-            document.ActiveView = new View(document, ViewType.FloorPlan);
+            using (var transaction = new Transaction(document, "Floor plan"))
+            {
+                transaction.Start();
+                document.ActiveView = new View(document, ViewType.FloorPlan);
+                transaction.Commit();
+            }
             document.IsReadOnly = command.GetType().GetCustomAttribute<TransactionAttribute>()?.Mode == TransactionMode.ReadOnly;
             var ui = new UIApplication(session);
             ui.ActiveUIDocument = new UIDocument(document) { Application = ui };
