@@ -115,7 +115,11 @@ namespace Autodesk.Revit.DB
             return entities.TryGetValue(schema.GUID, out var e) ? new Entity(e) : new Entity();
         }
 
-        public bool DeleteEntity(Schema schema) => entities.Remove(schema.GUID);
+        public bool DeleteEntity(Schema schema)
+        {
+            Document?.EnsureModifiable();
+            return entities.Remove(schema.GUID);
+        }
 
         public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
 

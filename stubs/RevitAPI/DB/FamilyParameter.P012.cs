@@ -164,6 +164,7 @@ namespace Autodesk.Revit.DB
 
         public void RenameParameter(FamilyParameter familyParameter, string name)
         {
+            document.EnsureModifiable();
             var old = familyParameter.Definition;
             var renamed = new InternalDefinition(name, BuiltInParameter.INVALID) { ParameterType = old.ParameterType, ParameterGroup = old.ParameterGroup };
             var replacement = new FamilyParameter(renamed, familyParameter.IsInstance, familyParameter.GUID) { Formula = familyParameter.Formula };
@@ -176,9 +177,17 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public void MakeInstance(FamilyParameter familyParameter) => familyParameter.IsInstance = true;
+        public void MakeInstance(FamilyParameter familyParameter)
+        {
+            document.EnsureModifiable();
+            familyParameter.IsInstance = true;
+        }
 
-        public void SetFormula(FamilyParameter familyParameter, string formula) => familyParameter.Formula = formula;
+        public void SetFormula(FamilyParameter familyParameter, string formula)
+        {
+            document.EnsureModifiable();
+            familyParameter.Formula = formula;
+        }
 
         public void Set(FamilyParameter familyParameter, double value) => SetValue(familyParameter, StorageType.Double, value);
 
@@ -215,6 +224,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentNullException("elementParameter");
             }
+            document.EnsureModifiable();
             if (familyParameter != null)
             {
                 familyParameter.associated.Add(elementParameter);
