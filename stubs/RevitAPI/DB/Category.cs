@@ -130,7 +130,7 @@ namespace Autodesk.Revit.DB
 
     public partial class GraphicsStyle : Element
     {
-        public GraphicsStyle(Document document) : base(document)
+        internal GraphicsStyle(Document document) : base(document)
         {
         }
 

@@ -35,7 +35,7 @@ namespace Autodesk.Revit.DB
     public partial class Dimension : Element
     {
         /// <summary>Stand-in: a dimension in the view along the curve, between the references.</summary>
-        public Dimension(Document document, View view, Curve curve, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
+        internal Dimension(Document document, View view, Curve curve, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
         {
             OwnerViewId = view?.Id ?? ElementId.InvalidElementId;
             Curve = curve;

@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
         private readonly List<GeometryObject> objects;
 
         /// <summary>Stand-in: the geometry made of these objects.</summary>
-        public GeometryElement(IEnumerable<GeometryObject> objects)
+        internal GeometryElement(IEnumerable<GeometryObject> objects)
         {
             this.objects = objects.ToList();
         }
@@ -67,7 +67,7 @@ namespace Autodesk.Revit.DB
     public partial class GeometryInstance : GeometryObject
     {
         /// <summary>Stand-in: the symbol's geometry placed by the transform.</summary>
-        public GeometryInstance(GeometryElement symbolGeometry, Transform transform)
+        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform)
         {
             SymbolGeometry = symbolGeometry;
             Transform = transform;
@@ -105,7 +105,7 @@ namespace Autodesk.Revit.DB
         private readonly List<XYZ> boundary;
 
         /// <summary>Stand-in: a planar polygon face; the normal follows the boundary's winding.</summary>
-        public PlanarFace(IList<XYZ> boundary)
+        internal PlanarFace(IList<XYZ> boundary)
         {
             this.boundary = boundary.ToList();
             var n = XYZ.Zero;

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ImageType : ElementType
     {
-        public ImageType(Document document) : base(document)
+        internal ImageType(Document document) : base(document)
         {
         }
 

@@ -171,7 +171,7 @@ namespace Autodesk.Revit.DB
     public partial class ConnectorManager
     {
         /// <summary>Stand-in: the connectors of the owner.</summary>
-        public ConnectorManager(Element owner)
+        internal ConnectorManager(Element owner)
         {
             Owner = owner;
         }
@@ -200,7 +200,7 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPCurve : HostObject
     {
-        public MEPCurve(Document document) : base(document)
+        internal MEPCurve(Document document) : base(document)
         {
             ConnectorManager = new ConnectorManager(this);
         }

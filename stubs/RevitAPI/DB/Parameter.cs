@@ -19,7 +19,7 @@ namespace Autodesk.Revit.DB
         private object value;
 
         /// <summary>Stand-in: a parameter of the element, with an empty value of its storage type.</summary>
-        public Parameter(Element element, Definition definition, StorageType storageType)
+        internal Parameter(Element element, Definition definition, StorageType storageType)
         {
             Element = element;
             Definition = definition;

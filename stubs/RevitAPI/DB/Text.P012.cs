@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB
 
     public partial class TextElement : Element
     {
-        public TextElement(Document document, string text, XYZ coord) : base(document)
+        internal TextElement(Document document, string text, XYZ coord) : base(document)
         {
             Text = text;
             Coord = coord;

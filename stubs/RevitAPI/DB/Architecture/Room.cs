@@ -3,7 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class SpatialElement : Element
     {
-        public SpatialElement(Document document) : base(document)
+        internal SpatialElement(Document document) : base(document)
         {
         }
 

@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB.Events
 
     public partial class DocumentOpenedEventArgs : EventArgs
     {
-        public DocumentOpenedEventArgs(Document document)
+        internal DocumentOpenedEventArgs(Document document)
         {
             Document = document;
         }
