@@ -134,8 +134,8 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public Category GraphicsStyleCategory { get; set; }
+        public Category GraphicsStyleCategory { get; internal set; }
 
-        public GraphicsStyleType GraphicsStyleType { get; set; }
+        public GraphicsStyleType GraphicsStyleType { get; internal set; }
     }
 }

@@ -22,7 +22,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class Definition
     {
-        public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
+        public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 
         /// <summary>The storage a value of this parameter type takes.</summary>
         internal static StorageType StorageOf(ParameterType type)

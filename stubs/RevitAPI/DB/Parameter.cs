@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
         public bool IsShared => GUID != Guid.Empty;
 
         /// <summary>The shared parameter's GUID; empty for a parameter that is not shared.</summary>
-        public Guid GUID { get; set; }
+        public Guid GUID { get; internal set; }
 
         public bool HasValue => value != null;
 
@@ -125,7 +125,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The kind of quantity the values measure; undefined for values without units.</summary>
         public UnitType UnitType { get; set; } = UnitType.UT_Undefined;
 
-        public ParameterType ParameterType { get; set; } = ParameterType.Invalid;
+        public ParameterType ParameterType { get; internal set; } = ParameterType.Invalid;
     }
 
     public partial class InternalDefinition : Definition

@@ -26,7 +26,7 @@ namespace Autodesk.Revit.DB
             Position = position;
         }
 
-        public ProjectPosition Position { get; set; }
+        internal ProjectPosition Position { get; set; }
 
         /// <summary>The shared coordinates of a point of the project.</summary>
         public ProjectPosition GetProjectPosition(XYZ point)
