@@ -14,7 +14,7 @@ namespace Autodesk.Revit.ApplicationServices
     {
         private static readonly Dictionary<string, Document> savedDocuments = new Dictionary<string, Document>(StringComparer.OrdinalIgnoreCase);
 
-        public List<string> Journal { get; } = new List<string>();
+        internal List<string> Journal { get; } = new List<string>();
 
         public void WriteJournalComment(string comment, bool timeStamp) => Journal.Add(comment);
 

@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
             Id = id ?? GetGraphicsStyle(GraphicsStyleType.Projection).Id;
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
         public ElementId Id { get; }
 

@@ -195,7 +195,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Stand-in: the user-visible path of the central model of a workshared document.</summary>
-        public string CentralModelPath { get; set; }
+        internal string CentralModelPath { get; set; }
 
         private readonly Dictionary<Face, ElementId> paint = new Dictionary<Face, ElementId>();
 

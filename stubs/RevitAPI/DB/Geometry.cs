@@ -186,7 +186,7 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult { XYZPoint = foot, UVPoint = uv, Distance = foot.DistanceTo(point) };
         }
 
-        public bool IsOnFace(XYZ point, out UV uv)
+        internal bool IsOnFace(XYZ point, out UV uv)
         {
             uv = ToUV(point);
             return Math.Abs(point.Subtract(Origin).DotProduct(FaceNormal)) < 1e-6 && IsInside(uv);

@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB
 
     public partial class LocationCurve : Location
     {
-        public LocationCurve(Curve curve)
+        internal LocationCurve(Curve curve)
         {
             Curve = curve;
         }

@@ -125,7 +125,7 @@ namespace Autodesk.Revit.DB
 
         public MEPSystem MEPSystem { get; set; }
 
-        public MEPConnectorInfo Info { get; set; } = new MEPConnectorInfo();
+        internal MEPConnectorInfo Info { get; set; } = new MEPConnectorInfo();
 
         public bool IsValidObject => Owner.IsValidObject;
 

@@ -29,9 +29,9 @@ namespace Autodesk.Revit.DB
             Name = name;
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
-        public string Name { get; }
+        internal string Name { get; }
 
         public TransactionStatus Start()
         {

@@ -30,9 +30,9 @@ namespace Autodesk.Revit.DB
             Name = name;
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
         public bool IsValidObject => Document.IsValidObject;
 

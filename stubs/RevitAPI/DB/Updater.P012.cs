@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
 
         public AddInId AddInId { get; }
 
-        public Guid UpdaterGuid { get; }
+        internal Guid UpdaterGuid { get; }
 
         public override bool Equals(object obj) => obj is UpdaterId other && other.UpdaterGuid == UpdaterGuid;
 

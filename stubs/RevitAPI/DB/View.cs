@@ -59,7 +59,7 @@ namespace Autodesk.Revit.DB
         public SketchPlane SketchPlane { get; set; }
 
         /// <summary>Stand-in: the parameters this template leaves to the views that use it.</summary>
-        public ISet<ElementId> NonControlledTemplateParameterIds { get; } = new HashSet<ElementId>();
+        internal ISet<ElementId> NonControlledTemplateParameterIds { get; } = new HashSet<ElementId>();
 
         public ICollection<ElementId> GetNonControlledTemplateParameterIds() => new List<ElementId>(NonControlledTemplateParameterIds);
 

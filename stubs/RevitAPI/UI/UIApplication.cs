@@ -50,7 +50,7 @@ namespace Autodesk.Revit.UI
         }
 
         /// <summary>Stand-in: the open views of the document.</summary>
-        public IList<UIView> OpenUIViews { get; } = new List<UIView>();
+        internal IList<UIView> OpenUIViews { get; } = new List<UIView>();
 
         public IList<UIView> GetOpenUIViews() => new List<UIView>(OpenUIViews);
     }
