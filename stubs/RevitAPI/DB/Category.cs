@@ -41,6 +41,7 @@ namespace Autodesk.Revit.DB
 
         public Category NewSubcategory(Category parentCategory, string name)
         {
+            document.EnsureModifiable();
             if (parentCategory.SubCategories.Contains(name))
             {
                 throw new Exceptions.ArgumentException("The subcategory already exists.");
@@ -67,7 +68,7 @@ namespace Autodesk.Revit.DB
             Id = id ?? GetGraphicsStyle(GraphicsStyleType.Projection).Id;
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
         public ElementId Id { get; }
 
@@ -85,7 +86,7 @@ namespace Autodesk.Revit.DB
         {
             if (!styles.TryGetValue(graphicsStyleType, out var s))
             {
-                styles[graphicsStyleType] = s = new GraphicsStyle(Document) { GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType, Name = Name };
+                styles[graphicsStyleType] = s = Document.ByHost(() => new GraphicsStyle(Document) { GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType, Name = Name });
             }
             return s;
         }
@@ -116,12 +117,12 @@ namespace Autodesk.Revit.DB
 
     public partial class GraphicsStyle : Element
     {
-        public GraphicsStyle(Document document) : base(document)
+        internal GraphicsStyle(Document document) : base(document)
         {
         }
 
-        public Category GraphicsStyleCategory { get; set; }
+        public Category GraphicsStyleCategory { get; internal set; }
 
-        public GraphicsStyleType GraphicsStyleType { get; set; }
+        public GraphicsStyleType GraphicsStyleType { get; internal set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) dimensions and dimension types. The stand-in keeps a
-// dimension's references; it draws nothing.
+// dimension's references; it draws nothing. Tests make dimension types with the constructor
+// and StyleType setter, which the host lacks.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -33,7 +34,7 @@ namespace Autodesk.Revit.DB
     public partial class Dimension : Element
     {
         /// <summary>Stand-in: a dimension in the view between the references.</summary>
-        public Dimension(Document document, View view, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
+        internal Dimension(Document document, View view, IEnumerable<Reference> references, DimensionType dimensionType) : base(document)
         {
             OwnerViewId = view?.Id ?? ElementId.InvalidElementId;
             DimensionType = dimensionType;

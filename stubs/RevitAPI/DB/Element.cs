@@ -1,5 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) element base classes: an element lives in one document,
-// carries an id, a unique id, a category, built-in parameters and extensible-storage entities.
+// carries an id, a unique id, a category, built-in parameters and extensible-storage entities. Tests
+// set their models up with the constructors and the Category, Location and LevelId setters, which the
+// host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,7 +86,7 @@ namespace Autodesk.Revit.DB
             if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM && CanHaveTypeAssigned())
             {
                 p = new Parameter(this, new InternalDefinition(parameterId.ToString(), parameterId), StorageType.ElementId);
-                p.Value = TypeId;
+                Document.ByHost(() => p.Value = TypeId);
                 return p;
             }
             return null;
@@ -123,7 +125,11 @@ namespace Autodesk.Revit.DB
             return entities.TryGetValue(schema.GUID, out var e) ? new Entity(e) : new Entity();
         }
 
-        public bool DeleteEntity(Schema schema) => entities.Remove(schema.GUID);
+        public bool DeleteEntity(Schema schema)
+        {
+            Document?.EnsureModifiable();
+            return entities.Remove(schema.GUID);
+        }
 
         public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
 

@@ -22,7 +22,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class Definition
     {
-        public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
+        public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 
         /// <summary>The storage a value of this parameter type takes.</summary>
         internal static StorageType StorageOf(ParameterType type)
@@ -148,6 +148,7 @@ namespace Autodesk.Revit.DB
 
         public void RenameParameter(FamilyParameter familyParameter, string name)
         {
+            document.EnsureModifiable();
             var old = familyParameter.Definition;
             var renamed = new InternalDefinition(name, BuiltInParameter.INVALID) { ParameterType = old.ParameterType, ParameterGroup = old.ParameterGroup };
             var replacement = new FamilyParameter(renamed, familyParameter.IsInstance, familyParameter.GUID) { Formula = familyParameter.Formula };
@@ -160,9 +161,17 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public void MakeInstance(FamilyParameter familyParameter) => familyParameter.IsInstance = true;
+        public void MakeInstance(FamilyParameter familyParameter)
+        {
+            document.EnsureModifiable();
+            familyParameter.IsInstance = true;
+        }
 
-        public void SetFormula(FamilyParameter familyParameter, string formula) => familyParameter.Formula = formula;
+        public void SetFormula(FamilyParameter familyParameter, string formula)
+        {
+            document.EnsureModifiable();
+            familyParameter.Formula = formula;
+        }
 
         public void Set(FamilyParameter familyParameter, double value) => SetValue(familyParameter, StorageType.Double, value);
 
@@ -174,6 +183,7 @@ namespace Autodesk.Revit.DB
 
         private void SetValue(FamilyParameter familyParameter, StorageType storageType, object value)
         {
+            document.EnsureModifiable();
             if (familyParameter.StorageType != storageType)
             {
                 throw new Exceptions.ArgumentException("The value does not match the parameter's storage type.");
@@ -198,6 +208,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentNullException("elementParameter");
             }
+            document.EnsureModifiable();
             if (familyParameter != null)
             {
                 familyParameter.associated.Add(elementParameter);

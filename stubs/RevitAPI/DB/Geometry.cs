@@ -35,7 +35,7 @@ namespace Autodesk.Revit.DB
         private readonly List<GeometryObject> objects;
 
         /// <summary>Stand-in: the geometry made of these objects.</summary>
-        public GeometryElement(IEnumerable<GeometryObject> objects)
+        internal GeometryElement(IEnumerable<GeometryObject> objects)
         {
             this.objects = objects.ToList();
         }
@@ -65,7 +65,7 @@ namespace Autodesk.Revit.DB
     public partial class GeometryInstance : GeometryObject
     {
         /// <summary>Stand-in: the symbol's geometry placed by the transform.</summary>
-        public GeometryInstance(GeometryElement symbolGeometry, Transform transform)
+        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform)
         {
             SymbolGeometry = symbolGeometry;
             Transform = transform;
@@ -99,7 +99,7 @@ namespace Autodesk.Revit.DB
         private readonly List<XYZ> boundary;
 
         /// <summary>Stand-in: a planar polygon face; the normal follows the boundary's winding.</summary>
-        public PlanarFace(IList<XYZ> boundary)
+        internal PlanarFace(IList<XYZ> boundary)
         {
             this.boundary = boundary.ToList();
             var n = XYZ.Zero;
@@ -167,7 +167,7 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult { XYZPoint = foot, UVPoint = uv, Distance = foot.DistanceTo(point) };
         }
 
-        public bool IsOnFace(XYZ point, out UV uv)
+        internal bool IsOnFace(XYZ point, out UV uv)
         {
             uv = ToUV(point);
             return Math.Abs(point.Subtract(Origin).DotProduct(FaceNormal)) < 1e-6 && IsInside(uv);

@@ -1,4 +1,5 @@
-// Stand-in for the host's (Autodesk Revit) element locations: a point or a curve.
+// Stand-in for the host's (Autodesk Revit) element locations: a point or a curve. Tests place their
+// elements with the constructors, which the host lacks.
 namespace Autodesk.Revit.DB
 {
     public abstract partial class Location
@@ -19,7 +20,7 @@ namespace Autodesk.Revit.DB
 
     public partial class LocationCurve : Location
     {
-        public LocationCurve(Curve curve)
+        internal LocationCurve(Curve curve)
         {
             Curve = curve;
         }

@@ -1,5 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) MEP connectors, connector managers, MEP models, curves and
-// systems, with their classifications.
+// systems, with their classifications. Tests set their instances' connectors up with the setters the
+// host lacks (Connector.CoordinateSystem, Description, Direction, DuctSystemType, PipeSystemType,
+// Shape and MEPSystem), and systems with MEPCurve.MEPSystem and MEPSystemType.SystemClassification.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -122,7 +124,7 @@ namespace Autodesk.Revit.DB
 
         public MEPSystem MEPSystem { get; set; }
 
-        public MEPConnectorInfo Info { get; set; } = new MEPConnectorInfo();
+        internal MEPConnectorInfo Info { get; set; } = new MEPConnectorInfo();
 
         public bool IsValidObject => Owner.IsValidObject;
 
@@ -134,6 +136,7 @@ namespace Autodesk.Revit.DB
 
         public void ConnectTo(Connector connector)
         {
+            Owner.Document.EnsureModifiable();
             refs.Add(connector);
             connector.refs.Add(this);
         }
@@ -163,7 +166,7 @@ namespace Autodesk.Revit.DB
     public partial class ConnectorManager
     {
         /// <summary>Stand-in: the connectors of the owner.</summary>
-        public ConnectorManager()
+        internal ConnectorManager()
         {
         }
 
@@ -187,7 +190,7 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPCurve : HostObject
     {
-        public MEPCurve(Document document) : base(document)
+        internal MEPCurve(Document document) : base(document)
         {
             ConnectorManager = new ConnectorManager();
         }

@@ -1,7 +1,8 @@
 // Stand-in for the host's (Autodesk Revit) members that the plug-ins' services use: transaction
 // groups, failure handling options, languages, connector elements, batch placement, assemblies,
 // spaces with their boundaries, parameters by name, updater registration per document and the
-// duct fitting pressure drop service.
+// duct fitting pressure drop service. Tests make space boundaries with the BoundarySegment
+// constructor, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +24,7 @@ namespace Autodesk.Revit.DB
             Document = document;
         }
 
-        public Document Document { get; }
+        internal Document Document { get; }
 
         public TransactionStatus Start()
         {
@@ -155,10 +156,7 @@ namespace Autodesk.Revit.DB
 
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             if (assemblyMemberIds.Count == 0 || assemblyMemberIds.Any(id => document.GetElement(id) == null))
             {
                 throw new Exceptions.ArgumentException("The members are not elements of the document.");

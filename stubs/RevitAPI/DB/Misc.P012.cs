@@ -42,11 +42,14 @@ namespace Autodesk.Revit.DB
 
     public partial class CurveElement
     {
+        public void SetGeometryCurve(Curve curve, bool overrideJoins) => GeometryCurve = curve;
+    }
+
+    public partial class ModelCurve
+    {
         public GraphicsStyle Subcategory { get; set; }
 
         public bool IsReferenceLine { get; private set; }
-
-        public void SetGeometryCurve(Curve curve, bool overrideJoins) => GeometryCurve = curve;
 
         public void ChangeToReferenceLine() => IsReferenceLine = true;
     }
@@ -230,10 +233,7 @@ namespace Autodesk.Revit.DB.Plumbing
     {
         public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             return new Pipe(document)
             {
                 TypeId = pipeTypeId,

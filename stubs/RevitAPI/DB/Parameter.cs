@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) parameters: a parameter stores one value of its storage
-// type, described by its definition.
+// type, described by its definition. Tests make definitions with the InternalDefinition constructor
+// and read-only parameters with the IsReadOnly setter, which the host lacks.
 using System;
 
 namespace Autodesk.Revit.DB
@@ -18,7 +19,7 @@ namespace Autodesk.Revit.DB
         private object value;
 
         /// <summary>Stand-in: a parameter of the element, with an empty value of its storage type.</summary>
-        public Parameter(Element element, Definition definition, StorageType storageType)
+        internal Parameter(Element element, Definition definition, StorageType storageType)
         {
             Element = element;
             Definition = definition;
@@ -36,7 +37,7 @@ namespace Autodesk.Revit.DB
         public bool IsShared => GUID != Guid.Empty;
 
         /// <summary>The shared parameter's GUID; empty for a parameter that is not shared.</summary>
-        public Guid GUID { get; set; }
+        public Guid GUID { get; internal set; }
 
         public bool HasValue => value != null;
 
@@ -122,7 +123,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The kind of quantity the values measure; undefined for values without units.</summary>
         public UnitType UnitType { get; set; } = UnitType.UT_Undefined;
 
-        public ParameterType ParameterType { get; set; } = ParameterType.Invalid;
+        public ParameterType ParameterType { get; internal set; } = ParameterType.Invalid;
     }
 
     public partial class InternalDefinition : Definition

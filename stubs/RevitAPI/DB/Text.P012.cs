@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB
 
     public partial class TextElement : Element
     {
-        public TextElement(Document document, string text, XYZ coord) : base(document)
+        internal TextElement(Document document, string text, XYZ coord) : base(document)
         {
             Text = text;
             Coord = coord;
@@ -68,10 +68,7 @@ namespace Autodesk.Revit.DB
 
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
         {
-            if (!document.IsModifiable)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no open transaction.");
-            }
+            document.EnsureModifiable();
             return new TextNote(document, text, position)
             {
                 TypeId = options.TypeId,
@@ -193,6 +190,7 @@ namespace Autodesk.Revit.DB
 
         private static void Apply(Element element, Transform transform)
         {
+            element.Document.EnsureModifiable();
             switch (element)
             {
                 case TextElement text:

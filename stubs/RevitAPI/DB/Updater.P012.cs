@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB
     {
         public UpdaterId(AddInId addInId, Guid updaterGuid) { UpdaterGuid = updaterGuid; }
 
-        public Guid UpdaterGuid { get; }
+        internal Guid UpdaterGuid { get; }
 
         public override bool Equals(object obj) => obj is UpdaterId other && other.UpdaterGuid == UpdaterGuid;
 

@@ -77,7 +77,7 @@ namespace Security.Tests.P001_002_008
             var h = new P011.Host();
             var systems = new[] { h.Air(DuctSystemType.SupplyAir, "SA"), h.Air(DuctSystemType.ReturnAir, "EA") };
             foreach (var system in systems)
-                system.TypeId = new MechanicalSystemType(h.Doc) { SystemClassification = system.SystemType == DuctSystemType.SupplyAir ? MEPSystemClassification.SupplyAir : MEPSystemClassification.ReturnAir }.Id;
+                h.Change(() => system.TypeId = new MechanicalSystemType(h.Doc) { SystemClassification = system.SystemType == DuctSystemType.SupplyAir ? MEPSystemClassification.SupplyAir : MEPSystemClassification.ReturnAir }.Id);
             h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[0], 500, 315).Id);
             h.UiDoc.Selection.PickClicks.Enqueue(h.Duct(systems[1], 450, 315).Id);
             var app = NewAddIn();

@@ -17,8 +17,8 @@ namespace Security.Tests.P012
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "P012Symbols")).FullName;
             var template = new Document(app, "Detail_Item_Template", true);
             template.OwnerFamily.FamilyCategory = template.Settings.Categories[BuiltInCategory.OST_DetailComponents];
-            var viewType = new ElementType(template);
-            new View(template, ViewType.FloorPlan) { Name = "Ref. Level", Category = template.Settings.Categories[BuiltInCategory.OST_Views], TypeId = viewType.Id };
+            var viewType = P010.Model.Change(template, () => new ElementType(template));
+            P010.Model.Change(template, () => new View(template, ViewType.FloorPlan) { Name = "Ref. Level", Category = template.Settings.Categories[BuiltInCategory.OST_Views], TypeId = viewType.Id });
             template.SaveAs(Path.Combine(folder, "Detail_Item_Template.rfa"), new SaveAsOptions { OverwriteExistingFile = true });
             return folder;
         }
@@ -46,11 +46,15 @@ namespace Security.Tests.P012
             tr.Start();
 
             var symbol = CMcsToRfaUtils.createRfaSymbol2(project, symbolTemplateType.DetailSymbol, Valve(), folder, folder, 1.0, "Valve symbol", new List<int>(), ref tr);
+            // A second symbol from the same template.
+            var damper = CMcsToRfaUtils.createRfaSymbol2(project, symbolTemplateType.DetailSymbol, Valve(), folder, folder, 1.0, "Damper symbol", new List<int>(), ref tr);
 
             Assert.Equal("Valve symbol", symbol.Family.Name);
+            Assert.Equal("Damper symbol", damper.Family.Name);
             Assert.True(File.Exists(Path.Combine(folder, "Valve symbol.rfa")));
             Assert.Equal(TransactionStatus.Started, tr.GetStatus());
             tr.Commit();
+            Assert.Single(new FilteredElementCollector(project.EditFamily(damper.Family)).OfClass(typeof(DetailCurve)));
         }
 
         [Fact]
