@@ -10,10 +10,10 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Parameter> namedParameters = new List<Parameter>();
 
-        public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+        public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
 
         /// <summary>Stand-in: gives the element a parameter of the definition (shared when a guid is given).</summary>
-        public Parameter AddParameter(Definition definition, StorageType storageType, Guid guid)
+        internal Parameter AddParameter(Definition definition, StorageType storageType, Guid guid)
         {
             var p = new Parameter(this, definition, storageType) { GUID = guid };
             namedParameters.Add(p);

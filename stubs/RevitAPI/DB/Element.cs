@@ -1,11 +1,13 @@
 // Stand-in for the host's (Autodesk Revit) element base classes: an element lives in one document,
 // carries an id, a unique id, a category, built-in parameters and extensible-storage entities. Tests
-// set their models up with the constructors and the Category, Location and LevelId setters, which the
-// host lacks.
+// set their models up with the Element and ElementType constructors, the Category, Location and
+// LevelId setters, TypeId, AddParameter and BoundingBox, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Security.Tests")]
 
 namespace Autodesk.Revit.DB
 {
@@ -16,7 +18,7 @@ namespace Autodesk.Revit.DB
         private string name = string.Empty;
 
         /// <summary>Stand-in: creates the element in the document, which gives it its id.</summary>
-        public Element(Document document)
+        internal Element(Document document)
         {
             Document = document;
             UniqueId = Guid.NewGuid().ToString() + "-" + "00000000";
@@ -47,20 +49,20 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: whether another element that the name must differ from has it (families, a family's types).</summary>
         internal virtual bool NameInUse(string value) => false;
 
-        public Category Category { get; set; }
+        public Category Category { get; internal set; }
 
-        public Location Location { get; set; }
+        public Location Location { get; internal set; }
 
         public ElementId DemolishedPhaseId { get; set; } = ElementId.InvalidElementId;
 
-        public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
+        public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
 
-        public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
 
         public bool IsValidObject => Document != null && Document.GetElement(Id) == this;
 
         /// <summary>Stand-in: the type the element uses (invalid when it has none).</summary>
-        public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+        internal ElementId TypeId { get; set; } = ElementId.InvalidElementId;
 
         public ElementId GetTypeId() => TypeId;
 
@@ -70,7 +72,7 @@ namespace Autodesk.Revit.DB
         internal virtual bool DependsOn(ElementId id) => TypeId == id;
 
         /// <summary>Stand-in: gives the element a built-in parameter of the given storage type.</summary>
-        public Parameter AddParameter(BuiltInParameter id, StorageType storageType)
+        internal Parameter AddParameter(BuiltInParameter id, StorageType storageType)
         {
             var p = new Parameter(this, new InternalDefinition(id.ToString(), id), storageType);
             builtInParameters[id] = p;
@@ -93,7 +95,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Stand-in: the geometry the element shows, set by whoever creates it.</summary>
-        public GeometryElement Geometry { get; set; }
+        internal GeometryElement Geometry { get; set; }
 
         public GeometryElement get_Geometry(Options options) => Geometry ?? FormGeometry();
 
@@ -101,7 +103,7 @@ namespace Autodesk.Revit.DB
         internal virtual GeometryElement FormGeometry() => null;
 
         /// <summary>Stand-in: the element's extent in model coordinates, when it has one.</summary>
-        public BoundingBoxXYZ BoundingBox { get; set; }
+        internal BoundingBoxXYZ BoundingBox { get; set; }
 
         public BoundingBoxXYZ get_BoundingBox(View view) => BoundingBox;
 
@@ -140,7 +142,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ElementType : Element
     {
-        public ElementType(Document document) : base(document)
+        internal ElementType(Document document) : base(document)
         {
         }
 
@@ -149,12 +151,12 @@ namespace Autodesk.Revit.DB
         /// <summary>Copies the type under a new name, with its category and parameter values.</summary>
         public virtual ElementType Duplicate(string name)
         {
-            var copy = (ElementType)Activator.CreateInstance(GetType(), Document);
+            var copy = (ElementType)Activator.CreateInstance(GetType(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { Document }, null);
             CopyTo(copy, name);
             return copy;
         }
 
-        protected void CopyTo(ElementType copy, string name)
+        internal void CopyTo(ElementType copy, string name)
         {
             if (Document.AllElements.Any(e => e.GetType() == GetType() && e.Name == name))
             {
@@ -171,7 +173,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Instance : Element
     {
-        public Instance(Document document) : base(document)
+        internal Instance(Document document) : base(document)
         {
         }
 
@@ -188,7 +190,7 @@ namespace Autodesk.Revit.DB
 
     public partial class HostObject : Element
     {
-        public HostObject(Document document) : base(document)
+        internal HostObject(Document document) : base(document)
         {
         }
     }

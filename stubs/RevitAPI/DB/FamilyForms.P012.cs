@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
 
     public partial class ReferencePlane : Element
     {
-        public ReferencePlane(Document document, XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec) : base(document)
+        internal ReferencePlane(Document document, XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec) : base(document)
         {
             BubbleEnd = bubbleEnd;
             FreeEnd = freeEnd;
@@ -63,7 +63,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Sketch : Element
     {
-        public Sketch(Document document, CurveArrArray profile, SketchPlane sketchPlane) : base(document)
+        internal Sketch(Document document, CurveArrArray profile, SketchPlane sketchPlane) : base(document)
         {
             Profile = profile;
             SketchPlane = sketchPlane;
@@ -119,7 +119,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Extrusion : GenericForm
     {
-        public Extrusion(Document document, Sketch sketch, double end) : base(document)
+        internal Extrusion(Document document, Sketch sketch, double end) : base(document)
         {
             Sketch = sketch;
             EndOffset = end;
@@ -147,7 +147,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Blend : GenericForm
     {
-        public Blend(Document document, CurveArray bottom, CurveArray top, double topOffset) : base(document)
+        internal Blend(Document document, CurveArray bottom, CurveArray top, double topOffset) : base(document)
         {
             BottomProfile = new CurveArrArray();
             BottomProfile.Append(bottom);
@@ -165,7 +165,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Sweep : GenericForm
     {
-        public Sweep(Document document, Sketch pathSketch, Sketch profileSketch) : base(document)
+        internal Sweep(Document document, Sketch pathSketch, Sketch profileSketch) : base(document)
         {
             PathSketch = pathSketch;
             ProfileSketch = profileSketch;
@@ -179,7 +179,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Revolution : GenericForm
     {
-        public Revolution(Document document, Sketch sketch, double startAngle, double endAngle) : base(document)
+        internal Revolution(Document document, Sketch sketch, double startAngle, double endAngle) : base(document)
         {
             Sketch = sketch;
             StartAngle = startAngle;
@@ -212,19 +212,19 @@ namespace Autodesk.Revit.DB
 
     public partial class LinearArray : BaseArray
     {
-        public LinearArray(Document document, IEnumerable<ElementId> originals) : base(document, originals)
+        internal LinearArray(Document document, IEnumerable<ElementId> originals) : base(document, originals)
         {
         }
     }
 
     public partial class ModelLine : ModelCurve
     {
-        public ModelLine(Document document, Curve curve) : base(document, curve) { }
+        internal ModelLine(Document document, Curve curve) : base(document, curve) { }
     }
 
     public partial class ModelArc : ModelCurve
     {
-        public ModelArc(Document document, Curve curve) : base(document, curve) { }
+        internal ModelArc(Document document, Curve curve) : base(document, curve) { }
 
         public Reference CenterPointReference => new Reference(this);
     }
@@ -242,14 +242,14 @@ namespace Autodesk.Revit.DB
 
     public partial class ModelTextType : ElementType
     {
-        public ModelTextType(Document document) : base(document) { }
+        internal ModelTextType(Document document) : base(document) { }
     }
 
     public enum HorizontalAlign { Left, Center, Right }
 
     public partial class ModelText : GenericForm
     {
-        public ModelText(Document document, string text, ModelTextType type, double depth) : base(document)
+        internal ModelText(Document document, string text, ModelTextType type, double depth) : base(document)
         {
             Text = text;
             Depth = depth;
@@ -269,7 +269,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Material : Element
     {
-        public Material(Document document, string name) : base(document)
+        internal Material(Document document, string name) : base(document)
         {
             Name = name;
         }
@@ -287,7 +287,7 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPCurveType : ElementType
     {
-        public MEPCurveType(Document document) : base(document) { }
+        internal MEPCurveType(Document document) : base(document) { }
     }
 
     /// <summary>A connector placed in a family document, on a planar face of its geometry; its size
@@ -332,7 +332,7 @@ namespace Autodesk.Revit.DB
 
         internal FlowDirectionType FlowDirection => (FlowDirectionType)(get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM) ?? get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM)).AsInteger();
 
-        public ConnectorElement LinkedConnector { get; private set; }
+        internal ConnectorElement LinkedConnector { get; private set; }
 
         public void SetLinkedConnectorElement(ConnectorElement otherConnector) => LinkedConnector = otherConnector;
 
@@ -386,6 +386,6 @@ namespace Autodesk.Revit.DB.Plumbing
     public partial class Pipe : MEPCurve
     {
         /// <summary>Stand-in: tests make pipes with it (the host makes them with Pipe.Create).</summary>
-        public Pipe(Document document) : base(document) { }
+        internal Pipe(Document document) : base(document) { }
     }
 }
