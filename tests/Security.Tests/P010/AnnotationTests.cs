@@ -22,8 +22,8 @@ namespace Security.Tests.P010
             var linear = new DimensionType(m.Doc) { Name = "Linear", StyleType = DimensionStyleType.Linear };
             linear.AddParameter(BuiltInParameter.SPOT_SLOPE_SYMBOL, StorageType.ElementId).Set(arrow.Id);
             linear.AddParameter(BuiltInParameter.LINE_COLOR, StorageType.Integer);
-            var p1 = new DetailCurve(m.Doc, Line.CreateBound(XYZ.Zero, XYZ.BasisY));
-            var p2 = new DetailCurve(m.Doc, Line.CreateBound(XYZ.BasisX, new XYZ(1, 1, 0)));
+            var p1 = m.Doc.Create.NewDetailCurve(view, Line.CreateBound(XYZ.Zero, XYZ.BasisY));
+            var p2 = m.Doc.Create.NewDetailCurve(view, Line.CreateBound(XYZ.BasisX, new XYZ(1, 1, 0)));
             var refs = new ReferenceArray();
             refs.Append(new Reference(p1));
             refs.Append(new Reference(p2));

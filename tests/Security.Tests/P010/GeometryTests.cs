@@ -23,9 +23,9 @@ namespace Security.Tests.P010
         public void FindsTheNearestGridCrossing()
         {
             var m = new Model();
-            var x0 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(0, -20, 0), new XYZ(0, 20, 0))));
-            var x10 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(10, -20, 0), new XYZ(10, 20, 0))));
-            var y0 = Model.Change(m.Doc, () => new Grid(m.Doc, Line.CreateBound(new XYZ(-20, 0, 0), new XYZ(20, 0, 0))));
+            var x0 = Model.Change(m.Doc, () => Grid.Create(m.Doc, Line.CreateBound(new XYZ(0, -20, 0), new XYZ(0, 20, 0))));
+            var x10 = Model.Change(m.Doc, () => Grid.Create(m.Doc, Line.CreateBound(new XYZ(10, -20, 0), new XYZ(10, 20, 0))));
+            var y0 = Model.Change(m.Doc, () => Grid.Create(m.Doc, Line.CreateBound(new XYZ(-20, 0, 0), new XYZ(20, 0, 0))));
 
             var nearest = GridUtils.NearestGridsIntersections(m.Doc, new XYZ(9, 1, 0));
 

@@ -25,7 +25,7 @@ namespace Security.Tests.P011
             UiDoc = new UIDocument(Doc) { Application = UiApp };
             UiApp.ActiveUIDocument = UiDoc;
             Doc.ActiveView = Change(() => new View(Doc, ViewType.FloorPlan));
-            Level = Change(() => new Level(Doc, 0));
+            Level = Change(() => Level.Create(Doc, 0));
         }
 
         // A change that sets the model up: in a transaction of its own, as the host wants (or in the open one).
