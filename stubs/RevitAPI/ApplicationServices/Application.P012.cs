@@ -36,7 +36,7 @@ namespace Autodesk.Revit.ApplicationServices
 
         public Creation.Application Create => create ?? (create = new Creation.Application());
 
-        public AddInId ActiveAddInId { get; set; } = new AddInId(Guid.Empty);
+        public AddInId ActiveAddInId { get; internal set; } = new AddInId(Guid.Empty);
 
         public Document OpenDocumentFile(string fileName)
         {

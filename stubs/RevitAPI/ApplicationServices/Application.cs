@@ -13,7 +13,7 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The shortest curve the session accepts, in feet.</summary>
         public double ShortCurveTolerance => 1.0 / 256;
 
-        public string VersionNumber { get; set; } = "2020";
+        public string VersionNumber { get; internal set; } = "2020";
     }
 
     public partial class DocumentSet : IEnumerable

@@ -19,8 +19,8 @@ namespace Autodesk.Revit.ApplicationServices
 
         public event EventHandler<DocumentOpenedEventArgs> DocumentOpened;
 
-        public void RaiseApplicationInitialized() => ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
+        internal void RaiseApplicationInitialized() => ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
 
-        public void RaiseDocumentOpened() => DocumentOpened?.Invoke(Application, new DocumentOpenedEventArgs());
+        internal void RaiseDocumentOpened() => DocumentOpened?.Invoke(Application, new DocumentOpenedEventArgs());
     }
 }

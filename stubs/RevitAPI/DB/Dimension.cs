@@ -17,11 +17,11 @@ namespace Autodesk.Revit.DB
 
     public partial class DimensionType : ElementType
     {
-        public DimensionType(Document document) : base(document)
+        internal DimensionType(Document document) : base(document)
         {
         }
 
-        public DimensionStyleType StyleType { get; set; }
+        public DimensionStyleType StyleType { get; internal set; }
 
         public override ElementType Duplicate(string name)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) Document: keeps its elements in memory under ids, with an
-// undo log for the open transaction. Tests set the active view and project location with setters the
-// host lacks.
+// undo log for the open transaction. Tests and the example host make documents with the constructor
+// and set the active view with the setter, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,7 +42,7 @@ namespace Autodesk.Revit.DB
 
         public string Title { get; private set; }
 
-        public string PathName { get; set; } = string.Empty;
+        public string PathName { get; internal set; } = string.Empty;
 
         public bool IsFamilyDocument { get; }
 
@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
 
         public FamilyManager FamilyManager => IsFamilyDocument ? familyManager ?? (familyManager = new FamilyManager(this)) : null;
 
-        public bool IsWorkshared { get; set; }
+        public bool IsWorkshared { get; internal set; }
 
         public bool IsValidObject => !closed;
 

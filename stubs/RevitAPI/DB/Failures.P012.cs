@@ -18,7 +18,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly ICollection<ElementId> failing;
 
-        public FailureMessageAccessor(FailureSeverity severity, ICollection<ElementId> failingElementIds)
+        internal FailureMessageAccessor(FailureSeverity severity, ICollection<ElementId> failingElementIds)
         {
             Severity = severity;
             failing = failingElementIds;
@@ -35,7 +35,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<FailureMessageAccessor> messages;
 
-        public FailuresAccessor(IEnumerable<FailureMessageAccessor> messages)
+        internal FailuresAccessor(IEnumerable<FailureMessageAccessor> messages)
         {
             this.messages = new List<FailureMessageAccessor>(messages);
         }

@@ -18,7 +18,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class GeometryObject
     {
-        public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+        public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;
     }
 
     public partial class Options

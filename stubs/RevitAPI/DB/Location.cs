@@ -1,5 +1,5 @@
 // Stand-in for the host's (Autodesk Revit) element locations: a point or a curve. Tests place their
-// elements with the constructors, which the host lacks.
+// elements with the LocationPoint constructor, which the host lacks.
 namespace Autodesk.Revit.DB
 {
     public abstract partial class Location
@@ -8,14 +8,14 @@ namespace Autodesk.Revit.DB
 
     public partial class LocationPoint : Location
     {
-        public LocationPoint(XYZ point)
+        internal LocationPoint(XYZ point)
         {
             Point = point;
         }
 
         public XYZ Point { get; set; }
 
-        public double Rotation { get; set; }
+        public double Rotation { get; internal set; }
     }
 
     public partial class LocationCurve : Location

@@ -117,7 +117,7 @@ namespace Autodesk.Revit.DB.Mechanical
 
     public partial class Duct : MEPCurve
     {
-        public Duct(Document document) : base(document)
+        internal Duct(Document document) : base(document)
         {
         }
     }

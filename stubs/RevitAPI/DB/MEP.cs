@@ -1,7 +1,8 @@
 // Stand-in for the host's (Autodesk Revit) MEP connectors, connector managers, MEP models, curves and
-// systems, with their classifications. Tests set their instances' connectors up with the setters the
-// host lacks (Connector.CoordinateSystem, Description, Direction, DuctSystemType, PipeSystemType,
-// Shape and MEPSystem), and systems with MEPCurve.MEPSystem and MEPSystemType.SystemClassification.
+// systems, with their classifications. Tests make connectors and MEP models with the constructors,
+// set their instances' connectors up with the setters (Connector.CoordinateSystem, Description,
+// Direction, DuctSystemType, PipeSystemType, Shape and MEPSystem), and systems with MEPCurve.MEPSystem
+// and MEPSystemType.SystemClassification, all of which the host lacks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,7 +72,9 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPConnectorInfo
     {
-        public bool IsPrimary { get; set; }
+        internal MEPConnectorInfo() { }
+
+        public bool IsPrimary { get; internal set; }
     }
 
     public partial class Connector
@@ -79,7 +82,7 @@ namespace Autodesk.Revit.DB
         private readonly HashSet<Connector> refs = new HashSet<Connector>();
 
         /// <summary>Stand-in: a connector of the owner at the placement given by its coordinate system.</summary>
-        public Connector(Element owner, int id, Domain domain, ConnectorType connectorType, Transform coordinateSystem)
+        internal Connector(Element owner, int id, Domain domain, ConnectorType connectorType, Transform coordinateSystem)
         {
             Owner = owner;
             Id = id;
@@ -96,7 +99,7 @@ namespace Autodesk.Revit.DB
 
         public ConnectorType ConnectorType { get; }
 
-        public Transform CoordinateSystem { get; set; }
+        public Transform CoordinateSystem { get; internal set; }
 
         public XYZ Origin
         {
@@ -104,7 +107,7 @@ namespace Autodesk.Revit.DB
             set => CoordinateSystem = new Transform(CoordinateSystem) { Origin = value };
         }
 
-        public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
+        public ConnectorProfileType Shape { get; internal set; } = ConnectorProfileType.Round;
 
         public double Radius { get; set; }
 
@@ -112,17 +115,17 @@ namespace Autodesk.Revit.DB
 
         public double Height { get; set; }
 
-        public FlowDirectionType Direction { get; set; }
+        public FlowDirectionType Direction { get; internal set; }
 
-        public double Flow { get; set; }
+        public double Flow { get; internal set; }
 
-        public Mechanical.DuctSystemType DuctSystemType { get; set; }
+        public Mechanical.DuctSystemType DuctSystemType { get; internal set; }
 
-        public Plumbing.PipeSystemType PipeSystemType { get; set; }
+        public Plumbing.PipeSystemType PipeSystemType { get; internal set; }
 
-        public Electrical.ElectricalSystemType ElectricalSystemType { get; set; }
+        public Electrical.ElectricalSystemType ElectricalSystemType { get; internal set; }
 
-        public MEPSystem MEPSystem { get; set; }
+        public MEPSystem MEPSystem { get; internal set; }
 
         internal MEPConnectorInfo Info { get; set; } = new MEPConnectorInfo();
 
@@ -176,7 +179,7 @@ namespace Autodesk.Revit.DB
     public partial class MEPModel
     {
         /// <summary>Stand-in: the MEP part of a family instance.</summary>
-        public MEPModel()
+        internal MEPModel()
         {
             ConnectorManager = new ConnectorManager();
         }
@@ -197,7 +200,7 @@ namespace Autodesk.Revit.DB
 
         public ConnectorManager ConnectorManager { get; }
 
-        public MEPSystem MEPSystem { get; set; }
+        public MEPSystem MEPSystem { get; internal set; }
     }
 
     public abstract partial class MEPSystem : Element
@@ -230,11 +233,11 @@ namespace Autodesk.Revit.DB
 
     public partial class MEPSystemType : ElementType
     {
-        public MEPSystemType(Document document) : base(document)
+        internal MEPSystemType(Document document) : base(document)
         {
         }
 
-        public MEPSystemClassification SystemClassification { get; set; }
+        public MEPSystemClassification SystemClassification { get; internal set; }
     }
 
     public partial class ElementSet : IEnumerable

@@ -2,7 +2,7 @@
 // groups, failure handling options, languages, connector elements, batch placement, assemblies,
 // spaces with their boundaries, parameters by name, updater registration per document and the
 // duct fitting pressure drop service. Tests make space boundaries with the BoundarySegment
-// constructor, which the host lacks.
+// constructor and set a space's UnboundedHeight, which the host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +79,8 @@ namespace Autodesk.Revit.DB
     /// <summary>Stand-in: no failures arise here, so the options are taken and not kept.</summary>
     public partial class FailureHandlingOptions
     {
+        internal FailureHandlingOptions() { }
+
         public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
 
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => this;
@@ -177,7 +179,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly Curve curve;
 
-        public BoundarySegment(Curve curve)
+        internal BoundarySegment(Curve curve)
         {
             this.curve = curve;
         }
@@ -218,7 +220,7 @@ namespace Autodesk.Revit.DB.Mechanical
 
         public double LimitOffset { get; set; }
 
-        public double UnboundedHeight { get; set; }
+        public double UnboundedHeight { get; internal set; }
 
         public double DesignSupplyAirflow { get; set; }
 
@@ -229,7 +231,7 @@ namespace Autodesk.Revit.DB.Mechanical
         public double DesignHeatingLoad { get; set; }
 
         /// <summary>Stand-in: the boundary loops of the space, set by whoever draws it.</summary>
-        public IList<IList<BoundarySegment>> Boundary { get; } = new List<IList<BoundarySegment>>();
+        internal IList<IList<BoundarySegment>> Boundary { get; } = new List<IList<BoundarySegment>>();
 
         public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) => Boundary;
 

@@ -226,7 +226,7 @@ namespace Autodesk.Revit.DB.Plumbing
 {
     public partial class PipeType : MEPCurveType
     {
-        public PipeType(Document document) : base(document) { }
+        internal PipeType(Document document) : base(document) { }
     }
 
     public partial class Pipe
@@ -248,7 +248,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class Connector
     {
-        public string Description { get; set; }
+        public string Description { get; internal set; }
     }
 
     public abstract partial class Face
@@ -283,6 +283,6 @@ namespace Autodesk.Revit.DB
 
     public partial class AnnotationSymbolType : FamilySymbol
     {
-        public AnnotationSymbolType(Document document, Family family, string name) : base(document, family, name) { }
+        internal AnnotationSymbolType(Document document, Family family, string name) : base(document, family, name) { }
     }
 }

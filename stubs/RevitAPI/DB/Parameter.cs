@@ -32,7 +32,7 @@ namespace Autodesk.Revit.DB
 
         public StorageType StorageType { get; }
 
-        public bool IsReadOnly { get; set; }
+        public bool IsReadOnly { get; internal set; }
 
         public bool IsShared => GUID != Guid.Empty;
 
@@ -121,20 +121,20 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
 
         /// <summary>The kind of quantity the values measure; undefined for values without units.</summary>
-        public UnitType UnitType { get; set; } = UnitType.UT_Undefined;
+        public UnitType UnitType { get; internal set; } = UnitType.UT_Undefined;
 
         public ParameterType ParameterType { get; internal set; } = ParameterType.Invalid;
     }
 
     public partial class InternalDefinition : Definition
     {
-        public InternalDefinition(string name, BuiltInParameter builtInParameter) : base(name)
+        internal InternalDefinition(string name, BuiltInParameter builtInParameter) : base(name)
         {
             BuiltInParameter = builtInParameter;
         }
 
         public BuiltInParameter BuiltInParameter { get; }
 
-        public bool Visible { get; set; } = true;
+        public bool Visible { get; internal set; } = true;
     }
 }

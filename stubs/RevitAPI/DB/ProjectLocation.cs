@@ -1,5 +1,6 @@
 // Stand-in for the host's (Autodesk Revit) project location: the shared coordinates of the project
-// given by an offset and an angle to true north.
+// given by an offset and an angle to true north. Tests make one with the ProjectLocation
+// constructor, which the host lacks.
 namespace Autodesk.Revit.DB
 {
     public partial class ProjectPosition
@@ -21,7 +22,7 @@ namespace Autodesk.Revit.DB
     public partial class ProjectLocation : Element
     {
         /// <summary>Stand-in: the location whose shared origin sits at the position given for the internal origin.</summary>
-        public ProjectLocation(Document document, ProjectPosition position) : base(document)
+        internal ProjectLocation(Document document, ProjectPosition position) : base(document)
         {
             Position = position;
         }

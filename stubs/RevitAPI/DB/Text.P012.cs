@@ -17,12 +17,12 @@ namespace Autodesk.Revit.DB
 
     public partial class TextElementType : ElementType
     {
-        public TextElementType(Document document) : base(document) { }
+        internal TextElementType(Document document) : base(document) { }
     }
 
     public partial class TextNoteType : TextElementType
     {
-        public TextNoteType(Document document) : base(document) { }
+        internal TextNoteType(Document document) : base(document) { }
 
         public override ElementType Duplicate(string name)
         {
@@ -80,7 +80,7 @@ namespace Autodesk.Revit.DB
 
     public partial class FilledRegionType : ElementType
     {
-        public FilledRegionType(Document document) : base(document) { }
+        internal FilledRegionType(Document document) : base(document) { }
     }
 
     public partial class FilledRegion : Element
@@ -126,12 +126,12 @@ namespace Autodesk.Revit.DB
 
     public partial class ViewPlan : View
     {
-        public ViewPlan(Document document) : base(document, ViewType.FloorPlan) { }
+        internal ViewPlan(Document document) : base(document, ViewType.FloorPlan) { }
     }
 
     public partial class ViewSheet : View
     {
-        public ViewSheet(Document document) : base(document, ViewType.DrawingSheet) { }
+        internal ViewSheet(Document document) : base(document, ViewType.DrawingSheet) { }
     }
 
     /// <summary>Moves, rotates and copies elements that have a point or curve location, or a text position.</summary>

@@ -40,6 +40,8 @@ namespace Autodesk.Revit.DB
     /// <summary>What changed: the stand-in reports element additions.</summary>
     public partial class ChangeType
     {
+        private ChangeType() { }
+
         internal static readonly ChangeType Addition = new ChangeType();
     }
 

@@ -4,6 +4,6 @@ namespace Autodesk.Revit.DB
 {
     public partial class View
     {
-        public Level GenLevel { get; set; }
+        public Level GenLevel { get; internal set; }
     }
 }

@@ -37,15 +37,15 @@ namespace Autodesk.Revit.DB
 
         public ViewType ViewType { get; }
 
-        public bool IsTemplate { get; set; }
+        public bool IsTemplate { get; internal set; }
 
-        public XYZ Origin { get; set; } = XYZ.Zero;
+        public XYZ Origin { get; internal set; } = XYZ.Zero;
 
-        public XYZ RightDirection { get; set; } = XYZ.BasisX;
+        public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
 
-        public XYZ UpDirection { get; set; } = XYZ.BasisY;
+        public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
 
-        public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
+        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
 
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
 
@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
 
     public partial class View3D : View
     {
-        public View3D(Document document) : base(document, ViewType.ThreeD)
+        internal View3D(Document document) : base(document, ViewType.ThreeD)
         {
         }
     }

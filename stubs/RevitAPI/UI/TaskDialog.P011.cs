@@ -24,6 +24,6 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public partial class Application
     {
-        public Autodesk.Revit.DB.LanguageType Language { get; set; } = Autodesk.Revit.DB.LanguageType.English_USA;
+        public Autodesk.Revit.DB.LanguageType Language { get; internal set; } = Autodesk.Revit.DB.LanguageType.English_USA;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) UI session members the plug-ins use: the add-ins it has
 // loaded, postable commands (kept in order; the host runs them after the current command) and
-// multiple picks taken from the queued clicks.
+// multiple picks taken from the queued clicks. Tests read the posted commands from PostedCommands,
+// which the host lacks.
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
@@ -13,6 +14,8 @@ namespace Autodesk.Revit.UI
 
     public partial class RevitCommandId
     {
+        private RevitCommandId() { }
+
         public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) => new RevitCommandId();
     }
 
@@ -24,7 +27,7 @@ namespace Autodesk.Revit.UI
         public IList<IExternalApplication> LoadedApplications { get; } = new List<IExternalApplication>();
 
         /// <summary>The commands posted so far, which the host runs once the current command ends.</summary>
-        public IList<RevitCommandId> PostedCommands { get; } = new List<RevitCommandId>();
+        internal IList<RevitCommandId> PostedCommands { get; } = new List<RevitCommandId>();
 
         public bool CanPostCommand(RevitCommandId commandId) => commandId != null;
 

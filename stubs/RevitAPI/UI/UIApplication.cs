@@ -1,6 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) UI session: the active document, the Idling event and the
 // external events that the host runs when it is idle. Tests set the active document and a document's
-// UI session with setters the host lacks (ActiveUIDocument, UIDocument.Application).
+// UI session with setters the host lacks (ActiveUIDocument, UIDocument.Application), and let the
+// host idle with DoIdle, which it lacks too.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.ApplicationServices;
@@ -24,7 +25,7 @@ namespace Autodesk.Revit.UI
         /// <summary>
         /// Stand-in for the host's idle time: runs the external events raised so far, then raises Idling.
         /// </summary>
-        public void DoIdle()
+        internal void DoIdle()
         {
             ExternalEvent.RunPending(this);
             Idling?.Invoke(this, new IdlingEventArgs());

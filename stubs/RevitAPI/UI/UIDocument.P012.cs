@@ -1,6 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) interactive placement and picking. There is no user: the
 // stand-in takes the user's clicks from queues a caller fills (points to place an instance at,
-// elements to pick); an empty queue answers as when the user presses Esc.
+// elements to pick); an empty queue answers as when the user presses Esc. Tests fill the queues
+// (PlacementClicks, Selection.PickClicks), which the host lacks.
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
@@ -9,7 +10,7 @@ namespace Autodesk.Revit.UI
     public partial class UIDocument
     {
         /// <summary>The points the user clicks to place family instances, in order.</summary>
-        public Queue<XYZ> PlacementClicks { get; } = new Queue<XYZ>();
+        internal Queue<XYZ> PlacementClicks { get; } = new Queue<XYZ>();
 
         /// <summary>Places one instance of the symbol per queued click, each in its own transaction, then ends as on Esc.</summary>
         public void PromptForFamilyInstancePlacement(FamilySymbol familySymbol)
@@ -38,7 +39,7 @@ namespace Autodesk.Revit.UI.Selection
     public partial class Selection
     {
         /// <summary>The elements the user clicks when asked to pick one, in order.</summary>
-        public Queue<ElementId> PickClicks { get; } = new Queue<ElementId>();
+        internal Queue<ElementId> PickClicks { get; } = new Queue<ElementId>();
 
         /// <summary>The first queued element the filter allows; the others clicked before it are refused.</summary>
         public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB.Architecture
 {
     public partial class Room : SpatialElement
     {
-        public Room(Document document) : base(document)
+        internal Room(Document document) : base(document)
         {
         }
     }

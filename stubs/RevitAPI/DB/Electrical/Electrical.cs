@@ -15,12 +15,12 @@ namespace Autodesk.Revit.DB.Electrical
 
     public partial class ElectricalSystem : MEPSystem
     {
-        public ElectricalSystem(Document document) : base(document)
+        internal ElectricalSystem(Document document) : base(document)
         {
         }
 
-        public string CircuitNumber { get; set; }
+        public string CircuitNumber { get; internal set; }
 
-        public ElectricalSystemType SystemType { get; set; }
+        public ElectricalSystemType SystemType { get; internal set; }
     }
 }

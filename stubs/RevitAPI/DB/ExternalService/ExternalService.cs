@@ -1,6 +1,7 @@
 // Stand-in for the host's (Autodesk Revit) external services: services that add-ins register, to
 // which other add-ins add servers. With no such service loaded, the registry finds none. Tests make a
-// service with the ExternalServiceId and MultiServerService constructors, which the host lacks.
+// service with the MultiServerService constructor and register it with RegisterService, which the
+// host lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +70,7 @@ namespace Autodesk.Revit.DB.ExternalService
     {
         private List<Guid> active = new List<Guid>();
 
-        public MultiServerService(ExternalServiceId serviceId) : base(serviceId)
+        internal MultiServerService(ExternalServiceId serviceId) : base(serviceId)
         {
         }
 
@@ -99,7 +100,7 @@ namespace Autodesk.Revit.DB.ExternalService
         }
 
         /// <summary>Stand-in for an add-in that provides a service: makes it known to the session.</summary>
-        public static void RegisterService(ExternalService service)
+        internal static void RegisterService(ExternalService service)
         {
             lock (services)
             {

@@ -13,23 +13,23 @@ namespace Autodesk.Revit.DB.Mechanical
 
     public partial class MechanicalSystem : MEPSystem
     {
-        public MechanicalSystem(Document document) : base(document)
+        internal MechanicalSystem(Document document) : base(document)
         {
         }
 
-        public DuctSystemType SystemType { get; set; }
+        public DuctSystemType SystemType { get; internal set; }
     }
 
     public partial class MechanicalSystemType : MEPSystemType
     {
-        public MechanicalSystemType(Document document) : base(document)
+        internal MechanicalSystemType(Document document) : base(document)
         {
         }
     }
 
     public partial class Space : SpatialElement
     {
-        public Space(Document document) : base(document)
+        internal Space(Document document) : base(document)
         {
         }
     }

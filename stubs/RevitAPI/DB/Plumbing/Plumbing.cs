@@ -12,16 +12,16 @@ namespace Autodesk.Revit.DB.Plumbing
 
     public partial class PipingSystem : MEPSystem
     {
-        public PipingSystem(Document document) : base(document)
+        internal PipingSystem(Document document) : base(document)
         {
         }
 
-        public PipeSystemType SystemType { get; set; }
+        public PipeSystemType SystemType { get; internal set; }
     }
 
     public partial class PipingSystemType : MEPSystemType
     {
-        public PipingSystemType(Document document) : base(document)
+        internal PipingSystemType(Document document) : base(document)
         {
         }
     }

@@ -7,7 +7,7 @@ namespace Autodesk.Revit.DB
 {
     public partial class AppearanceAssetElement : Element
     {
-        public AppearanceAssetElement(Document document, Visual.Asset asset) : base(document)
+        internal AppearanceAssetElement(Document document, Visual.Asset asset) : base(document)
         {
             Asset = asset;
         }
