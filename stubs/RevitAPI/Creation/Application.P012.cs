@@ -5,6 +5,8 @@ namespace Autodesk.Revit.Creation
 {
     public partial class Application
     {
+        internal Application() { }
+
         public CategorySet NewCategorySet() => new CategorySet();
 
         public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);

@@ -5,6 +5,7 @@ namespace Autodesk.Revit.DB.Events
 {
     public partial class ApplicationInitializedEventArgs : EventArgs
     {
+        internal ApplicationInitializedEventArgs() { }
     }
 
     public partial class DocumentOpenedEventArgs : EventArgs

@@ -5,5 +5,6 @@ namespace Autodesk.Revit.UI.Events
 {
     public partial class IdlingEventArgs : EventArgs
     {
+        internal IdlingEventArgs() { }
     }
 }
