@@ -8,7 +8,7 @@ namespace Autodesk.Revit.Creation
 {
     public abstract partial class ItemFactoryBase
     {
-        protected ItemFactoryBase(Autodesk.Revit.DB.Document document)
+        internal ItemFactoryBase(Autodesk.Revit.DB.Document document)
         {
             Owner = document;
         }

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
 {
     public abstract partial class ElementFilter
     {
-        protected ElementFilter(bool inverted)
+        internal ElementFilter(bool inverted)
         {
             Inverted = inverted;
         }

@@ -87,7 +87,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class CombinableElement : Element
     {
-        protected CombinableElement(Document document) : base(document) { }
+        internal CombinableElement(Document document) : base(document) { }
     }
 
     public partial class CombinableElementArray : IEnumerable
@@ -110,7 +110,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class GenericForm : CombinableElement
     {
-        protected GenericForm(Document document) : base(document) { }
+        internal GenericForm(Document document) : base(document) { }
 
         public bool IsSolid { get; set; } = true;
 
@@ -200,7 +200,7 @@ namespace Autodesk.Revit.DB
         private readonly List<ElementId> originals;
         private readonly List<ElementId> copies = new List<ElementId>();
 
-        protected BaseArray(Document document, IEnumerable<ElementId> originals) : base(document)
+        internal BaseArray(Document document, IEnumerable<ElementId> originals) : base(document)
         {
             this.originals = originals.ToList();
         }

@@ -205,7 +205,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class MEPSystem : Element
     {
-        protected MEPSystem(Document document) : base(document)
+        internal MEPSystem(Document document) : base(document)
         {
         }
 

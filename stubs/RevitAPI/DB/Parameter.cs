@@ -113,7 +113,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class Definition
     {
-        protected Definition(string name)
+        internal Definition(string name)
         {
             Name = name;
         }

@@ -126,7 +126,7 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class ElementBinding : Binding
     {
-        protected ElementBinding(CategorySet categories) { Categories = categories; }
+        internal ElementBinding(CategorySet categories) { Categories = categories; }
 
         public CategorySet Categories { get; set; }
     }

@@ -3,11 +3,11 @@ namespace Autodesk.Revit.Exceptions
 {
     public partial class ArgumentNullException : ArgumentException
     {
-        public ArgumentNullException(string message) : base(message) { }
+        internal ArgumentNullException(string message) : base(message) { }
     }
 
     public partial class InternalException : ApplicationException
     {
-        public InternalException(string message) : base(message) { }
+        internal InternalException(string message) : base(message) { }
     }
 }

@@ -3,31 +3,31 @@ namespace Autodesk.Revit.Exceptions
 {
     public partial class ApplicationException : System.ApplicationException
     {
-        public ApplicationException(string message) : base(message) { }
+        internal ApplicationException(string message) : base(message) { }
     }
 
     public partial class ArgumentException : System.ArgumentException
     {
-        public ArgumentException(string message) : base(message) { }
+        internal ArgumentException(string message) : base(message) { }
     }
 
     public partial class ArgumentsInconsistentException : ArgumentException
     {
-        public ArgumentsInconsistentException(string message) : base(message) { }
+        internal ArgumentsInconsistentException(string message) : base(message) { }
     }
 
     public partial class InvalidOperationException : System.InvalidOperationException
     {
-        public InvalidOperationException(string message) : base(message) { }
+        internal InvalidOperationException(string message) : base(message) { }
     }
 
     public partial class ModificationOutsideTransactionException : InvalidOperationException
     {
-        public ModificationOutsideTransactionException(string message) : base(message) { }
+        internal ModificationOutsideTransactionException(string message) : base(message) { }
     }
 
     public partial class OperationCanceledException : System.OperationCanceledException
     {
-        public OperationCanceledException(string message) : base(message) { }
+        internal OperationCanceledException(string message) : base(message) { }
     }
 }

@@ -68,7 +68,7 @@ namespace Autodesk.Revit.UI
 
     public abstract partial class RibbonItemData
     {
-        protected RibbonItemData(string name, string text)
+        internal RibbonItemData(string name, string text)
         {
             Name = name;
             Text = text;
@@ -87,7 +87,7 @@ namespace Autodesk.Revit.UI
 
     public abstract partial class ButtonData : RibbonItemData
     {
-        protected ButtonData(string name, string text) : base(name, text)
+        internal ButtonData(string name, string text) : base(name, text)
         {
         }
 
@@ -115,7 +115,7 @@ namespace Autodesk.Revit.UI
 
     public abstract partial class RibbonItem
     {
-        protected RibbonItem(RibbonItemData data)
+        internal RibbonItem(RibbonItemData data)
         {
             Name = data.Name;
             ItemText = data.Text;

@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB.ExternalService
     {
         private readonly List<IExternalServer> servers = new List<IExternalServer>();
 
-        protected ExternalService(ExternalServiceId serviceId)
+        internal ExternalService(ExternalServiceId serviceId)
         {
             ServiceId = serviceId;
         }
