@@ -142,7 +142,7 @@ namespace Autodesk.Revit.DB
     {
         public bool AppendUnitSymbol { get; set; }
 
-        public FormatOptions FormatOptions { get; private set; }
+        internal FormatOptions FormatOptions { get; private set; }
     }
 
     /// <summary>A document's units: the format options of each kind of quantity.</summary>
