@@ -320,8 +320,6 @@ namespace Autodesk.Revit.DB
 
         public XYZ Origin => CoordinateSystem.Origin;
 
-        public XYZ Direction => CoordinateSystem.BasisZ;
-
         public ConnectorProfileType Shape { get; }
 
         public double Radius => get_Parameter(BuiltInParameter.CONNECTOR_RADIUS)?.AsDouble() ?? -1;
