@@ -265,6 +265,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Point : GeometryObject
     {
+        private Point() { }
     }
 
     public partial class Material : Element

@@ -30,6 +30,8 @@ namespace Autodesk.Revit.DB
 
     public partial class Definitions : IEnumerable<Definition>
     {
+        internal Definitions() { }
+
         internal readonly List<Definition> items = new List<Definition>();
 
         public IEnumerator<Definition> GetEnumerator() => items.GetEnumerator();
@@ -46,6 +48,8 @@ namespace Autodesk.Revit.DB
 
     public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
     {
+        internal DefinitionGroups() { }
+
         internal readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
 
         public IEnumerator<DefinitionGroup> GetEnumerator() => items.GetEnumerator();

@@ -53,6 +53,8 @@ namespace Autodesk.Revit.UI
 
     public partial class UIView
     {
+        private UIView() { }
+
         private readonly Autodesk.Revit.DB.Rectangle window;
         private readonly IList<Autodesk.Revit.DB.XYZ> zoomCorners;
 

@@ -10,5 +10,6 @@ namespace Autodesk.Revit.DB.Events
 
     public partial class DocumentOpenedEventArgs : EventArgs
     {
+        internal DocumentOpenedEventArgs() { }
     }
 }

@@ -27,18 +27,24 @@ namespace Autodesk.Revit.DB.Visual
 
     public partial class AssetPropertyDouble : AssetProperty
     {
+        private AssetPropertyDouble() { }
+
         public double Value { get; set; }
     }
 
     public partial class AssetPropertyDoubleArray4d : AssetProperty
     {
-        public Color Color { get; private set; }
+        private AssetPropertyDoubleArray4d() { }
+
+        internal Color Color { get; private set; }
 
         public void SetValueAsColor(Color color) => Color = color;
     }
 
     public partial class Asset
     {
+        private Asset() { }
+
         private readonly List<AssetProperty> properties;
 
         public AssetProperty FindByName(string name) => properties.FirstOrDefault(p => p.Name == name);
