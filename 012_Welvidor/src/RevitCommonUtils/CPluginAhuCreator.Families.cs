@@ -149,15 +149,7 @@ namespace Welvidor.RevitCommonUtils
             }
             CQmdToRfaUtils.moveConnector(connector, origin);
             connector.get_Parameter(connector.Domain == Domain.DomainPiping ? BuiltInParameter.RBS_PIPE_FLOW_DIRECTION_PARAM : BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).Set((int)flow);
-            if (connection.isCircular())
-            {
-                connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(connection.dimension1 / 2 / 304.8);
-            }
-            else
-            {
-                connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(connection.dimension1 / 304.8);
-                connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(connection.dimension2 / 304.8);
-            }
+            CQmdToRfaUtils.setConnectorSize(connector, connection.isCircular(), connection.dimension1 / 304.8, connection.dimension1 / 304.8, connection.dimension2 / 304.8);
         }
 
         /// <summary>

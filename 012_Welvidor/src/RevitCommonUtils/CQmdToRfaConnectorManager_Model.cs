@@ -89,20 +89,13 @@ namespace Welvidor.RevitCommonUtils
                     if (cp->domain == CQmrConnectionPoint.domainId.pipe)
                     {
                         connector = CQmdToRfaUtils.moveConnector(ConnectorElement.CreatePipeConnector(familyDoc, PipeSystemType.UndefinedSystemType, face), holder.pos);
-                        connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(cp->diameter / 2 / 304.8);
                     }
                     else
                     {
                         connector = CQmdToRfaUtils.moveConnector(ConnectorElement.CreateDuctConnector(familyDoc, DuctSystemType.UndefinedSystemType,
                             cp->round ? ConnectorProfileType.Round : ConnectorProfileType.Rectangular, face), holder.pos);
-                        if (cp->round)
-                            connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(cp->diameter / 2 / 304.8);
-                        else
-                        {
-                            connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(cp->width / 304.8);
-                            connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(cp->height / 304.8);
-                        }
                     }
+                    CQmdToRfaUtils.setConnectorSize(connector, cp->round || cp->domain == CQmrConnectionPoint.domainId.pipe, cp->diameter / 304.8, cp->width / 304.8, cp->height / 304.8);
                     holder.rfaElementId = connector.Id;
                 }
             }

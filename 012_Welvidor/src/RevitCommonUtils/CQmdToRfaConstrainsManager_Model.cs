@@ -210,5 +210,19 @@ namespace Welvidor.RevitCommonUtils
             ElementTransformUtils.MoveElement(connector.Document, connector.Id, origin - connector.Origin);
             return connector;
         }
+
+        /// <summary>
+        /// The connector's size (feet) by its parameters: a round one's diameter, else its width and height.
+        /// </summary>
+        public static void setConnectorSize(ConnectorElement connector, bool round, double diameter, double width, double height)
+        {
+            if (round)
+            {
+                connector.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(diameter / 2);
+                return;
+            }
+            connector.get_Parameter(BuiltInParameter.CONNECTOR_WIDTH).Set(width);
+            connector.get_Parameter(BuiltInParameter.CONNECTOR_HEIGHT).Set(height);
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace Welvidor.RevitCommonUtils
             if (m_pipeSize > 0)
             {
                 m_connectorElement = CQmdToRfaUtils.moveConnector(ConnectorElement.CreatePipeConnector(m_familyDocument, m_pSystemType, face), m_origin);
-                m_connectorElement.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).Set(m_pipeSize / 2);
+                CQmdToRfaUtils.setConnectorSize(m_connectorElement, true, m_pipeSize, 0, 0);
             }
             else
             {
