@@ -319,13 +319,12 @@ namespace BelviLix.Plugins.Revit.UI
                 project.Ahus.ForEach(unit => unit.SystemID = "NOT IN USE");
 
                 // A fresh unit with initialized properties supplies this customer's MagiPartType.
-                // Only the first imported unit is compared, and case is ignored; a unit of another
-                // type than the add-in's (no xsi:type in the file) is not compatible either.
+                // Only the first imported unit is compared, and case is ignored.
                 BelviLix.Plugins.Revit.AHU.BelviLixAhu revitAhu = new AHU.BelviLixAhu();
                 revitAhu.CustomerData = customerData;
                 revitAhu.InitializeProperties();
 
-                if (!string.Equals((project.Ahus[0] as AHU.BelviLixAhu)?.MagiPartType, revitAhu.MagiPartType, StringComparison.OrdinalIgnoreCase))
+                if (!(project.Ahus[0] as AHU.BelviLixAhu).MagiPartType.ToLower().Equals(revitAhu.MagiPartType.ToLower()))
                 {
                     MessageBox.Show("This file is not compatible for " + customerData.ApplicationName + ". Import command will be cancelled.", customerData.GetApplicationNameVersion());
                     project = null;
