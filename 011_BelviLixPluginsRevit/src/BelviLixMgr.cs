@@ -135,7 +135,7 @@ namespace BelviLix.Plugins.Revit
 
                     if (ahu != null && ahu.Vendor == customerData.Customer)
                     {
-                        if (string.IsNullOrEmpty(ahu.CustomerData?.ApplicationName))
+                        if (string.IsNullOrEmpty(ahu.CustomerData.ApplicationName))
                         {
                             ahu.CustomerData = customerData;
                         }

@@ -13,7 +13,7 @@ namespace Security.Tests.P001_002_008
     public class PreviewTests
     {
         // The install dialog's preview (PreviewView hosts GraphicsPreviewControl) of the current unit.
-        [Fact]
+        [P005Models.WpfFact]
         public void PreviewDrawsTheUnitsGmModelOnceTheViewHasLoaded()
         {
             var model = new C3dGmodel();

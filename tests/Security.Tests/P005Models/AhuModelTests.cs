@@ -30,7 +30,7 @@ namespace Security.Tests.P005Models
             return AhuProject.DeserializeAhusAndComponents(ProjectXml, AhuProject.GetKnownTypes()).Ahus.Single();
         }
 
-        [Fact]
+        [WpfFact]
         public void AhuXmlIsReadAndWrittenBack()
         {
             var knownTypes = AhuProject.GetKnownTypes();
@@ -57,7 +57,7 @@ namespace Security.Tests.P005Models
             Assert.Null(AhuProject.DeserializeAhusAndComponents(string.Empty, null));
         }
 
-        [Fact]
+        [WpfFact]
         public void CompareNeedsSameNameDimensionsAndConnections()
         {
             var unit = ReadUnit();
@@ -98,7 +98,7 @@ namespace Security.Tests.P005Models
             Assert.Empty(Validate(unit, true));
         }
 
-        [Fact]
+        [WpfFact]
         public void ConfiguratorInputComesFromThePickedSystems()
         {
             var airSides = new AirSides();
@@ -130,7 +130,7 @@ namespace Security.Tests.P005Models
             Assert.Equal(string.Empty, received.Connections[2].SystemID);
         }
 
-        [Fact]
+        [WpfFact]
         public void PressureDropLimitsShareTheFanPressureOfASide()
         {
             var unit = ReadUnit();
@@ -154,6 +154,7 @@ namespace Security.Tests.P005Models
             {
                 var unit = ReadUnit();
                 unit.Childs[0].Documents.Add(new DocumentProperty { Type = "DXF", Content = dxf });
+                unit.Childs[0].CustomerData = new CustomerData { DxfConverterSettings = new DxfConverterSettings { DrawLines = true } };
                 unit.CreateGmModel();
                 Assert.Null(unit.GmModel.Model);
                 Assert.Equal(1, unit.Childs[0].GmModel.Nodes);

@@ -17,7 +17,7 @@ namespace Security.Tests.P005Models
     {
         private static readonly Type[] KnownTypes = { typeof(BelviLixAhuComponent), typeof(BelviLixAhuConnection) };
 
-        [Fact]
+        [WpfFact]
         public void FamilyCreatorReadsTheUnitXmlAndWritesWhatTheModelReads()
         {
             var unit = new BelviLixAhu { ID = "U1", Name = "Unit 1", ProductCode = "AHU-1", Width = 1200, PressureRiseSupply = 250 };

@@ -59,7 +59,7 @@ namespace Security.Tests.P007
             public void Dispose() { listener.Close(); }
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void DownloadedAhuProjectIsReadBackAndItsFileFetchedForTheServer()
         {
             var sent = new AhuProject();

@@ -13,7 +13,7 @@ namespace Security.Tests.P011
 {
     public class AhuTests
     {
-        [Fact]
+        [P005Models.WpfFact]
         public void AhuIsConnectedWhenEachDuctConnectionMeetsADuctOrAPlugAndCalculatedWhenItsDuctsGiveAPressureDrop()
         {
             var h = new Host();
@@ -47,7 +47,7 @@ namespace Security.Tests.P011
             Assert.True(ahu.IsCalculated());
         }
 
-        [Fact]
+        [P005Models.WpfFact]
         public void NewUnitTakesOverTheSystemsThenTheOldUnitAndComponentsAreRemoved()
         {
             var h = new Host();

@@ -34,6 +34,7 @@ namespace BelviLix.Plugins.Models.AHU
 			ProductCode = string.Empty;
 			SystemID = string.Empty;
 			UpdateAction = UpdateActions.Create;
+			CustomerData = CustomerData.CustomerSpecificData;
 		}
 
 		[DataMember] public string ID { get; set; }
