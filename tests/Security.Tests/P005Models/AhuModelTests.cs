@@ -78,7 +78,6 @@ namespace Security.Tests.P005Models
             return unit.Validate(null, useBelviLixParam);
         }
 
-        // Validate takes CustomerData (WPF colours).
         [WpfFact]
         public void ValidateWarnsForAirflowAndPressureDropOutsideTheLimits()
         {
@@ -144,7 +143,6 @@ namespace Security.Tests.P005Models
             Assert.Equal(0, unit.Connections[1].Properties.GetPropertyValue("DpMin_pa", -1.0));
         }
 
-        // CreateGmModel reads the converter settings of CustomerData (WPF colours).
         [WpfFact]
         public void GmModelIsMadeFromTheUnitsDxf()
         {
