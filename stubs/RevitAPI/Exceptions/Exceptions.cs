@@ -1,12 +1,12 @@
 // Stand-in for the host's (Autodesk Revit) API exceptions (Autodesk.Revit.Exceptions).
 namespace Autodesk.Revit.Exceptions
 {
-    public partial class ApplicationException : System.ApplicationException
+    public partial class ApplicationException : System.Exception
     {
         internal ApplicationException(string message) : base(message) { }
     }
 
-    public partial class ArgumentException : System.ArgumentException
+    public partial class ArgumentException : ApplicationException
     {
         internal ArgumentException(string message) : base(message) { }
     }
@@ -16,7 +16,7 @@ namespace Autodesk.Revit.Exceptions
         internal ArgumentsInconsistentException(string message) : base(message) { }
     }
 
-    public partial class InvalidOperationException : System.InvalidOperationException
+    public partial class InvalidOperationException : ApplicationException
     {
         internal InvalidOperationException(string message) : base(message) { }
     }
@@ -26,7 +26,7 @@ namespace Autodesk.Revit.Exceptions
         internal ModificationOutsideTransactionException(string message) : base(message) { }
     }
 
-    public partial class OperationCanceledException : System.OperationCanceledException
+    public partial class OperationCanceledException : ApplicationException
     {
         internal OperationCanceledException(string message) : base(message) { }
     }
