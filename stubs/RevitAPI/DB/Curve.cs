@@ -56,6 +56,8 @@ namespace Autodesk.Revit.DB
 
         internal virtual Curve ReversedCopy() => throw new Exceptions.InvalidOperationException("The stand-in cannot reverse this curve.");
 
+        public Curve CreateReversed() => ReversedCopy();
+
         /// <summary>The closest point of the curve, its parameter and its distance.</summary>
         public virtual IntersectionResult Project(XYZ point)
         {
@@ -311,6 +313,14 @@ namespace Autodesk.Revit.DB
         {
             var x = transform.OfVector(XDirection);
             return new Arc { Center = transform.OfPoint(Center), Radius = Radius * x.GetLength(), XDirection = x.Normalize(), YDirection = transform.OfVector(YDirection).Normalize(), start = start, end = end, IsBound = IsBound };
+        }
+
+        /// <summary>The same arc run from its end to its start: parameter t of the copy is end - t of this arc.</summary>
+        internal override Curve ReversedCopy()
+        {
+            var x = XDirection.Multiply(Math.Cos(end)).Add(YDirection.Multiply(Math.Sin(end)));
+            var y = XDirection.Multiply(Math.Sin(end)).Subtract(YDirection.Multiply(Math.Cos(end)));
+            return new Arc { Center = Center, Radius = Radius, XDirection = x, YDirection = y, start = 0, end = end - start, IsBound = IsBound };
         }
     }
 

@@ -49,6 +49,12 @@ namespace Autodesk.Revit.DB
             return End(TransactionStatus.RolledBack);
         }
 
+        public bool HasStarted() => status == TransactionStatus.Started;
+
+        public TransactionStatus GetStatus() => status;
+
+        public bool IsValidObject { get; private set; } = true;
+
         internal void Keep(IEnumerable<Action> committedUndo) => undo.AddRange(committedUndo);
 
         private TransactionStatus End(TransactionStatus endStatus)
@@ -68,6 +74,7 @@ namespace Autodesk.Revit.DB
             {
                 RollBack();
             }
+            IsValidObject = false;
         }
     }
 

@@ -89,6 +89,8 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus GetStatus() => status;
 
+        public bool IsValidObject { get; private set; } = true;
+
         internal void Log(Action undoStep) => undo.Add(undoStep);
 
         private void EnsureStarted()
@@ -105,6 +107,7 @@ namespace Autodesk.Revit.DB
             {
                 RollBack();
             }
+            IsValidObject = false;
         }
     }
 }
