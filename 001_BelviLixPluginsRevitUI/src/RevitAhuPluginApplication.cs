@@ -426,7 +426,7 @@ namespace BelviLix.Plugins.Revit.UI
 
                     originalAhu.RemoveChildren(uiDoc, app, true);
 
-                    if (projectOut.Ahus[0].UpdateAction == UpdateActions.INSTALL)
+                    if (pair.UpdateAction == UpdateActions.INSTALL)
                         originalAhu.Remove();
                 }
 
@@ -518,7 +518,7 @@ namespace BelviLix.Plugins.Revit.UI
 
 		private bool? ShowInstallDialog(RevitInstallViewModel autoCADInstallVm, InstallViewMode viewMode)
 		{
-			// Starts as true, so the result is true unless ShowDialog returns a value.
+			// Starts as true, and becomes false if ShowDialog throws.
 			bool? dialogRes = true;
 			var viewDialog = new RevitInstallView(autoCADInstallVm);
 			try
@@ -527,7 +527,7 @@ namespace BelviLix.Plugins.Revit.UI
 			}
 			catch (Exception)
 			{
-
+				dialogRes = false;
 			}
 			return dialogRes;
 		}
