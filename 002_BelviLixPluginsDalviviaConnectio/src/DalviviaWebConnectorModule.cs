@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using System.Windows;
 using BelviLix.Plugins.Application.ConnectionModule;
 using BelviLix.Plugins.Application.ViewModels;
@@ -97,14 +98,14 @@ namespace BelviLix.Plugins.Dalvivia.ConnectionModule
             {
                 try
                 {
-                    // The decimal point is swapped for a comma, so parsing assumes a culture with
-                    // a comma separator. Example: "120.4" becomes 120 after truncation, and with
+                    // A decimal comma is swapped for a point, and parsing uses the invariant
+                    // culture. Example: "120.4" becomes 120 after truncation, and with
                     // the default 83 l/s threshold the minimum is PressureIfAirflowMore.
-                    var minPressure_Pa = (int)double.Parse(airflowSupply.Replace('.', ',')) < settings.AirFlowValue_ls
+                    var minPressure_Pa = (int)double.Parse(airflowSupply.Replace(',', '.'), CultureInfo.InvariantCulture) < settings.AirFlowValue_ls
                         ? settings.PressureIfAirflowLess 
                         : settings.PressureIfAirflowMore;
-                    var supplyPressure_Pa = double.Parse(pressDropSupply.Replace('.', ','));
-                    var extratPressure_Pa = double.Parse(pressDropExtract.Replace('.', ','));
+                    var supplyPressure_Pa = double.Parse(pressDropSupply.Replace(',', '.'), CultureInfo.InvariantCulture);
+                    var extratPressure_Pa = double.Parse(pressDropExtract.Replace(',', '.'), CultureInfo.InvariantCulture);
 
 
                     // 20 is the margin percentage added to both pressure drops.
@@ -148,6 +149,10 @@ namespace BelviLix.Plugins.Dalvivia.ConnectionModule
 
             // Deserialize AirHandlingProject from bytes that were received
             AhuProject ahus = AhuProject.DeserializeAhusAndComponents(dalviviaVM.DownloadingResults, knownTypes);
+            if (ahus == null)
+            {
+                return null;
+            }
             ahus.SelectedAhuID = dalviviaVM.AhuID;
 
             // Set flow and dpmin/max and dpmin/max summary for each ahu
