@@ -70,6 +70,7 @@ namespace Security.Tests.P003_005
             var device = Device("D=100;CL=40;");
             Assert.Equal(-1, device.GetSelectedVariantIndex());
             Assert.Equal(0u, device.GetCollarLengthFromQmodelParams());
+            device.SetSelectedVariantWithIndex(0);
             device.SetSelectedVariantWithIndex(1);
             Assert.Equal("B", device.GetSelectedVariantUserCode());
             Assert.Same(device.Variants[0], device.GetVariantById("a"));

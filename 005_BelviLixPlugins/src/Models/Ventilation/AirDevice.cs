@@ -43,11 +43,13 @@ namespace BelviLix.Plugins.Models.Ventilation
         }
 
         /// <summary>
-        /// Does not clear other variants, so several can end up marked as selected.
+        /// Clears any other selected variant, so only one is marked as selected.
         /// </summary>
         public void SetSelectedVariantWithIndex(int index)
         {
-            Variants[index].Selected = "1";
+            var chosen = Variants[index];
+            Variants.FindAll(variant => variant.Selected == "1").ForEach(variant => variant.Selected = null);
+            chosen.Selected = "1";
         }
 
         public AirDeviceVariant GetSelectedVariant()
