@@ -70,13 +70,13 @@ namespace BelviLix.Plugins.Models.Ventilation
 		/// Whether this package includes an exhaust device.
 		/// </summary>
 	    [XmlIgnore]
-	    public bool IncludesExhaustDevice => Devices.Exists( device => device.Class == "dExhaustType" );
+	    public bool IncludesExhaustDevice => Devices != null && Devices.Exists( device => device.Class == "dExhaustType" );
 
 		/// <summary>
 		/// Whether this package includes an outdoor device.
 		/// </summary>
 	    [XmlIgnore]
-	    public bool IncludesOutdoorDevice => Devices.Exists(device => device.Class == "dOutdoorType");
+	    public bool IncludesOutdoorDevice => Devices != null && Devices.Exists(device => device.Class == "dOutdoorType");
 
 		/// <summary>
 		/// Whether this package includes a roof inlet.
