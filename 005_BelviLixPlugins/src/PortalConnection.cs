@@ -42,7 +42,7 @@ namespace BelviLix.Plugins
 								{
 									while (locationsSubTree.ReadToFollowing("Program"))
 									{
-										XmlReader programsSubTree = updateLocations.ReadSubtree();
+										XmlReader programsSubTree = locationsSubTree.ReadSubtree();
 
 										if (programsSubTree.ReadToFollowing("ProgramName"))
 										{
@@ -50,7 +50,7 @@ namespace BelviLix.Plugins
 											{
 												while (programsSubTree.ReadToFollowing("List"))
 												{
-													XmlReader listSubTree = updateLocations.ReadSubtree();
+													XmlReader listSubTree = programsSubTree.ReadSubtree();
 													if (listSubTree.ReadToFollowing("ListName"))
 													{
 														if (listSubTree.ReadElementContentAsString().Trim() == listName)
@@ -114,6 +114,8 @@ namespace BelviLix.Plugins
 			WebBrowser webHelp = new WebBrowser();
 			// Uri parsing throws on a malformed URL and is not caught here.
 			webHelp.Navigate(new Uri(url).AbsoluteUri);
+			System.Windows.Window helpWindow = new System.Windows.Window { Content = webHelp };
+			helpWindow.Show();
 		}
 
 		private Stream GetDataFromUrl(string url)
