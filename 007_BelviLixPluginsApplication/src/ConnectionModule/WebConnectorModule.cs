@@ -185,14 +185,15 @@ namespace BelviLix.Plugins.Application.ConnectionModule
         {
           // Read xml
           string path = string.Empty;
-          // Takes the first .xml file in the temp folder, not necessarily the one named after
-          // DownloadUri. Any pass through this loop with a non-".xml" extension marks the
+          // Takes the first .xml file in the temp folder; an ".xml" download must also carry this
+          // session's id in its name, as DownloadUri does.
+          // Any pass through this loop with a non-".xml" extension marks the
           // extension as overridden, which skips the HTTP download at the end.
           foreach (var file in Directory.GetFiles(Path.GetDirectoryName(xmlTempPath)))
           {
             if (downloadExtension != ".xml" && !downloadExtensionOverrided)
               downloadExtensionOverrided = true;
-            if (file.ToLower().EndsWith(".xml"))
+            if (file.ToLower().EndsWith(".xml") && (downloadExtension != ".xml" || Path.GetFileName(file).ToLower().Contains(customerData.SessionGuid.ToString().ToLower())))
             {
               path = file;
               break;
@@ -392,9 +393,9 @@ namespace BelviLix.Plugins.Application.ConnectionModule
         {
           device.CustomerData = customerData;
           device.UserCode = webApp.UserCode;
-          // Devices[0] is indexed without a count check, so an empty Devices list would throw
-          // here. The original shape ID overrides the one returned by the web tool.
-          if (projectIn != null && projectIn.Devices != null && projectIn.Devices[0] != null)
+          // Devices[0] is only read when the list is not empty.
+          // The original shape ID overrides the one returned by the web tool.
+          if (projectIn != null && projectIn.Devices != null && projectIn.Devices.Count > 0 && projectIn.Devices[0] != null)
           {
             device.ReplacableElement = projectIn.Devices[0].ReplacableElement;
             device.Properties.SetPropertyValue<int>("Shape_ID", projectIn.Devices[0].Properties.GetPropertyValue<int>("Shape_ID"));
