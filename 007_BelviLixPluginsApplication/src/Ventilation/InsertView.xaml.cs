@@ -65,7 +65,8 @@ namespace BelviLix.Plugins.Application.Ventilation
         {
             AirFlowOk = false;
             // Parsing uses the current culture, and airflow must be strictly positive.
-            if (double.TryParse(AirFlowTextBox.Text, out var result))
+            if (decimal.TryParse(AirFlowTextBox.Text, NumberStyles.Float | NumberStyles.AllowThousands,
+                    CultureInfo.CurrentCulture, out var result))
                 if (result > 0)
                     AirFlowOk = true;
 
@@ -76,7 +77,8 @@ namespace BelviLix.Plugins.Application.Ventilation
         {
             OffsetOk = false;
             // Zero offset is allowed, and the markup sets "0" as the starting text.
-            if (double.TryParse(OffsetTextBox.Text, out var result))
+            if (decimal.TryParse(OffsetTextBox.Text, NumberStyles.Float | NumberStyles.AllowThousands,
+                    CultureInfo.CurrentCulture, out var result))
                 if (result >= 0)
                     OffsetOk = true;
 
@@ -150,10 +152,10 @@ namespace BelviLix.Plugins.Application.Ventilation
         /// </summary>
         private void ExitDialogWithOk()
         {
-            var Flowinput = decimal.Parse(AirFlowTextBox.Text);
+            var Flowinput = decimal.Parse(AirFlowTextBox.Text, NumberStyles.Float | NumberStyles.AllowThousands);
             // Writing back with the invariant culture fixes the decimal separator as a period.
             AirFlowTextBox.Text = Math.Round(Flowinput, 4).ToString(CultureInfo.InvariantCulture);
-            var Offsetinput = decimal.Parse(OffsetTextBox.Text);
+            var Offsetinput = decimal.Parse(OffsetTextBox.Text, NumberStyles.Float | NumberStyles.AllowThousands);
             OffsetTextBox.Text = Math.Round(Offsetinput, 1).ToString(CultureInfo.InvariantCulture);
 
             DialogResult = true;
