@@ -20,7 +20,10 @@ namespace BelviLix.Plugins.Application.Views
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            RoomHeightLevel = Convert.ToDouble(HeightLevel.Text);
+            double height;
+            if (!double.TryParse(HeightLevel.Text, out height))
+                return;
+            RoomHeightLevel = height;
             DialogResult = true;
             Close();
         }
