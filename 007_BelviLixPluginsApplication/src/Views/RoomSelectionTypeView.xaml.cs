@@ -35,7 +35,16 @@ namespace BelviLix.Plugins.Application.Views
             var viewModel = DataContext as RoomSelectionTypeViewModel;
             // The height is written back even when the field is disabled; it then holds the value
             // loaded from the view model, or "0".
-            if (viewModel != null) viewModel.RoomHeightLevel = Convert.ToDouble(HeightLevelTextBox.Text);
+            if (viewModel != null)
+            {
+                double heightLevel;
+                if (!double.TryParse(HeightLevelTextBox.Text, out heightLevel))
+                {
+                    HeightLevelTextBox.Focus();
+                    return;
+                }
+                viewModel.RoomHeightLevel = heightLevel;
+            }
             DialogResult = true;
             Close();
         }
