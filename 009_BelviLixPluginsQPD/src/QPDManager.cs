@@ -117,8 +117,9 @@ namespace BelviLix.Plugins.QPD
         /// <param name="airDevice">Air device to create Temporary dataabse for</param>
         public static void CreateTempDatabase(ref AirDevice airDevice)
         {
-            qpdManager = new QPDManager();
-            qpdManager.OpenTempDb(ref airDevice);
+            QPDManager manager = new QPDManager();
+            qpdManager = manager;
+            manager.OpenTempDb(ref airDevice);
 
             // A null DatabaseExistent counts as false, so new records are built from the model
             // object; otherwise the records are copied from the bundled catalogue. Classes that
@@ -134,17 +135,17 @@ namespace BelviLix.Plugins.QPD
                     case 4610113u:
                     case 5462081u:
                     case 5784897u:
-                        qpdManager.CreateAirDeviceRecords(airDevice);
+                        manager.CreateAirDeviceRecords(airDevice);
                         break;
                     case 4342595u:
-                        qpdManager.CreateClimateBeamRecords((ClimateBeam)airDevice);
+                        manager.CreateClimateBeamRecords((ClimateBeam)airDevice);
                         break;
                 }
             }
             else
-                qpdManager.CopyAirDeviceRecords(ref airDevice);
+                manager.CopyAirDeviceRecords(ref airDevice);
 
-            qpdManager.CloseDB();
+            manager.CloseDB();
         }
 
         /// <summary>
@@ -351,11 +352,11 @@ namespace BelviLix.Plugins.QPD
                 uint classId = MagiQpdClassId(className);
                 if (classId != 0)
                 {
-                    FetchDatabaseRecord(ref this.qbaseSourceFile, searchCriteria, classId);
+                    if (!FetchDatabaseRecord(ref this.qbaseSourceFile, searchCriteria, classId))
+                        throw new Exception("Product not found.");
                     // - Return the found Id
                     string productId = string.Empty;
-                    // A failed search leaves the cursor unchanged; the object id read next decides
-                    // the result.
+                    // The object id of the found record is the result.
                     if (!this.qbaseSourceFile.getObjId(ref productId))
                         throw new Exception("Product not found.");
 
@@ -1561,7 +1562,10 @@ namespace BelviLix.Plugins.QPD
         public List<QvDpLwPoint> GetSoundGenerationAttribute()
         {
             List<QvDpLwPoint> points = new List<QvDpLwPoint>();
-            foreach (QVDPLW qpdVals in this.qbaseSourceFile.getStructArray(1653, typeof(QVDPLW)))
+            Array values = this.qbaseSourceFile.getStructArray(1653, typeof(QVDPLW));
+            if (values == null)
+                return null;
+            foreach (QVDPLW qpdVals in values)
             {
                 QvDpLwPoint point = new QvDpLwPoint()
                 {

@@ -255,6 +255,7 @@ namespace Security.Tests.P009
             Assert.Equal(35, device.Variants[1].DpCurve.DpRef);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Dir, "Models", "qm_ts.qmd")), Convert.FromBase64String(device.GeometryModel64bitEncoded));
             Assert.Equal("TS1-125", qpd.FindRecordIDWithProductCode("TS-125", "dSupplyType"));
+            Assert.Equal("", qpd.FindRecordIDWithProductCode("XX-999", "dSupplyType"));
             Assert.Equal("", qpd.FindRecord(new Dictionary<short, string> { { 1562, "TS-125" } }, "noClass"));
             Assert.Throws<Exception>(() => qpd.ReadProduct("TS9", "dSupplyType"));
             Assert.True(qpd.CloseDatabase());
