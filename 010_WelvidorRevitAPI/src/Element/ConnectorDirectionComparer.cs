@@ -33,6 +33,13 @@ namespace Welvidor.RevitAPI.Element
                 // Circumference from the radius: a radius of 0.5 gives about 3.14.
                 return con.Radius * 2d * System.Math.PI;
             }
+            else if (con.Shape == ConnectorProfileType.Oval)
+            {
+                // A flat oval: half circles as wide as the smaller side, joined by straight sides;
+                // width 2 and height 1 give PI + 2.
+                double minor = System.Math.Min(con.Width, con.Height), major = System.Math.Max(con.Width, con.Height);
+                return System.Math.PI * minor + 2d * (major - minor);
+            }
             else if (con.Shape != ConnectorProfileType.Invalid)
             {
                 // Any other valid profile uses the rectangle formula: width 2 and height 1 give 6.
@@ -111,12 +118,16 @@ namespace Welvidor.RevitAPI.Element
                     IsValid = false;
                 }
             }
-            // When BasisZ throws, the direction is set to the zero vector so it is never null.
+            // When BasisZ throws, the direction and location are set to the zero vector so they are never null.
             if (!IsValid)
             {
                 Direction = new XYZ(0, 0, 0);
+                Location = new XYZ(0, 0, 0);
             }
-            Location = conn.Origin;
+            else
+            {
+                Location = conn.Origin;
+            }
             OwnerDocument = conn.Owner.Document;
             OwnerElementId = conn.Owner.Id.IntegerValue;
         }
