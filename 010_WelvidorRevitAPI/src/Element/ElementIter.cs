@@ -565,9 +565,9 @@ namespace Welvidor.RevitAPI.Element
 
             // First pass: a cheap bounding-box test against the cylinder's outline.
             filterList = document.ElementInstancesIntersecting(outline, category, allowDirectShapes);
-            // With zero or one candidate the bounding-box result is returned as is. A single
-            // candidate is never tested against the cylinder solid.
-            if (filterList.Count <= 1)
+            // With no candidate the empty bounding-box result is returned as is. Any candidate
+            // is tested against the cylinder solid.
+            if (filterList.Count == 0)
             {
                 return filterList;
             }
@@ -670,8 +670,8 @@ namespace Welvidor.RevitAPI.Element
 
             // First pass within the given view, restricted to the categories.
             filterList = document.ElementInstancesIntersecting(view, outline, categories, allowDirectShapes);
-            // Zero or one candidate is returned without the solid test.
-            if (filterList.Count <= 1)
+            // No candidate is returned as is; any candidate is tested against the cylinder solid.
+            if (filterList.Count == 0)
             {
                 return filterList;
             }

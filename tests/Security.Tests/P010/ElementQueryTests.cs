@@ -54,6 +54,8 @@ namespace Security.Tests.P010
             var found = m.Doc.ElementInstancesInSearchCircle(new Cylinder(XYZ.Zero, XYZ.BasisZ, 1, 2), BuiltInCategory.OST_MechanicalEquipment);
 
             Assert.Equal(new[] { inside }, found);
+            // A lone box-check candidate is tested against the cylinder too.
+            Assert.Empty(m.Doc.ElementInstancesInSearchCircle(new Cylinder(new XYZ(1.7, 1.7, 0), XYZ.BasisZ, 1, 2), BuiltInCategory.OST_MechanicalEquipment));
         }
 
         [Fact]
