@@ -123,8 +123,8 @@ namespace Welvidor.RevitAPI.Element
         }
 
         /// <summary>
-        /// The filter is on FamilySymbol, not T, so a T narrower than FamilySymbol makes the cast
-        /// throw for other symbols in the category.
+        /// The filter is on FamilySymbol, not T, so symbols in the category that are not a T are
+        /// skipped.
         /// </summary>
         public static List<T> FamilySymbols<T>(this Document document, BuiltInCategory category, string familyName) where T : FamilySymbol
         {
@@ -136,9 +136,9 @@ namespace Welvidor.RevitAPI.Element
             List<T> final = new List<T>();
             foreach (Autodesk.Revit.DB.Element elem in fec2)
             {
-                T es = (T)elem;
+                T es = elem as T;
                 // Matches on the family name, ignoring case, not on the type name.
-                if (es.Family.Name.Equals(familyName, StringComparison.OrdinalIgnoreCase))
+                if (es != null && es.Family.Name.Equals(familyName, StringComparison.OrdinalIgnoreCase))
                 {
                     final.Add(es);
                 }
