@@ -41,9 +41,10 @@ namespace Welvidor.RevitAPI.Element {
                 element.Document.Regenerate();
 
                 if (dummyFi != null) {
-                    // This throws if the family has no MEPModel, and the dummy instance is then
-                    // left undeleted.
-                    foreach (Connector mc in dummyFi.MEPModel.ConnectorManager.Connectors) {
+                    // A family with no MEPModel or connector manager is read as having no connectors.
+                    ConnectorManager cm = dummyFi.MEPModel != null ? dummyFi.MEPModel.ConnectorManager : null;
+                    if (cm != null) {
+                    foreach (Connector mc in cm.Connectors) {
                         // Only End connectors are counted and checked for shape. Shape flags can
                         // overlap when a family has end connectors of several shapes.
                         if (mc.ConnectorType == ConnectorType.End) EndConnectorCount++;
@@ -61,6 +62,7 @@ namespace Welvidor.RevitAPI.Element {
                         if (mep.IsPrimary) {
                             PrimaryConnectorShape = mc.Shape;
                         }
+                    }
                     }
                     // The dummy is deleted inside the same transaction, so the model ends up as it
                     // was once the caller commits.
