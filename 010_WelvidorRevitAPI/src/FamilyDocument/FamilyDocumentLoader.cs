@@ -241,7 +241,8 @@ namespace Welvidor.RevitAPI.FamilyDocument
                 // Puts back the caller's transaction state from entry: committed stays committed
                 // and started is started again.
                 if (targetDocStatus == TransactionStatus.Committed &&
-                    targetDocument.Transaction.GetStatus() != TransactionStatus.Committed)
+                    targetDocument.Transaction.GetStatus() != TransactionStatus.Committed &&
+                    targetDocument.Transaction.HasStarted())
                 {
                     targetDocument.Transaction.Commit();
                 }
