@@ -84,10 +84,10 @@ namespace Welvidor.RevitAPI.Geometry
 
          try {
             var cl = CurveLoop.Create(new List<Curve> {l1, l2, l3, l4});
-            // Extrudes the end-face profile along LengthDir by Length to form the solid.
-            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> {cl}, LengthDir, Length);
+            // Extrudes the end-face profile along LengthDir by the absolute Length to form the solid.
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> {cl}, LengthDir, Math.Abs(Length));
          }
-         catch (ArgumentException) {
+         catch (Autodesk.Revit.Exceptions.ArgumentException) {
          }
          return null;
       }
@@ -98,7 +98,9 @@ namespace Welvidor.RevitAPI.Geometry
       /// </summary>
       public bool ProjectedPoint(XYZ point, out XYZ projectdPoint, out PlanarFace boxFace) {
          Dictionary<XYZ, PlanarFace> faces = new Dictionary<XYZ, PlanarFace>();
-         foreach (Face box in CreateSolid().Faces) {
+         Solid solid = CreateSolid();
+         if (solid == null) { projectdPoint = null; boxFace = null; return false; }
+         foreach (Face box in solid.Faces) {
             PlanarFace pf = box as PlanarFace;
             // Keyed by face normal, so two faces with an equal normal would make Add throw.
             faces.Add(pf.FaceNormal, pf);
