@@ -83,7 +83,7 @@ namespace Welvidor.RevitAPI.Geometry
             profileCurve1 = Arc.Create(plane,
                                        Radius, Math.PI, 2*Math.PI);
          }
-         catch (ArgumentException) {
+         catch (Autodesk.Revit.Exceptions.ArgumentException) {
             return null;
          }
          try {
