@@ -52,9 +52,9 @@ namespace Welvidor.RevitAPI.Geometry
                 result = -1;
             }
 
-            // The raw result puts farther points first, so it is returned as is for Descending and
-            // flipped for Ascending.
-            if (sortDirection == ListSortDirection.Descending)
+            // The raw result puts nearer points first, so it is returned as is for Ascending and
+            // flipped for Descending.
+            if (sortDirection == ListSortDirection.Ascending)
             {
                 return result;
             }
