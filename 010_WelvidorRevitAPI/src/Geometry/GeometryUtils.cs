@@ -13,15 +13,14 @@ namespace Welvidor.RevitAPI.Geometry
         public static BoundingBoxXYZ Get_BoundingBox(CurveLoop curveLoop)
         {
             var boundingBox = new BoundingBoxXYZ();
-            // Starting limits of plus or minus 1000 mean coordinates beyond that range on one side
-            // are clipped, and an empty loop yields Min (1000,1000,1000) above Max
-            // (-1000,-1000,-1000).
-            double min_X = 1000.0;
-            double min_Y = 1000.0;
-            double min_Z = 1000.0;
-            double max_X = -1000.0;
-            double max_Y = -1000.0;
-            double max_Z = -1000.0;
+            // Starting limits are the largest and smallest doubles, so an empty loop yields Min
+            // (double.MaxValue on each axis) above Max (double.MinValue on each axis).
+            double min_X = double.MaxValue;
+            double min_Y = double.MaxValue;
+            double min_Z = double.MaxValue;
+            double max_X = double.MinValue;
+            double max_Y = double.MinValue;
+            double max_Z = double.MinValue;
 
             CurveLoopIterator curveloopIterator = curveLoop.GetCurveLoopIterator();
             while (curveloopIterator.MoveNext())
