@@ -34,8 +34,8 @@ namespace Welvidor.RevitAPI.Geometry
                 if (analysis is null)
                     continue;
                 var within = pface.IsInside(analysis.UVPoint);
-                // The point has to lie on the face itself; being only over it is not enough.
-                var collinear = analysis.XYZPoint.DistanceTo(point) < 1e-06;
+                // The point may lie on the face itself or anywhere along the face normal over it.
+                var collinear = (point - analysis.XYZPoint).CrossProduct(pface.FaceNormal).GetLength() < 1e-06;
                 var faceNormalEqual= normal.IsAlmostEqualTo(pface.FaceNormal, 1e-06);
                 if (allowFlippedFace)
                 {
