@@ -763,9 +763,9 @@ namespace BelviLix.Plugins.Revit.AHU
 
                 // The edited family is loaded back into the project so the formula-locked size
                 // parameters take effect.
-                ahuFamilyDoc.LoadFamily(UiDoc.Document, new FamilyLoadOptions());
-
                 transaction.Commit();
+
+                ahuFamilyDoc.LoadFamily(UiDoc.Document, new FamilyLoadOptions());
             }
         }
 
@@ -786,7 +786,7 @@ namespace BelviLix.Plugins.Revit.AHU
             }
             // A formula holding a constant makes the parameter fixed in the family, which is how
             // it becomes read-only.
-            familyDoc.FamilyManager.SetFormula(param, paramValue.ToString());
+            familyDoc.FamilyManager.SetFormula(param, paramValue.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -1298,6 +1298,8 @@ namespace BelviLix.Plugins.Revit.AHU
                         else if (connFromInstance.Connector.Domain == Domain.DomainPiping)
                         {
                             var connData = connectors.FirstOrDefault(conn => (conn.Connector.Owner.Id == element.Id
+                                && conn.SystemType == connFromInstance.SystemType
+                                && conn.PipeSystemType == connFromInstance.PipeSystemType
                                 && conn.Connector.Domain == connFromInstance.Connector.Domain
                                 && conn.Connector.PipeSystemType == connFromInstance.Connector.PipeSystemType
                                 && conn.Connector.AssignedFlowDirection == connFromInstance.Connector.AssignedFlowDirection));
