@@ -195,7 +195,7 @@ namespace BelviLix.Plugins.Revit
                                     ahu2.Childs.AddRange(components);
                                 }
 
-                                ahu.GetOffset();
+                                ahu2.GetOffset();
                                 returnAhus.Add(ahu2);
                                 break;
                             }
@@ -793,7 +793,7 @@ namespace BelviLix.Plugins.Revit
 
             if (selection2.Count > 0)
             {
-                GetDataFromRevitObjects(
+                if (!GetDataFromRevitObjects(
                     selection2,
                     customerData,
                     ref shape,
@@ -802,7 +802,10 @@ namespace BelviLix.Plugins.Revit
                     ref height,
                     ref airFlow_ls,
                     ref sounds_dB,
-                    ref bend);
+                    ref bend))
+                {
+                    return false;
+                }
             }
 
             if (device != null)
@@ -904,7 +907,7 @@ namespace BelviLix.Plugins.Revit
                         airFlow_ls = connector.Flow * 28.316846592000005;
                         if (connector.Shape == ConnectorProfileType.Round)
                         {
-                            width = connector.Radius * 2 * 304.8;
+                            diameter = connector.Radius * 2 * 304.8;
                         }
                         else
                         {

@@ -69,6 +69,21 @@ namespace Security.Tests.P011
             Assert.Equal(500, device.Properties.GetPropertyValue<double>("Width_mm"));
             Assert.Equal(300, device.Properties.GetPropertyValue<double>("Height_mm"));
             Assert.Same(bend, device.ReplacableElement);
+
+            // A round bend gives its diameter, not a width.
+            var round = h.Instance(h.Symbol(BuiltInCategory.OST_DuctFitting, (int)PartType.Elbow), XYZ.Zero);
+            foreach (var at in new[] { XYZ.BasisX, XYZ.BasisY })
+            {
+                var c = h.Add(round.MEPModel.ConnectorManager, round, Domain.DomainHvac, at, system);
+                c.Shape = ConnectorProfileType.Round;
+                c.Radius = 125 / 304.8;
+            }
+            h.UiDoc.Selection.PickClicks.Enqueue(round.Id);
+            device = new PluginDevice();
+
+            BelviLixMgr.GetDataFromDuctOrBend(h.UiDoc, "Pick", device, new CustomerData(), false);
+
+            Assert.Equal(new[] { 250d, 0 }, new[] { device.Properties.GetPropertyValue<double>("Diameter_mm"), device.Properties.GetPropertyValue<double>("Width_mm") });
         }
 
         [P005Models.WpfFact]
