@@ -227,9 +227,9 @@ namespace BelviLix.Plugins.Revit.Device
                 // written.
                 if (instances != null && instances.Count > 0) // If user could place instances
                 {
+                    Transaction transaction2 = new Transaction(UiDoc.Document, "Set instance parameters");
                     try
                     {
-                        Transaction transaction2 = new Transaction(UiDoc.Document, "Set instance parameters");
                         transaction2.Start();
                         foreach (Element instance2 in instances)
                         {
@@ -253,12 +253,17 @@ namespace BelviLix.Plugins.Revit.Device
                                 instanceParameter.setValue(CSharedParamId.MDTDamperSecondarySideBottomUpdateId, staticPressureInletOutletOver, UnitTypeId.Pascals);
                             }
                         }
-                        // If a parameter write throws, the exception is swallowed and this
-                        // transaction is never committed or rolled back.
+                        // If a parameter write throws an InvalidOperationException, this
+                        // transaction is rolled back in the handler below.
                         transaction2.Commit();
                     }
                     catch (Autodesk.Revit.Exceptions.InvalidOperationException exception)
                     {
+                        if (transaction2.GetStatus() == TransactionStatus.Started)
+                        {
+                            transaction2.RollBack();
+                        }
+                        MessageBox.Show("Can't set instance parameters", CustomerData.ApplicationName, MessageBoxButton.OK);
                     }
                 }
             }
@@ -520,7 +525,7 @@ namespace BelviLix.Plugins.Revit.Device
         }
 
         /// <summary>
-        /// Returns false only when the user cancels the duct pick. The temporary silencer is
+        /// Returns false only when the user cancels the bend or duct pick. The temporary silencer is
         /// deleted then. When the silencer has no longer connector, flowDir stays null and true is
         /// returned.
         /// </summary>
@@ -540,6 +545,11 @@ namespace BelviLix.Plugins.Revit.Device
                 }
 
                 // If the user cancelled the bend pick, bend is still null here.
+                if (bend == null)
+                {
+                    silencer.Document.Delete(silencer.Id);
+                    return false;
+                }
                 List<Connector> bendConnectors = BelviLixMgr.GetEndConnectors(bend);
                 Connector neighbour0 = GetNeighbourDuctConnector(bendConnectors[0]);
                 Connector neighbour1 = GetNeighbourDuctConnector(bendConnectors[1]);
@@ -556,11 +566,11 @@ namespace BelviLix.Plugins.Revit.Device
                         silencer.Document.Delete(silencer.Id);
                         return false;
                     }
-                    if (se.Id.IntegerValue == neighbour0.Owner.Id.IntegerValue)
+                    if (neighbour0 != null && se.Id.IntegerValue == neighbour0.Owner.Id.IntegerValue)
                     {
                         neighbour = neighbour0;
                     }
-                    if (se.Id.IntegerValue == neighbour1.Owner.Id.IntegerValue)
+                    if (neighbour1 != null && se.Id.IntegerValue == neighbour1.Owner.Id.IntegerValue)
                     {
                         neighbour = neighbour1;
                     }
