@@ -296,14 +296,16 @@ namespace BelviLix.Plugins.Revit.Filters
         }
     }
     /// <summary>
-    /// AllowElement hides the base method instead of overriding it, so this version runs only when
-    /// called through a BendDuctFilter reference; through DuctFilter or ISelectionFilter the base
+    /// AllowElement hides the base method instead of overriding it, so this version runs when
+    /// called through a BendDuctFilter or ISelectionFilter reference; through DuctFilter the base
     /// rules apply.
     /// </summary>
-    public class BendDuctFilter : DuctFilter
+    public class BendDuctFilter : DuctFilter, ISelectionFilter
     {
         public new bool AllowElement(Element e)
         {
+            if (e.Category is null) return false;
+
             if (e.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
             {
                 FamilyInstance ductBend = (FamilyInstance)e;
