@@ -91,7 +91,7 @@ namespace BelviLix.Plugins.Revit.Hood
                 // Create frames
                 var instances = CreateFamilyInstances(ref statusMsg);
 
-                // A null list counts as a cancel (0), even when creation failed.
+                // A null list counts as a cancel (0); a failed creation throws and leaves -1.
                 if (instances == null)
                     optimalAmount = 0;
                 else
@@ -130,8 +130,9 @@ namespace BelviLix.Plugins.Revit.Hood
             }
             catch (Exception)
             {
-                // Rolls back only the last transaction that was started; the result stays -1.
-                t?.RollBack();
+                // Rolls back only the last transaction if it is still open; the result stays -1.
+                if (t != null && t.IsValidObject && t.GetStatus() == TransactionStatus.Started)
+                    t.RollBack();
             }
 
             return optimalAmount;
@@ -190,9 +191,10 @@ namespace BelviLix.Plugins.Revit.Hood
             }
             catch (Exception)
             {
-                // An offset failure lands here too, replacing the status message; the list already
-                // built may still be returned.
+                // An offset failure lands here too, replacing the status message; the exception is
+                // passed on, so AddFrames reports an error with this message.
                 statusMsg = "Family instance creation failed.";
+                throw;
             }
 
             return instances;
