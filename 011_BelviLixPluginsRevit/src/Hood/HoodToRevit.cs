@@ -203,9 +203,9 @@ namespace BelviLix.Plugins.Revit.Hood
         QmodelParams = qmodelParameters,
         RfaName = rfaName
       }, (Type[]) null);
-      // The XML is encoded as ASCII, so any non-ASCII character in the names or parameters becomes
-      // '?'.
-      System.IO.MemoryStream stream = new System.IO.MemoryStream(Encoding.ASCII.GetBytes(s));
+      // The XML is encoded as UTF-8, so non-ASCII characters in the names or parameters are kept
+      // intact.
+      System.IO.MemoryStream stream = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(s));
       CPluginFamilyCreator familyCreator = new CPluginFamilyCreator(revitApp, uiDoc.Document, (System.IO.Stream) stream);
       familySymbol = familyCreator.CreateFamily();
       if (familySymbol != null)
