@@ -364,10 +364,10 @@ namespace BelviLix.Plugins.Revit.Hood
                         if (elementIds.Count >= 2)
                         {
                             RevitAssembly.Create(revitUiDoc, elementIds, componentLevelId, hood.ProductCode);
-                            // Cleared so that the next frame's assembly holds only that frame's
-                            // devices.
-                            elementIds.Clear();
                         }
+                        // Cleared so that the next frame's assembly holds only that frame's
+                        // devices.
+                        elementIds.Clear();
                     }
 
                     // Assimilate merges the group into one undo step, and only after every frame
@@ -387,7 +387,8 @@ namespace BelviLix.Plugins.Revit.Hood
                 if (progressBarThread.IsAlive)
                     progressBarThread.Abort();
                 // Undoes every transaction started inside the group.
-                tg?.RollBack();
+                if (tg != null && tg.IsValidObject && tg.HasStarted())
+                    tg.RollBack();
                 DeleteTempDatabase(hood);
 
                 MessageBox.Show($"Cannot insert hood to Revit project.{Environment.NewLine}{ex.Message}", "Hood insert operation", MessageBoxButton.OK, MessageBoxImage.Error);

@@ -63,6 +63,8 @@ namespace Security.Tests.P011
             Assert.True(devices[1].Location is LocationPoint p && p.Point.IsAlmostEqualTo(Host.Mm(600, 3048)));
             Assert.All(devices, d => Assert.Equal(2600 / 304.8, d.get_Parameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM).AsDouble(), 6));
             Assert.DoesNotContain("HoodFrame", new FilteredElementCollector(h.Doc).OfClass(typeof(Family)).Select(f => f.Name));
+            // One device a frame makes no assembly; no frame's device is grouped with the next frame's.
+            Assert.Empty(new FilteredElementCollector(h.Doc).OfClass(typeof(AssemblyInstance)));
             Assert.Equal(devices[1].Id, module.ExtractDevice.InstanceId);
         }
     }
