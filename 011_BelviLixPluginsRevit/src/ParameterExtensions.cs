@@ -298,12 +298,12 @@ namespace BelviLix.Plugins.Revit
         }
 
         /// <summary>
-        /// The default unit is Celsius because the value is a temperature difference; a one-degree
+        /// The default unit is a Celsius interval because the value is a temperature difference; a one-degree
         /// difference is the same size in Celsius and kelvin.
         /// </summary>
         public static double GetGivenTemperatureDifference(this Element element, out bool status, ForgeTypeId unit = null)
         {
-            unit = unit == null ? UnitTypeId.Celsius : unit;
+            unit = unit == null ? UnitTypeId.CelsiusInterval : unit;
             return GetParameterValue<CSharedParamId>(element, CSharedParamId.HvacTemperatureDifferenceSetpoint, out status, unit);
         }
 

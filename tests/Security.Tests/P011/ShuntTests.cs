@@ -35,7 +35,7 @@ namespace Security.Tests.P011
             {
                 t.Start();
                 // The shunt parameters, bound to the category in the project (the family made here carries none yet).
-                foreach (var id in new[] { S.HvacMeasuredFlowA, S.HvacMeasuredFlowB, S.HvacMeasuredPressureDropA, S.HvacMeasuredPressureDropB, S.HvacControlValveKv, S.HvacAdjustableValveKvMinPressureDrop, S.HvacAdjustableValveKvMaxPressureDrop })
+                foreach (var id in new[] { S.HvacMeasuredFlowA, S.HvacMeasuredFlowB, S.HvacMeasuredPressureDropA, S.HvacMeasuredPressureDropB, S.HvacControlValveKv, S.HvacAdjustableValveKvMinPressureDrop, S.HvacAdjustableValveKvMaxPressureDrop, S.HvacTemperatureDifferenceSetpoint })
                     CParamDefs.instance(h.App).definition(id).bindToCategories(h.Doc, new List<BuiltInCategory> { BuiltInCategory.OST_MechanicalEquipment });
                 t.Commit();
             }
@@ -61,9 +61,12 @@ namespace Security.Tests.P011
                 h.UiDoc.PlacementClicks.Enqueue(XYZ.BasisX);
                 Assert.True(service.InsertShunt(shunt));
                 var placed = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Single();
+                // A temperature difference of 20 K, which the user sets on the unit.
+                P010.Model.Change(h.Doc, () => placed.LookupParameter("HvacTemperatureDifferenceSetpoint").Set(20.0));
                 h.UiDoc.Selection.PickClicks.Enqueue(placed.Id);
                 ShuntUnit read = service.ShuntSelection("Select shunt");
                 Assert.Equal(placed.UniqueId, read.Handle);
+                Assert.Equal("20", read.SecCircuit.TempReturn);
                 Assert.Equal(new[] { 0.2, 0.3, 8000 }, new[] { read.PrimCircuit.Flow_ls, read.SecCircuit.Flow_ls, read.SecCircuit.PressureDrop_pa });
                 Assert.Equal(2.5, read.CValve.KV);
                 var updated = new ShuntUnit { PrimCircuit = new PrimaryCircuit { Flow_ls = 0.4, DrivingPressure_Pa = 9000 }, CValve = new ControlValve { Type = 1, KV = 4 }, SecCircuit = read.SecCircuit };
