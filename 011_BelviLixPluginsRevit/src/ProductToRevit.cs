@@ -152,7 +152,10 @@ namespace BelviLix.Plugins.Revit
         }
         catch (Exception)
         {
-          transaction.RollBack();
+          if (transaction.GetStatus() == TransactionStatus.Started)
+          {
+            transaction.RollBack();
+          }
         }
       }
 
@@ -1033,9 +1036,10 @@ namespace BelviLix.Plugins.Revit
                 try
                 {
                   tr3.Start();
-                  // The node is first turned in plan so the port direction points along -X. It is
-                  // then rotated about the device origin by the device's own rotation.
-                  var angle = connStub.Direction.ToXYZ().AngleTo(XYZ.BasisX * -1);
+                  // The node, which faces -X, is first turned counter-clockwise in plan from -X to the
+                  // port direction. It is then rotated about the device origin by the device's own
+                  // rotation.
+                  var angle = (XYZ.BasisX * -1).AngleOnPlaneTo(connStub.Direction.ToXYZ(), XYZ.BasisZ);
 
                   CInstanceCreator.rotateInstance(additionalFamilyInstance, XYZ.BasisZ, angle);
 
