@@ -151,20 +151,24 @@ namespace BelviLix.Plugins.Revit.Shunt
                     location = new RevitFamilyInstanceLocation(pos, facing, hand);
                 }
 
-                // The old instance is deleted and committed before the new one is placed, so a
-                // failure while adding leaves the model without either unit, and the error is
-                // swallowed.
-                using (Transaction tr = new Transaction(revitDoc.Document, "Delete the original shunt instance"))
+                // The old instance is deleted before the new one is placed inside one group, so a
+                // failure while adding rolls the delete back as well.
+                using (var tgReplace = new TransactionGroup(revitDoc.Document, "Replace shunt instance"))
                 {
-                    tr.Start();
-                    RevitUtils.DeleteFamilyInstance(revitDoc, element.Id);
+                    tgReplace.Start();
+                    using (Transaction tr = new Transaction(revitDoc.Document, "Delete the original shunt instance"))
+                    {
+                        tr.Start();
+                        RevitUtils.DeleteFamilyInstance(revitDoc, element.Id);
 
-                    tr.Commit();
+                        tr.Commit();
+                    }
+
+                    // Passing the saved location and level selects the overload that places the new
+                    // instance at the old position and orientation.
+                    AddShuntToBelviLixProject(updatedShunt, location, level);
+                    tgReplace.Assimilate();
                 }
-
-                // Passing the saved location and level selects the overload that places the new
-                // instance at the old position and orientation.
-                AddShuntToBelviLixProject(updatedShunt, location, level);
 
                 return true;
             }
@@ -329,9 +333,8 @@ namespace BelviLix.Plugins.Revit.Shunt
                     catch (Exception)
                     {
                         MessageBox.Show("Selected element is not a supply or return pipe\r\nor element has no defined system.", msgCaption, msgType, msgBoxImage);
-                        // After a failed read the loop stops, so the result uses whatever
-                        // pressures were stored so far, defaulting for the unread pipe.
-                        break;
+                        // After a failed read no pressure is returned.
+                        return null;
                     }
                 }
             }
@@ -553,6 +556,10 @@ namespace BelviLix.Plugins.Revit.Shunt
                                 }
                             }
                         }
+                        else
+                        {
+                            progressThread.Abort();
+                        }
                     }
 
                     // Assimilate merges the inner transactions into one undo step named after the
@@ -636,6 +643,8 @@ namespace BelviLix.Plugins.Revit.Shunt
                     }
 
                     tg.RollBack();
+                    qpdManager.DeleteDB(product.QpdFileName);
+                    throw;
                 }
             }
         }
