@@ -139,6 +139,7 @@ namespace BelviLix.Plugins.Revit.Spaces
             using (TransactionGroup transactionGroup = new TransactionGroup(uiDoc.Document, "Place air device"))
             {
                 transactionGroup.Start();
+                Transaction transaction = null;
                 try
                 {
                     Autodesk.Revit.DB.Mechanical.Space space = pluginSpace.ToPluginSpace(uiDoc);
@@ -173,7 +174,7 @@ namespace BelviLix.Plugins.Revit.Spaces
                     // Plugin positions are in millimetres; Revit expects feet.
                     XYZ instancePoint = new XYZ(productInstance.Position.X, productInstance.Position.Y, productInstance.Position.Z).ConvertMillimetersToFeet();
                     XYZ position = new XYZ(instancePoint.X, instancePoint.Y, instancePoint.Z);
-                    Transaction transaction = new Transaction(uiDoc.Document);
+                    transaction = new Transaction(uiDoc.Document);
                     transaction.Start("Place the actual device");
                     // An inactive symbol must be activated and the document regenerated before an
                     // instance of it can be created.
@@ -243,7 +244,14 @@ namespace BelviLix.Plugins.Revit.Spaces
                 catch (Exception ex2)
                 {
                     MessageBox.Show(ex2.Message);
-                    transactionGroup.RollBack();
+                    if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)
+                    {
+                        transaction.RollBack();
+                    }
+                    if (transactionGroup.GetStatus() == TransactionStatus.Started)
+                    {
+                        transactionGroup.RollBack();
+                    }
                     PluginApplication.WriteLogComment(ex2, "SpaceRevitService/PlaceAirDevice");
                     return string.Empty;
                 }
@@ -626,8 +634,8 @@ namespace BelviLix.Plugins.Revit.Spaces
                 if (parameters2 != null && parameters2.Count > 0)
                 {
                     double internalValue2 = parameters2[0].AsDouble();
-                    // The pressure drop is converted with the flow unit, as written.
-                    airDeviceInstance.PressureDrop = UnitUtils.ConvertFromInternalUnits(internalValue2, UnitTypeId.LitersPerSecond);
+                    // The pressure drop is converted to pascals.
+                    airDeviceInstance.PressureDrop = UnitUtils.ConvertFromInternalUnits(internalValue2, UnitTypeId.Pascals);
                 }
             }
             XYZ xYZ = ((LocationPoint)element.Location).Point;

@@ -17,6 +17,8 @@ using BelviLix.Plugins.Revit.Spaces;
 using BelviLix.Plugins.Revit.Ventilation;
 using Xunit;
 using Space = BelviLix.Plugins.Models.Spaces.Space;
+using UnitTypeId = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitTypeId;
+using UnitUtils = Welvidor.RevitAPI.Unit.ForgeEmulate.UnitUtils;
 
 namespace Security.Tests.P011
 {
@@ -90,6 +92,7 @@ namespace Security.Tests.P011
             h.Change(() => symbol.AddParameter(new InternalDefinition("magiProductId", BuiltInParameter.INVALID), StorageType.String, Guid.Empty).Set("AD7-160"));
             var inside = Terminal(h, out var connector, symbol, Host.Mm(2000, 1500, 2700));
             connector.MEPSystem = supply;
+            h.Change(() => inside.AddParameter(new InternalDefinition("Ventilation Pressure Drop", BuiltInParameter.INVALID), StorageType.Double, Guid.Empty).Set(UnitUtils.ConvertToInternalUnits(25, UnitTypeId.Pascals)));
             Terminal(h, out _, symbol, Host.Mm(6000, 1500, 2700));
             var device = new AirDevice { ID = "AD7", Class = "dSupplyType", Variants = new List<AirDeviceVariant> { new AirDeviceVariant { ID = "AD7-160" } } };
             using (var t = new Transaction(h.Doc, "Store"))
@@ -107,6 +110,7 @@ namespace Security.Tests.P011
             Assert.Equal(inside.UniqueId, instance.Id);
             Assert.Equal("AD7-160", instance.VariantId);
             Assert.Equal(supply.UniqueId, instance.SystemId);
+            Assert.Equal(25, instance.PressureDrop, 6);
         }
 
         // The old terminal goes; the product is made from its data and placed at the instance's point in the space, with its connector and the room's settings.
