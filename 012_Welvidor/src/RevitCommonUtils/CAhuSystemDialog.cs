@@ -118,11 +118,11 @@ namespace Welvidor.RevitCommonUtils
         return;
       }
       combo.BeginUpdate();
-      // "Undefined" goes first and is selected by default, so choosing nothing is always allowed.
+      // "Undefined" is added and selected by default, so choosing nothing is always allowed.
       combo.Items.Add((object) "Undefined");
       foreach (MechanicalSystem mechanicalSystem in systems)
         combo.Items.Add((object) ((Element) mechanicalSystem).Name);
-      combo.SelectedIndex = 0;
+      combo.SelectedIndex = combo.Items.IndexOf((object) "Undefined");
       combo.EndUpdate();
     }
 

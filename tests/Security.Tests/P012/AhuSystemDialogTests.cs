@@ -44,6 +44,7 @@ namespace Security.Tests.P012
                 var outdoor = (ComboBox)typeof(CAhuSystemDialog).GetField("m_comboOutdoor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                 Assert.Equal(new[] { "SA 1", "Undefined" }, supply.Items.Cast<string>().OrderBy(s => s));
                 Assert.False(outdoor.Enabled);
+                Assert.Equal("Undefined", supply.SelectedItem);
                 supply.SelectedItem = "SA 1";
                 typeof(CAhuSystemDialog).GetMethod("buttonOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
