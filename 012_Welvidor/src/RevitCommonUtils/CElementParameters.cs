@@ -473,10 +473,10 @@ namespace Welvidor.RevitCommonUtils
 
         public bool setValue(CSharedParamId paramId, double value, ForgeTypeId unit)
         {
-            // The shared-parameter overload checks only the wrapper for null and not its inner
-            // parameter, unlike the other overloads.
+            // The shared-parameter overload checks both the wrapper and its inner parameter, like
+            // the other overloads.
             CSharedParameter cParameter = parameter(paramId);
-            if (cParameter == null)
+            if (cParameter == null || cParameter.parameter == null)
             {
                 return false;
             }
