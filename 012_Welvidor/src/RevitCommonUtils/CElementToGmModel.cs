@@ -110,12 +110,12 @@ namespace Welvidor.RevitCommonUtils
             Face currentFace;
             
             currentFace = null;
-            // A face that is cyclic in either parameter direction, for example a cylinder side,
-            // counts as curved; every other face counts as planar.
+            // A face that is not a planar face, for example a cylinder side,
+            // counts as curved; every planar face counts as planar.
             for (int i = 0; i < solid.Faces.Size; ++i)
 	        {
                 currentFace = solid.Faces[i];		
-		        if (currentFace.get_IsCyclic(0) || currentFace.get_IsCyclic(1))
+		        if (!(currentFace is PlanarFace))
 		        {
 			        m_curverdFaces.Add(currentFace);		
 		        }
