@@ -208,8 +208,9 @@ namespace Welvidor.RevitCommonUtils
 				{
 					// On a load failure the host document is closed without saving and null is
 					// returned, so callers must not use their reference to it afterwards.
-					familyDocHost.Close(false);
+					familyDocTr.RollBack();
 					familyDocHost.Application.WriteJournalComment("CFamilyCreator/Load generic to family doc\n" + ex.ToString(), false);
+					familyDocHost.Close(false);
 					return null;
 				}
 				if (family_3D != null)
@@ -617,7 +618,8 @@ namespace Welvidor.RevitCommonUtils
 
 					StaticUtils.traceError(rfa3DDoc.Application, "CFamilyCreator/Load 2D family: " + '\n' + ex.ToString());
 					MessageBox.Show("Error: loading 2D file.", "BelviLix Notice:", MessageBoxButtons.OK);
-					rfaInjectTr.RollBack();
+					if (rfaInjectTr.GetStatus() == TransactionStatus.Started)
+						rfaInjectTr.RollBack();
 					return false;
 				}
 
