@@ -40,6 +40,17 @@ namespace Welvidor.RevitCommonUtils
         {
         }
 
+        // Axis turning 'from' towards 'to'; any perpendicular axis when they are parallel or opposite.
+        private static XYZ perpendicularAxis(XYZ from, XYZ to)
+        {
+            XYZ axis = from.CrossProduct(to);
+            if (axis.GetLength() < 0.000001)
+                axis = from.CrossProduct(XYZ.BasisZ);
+            if (axis.GetLength() < 0.000001)
+                axis = from.CrossProduct(XYZ.BasisX);
+            return axis;
+        }
+
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
@@ -206,14 +217,18 @@ namespace Welvidor.RevitCommonUtils
                 while ((!basisZ_1.IsAlmostEqualTo(basisZ_3) || !basisZ_2.IsAlmostEqualTo(basisZ_4))
                     && (!basisZ_1.IsAlmostEqualTo(basisZ_4) || !basisZ_2.IsAlmostEqualTo(basisZ_3)))
                 {
+                    XYZ target = basisZ_3;
                     angleCrossAcross = basisZ_1.AngleTo(basisZ_3);
                     // When basisZ_1 already points like basisZ_3 the angle is zero, and the other
                     // target is used so the loop still makes progress.
                     if (Math.Abs(angleCrossAcross) < 0.0001)
+                    {
                         angleCrossAcross = basisZ_1.AngleTo(basisZ_4);
+                        target = basisZ_4;
+                    }
 
                     // The element cross points can be switched since the connector order is unknown.
-                    rotateInstance(famInstance, cross_3, angleCrossAcross);
+                    rotateInstance(famInstance, cross_3.GetLength() > 0.000001 ? cross_3 : perpendicularAxis(basisZ_1, target), angleCrossAcross);
 
                     // Needed to update values, or update fails:
                     famInstance.Document.Regenerate();
@@ -490,6 +505,8 @@ namespace Welvidor.RevitCommonUtils
                 }
 
                 // Now move to position.
+                // Needed to update values, or update fails:
+                doc.Regenerate();
                 locationPoint = (LocationPoint)famInstance.Location;
 
                 // The translation is the gap between the connector origins added to the current
