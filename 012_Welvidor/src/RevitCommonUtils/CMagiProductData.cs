@@ -776,8 +776,8 @@ namespace Welvidor.RevitCommonUtils
 
             result = this.m_elem;
             // For Family and FamilySymbol hosts the symbol holds the parameters. In a family
-            // document m_fSymbol may be null, but readParameterValue returns before it is used.
-            if (this.m_hostType != ProductDataHostType.ElementType)
+            // document m_fSymbol may be null, and then the family element itself is returned.
+            if ((this.m_hostType != ProductDataHostType.ElementType) && (this.m_fSymbol != null))
             {
                 result = this.m_fSymbol;
             }
