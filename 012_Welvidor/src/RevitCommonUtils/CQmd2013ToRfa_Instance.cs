@@ -573,7 +573,8 @@ namespace Welvidor.RevitCommonUtils
                         // Classes 301 and 302 have their A-side connectors made inside
                         // handleRadiatorConnectors, so only the B side is added for them here. For
                         // those classes m_connectorHolders was not set on this call.
-                        if ((productFamily.partClassId != 301) && (productFamily.partClassId != 302))
+                        if ((productFamily.partClassId != 301) && (productFamily.partClassId != 302)
+                            && ((productFamily.partClassId != 309) || productFamily.deviceType == "F"))
                         {
                             m_qmdRfaConnMgr.addConnectors(m_familyDoc, rfa, m_connectorHolders, productFamily, false, true);
                             m_qmdRfaConstMgr.addConstrainsToConectorHolders(rfa, m_connectorHolders);
