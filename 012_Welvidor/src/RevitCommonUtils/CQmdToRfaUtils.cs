@@ -135,6 +135,9 @@ namespace Welvidor.RevitCommonUtils
                 }
             }
 
+            if (extrPolygonGeoElem == null)
+                return null;
+
             extrPolygonLinesGeo = new List<Line>();
             foreach (var currObj in extrPolygonGeoElem)
             {
@@ -1074,11 +1077,11 @@ namespace Welvidor.RevitCommonUtils
                 }
             }
 
-            // Every curve is rebuilt as a bound line from end 1 to end 0. With the list reversal
+            // Every curve is reversed so it runs from end 1 to end 0. With the list reversal
             // below, this reverses the direction of travel of the whole chain.
             for (i = 0; i < curveLstIn.Count; i++)
             {
-                curveLstIn[i] = Line.CreateBound(curveLstIn[i].GetEndPoint(1), curveLstIn[i].GetEndPoint(0));
+                curveLstIn[i] = curveLstIn[i].CreateReversed();
             }
 
             curveLstIn.Reverse();
