@@ -61,11 +61,11 @@ namespace Welvidor.RevitCommonUtils
                 p02 = null;
                 p12 = null;
                 p22 = null;
-                // Bound arcs are compared by their ends and their parameter midpoint. The
-                // normalized 0.5 midpoint is generally not the stored pointOnArc, so the match
-                // depends on how that point was chosen.
+                // Bound arcs are compared by their ends and the parameter midpoints of both
+                // arcs, so the stored pointOnArc does not affect the match.
                 if (arc.IsBound)
                 {
+                    p2 = base.m_curve.Evaluate(0.5, true);
                     p02 = arc.GetEndPoint(0);
                     p12 = arc.GetEndPoint(1);
                     p22 = arc.Evaluate(0.5, true);
