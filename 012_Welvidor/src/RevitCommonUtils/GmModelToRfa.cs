@@ -19,15 +19,17 @@ namespace Welvidor.RevitCommonUtils
 
 	    private unsafe void DisposeNativeResources()
 	    {
-		    // Pointers are not set to null afterwards, so a second call would delete them again.
+		    // Pointers are set to null afterwards, so a second call deletes nothing.
 		    if( m_gmModel != null )
             {
                 NativeModule.DeleteGmModel(m_gmModel, 1u);
+                m_gmModel = null;
             }
 
             if( m_qmd != null )
             {
                 NativeModule.DeleteReadQmd(m_qmd, 1u);
+                m_qmd = null;
             }
 	    }
  
