@@ -272,7 +272,7 @@ namespace Welvidor.RevitCommonUtils
             
             // A three-point arc from the start point to the end point through the bulge point at
             // the middle of the segment.
-            Arc m_arc3_arc2 = Arc.Create( m_arc2StartPoint, m_arc2MiddlePointWithFaceThick, m_arc2MiddlePoint );
+            Arc m_arc3_arc2 = Arc.Create( m_arc2StartPoint, m_arc2MiddlePoint, m_arc2MiddlePointWithFaceThick );
 
             m_curveArray.Append( m_arc3_arc2 );
             m_curveArray.Append( m_line1_arc2 );
