@@ -202,9 +202,9 @@ namespace Welvidor.RevitCommonUtils
                 famFactory.NewModelCurveArray(curvesRec, sketchplane2);
 
                 // This is the solid outer blend, from the rectangle on the top plane to the circle
-                // on the base plane. The sketch plane is the top one, so the circle loop must sit
+                // on the base plane. The sketch plane is the base one, so the rectangle loop must sit
                 // on a parallel plane.
-                Blend blend1 = famFactory.NewBlend(true, curvesRec, curvesCir, sketchplane2);
+                Blend blend1 = famFactory.NewBlend(true, curvesRec, curvesCir, sketchplane1);
 
                 curvesRec = new CurveArray();
                 curvesCir = new CurveArray();
@@ -246,18 +246,18 @@ namespace Welvidor.RevitCommonUtils
                 curvesCir.Append(arc6);
                 curvesCir.Append(arc7);
 
-                // The inner rectangle shrinks each full side by one wall thickness, not two. For a
-                // width of 300 and a wall of 10, the inner width is 290, so each side wall is half
+                // The inner rectangle shrinks each full side by two wall thicknesses. For a
+                // width of 300 and a wall of 10, the inner width is 280, so each side wall matches
                 // the thickness of the round wall.
-                pointP3 = xW.Multiply((m_width - m_faceThickness) / 2);
-                pointP3 = pointP3.Add(m_startDir.Multiply((m_length - m_faceThickness) / 2));
-                pointM3 = m_startDir.Multiply(m_length - m_faceThickness);
+                pointP3 = xW.Multiply((m_width - 2 * m_faceThickness) / 2);
+                pointP3 = pointP3.Add(m_startDir.Multiply((m_length - 2 * m_faceThickness) / 2));
+                pointM3 = m_startDir.Multiply(m_length - 2 * m_faceThickness);
                 pointM3 = pointM3.Negate();
                 pointM3 = pointP3.Add(pointM3);
-                pointPP2 = xW.Multiply(m_width - m_faceThickness);
+                pointPP2 = xW.Multiply(m_width - 2 * m_faceThickness);
                 pointPP2 = pointPP2.Negate();
                 pointPP2 = pointM3.Add(pointPP2);
-                pointMP1 = m_startDir.Multiply(m_length - m_faceThickness);
+                pointMP1 = m_startDir.Multiply(m_length - 2 * m_faceThickness);
                 pointMP1 = pointPP2.Add(pointMP1);
                 pointP3 = pointP3.Add(m_topPoint);
                 pointM3 = pointM3.Add(m_topPoint);
@@ -278,7 +278,7 @@ namespace Welvidor.RevitCommonUtils
 
                 // The second blend is a void (false) of the same shape. It bores the inside so
                 // that the part is a hollow transition.
-                Blend blend2 = famFactory.NewBlend(false, curvesRec, curvesCir, sketchplane2);
+                Blend blend2 = famFactory.NewBlend(false, curvesRec, curvesCir, sketchplane1);
 
                 Element ele1 = m_familyDocument.GetElement(blend1.Id);
                 Element ele2 = m_familyDocument.GetElement(blend2.Id);
