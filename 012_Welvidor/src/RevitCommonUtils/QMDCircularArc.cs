@@ -98,7 +98,7 @@ namespace Welvidor.RevitCommonUtils
                 baseAxis = m_normal.CrossProduct(m_baseAxis).Normalize();
 
                 // circularArcから
-                arc = Arc.Create(m_basePoint, m_radius, m_startAngle, m_endAngle, m_baseAxis, baseAxis);
+                arc = Arc.Create(m_basePoint, m_radius, m_startAngle, m_endAngle, m_baseAxis.Normalize(), baseAxis);
 
                 // The second axis is normal x baseAxis, so the arc turns counterclockwise when
                 // seen from the normal. For example, normal Z and base axis X give a second axis

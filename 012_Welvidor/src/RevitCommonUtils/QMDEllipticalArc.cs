@@ -119,7 +119,7 @@ namespace Welvidor.RevitCommonUtils
                 // The argument order differs from Arc.Create: the axes come before the angles.
                 // Swapping them will not be caught by the compiler when the values are XYZ versus
                 // double.
-                curve = EllipseExtension.Create(m_basePoint, m_radiusX, m_radiusY, m_baseAxis, baseAxis, m_startAngle, m_endAngle);
+                curve = EllipseExtension.Create(m_basePoint, m_radiusX, m_radiusY, m_baseAxis.Normalize(), baseAxis, m_startAngle, m_endAngle);
 
                 model_curve = familyCreateTools.NewModelCurve(curve, skplane);
 
