@@ -124,7 +124,7 @@ namespace Welvidor.RevitCommonUtils
                 middlecenterpoint = new XYZ(0, 0, 1);
                 plane1 = PlaneExtension.Create(middlecenterpoint, XYZ.Zero, m_familyDocument);
                 profileplane = PlaneExtension.Create(m_normal, m_basePoint, m_familyDocument);
-                sketchplane = SketchPlane.Create(m_familyDocument, profileplane);
+                sketchplane = SketchPlane.Create(m_familyDocument, PlaneExtension.Create((m_centerarcep - m_centerarcsp).CrossProduct(m_centerarcmp - m_centerarcsp).Normalize(), m_centerarcsp, m_familyDocument));
                 CurveArr = new CurveArrArray();
                 curves1 = new CurveArray();
                 curves2 = new CurveArray();
@@ -158,9 +158,8 @@ namespace Welvidor.RevitCommonUtils
                 // check fails no solid is made and no error is logged.
                 if (arc5.Radius > m_diameter1 / 2 + 1.0 / 304.8)
                 {
-                    // The profile is placed at the start of the path, on the plane through the
-                    // base point normal to the set normal. The caller must make that normal match
-                    // the path tangent at the start point.
+                    // The path arc lies in the sketch plane through its three points; the sweep
+                    // puts the profile at the start of the path, normal to it there.
                     sweep1 = famFactory.NewSweep(true, sweepprofile, sketchplane, sprofile, 0, ProfilePlaneLocation.Start);
                 }
             }
