@@ -111,6 +111,7 @@ namespace Welvidor.RevitCommonUtils.RFAValidation
 				else
 				{
 					document = family.Document.EditFamily(family);
+					familyDocument = document;
 				}
 
 				if (document != null)
