@@ -553,7 +553,11 @@ namespace Welvidor.RevitCommonUtils.RFAValidation
                 {
                     // The product ID string is the key. When two types have the same ID, the later
                     // type replaces the earlier one, so each ID maps to only one type.
-                    qpdProductSet[this.m_familyDocument.FamilyManager.CurrentType.AsString(parameter)] = familyType;
+                    string productId = this.m_familyDocument.FamilyManager.CurrentType.AsString(parameter);
+                    if (productId != null)
+                    {
+                        qpdProductSet[productId] = familyType;
+                    }
                 }
             }
             return true;
