@@ -105,9 +105,8 @@ namespace Welvidor.SymbolUtils
             ret.dataType = dataType;
             if (lableIdsParams != null)
             {
-                // AsString can return null for an unset value, and Split on that would throw a
-                // NullReferenceException, which the catch below does not handle.
-                var idStringOfTextIDs = document.FamilyManager.CurrentType.AsString(lableIdsParams);
+                // AsString can return null for an unset value, which is treated as an empty id list.
+                var idStringOfTextIDs = document.FamilyManager.CurrentType.AsString(lableIdsParams) ?? string.Empty;
 
                 // The parameter holds ids separated by ';'; empty or blank entries, such as after
                 // a trailing ';', are skipped.
@@ -120,9 +119,14 @@ namespace Welvidor.SymbolUtils
                         try
                         {
                             // GetElement by string looks the element up by its unique id; a string
-                            // that matches nothing returns null, and element.Id then throws a
-                            // NullReferenceException, not the exception caught here.
+                            // that matches nothing returns null and is handled like a bad entry.
                             var element = document.GetElement(elemId);
+                            if (element == null)
+                            {
+                                StaticUtils.traceError(document.Application, "CLabelSettings::readLabelSettings, no element for id: " + elemId);
+                                ret.labelElemIds.Clear();
+                                break;
+                            }
                             ret.labelElemIds.Add(element.Id);
                         }
                         catch (Autodesk.Revit.Exceptions.ArgumentNullException ex)
