@@ -471,7 +471,7 @@ namespace Welvidor.SymbolUtils.Creation
 
 
 
-              double angle = textAttribute.baseVec.AngleTo(XYZ.BasisX);
+              double angle = Math.Atan2(textAttribute.baseVec.Y, textAttribute.baseVec.X);
               Line line = Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ);
               try
               {
@@ -533,7 +533,10 @@ namespace Welvidor.SymbolUtils.Creation
         {
           string paramString = "Att" + removeParam.ToString();
           Autodesk.Revit.DB.FamilyParameter param = m_familyDocument.FamilyManager.get_Parameter(paramString);
-          m_familyDocument.FamilyManager.RemoveParameter(param);
+          if (param != null)
+          {
+            m_familyDocument.FamilyManager.RemoveParameter(param);
+          }
           removeParam++;
         }
 
@@ -615,11 +618,15 @@ namespace Welvidor.SymbolUtils.Creation
             ParameterType paramType = default(ParameterType);
             BuiltInParameterGroup paramGroup = textAttribute2.tagParamGroup;
             DataType dataType2 = textAttribute2.dataType;
-            // Only string data gets the Text type here. Other data types keep the default
-            // parameter type.
+            // String data gets the Text type and length data the Length type. Other data types
+            // keep the default parameter type.
             if (dataType2 == DataType.StrValue)
             {
               paramType = ParameterType.Text;
+            }
+            else if (dataType2 == DataType.LengthValue)
+            {
+              paramType = ParameterType.Length;
             }
 
             param = m_familyDocument.FamilyManager.get_Parameter(textAttribute2.tag);
@@ -636,7 +643,11 @@ namespace Welvidor.SymbolUtils.Creation
             t7.start();
             if (param != null)
             {
-              m_familyDocument.FamilyManager.Set(param, textAttribute2.text);
+              // Only a text parameter takes the attribute's text; a length parameter keeps its value.
+              if (param.StorageType == StorageType.String)
+              {
+                m_familyDocument.FamilyManager.Set(param, textAttribute2.text);
+              }
               m_familyDocument.FamilyManager.AssociateElementParameterToFamilyParameter(createdLabel.label, param);
             }
 
@@ -831,7 +842,11 @@ namespace Welvidor.SymbolUtils.Creation
             t11.start();
             if (param != null)
             {
-              m_familyDocument.FamilyManager.Set(param, textAttribute2.text);
+              // Only a text parameter takes the attribute's text; a length parameter keeps its value.
+              if (param.StorageType == StorageType.String)
+              {
+                m_familyDocument.FamilyManager.Set(param, textAttribute2.text);
+              }
               m_familyDocument.FamilyManager.AssociateElementParameterToFamilyParameter(createdLabel.label, param);
             }
 
@@ -1087,11 +1102,15 @@ namespace Welvidor.SymbolUtils.Creation
 
         XYZ referPoint = startP;
         double angle = endP.Subtract(startP).AngleTo(XYZ.BasisX);
+        if (endP.Y < startP.Y)
+        {
+          angle = 2 * Math.PI - angle;
+        }
         double deAngle = angle * 180 / Math.PI;
         // Angles within 0.1 degree of 0, 90 or 180 are snapped exactly. This keeps the rotation
-        // and the boundary direction test below free of tiny drift. Because AngleTo returns 0 to
-        // pi, a direction with a negative Y still gives a positive angle.
-        if (deAngle < 0.1)
+        // and the boundary direction test below free of tiny drift. A direction with a negative
+        // Y is measured counter-clockwise, giving an angle between pi and 2 pi.
+        if (deAngle < 0.1 || Math.Abs(deAngle - 360) < 0.1)
         {
           angle = 0;
         }
