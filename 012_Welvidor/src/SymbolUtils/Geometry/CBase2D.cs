@@ -80,8 +80,9 @@ namespace Welvidor.SymbolUtils.Geometry
 
                 _arc = null;
 
-                // Ordering is fixed before wrapping so the sweep always runs forward from start to
-                // end. Example: start 3π/2 and end π/2 become start -π/2, a sweep of π.
+                // Ordering is fixed before wrapping, and checked again after it, so the sweep always
+                // runs forward from start to end. Example: start 3π/2 and end π/2 become start -π/2,
+                // a sweep of π.
                 if (startAngle >= endAngle)
                 {
                     startAngle = startAngle - Math.PI * 2;
@@ -111,6 +112,11 @@ namespace Welvidor.SymbolUtils.Geometry
                     {
                         endAngle = endAngle - Math.PI * 2;
                     }
+                }
+
+                if (startAngle >= endAngle)
+                {
+                    startAngle = startAngle - Math.PI * 2;
                 }
 
                 xAxis = xAxis.Normalize();
