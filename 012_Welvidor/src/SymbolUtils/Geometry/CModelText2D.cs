@@ -328,9 +328,11 @@ namespace Welvidor.SymbolUtils.Geometry
                                 }
                                 // The tag is the parameter name, and false makes it a type
                                 // parameter.
-                                newParam1 = familyDocument.FamilyManager.AddParameter(modeltextdata1.tag, bipGrp, pyType, false);
+                                newParam1 = familyDocument.FamilyManager.get_Parameter(modeltextdata1.tag);
+                                if (newParam1 == null)
+                                    newParam1 = familyDocument.FamilyManager.AddParameter(modeltextdata1.tag, bipGrp, pyType, false);
                                 fp2 = modelText1.get_Parameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS);
-                                if (newParam1 != null && fp2 != null)
+                                if (newParam1 != null && fp2 != null && newParam1.Definition.ParameterType == ParameterType.Text)
                                 {
                                     if (modelText1.Text != null)
                                     {
@@ -352,9 +354,9 @@ namespace Welvidor.SymbolUtils.Geometry
                                     visibilityParam1 = familyDocument.FamilyManager.AddParameter(modeltextdata1.tag + " Visibility",
                                                                           BuiltInParameterGroup.PG_SEGMENTS_FITTINGS, ParameterType.YesNo, false);
                                 }
-                                // The element's ELEM_GROUP_PARAM parameter is tied to the yes/no
+                                // The element's IS_VISIBLE_PARAM parameter is tied to the yes/no
                                 // switch.
-                                fp1 = modelText1.get_Parameter(BuiltInParameter.ELEM_GROUP_PARAM);
+                                fp1 = modelText1.get_Parameter(BuiltInParameter.IS_VISIBLE_PARAM);
                                 if (fp1 != null && visibilityParam1 != null)
                                 {
                                     familyDocument.FamilyManager.AssociateElementParameterToFamilyParameter(fp1, visibilityParam1);
