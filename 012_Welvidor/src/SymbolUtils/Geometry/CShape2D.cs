@@ -88,7 +88,7 @@ namespace Welvidor.SymbolUtils.Geometry
       {
         tCBase = new CBase2D();
 
-        bool temp1 = true;
+        bool temp1 = false;
 
         // The last point is joined back to pointList[0], so the caller should not repeat the first
         // point at the end.
@@ -105,7 +105,8 @@ namespace Welvidor.SymbolUtils.Geometry
             else
               failed = false;
 
-            temp1 &= failed;
+            // A repeated point gives a zero-length edge; without it the loop is still closed.
+            temp1 |= failed && !pointList[i].IsAlmostEqualTo(pointList[0]);
           }
           else
           {
@@ -115,7 +116,7 @@ namespace Welvidor.SymbolUtils.Geometry
             else
               failed = false;
 
-            temp1 &= failed;
+            temp1 |= failed && !pointList[i].IsAlmostEqualTo(pointList[i + 1]);
           }
         }
 
