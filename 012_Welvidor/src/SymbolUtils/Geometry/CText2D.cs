@@ -635,7 +635,7 @@ Welvidor.RevitAPI.Element.ElementIter.ElementTypes(
                               continue;
                           }
                       }
-                      catch (Autodesk.Revit.Exceptions.ArgumentException e)
+                      catch (System.Exception e) when (e is System.ArgumentException || e is Autodesk.Revit.Exceptions.ArgumentException)
                       {
                           StaticUtils.traceError(document.Application, "CText2D::updateSmartTextSymbol/ArgumentException caught in symbol converstion"
                     + "  in Text notes\n" + e.ToString());
@@ -699,9 +699,15 @@ Welvidor.RevitAPI.Element.ElementIter.ElementTypes(
                   foreach (string pName in isVisibleParamList)
                   {
                     FamilyParameter tNoteSuppressParam =
+                                readFamDocument.FamilyManager.get_Parameter(pName);
+
+                    if (tNoteSuppressParam == null)
+                    {
+                      tNoteSuppressParam =
                                 readFamDocument.FamilyManager.AddParameter(pName,
                             BuiltInParameterGroup.PG_VISIBILITY,
                             ParameterType.YesNo, true);
+                    }
 
                     Parameter newTNoteSourceParam = targetFSym.LookupParameter(pName);
 
@@ -829,7 +835,7 @@ Welvidor.RevitAPI.Element.ElementIter.ElementTypes(
               transaction02.commit();
             }
           }
-          catch (Autodesk.Revit.Exceptions.ArgumentException e)
+          catch (System.Exception e) when (e is System.ArgumentException || e is Autodesk.Revit.Exceptions.ArgumentException)
           {
             StaticUtils.traceError(document.Application, "CText2D::updateSmartTextSymbol/ArgumentException caught in symbol converstion"
                   + "  in Text notes\n" + e.ToString());
