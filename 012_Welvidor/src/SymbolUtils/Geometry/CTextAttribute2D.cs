@@ -239,7 +239,7 @@ namespace Welvidor.SymbolUtils.Geometry
           return null;
          }
          // The shared parameter file is switched to the default path so the definition is read
-         // from it. The previous path stored in spFile is not put back in the code shown.
+         // from it. The previous path stored in spFile is put back once the type is read.
          string spFile = document.Application.SharedParametersFilename;
          document.Application.SharedParametersFilename = CParamDefs.instance(document.Application).defaultSharedParamFilePath;
          group = def.group;
@@ -247,6 +247,7 @@ namespace Welvidor.SymbolUtils.Geometry
          // one taken from the built-in parameter.
          isInstance = pBinding.isInstance;
          ty = def.externalDefinition.ParameterType;
+         document.Application.SharedParametersFilename = spFile;
          }
          if (fParam != null)
          {
@@ -705,6 +706,7 @@ namespace Welvidor.SymbolUtils.Geometry
       elemId = elems[0].Id;
      }
      short indx = 0;
+     int matchCount = textAttributeList.FindAll(a => a.dataType == lData.dataType).Count;
      if (textAttributeList.Count > 0 && elemId != ElementId.InvalidElementId)
       {
 		{
@@ -727,10 +729,9 @@ namespace Welvidor.SymbolUtils.Geometry
 		  fPar = labelFamilyDocument.FamilyManager.AddParameter(parName, BuiltInParameterGroup.PG_VISIBILITY,
                                                                     ParameterType.YesNo, false);
          }
-        // The original text element is reused for the last list index and copied for every earlier
-        // one. The index also counts attributes skipped by the data-type filter, so after a skip
-        // the last matching attribute can receive a copy and leave the original unchanged.
-        if (indx < textAttributeList.Count-1)
+        // The original text element is reused for the last matching attribute and copied for every
+        // earlier one. The index counts only attributes that pass the data-type filter.
+        if (indx < matchCount-1)
          {
 		  List<ElementId> newElemIdList = new List<ElementId>();
 
@@ -753,7 +754,7 @@ namespace Welvidor.SymbolUtils.Geometry
         }
 
         // TEXT PROPERTYS EDITIONS
-        double anggle = item.baseVec.AngleTo(XYZ.BasisX);
+        double anggle = Math.Atan2(item.baseVec.Y, item.baseVec.X);
         try
           {
            Line line = Line.CreateUnbound(XYZ.Zero, XYZ.BasisZ);
