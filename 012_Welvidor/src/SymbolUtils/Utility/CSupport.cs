@@ -73,8 +73,11 @@ namespace Welvidor.SymbolUtils.Utility
                 _familyDoc.FamilyManager.RemoveParameter(hostSketchPlaneIDNoteParam);
             }
 
-            // When either parameter is missing, hostPlaneID stays "", and Convert.ToInt32 throws
-            // on an empty string.
+            // When either parameter is missing, hostPlaneID stays "", and there is nothing to look up.
+            if (string.IsNullOrEmpty(hostPlaneID))
+            {
+                return null;
+            }
             int hostSPID = Convert.ToInt32(hostPlaneID);
             // The second part is used as a unique id string, while the first part is compared
             // against the integer element id.
