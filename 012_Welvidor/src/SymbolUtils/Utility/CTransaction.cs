@@ -52,10 +52,10 @@ namespace Welvidor.SymbolUtils.Utility
         {
             if (m_trans != null && m_trans.GetStatus() == TransactionStatus.Started)
             {
-                m_trans.Commit();
-                // Commit can end in a failed state, so the wrapper keeps the transaction and
-                // returns false unless HasEnded reports true.
-                if (m_trans.HasEnded())
+                TransactionStatus status = m_trans.Commit();
+                // Commit can end in a failed or rolled-back state, so the wrapper keeps the transaction and
+                // returns false unless the commit reports Committed.
+                if (status == TransactionStatus.Committed)
                 {
                     Transaction trans = m_trans;
                     if (trans != null)
