@@ -224,7 +224,8 @@ namespace Welvidor.TemplateUtils
                             // When both kinds of binding match, the category binding's
                             // ConnectorHolder is the one left on the cached template.
                             template.ConnectorHolder = SingleCIDBind.ConnectorHolder;
-                            list.Add(template);
+                            if (!list.Contains(template))
+                                list.Add(template);
                         }
                         
                     }
@@ -284,7 +285,7 @@ namespace Welvidor.TemplateUtils
                     foreach (CBuiltInCategoryBinding cids in MultiTml.CateList)
                     {
                         singleBuiltInCateBinding = cids;
-                        if (String.Equals(singleBuiltInCateBinding.BuiltInCategory, category))
+                        if (String.Equals(singleBuiltInCateBinding.BuiltInCategory, category) && !cNesteTmpList.Contains(MultiTml))
                         {
                             cNesteTmpList.Add(MultiTml);
                         }
@@ -329,7 +330,7 @@ namespace Welvidor.TemplateUtils
                 foreach (CBuiltInCategoryBinding cids in RadialArrTml.CateList)
                 {
                     singleBuiltInCateBinding = cids;
-                    if (String.Equals(singleBuiltInCateBinding.BuiltInCategory, category))
+                    if (String.Equals(singleBuiltInCateBinding.BuiltInCategory, category) && !ralArrayList.Contains(RadialArrTml))
                     {
                         ralArrayList.Add(RadialArrTml);
                     }
