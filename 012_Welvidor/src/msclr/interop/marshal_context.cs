@@ -59,11 +59,12 @@ namespace msclr.interop
 
         private void Cleanup()
         {
-            // Releases the buffer when the pointer is non-zero; the pointer is never cleared
+            // Releases the buffer when the pointer is non-zero; the pointer is cleared
             // afterwards.
             if (_ip != IntPtr.Zero)
             {
                 Marshal.FreeHGlobal(_ip);
+                _ip = IntPtr.Zero;
             }
         }
 
