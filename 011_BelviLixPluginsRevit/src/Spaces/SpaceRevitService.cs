@@ -168,8 +168,8 @@ namespace BelviLix.Plugins.Revit.Spaces
                     FamilySymbol familySymbol = productToRevit.GetFamilySymbol(ref revitFamilyPath);
                     // The air flow and pressure drop are narrowed to float before being widened
                     // back to double, matching the value passed to the constructor above.
-                    double airFlow = (productInstance is AirDeviceInstance instance2) ? ((float)instance2.AirFlow) : 0f;
-                    double pressureDrop = (productInstance is AirDeviceInstance instance3) ? ((float)instance3.PressureDrop) : 0f;
+                    double airFlow = (productInstance is AirDeviceInstance flowDevice) ? ((float)flowDevice.AirFlow) : 0f;
+                    double pressureDrop = (productInstance is AirDeviceInstance pressureDropDevice) ? ((float)pressureDropDevice.PressureDrop) : 0f;
                     productToRevit.AddAdditionalParameters(familySymbol.Family, productInstance.AdditionalProperties, airFlow, pressureDrop);
                     // Plugin positions are in millimetres; Revit expects feet.
                     XYZ instancePoint = new XYZ(productInstance.Position.X, productInstance.Position.Y, productInstance.Position.Z).ConvertMillimetersToFeet();
@@ -203,9 +203,9 @@ namespace BelviLix.Plugins.Revit.Spaces
                     // The instance and system parameters are set after the inner transaction
                     // commits, still within the group.
                     List<Autodesk.Revit.DB.Element> list = new List<Autodesk.Revit.DB.Element> { familyInstance };
-                    if (productInstance is ClimateBeamInstance instance4)
+                    if (productInstance is ClimateBeamInstance climateBeamInstance)
                     {
-                        productToRevit.SetInstanceParams(list, airDevice, instance4);
+                        productToRevit.SetInstanceParams(list, airDevice, climateBeamInstance);
                     }
                     else
                     {
@@ -291,7 +291,7 @@ namespace BelviLix.Plugins.Revit.Spaces
                 {
                     FlowDirectionType direction = FlowDirectionType.Bidirectional;
                     DuctSystemType systemType = DuctSystemType.UndefinedSystemType;
-                    bool flag = true;
+                    bool hasDuctSystem = true;
                     switch (newDevice.Class)
                     {
                         case "dExtractType":
@@ -310,10 +310,10 @@ namespace BelviLix.Plugins.Revit.Spaces
                             productToRevit.SetClimateBeamPipingSystems(list, (ClimateBeamInstance)newInst);
                             break;
                         default:
-                            flag = false;
+                            hasDuctSystem = false;
                             break;
                     }
-                    if (flag)
+                    if (hasDuctSystem)
                     {
                         productToRevit.SetSystems(list, systemType, direction);
                     }
@@ -537,9 +537,9 @@ namespace BelviLix.Plugins.Revit.Spaces
             {
                 // This cast assumes every instance in these categories has a point location; a
                 // curve-based element would throw here.
-                LocationPoint obj = (LocationPoint)((FamilyInstance)item).Location;
-                double num = obj.Point.Z;
-                double num2 = num;
+                LocationPoint location = (LocationPoint)((FamilyInstance)item).Location;
+                double absoluteZ = location.Point.Z;
+                double heightAboveLevel = absoluteZ;
                 // The height is measured from the instance's own level. Only when that level
                 // cannot be resolved does it fall back to the space's level, and with neither, the
                 // absolute Z is used.
@@ -547,26 +547,26 @@ namespace BelviLix.Plugins.Revit.Spaces
                 {
                     if (revitSpace.Level != null)
                     {
-                        num2 = num - revitSpace.Level.Elevation;
+                        heightAboveLevel = absoluteZ - revitSpace.Level.Elevation;
                     }
                 }
                 else
                 {
-                    num2 = num - level.Elevation;
+                    heightAboveLevel = absoluteZ - level.Elevation;
                 }
                 // Instances whose height above their level is more than 1.0 internal unit (feet)
                 // past the space's upper limit offset are never tested against the space.
-                if (num2 - 1.0 < revitSpace.LimitOffset)
+                if (heightAboveLevel - 1.0 < revitSpace.LimitOffset)
                 {
-                    XYZ point = new XYZ(obj.Point.X, obj.Point.Y, obj.Point.Z);
+                    XYZ point = new XYZ(location.Point.X, location.Point.Y, location.Point.Z);
                     // Instances within 1.64 ft of the limit offset are tested 1.64 ft lower, so a
                     // device near the ceiling is checked at a point inside the space volume.
                     // Example: limit offset 9.0 ft, relative height 8.0 ft, so 9.0 - 8.0 = 1.0 <
                     // 1.64 and Z drops by 1.64 ft.
-                    if (revitSpace.LimitOffset - num2 < 1.64)
+                    if (revitSpace.LimitOffset - heightAboveLevel < 1.64)
                     {
-                        double z = num - 1.64;
-                        point = new XYZ(obj.Point.X, obj.Point.Y, z);
+                        double z = absoluteZ - 1.64;
+                        point = new XYZ(location.Point.X, location.Point.Y, z);
                     }
                     if (revitSpace != null && revitSpace.IsPointInSpace(point))
                     {
@@ -624,27 +624,27 @@ namespace BelviLix.Plugins.Revit.Spaces
                     Deleted = false,
                     VariantId = variant.ID
                 };
-                IList<Autodesk.Revit.DB.Parameter> parameters = element.GetParameters("Flow");
-                if (parameters != null && parameters.Count > 0)
+                IList<Autodesk.Revit.DB.Parameter> flowParameters = element.GetParameters("Flow");
+                if (flowParameters != null && flowParameters.Count > 0)
                 {
-                    double internalValue = parameters[0].AsDouble();
-                    airDeviceInstance.AirFlow = UnitUtils.ConvertFromInternalUnits(internalValue, UnitTypeId.LitersPerSecond);
+                    double internalFlow = flowParameters[0].AsDouble();
+                    airDeviceInstance.AirFlow = UnitUtils.ConvertFromInternalUnits(internalFlow, UnitTypeId.LitersPerSecond);
                 }
-                IList<Autodesk.Revit.DB.Parameter> parameters2 = element.GetParameters("Ventilation Pressure Drop");
-                if (parameters2 != null && parameters2.Count > 0)
+                IList<Autodesk.Revit.DB.Parameter> pressureDropParameters = element.GetParameters("Ventilation Pressure Drop");
+                if (pressureDropParameters != null && pressureDropParameters.Count > 0)
                 {
-                    double internalValue2 = parameters2[0].AsDouble();
+                    double internalPressureDrop = pressureDropParameters[0].AsDouble();
                     // The pressure drop is converted to pascals.
-                    airDeviceInstance.PressureDrop = UnitUtils.ConvertFromInternalUnits(internalValue2, UnitTypeId.Pascals);
+                    airDeviceInstance.PressureDrop = UnitUtils.ConvertFromInternalUnits(internalPressureDrop, UnitTypeId.Pascals);
                 }
             }
-            XYZ xYZ = ((LocationPoint)element.Location).Point;
+            XYZ position = ((LocationPoint)element.Location).Point;
             Autodesk.Revit.DB.Level level = (Autodesk.Revit.DB.Level)uiDoc.Document.GetElement(element.LevelId);
             // The position is stored relative to the element's level, in millimetres. A missing
             // level makes this throw.
-            xYZ = new XYZ(xYZ.X, xYZ.Y, xYZ.Z - level.Elevation);
-            xYZ = xYZ.ConvertFeetToMillimeters();
-            airDeviceInstance.Position = new Point3D(xYZ.X, xYZ.Y, xYZ.Z);
+            position = new XYZ(position.X, position.Y, position.Z - level.Elevation);
+            position = position.ConvertFeetToMillimeters();
+            airDeviceInstance.Position = new Point3D(position.X, position.Y, position.Z);
             airDeviceInstance.Direction = new Point3D(1.0, 0.0, 0.0);
             airDeviceInstance.Normal = new Point3D(0.0, 0.0, 1.0);
             string elementDataKeyForAdditionalParams = RevitUtils.GetElementDataKeyForAdditionalParams();
