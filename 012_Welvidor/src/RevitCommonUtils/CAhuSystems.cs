@@ -298,7 +298,7 @@ namespace Welvidor.RevitCommonUtils
 		private void findConnectors(List<Element> instances)
 		{
 			string connectorName = null;
-			double num = 0.0;
+			double dimension = 0.0;
 			double elevation = default(double);
 			foreach (Element instance in instances)
 			{
@@ -316,28 +316,28 @@ namespace Welvidor.RevitCommonUtils
 					{
 						continue;
 					}
-					// connectorName and num2 are reset for each connector, so a failed read cannot
+					// connectorName and role are reset for each connector, so a failed read cannot
 					// carry over the values from the previous one.
 					connectorName = "";
-					int num2 = 0;
+					int role = 0;
 					// Role codes read from the connector's own data take precedence. Codes other
 					// than 51 to 54 put the connector in no list. The duct-type fallback is used
 					// only when getConnectorData fails.
-					if (CAhuFamilyCreatorBase.getConnectorData(connector, ref connectorName, ref num, ref elevation, ref num2))
+					if (CAhuFamilyCreatorBase.getConnectorData(connector, ref connectorName, ref dimension, ref elevation, ref role))
 					{
-						if (num2 == 51)
+						if (role == 51)
 						{
 							m_supplyConnectors.Add(connector);
 						}
-						else if (num2 == 53)
+						else if (role == 53)
 						{
 							m_outdoorConnectors.Add(connector);
 						}
-						else if (num2 == 52)
+						else if (role == 52)
 						{
 							m_extractConnectors.Add(connector);
 						}
-						else if (num2 == 54)
+						else if (role == 54)
 						{
 							m_exhaustConnectors.Add(connector);
 						}
