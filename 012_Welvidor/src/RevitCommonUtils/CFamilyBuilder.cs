@@ -145,7 +145,6 @@ namespace Welvidor.RevitCommonUtils
 				{
 					try
 					{
-						String str1 = offeredParam.AsValueString();
 						// Only string and double values are copied; other storage types are
 						// associated without copying their value.
 						if ( offeredParam.StorageType == StorageType.String )
@@ -158,19 +157,18 @@ namespace Welvidor.RevitCommonUtils
 						} // end of a else if ( offeredParam.StorageType == StorageType.Double )
 											
 						productFamily.FamilyManager.AssociateElementParameterToFamilyParameter		 ( offeredParam, productFamilyParam );
-						string str5 = offeredParam.Definition.Name + " Visibility";
-						FamilyParameter visibilityParam = productFamily.FamilyManager.get_Parameter( str5 );
+						string visibilityName = offeredParam.Definition.Name + " Visibility";
+						FamilyParameter visibilityParam = productFamily.FamilyManager.get_Parameter( visibilityName );
 						if ( visibilityParam == null )
 						{
 							// The visibility parameter is instance or type to match the associated
 							// text parameter.
 							visibilityParam = productFamily.FamilyManager.AddParameter	     ( 
-								 str5, BuiltInParameterGroup.PG_TEXT, ParameterType.YesNo, 
+								 visibilityName, BuiltInParameterGroup.PG_TEXT, ParameterType.YesNo, 
 								 productFamilyParam.IsInstance                                                          );
 						}
 						Autodesk.Revit.DB.Parameter offeredLabel_Param	     =	      null;
-						string str6 = offeredParam.Definition.Name + " Visibility";
-						offeredLabel_Param     = twoDSymbol.LookupParameter ( str6 );
+						offeredLabel_Param     = twoDSymbol.LookupParameter ( visibilityName );
 						if ( offeredLabel_Param != null && visibilityParam != null )
 						{
 							productFamily.FamilyManager.AssociateElementParameterToFamilyParameter	     ( 
