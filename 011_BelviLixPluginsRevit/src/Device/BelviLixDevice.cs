@@ -231,12 +231,12 @@ namespace BelviLix.Plugins.Revit.Device
                     try
                     {
                         transaction2.Start();
-                        foreach (Element instance2 in instances)
+                        foreach (Element placedInstance in instances)
                         {
-                            CElementParameters instanceParameter = new CElementParameters(instance2);
+                            CElementParameters instanceParameter = new CElementParameters(placedInstance);
                             // Terminals take the built-in duct flow parameter; every other
                             // category takes the shared airflow and pressure parameters.
-                            if (instance2.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctTerminal)
+                            if (placedInstance.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctTerminal)
                             {
                                 instanceParameter.setValue(BuiltInParameter.RBS_DUCT_FLOW_PARAM, volumeFlow, UnitTypeId.LitersPerSecond);
                             }
