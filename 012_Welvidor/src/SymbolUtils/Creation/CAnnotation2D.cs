@@ -145,11 +145,11 @@ namespace Welvidor.SymbolUtils.Creation
 
         // The first filled region type in the document is used for every shape. Without one, the
         // whole operation rolls back.
-        List<Element> list1 = CElementIter.findElements(m_familyDocument, typeof(FilledRegionType));
-        Element fl = null;
-        if (list1.Count > 0)
+        List<Element> filledRegionTypes = CElementIter.findElements(m_familyDocument, typeof(FilledRegionType));
+        Element filledRegionType = null;
+        if (filledRegionTypes.Count > 0)
         {
-          fl = list1[0];
+          filledRegionType = filledRegionTypes[0];
         }
 
         bool boolTemp2 = false;
@@ -158,14 +158,14 @@ namespace Welvidor.SymbolUtils.Creation
         // scale are dropped and their error is recorded.
         foreach (CurveArrArray curveArrArrTemp in curveArrArr)
         {
-          List<CurveLoop> list2 = new List<CurveLoop> { };
+          List<CurveLoop> regionLoops = new List<CurveLoop> { };
           foreach (CurveArray curveArrTemp in curveArrArrTemp)
           {
             string errorInfoTemp = null;
             CurveLoop curveLoop = m_util.getScaledCurveLoop(curveArrTemp, scalFactorTemp, m_isAirArrow, true, ref errorInfoTemp);
             if (curveLoop != null)
             {
-              list2.Add(curveLoop);
+              regionLoops.Add(curveLoop);
             }
 
             if (!string.IsNullOrEmpty(errorInfoTemp))
@@ -175,11 +175,11 @@ namespace Welvidor.SymbolUtils.Creation
             }
           }
 
-          if (regionView != null && fl != null)
+          if (regionView != null && filledRegionType != null)
           {
             try
             {
-              FilledRegion filledRegion1 = FilledRegion.Create(m_familyDocument, fl.Id, regionView.Id, list2);
+              FilledRegion.Create(m_familyDocument, filledRegionType.Id, regionView.Id, regionLoops);
 
               boolTemp2 = true;
             }
