@@ -30,6 +30,10 @@ namespace Security.Tests.P003_005
             var primary = new PrimaryCircuit { TempSupply = "80", TempReturn = "60" };
             primary.CalculateFlow(new SecondaryCircuit { Flow_ls = 2, TempSupply = "50", TempReturn = "60" });
             Assert.Equal(1.0, primary.Flow_ls, 9);
+            // Equal primary temperatures give no ratio: the flow stays as it was.
+            primary.TempReturn = "80";
+            primary.CalculateFlow(new SecondaryCircuit { Flow_ls = 2, TempSupply = "50", TempReturn = "60" });
+            Assert.Equal(1.0, primary.Flow_ls, 9);
         }
 
         [Fact]

@@ -65,9 +65,13 @@ namespace BelviLix.Plugins.Models.Shunt
 		public void CalculateFlow( SecondaryCircuit secCircuit )
 		{
 			// Energy balance: the flow scales by the ratio of temperature differences. For example
-			// 2 l/s at a 10 K difference on a 20 K primary gives 1 l/s. A zero primary difference
-			// gives infinity or NaN.
-			Flow_ls = secCircuit.Flow_ls * secCircuit.DeltaT() / DeltaT();
+			// 2 l/s at a 10 K difference on a 20 K primary gives 1 l/s. Without a primary difference
+			// (unset or equal temperatures) there is no ratio, and the flow is left as it was.
+			double primaryDeltaT = DeltaT();
+			if (primaryDeltaT > 0)
+			{
+				Flow_ls = secCircuit.Flow_ls * secCircuit.DeltaT() / primaryDeltaT;
+			}
 		}
 	}
 }
