@@ -68,6 +68,9 @@ namespace Welvidor.RevitAPI.Element
             var elementsProvider = GetDocumentProvidersByCategories(document, new List<BuiltInCategory> { category });
 
             FetchTypeAndInstanceElementDictionary(elementsProvider);
+            // The category dictionaries are built again on the next query, with the added types.
+            typeDict = null;
+            familyDict = null;
         }
 
         public Dictionary<ElementId, List<T>> ElementsDictionary<T>() where T : Autodesk.Revit.DB.Element

@@ -69,6 +69,12 @@ namespace Security.Tests.P010
 
             Assert.Equal(new[] { a }, tree.InstancesByType<FamilyInstance>(m.A));
             Assert.False(tree.TypeInstanceDict.ContainsKey(shape.Id));
+            // A category added after a query is found by the next one.
+            Assert.Equal(new[] { m.Family }, tree.Families(m.Doc, BuiltInCategory.OST_MechanicalEquipment));
+            var grille = Model.Change(m.Doc, () => new Family(m.Doc, "Grille") { FamilyCategory = m.Doc.Settings.Categories[BuiltInCategory.OST_DuctTerminal] });
+            Model.Change(m.Doc, () => new FamilySymbol(m.Doc, grille, "G"));
+            tree.Add(m.Doc, BuiltInCategory.OST_DuctTerminal);
+            Assert.Equal(new[] { grille }, tree.Families(m.Doc, BuiltInCategory.OST_DuctTerminal));
         }
     }
 }
