@@ -91,29 +91,35 @@ namespace BelviLix.Plugins.Application.ViewModels
             if (DefaultSystemIds == null)
                 return;
 
-            // Every id resets all six indices, and a miss resets to 0, so only the last id decides
-            // the result. For ids [A, B], where A matches supply index 2 and B matches nothing in
-            // supply, the supply index ends at 0.
+            // Each id sets the index of the lists it is found in, and a miss leaves the index as it
+            // was. For ids [A, B], where A matches supply index 2 and B matches extract index 1, the
+            // supply index is 2 and the extract index 1.
             foreach(string id in DefaultSystemIds)
             {
                 // sys.ID must not be null here, or Equals throws.
                 int tmpIndex = VentilationSupplySystems.FindIndex(sys => sys.ID.Equals(id));
-                VentilationSupplyIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    VentilationSupplyIndex = tmpIndex;
 
                 tmpIndex = VentilationExtractSystems.FindIndex(sys => sys.ID.Equals(id));
-                VentilationExtractIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    VentilationExtractIndex = tmpIndex;
 
                 tmpIndex = HeatingSupplySystems.FindIndex(sys => sys.ID.Equals(id));
-                HeatingSupplyIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    HeatingSupplyIndex = tmpIndex;
 
                 tmpIndex = HeatingReturnSystems.FindIndex(sys => sys.ID.Equals(id));
-                HeatingReturnIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    HeatingReturnIndex = tmpIndex;
 
                 tmpIndex = CoolingSupplySystems.FindIndex(sys => sys.ID.Equals(id));
-                CoolingSupplyIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    CoolingSupplyIndex = tmpIndex;
 
                 tmpIndex = CoolingReturnSystems.FindIndex(sys => sys.ID.Equals(id));
-                CoolingReturnIndex = tmpIndex >= 0 ? tmpIndex : 0;
+                if (tmpIndex >= 0)
+                    CoolingReturnIndex = tmpIndex;
             }
         }
     }
