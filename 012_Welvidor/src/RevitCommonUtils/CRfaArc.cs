@@ -107,7 +107,7 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// Moves the shared point objects in place, the same way CRfaLine does.
+        /// Builds a new arc over moved copies of its points, the same way CRfaLine does.
         /// </summary>
         public override CRfaCurve getTranslatedCurve(XYZ moveVector)
         {

@@ -96,13 +96,12 @@ namespace Welvidor.RevitCommonUtils
         public override CRfaCurve getTranslatedCurve(XYZ moveVector)
         {
             Arc arc = null;
-            // Moves the center point in place, so this circle's center changes as well as the new
-            // one's. m_curve in this instance keeps the old geometry.
-            m_centerPoint = m_centerPoint.getTranslatedPoint(moveVector);
+            // The new circle gets a moved copy of the center; this circle keeps its own.
+            CRfaProfilePoint movedCenter = m_centerPoint.getTranslatedPoint(moveVector);
             arc = (m_curve as Arc);
             // The plane is rebuilt from the old arc normal at the moved center, so orientation is
             // kept.
-            CRfaCurve newCircle = new CRfaCircle(Welvidor.RevitAPI.Geometry.PlaneExtension.Create(arc.Normal, m_centerPoint.rfaPoint), m_centerPoint, m_radius, m_byDiameter,m_profileType);
+            CRfaCurve newCircle = new CRfaCircle(Welvidor.RevitAPI.Geometry.PlaneExtension.Create(arc.Normal, movedCenter.rfaPoint), movedCenter, m_radius, m_byDiameter,m_profileType);
             return newCircle;
         }
     }

@@ -92,8 +92,8 @@ namespace Welvidor.RevitCommonUtils
         }
 
         /// <summary>
-        /// getTranslatedPoint changes the shared points in place, so this line's own end points,
-        /// and any neighbour that shares them, move too.
+        /// Builds a new line over moved copies of the end points; this line and its neighbours keep
+        /// theirs.
         /// </summary>
         public override CRfaCurve getTranslatedCurve(XYZ moveVector)
         {

@@ -42,13 +42,12 @@ namespace Welvidor.RevitCommonUtils
         public int cuveType { get { return m_qmrPointTypeIntValue; } }
 
         /// <summary>
-        /// Moves this point in place and returns the same instance, not a copy. Every curve that
-        /// shares this point object sees the move.
+        /// Returns a moved copy with the same references, type and variable; this point, and every
+        /// curve that shares it, stays where it is.
         /// </summary>
         public CRfaProfilePoint getTranslatedPoint(XYZ moveVector)
         {
-            m_xyz = m_xyz.Add(moveVector);
-            return this;
+            return new CRfaProfilePoint(m_rfaReference, m_xyz.Add(moveVector), m_qmrPointTypeIntValue, m_pointVariable);
         }
     }
 }
