@@ -387,27 +387,25 @@ namespace Welvidor.RevitCommonUtils
 
             if (uniqueName.Equals(modelId))
             {
-                if (submodelId == 0)
-                {
-                    qmdRfaMdlOut->set(mainQmdRfaMdlIn);
-                }
+                qmdRfaMdlOut->set(mainQmdRfaMdlIn);
                 return true;
             }
             else
             {
                 // work on each submodel
                 int subModelCnt = mainQmdRfaMdlIn->getSubmodelCnt();
+                CQmodelRfa submodel;
 
                 for (int i = 0; (i < subModelCnt); i++)
                 {
                     // get submodel
-                    mainQmdRfaMdlIn->getSubmodel(i, qmdRfaMdlOut);
+                    mainQmdRfaMdlIn->getSubmodel(i, &submodel);
 
-                    var SubmodelId = qmdRfaMdlOut->getId();
+                    var SubmodelId = submodel.getId();
 
-                    // qmdRfaMdlOut is both the submodel being searched and the output, so after
-                    // the call returns it holds whatever was last loaded into it.
-                    if (getModel(qmdRfaMdlOut, modelId, submodelIds, qmdRfaMdlOut) == true)
+                    // Each level searches its own copy of the submodel, so the output is written
+                    // only with the model found.
+                    if (getModel(&submodel, modelId, submodelIds, qmdRfaMdlOut) == true)
                     {
                         return true;
                     }
