@@ -94,9 +94,10 @@ namespace BelviLix.Plugins.Revit.Shunt
                     "Cannot insert shunt unit to " + ISU + " project." + Environment.NewLine +
                     error.Message, "Shunt unit insert operation", MessageBoxButton.OK,
                     MessageBoxImage.Error);
+                return false;
             }
 
-            // Errors are shown to the user here, and true is returned in every case.
+            // Errors are shown to the user here, and only an insert that went through returns true.
             return true;
         }
 
@@ -574,8 +575,10 @@ namespace BelviLix.Plugins.Revit.Shunt
                     }
 
                     // Any exception undoes the whole group, including a committed family symbol,
-                    // and is not reported to the caller.
+                    // and is passed on to the caller, which reports it.
                     tg.RollBack();
+                    qpdManager.DeleteDB(product.QpdFileName);
+                    throw;
                 }
             }
         }

@@ -58,6 +58,12 @@ namespace Security.Tests.P011
             try
             {
                 h.Doc.ActiveView.GenLevel = h.Level;
+                // A unit whose primary supply system is not in the project fails to insert, and says so.
+                shunt.PrimCircuit.SystemId1 = "-1";
+                h.UiDoc.PlacementClicks.Enqueue(XYZ.BasisX);
+                Assert.False(service.InsertShunt(shunt));
+                Assert.Empty(new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)));
+                shunt.PrimCircuit.SystemId1 = supply;
                 h.UiDoc.PlacementClicks.Enqueue(XYZ.BasisX);
                 Assert.True(service.InsertShunt(shunt));
                 var placed = new FilteredElementCollector(h.Doc).OfClass(typeof(FamilyInstance)).Single();
